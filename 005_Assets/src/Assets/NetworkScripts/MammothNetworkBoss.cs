@@ -1,0 +1,8 @@
+public class MammothNetworkBoss : RhinoNetworkBoss
+{
+    protected override void OnPhotonInstantiate(PhotonMessageInfo info)
+    {
+        base.OnPhotonInstantiate(info);
+        nickNamePanel.nickNameLabel.text = Language.Get("General:Mob.MammothBoss");
+    }
+}

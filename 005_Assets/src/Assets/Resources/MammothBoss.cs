@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MammothBoss : RhinoBoss
+{
+	public MammothBoss()
+	{
+	}
+}

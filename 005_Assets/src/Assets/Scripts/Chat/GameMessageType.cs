@@ -1,0 +1,8 @@
+public enum GameMessageType
+{
+    None = -1,
+    Personal,
+    News,
+    Events,
+    Chat
+}

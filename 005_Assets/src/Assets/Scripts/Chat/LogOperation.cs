@@ -1,0 +1,6 @@
+public enum LogOperation : byte
+{
+	NONE,
+	REQUEST,
+	RESPONSE
+}

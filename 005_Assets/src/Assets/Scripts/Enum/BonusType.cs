@@ -1,0 +1,7 @@
+public enum BonusType
+{
+	Daily = 0,
+	Offline,
+	Gift,
+	TavernHire
+}

@@ -1,0 +1,6 @@
+public enum FightResult 
+{
+	None,
+	Win,
+	Lost
+}

@@ -1,0 +1,10 @@
+public enum LootType
+{
+    Gold,
+    HealthCrystal,
+    ManaCrystal,
+    Bag,
+    Crystals,
+    goldXN,
+    SilverBag
+}

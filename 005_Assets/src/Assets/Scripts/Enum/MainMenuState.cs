@@ -1,0 +1,9 @@
+/// <summary>
+/// Where player is
+/// </summary>
+public enum MainMenuState
+{
+	Normal,
+	ChooseLeader,
+	ChooseLeaderCastle
+}

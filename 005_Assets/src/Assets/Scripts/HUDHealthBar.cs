@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HUDHealthBar : MonoBehaviour {
+
+	void Start () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HeroAura : MonoBehaviour {
+	void OnDestroy(){
+		Hero.HasSuperPower = false;
+	}
+}

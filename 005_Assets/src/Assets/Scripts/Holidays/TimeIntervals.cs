@@ -1,0 +1,7 @@
+public enum TimeIntervals
+{
+	Minute,
+	Hour,
+	Day,
+	Week
+}

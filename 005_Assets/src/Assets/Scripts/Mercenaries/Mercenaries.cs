@@ -1,0 +1,7 @@
+public enum Mercenaries : int
+{
+	Mine,
+	Friends,
+	Top,
+	None
+}

@@ -1,0 +1,28 @@
+public enum SpecialParameterType
+{
+    None,
+    damage,
+    knockback,
+    arrowCount,
+    duration,
+    range,
+    percentincrease,
+    applyDamageSec,
+    damagePerSecond,
+    jumpDistance,
+    accelerationRation,
+    damageMultiplier,
+    rate,
+    groundDamageMultiplier,
+    ballCount,
+    damagePercent,
+    regen,
+    jumpTime,
+    maxJumpDistance,
+    minRange,
+    maxRange,
+    speed,
+    time,
+    bulletsCount,
+    specialNumber
+}

@@ -1,0 +1,6 @@
+public enum MysteryChestType
+{
+    Crystal,
+    Gold,
+    Legendary
+}

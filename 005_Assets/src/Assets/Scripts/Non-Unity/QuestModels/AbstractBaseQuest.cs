@@ -1,0 +1,9 @@
+namespace Epic.Data.Common.QuestModel
+{
+    public abstract class AbstractBaseQuest : BaseQuest
+    {
+        protected AbstractBaseQuest()
+        {
+        }
+    }
+}

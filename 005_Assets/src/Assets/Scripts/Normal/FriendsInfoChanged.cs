@@ -1,0 +1,4 @@
+/// <summary>
+/// Delegate for friends updates
+/// </summary>
+public delegate void FriendsInfoChanged();

@@ -1,0 +1,6 @@
+public interface ISceneLoaderView
+{
+    void Show();
+
+    void Hide();
+}

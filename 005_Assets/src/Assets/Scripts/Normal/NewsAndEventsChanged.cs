@@ -1,0 +1,4 @@
+/// <summary>
+/// Delegate for news and events updates
+/// </summary>
+public delegate void NewsAndEventsChanged();

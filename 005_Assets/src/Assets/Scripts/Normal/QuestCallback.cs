@@ -1,0 +1,3 @@
+using Epic.Data.Common.QuestModel;
+
+public delegate void QuestCallback(BaseQuest baseQuest);

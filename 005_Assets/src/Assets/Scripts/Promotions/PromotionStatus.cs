@@ -1,0 +1,6 @@
+public enum PromotionStatus
+{
+    New,
+    Viewed,
+    Regenerated
+}

@@ -1,0 +1,6 @@
+public enum RealMoneyPurchase
+{
+	GoldPurchase,
+	CrystalsPurchase,
+	PromotionPurchase
+}

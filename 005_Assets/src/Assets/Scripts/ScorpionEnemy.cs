@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ScorpionEnemy : ScorpionBoss
+{
+    protected override Special ChooseSpecial()
+    {
+        return null;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SelectHeroAnimator : MonoBehaviour
+{
+    public BaseUnitAnimationRunner animationRunner;
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class TreeWalkerEnemy : BaseAttackBoss
+{
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        animationRunner.animation["attack1"].speed = 0.8f;
+        animationRunner.animation["attack2"].speed = 0.65f;
+    }
+
+    protected override void StartSpecial()
+    {
+        base.StartSpecial();
+
+        if (IsCurrentSpecial(SpecialID.Attack1))
+        {
+            PlayAnimation("attack1");
+        }
+
+        if (IsCurrentSpecial(SpecialID.Attack2))
+        {
+            PlayAnimation("attack2");
+        }
+    } 
+}

@@ -1,0 +1,13 @@
+public enum MainUIElementType
+{
+    HPButton,
+    ManaButton,
+    Bag,
+    HeroIcon,
+    ResourceButton,
+    PromotionButton,
+    QuestsButton,
+    MessageButton,
+    PauseButton,
+    AreanButton
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OpenPopUpButton : MonoBehaviour
+{
+	public Popups popupType;
+
+	public void OnClick()
+	{
+		PopUpController.OpenPopUp(popupType);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+public class OpenURLButton : MonoBehaviour
+{
+    public string url = "http://publisher.example/news.php?m=policy";
+    public bool localized = false;
+
+    void OnClick()
+    {
+        Application.OpenURL(localized?Language.Get(url):url);
+    }
+}

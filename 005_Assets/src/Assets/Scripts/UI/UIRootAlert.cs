@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIRootAlert : MonoBehaviour
+{
+    void Update()
+    {
+        InputManager.ProcessInput();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ExitButton : MonoBehaviour
+{
+	public TutorialScroll scroll;
+
+	public void OnClick()
+	{
+		scroll.CloseScroll();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+public class OnHoverImage : MonoBehaviour
+{
+
+    public GameObject hoverImage;
+
+    private void OnPress(bool pressed)
+    {
+        hoverImage.SetActive(pressed); 
+    }
+
+}

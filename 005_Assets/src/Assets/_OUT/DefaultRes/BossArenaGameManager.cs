@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class BossArenaGameManager : BaseGameManager 
+{
+	public PointSpawner botsSpawner;
+	
+	protected override void Init()
+	{
+		base.Init();
+		
+		if(botsSpawner != null)
+		{
+			botsSpawner.onAllEnemiesDied = OnAllEnemiesDied;
+		}
+	}
+	
+	protected override void OnAllEnemiesDied()
+	{
+		if(enemySpawner.AreAllDead())
+		{
+			botsSpawner.StopSpawn();
+		}
+
+		if(enemySpawner.AreAllDead() && botsSpawner.AreAllDead())
+		{
+			base.OnAllEnemiesDied();
+		}
+	}
+}

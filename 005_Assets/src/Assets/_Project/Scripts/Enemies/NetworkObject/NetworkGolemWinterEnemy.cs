@@ -1,0 +1,21 @@
+using UnityEngine;
+using Obravel.Extentions;
+
+public class NetworkGolemWinterEnemy : NetworkBaseAttackBoss
+{
+	protected override void OnPhotonInstantiate(PhotonMessageInfo info) {
+		base.OnPhotonInstantiate(info);
+		animationRunner.animation["attack1"].speed = 1f;
+		animationRunner.animation["attack2"].speed = 1f;
+		animationRunner.animation["run"].speed = 1.8f;
+	}
+	
+	protected override void StartSpecial() {
+		base.StartSpecial();
+		if (IsCurrentSpecial(SpecialID.Attack1)) {
+			PlayAnimation("attack1");
+		} else if (IsCurrentSpecial(SpecialID.Attack2)) {
+			PlayAnimation("attack2");
+		}
+	}
+}

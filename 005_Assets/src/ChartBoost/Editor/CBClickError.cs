@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace ChartboostSDK
+{
+	public enum CBClickError
+	{
+        UriInvalid,
+        UriUnrecognized,
+        AgeGateFailure,
+        Internal
+}
+}

@@ -1,0 +1,4 @@
+public static class ACCS
+{
+	public static string m_channelURI = string.Empty;
+}

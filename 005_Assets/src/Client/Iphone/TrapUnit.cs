@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TrapUnit : BaseUnit
+{
+    protected override void Awake()
+    {
+    }
+
+    protected override void Update()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Obravel.Operations;
+using Obravel.Operations.RequestAndResponse;
+using Obravel.Operations.Attribute;
+
+namespace Common.Operations.RequestAndResponse
+{
+    public class CastleLevelInfoRequest : BaseRequest
+    {
+        public CastleLevelInfoRequest()
+        {
+
+        }
+    }
+}

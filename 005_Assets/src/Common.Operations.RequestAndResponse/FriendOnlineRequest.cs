@@ -1,0 +1,11 @@
+using Obravel.Operations;
+using Obravel.Operations.RequestAndResponse;
+using Obravel.Operations.Attribute;
+
+namespace Common.Operations.RequestAndResponse
+{
+    public class FriendOnlineRequest : BaseRequest
+    {
+        public FriendOnlineRequest() {}
+    }
+}

@@ -1,0 +1,10 @@
+namespace Epic.Data.Common.QuestModel
+{
+    public abstract class AbstractNpcQuest : BaseQuest
+    {
+        public override QuestStatus GetInitialStatus()
+        {
+            return QuestStatus.Available;
+        }
+    }
+}

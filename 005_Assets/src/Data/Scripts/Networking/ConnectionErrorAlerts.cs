@@ -1,0 +1,7 @@
+public static class ConnectionErrorAlerts
+{
+
+    static public void ShowDisconnectAlert()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Common.Types;
+
+namespace Epic.Data.Common.QuestModel
+{
+    public interface IMissionQuest
+    {
+        LevelProgressType TargetMission { get; set; }
+    }
+}

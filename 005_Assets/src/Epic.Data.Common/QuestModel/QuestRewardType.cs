@@ -1,0 +1,15 @@
+namespace Epic.Data.Common.QuestModel
+{
+    public enum QuestRewardType
+    {
+        Gold,
+        Crystal,        
+        Reputation, 
+        Experience,
+        HealthPotion,
+        ManaPotion,
+        Item,
+        Teeth,
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace Epic.Data.Common.QuestModel
+{
+    public enum QuestStatus
+    {
+        NotAvailable,
+        Accepted,
+        Available,
+        Completed,
+        Rewarded,
+    }
+}

@@ -1,0 +1,5 @@
+namespace FiniteStateMachineList
+{
+	public delegate void StateActionDelegate();
+	public delegate bool ConditionDelegate();
+}

@@ -1,0 +1,8 @@
+namespace GameAnalyticsSDK
+{
+    public enum GAPlatformSignUp
+    {
+		iOS = 0,
+		Android = 1
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class WinterGolemEnemy : BaseAttackBoss
+{
+	protected override void Start ()
+	{
+		base.Start ();
+		animationRunner.animation["attack1"].speed = 1.0f;
+		animationRunner.animation["attack2"].speed = 1.0f;
+		animationRunner.animation["run"].speed = 1.8f;
+	}
+	
+	protected override void StartSpecial ()
+	{
+		base.StartSpecial ();
+
+		if (IsCurrentSpecial(SpecialID.Attack1))
+		{
+			PlayAnimation("attack1");
+		}
+		
+		if (IsCurrentSpecial(SpecialID.Attack2))
+		{
+			PlayAnimation("attack2");
+		}
+	}
+}

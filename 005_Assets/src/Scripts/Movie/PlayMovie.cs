@@ -1,0 +1,6 @@
+using UnityEngine;
+using Common.Types;
+
+public class PlayMovie : MonoBehaviour
+{
+}

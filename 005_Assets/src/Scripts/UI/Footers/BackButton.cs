@@ -1,0 +1,7 @@
+public class BackButton : UnityEngine.MonoBehaviour
+{
+    private void OnClick()
+    {
+        ScreenController.Back();
+    }
+}

@@ -1,0 +1,7 @@
+public class CloseButton : UnityEngine.MonoBehaviour
+{
+    private void OnClick()
+    {
+        ScreenController.Close();
+    }
+}

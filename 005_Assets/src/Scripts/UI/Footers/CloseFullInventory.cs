@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CloseFullInventory : MonoBehaviour
+{
+    void OnClick()
+    {
+        PopUpController.ClosePopUp(false);
+    }
+
+    void OnDestroy()
+    {
+        ScreenController.Close();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Common.Types
+{
+    [Flags]
+    public enum ItemShopType : short
+    {
+        None = 0x0
+    }
+}

@@ -1,0 +1,13 @@
+namespace Common.Types
+{
+    public enum PromotionType : byte
+    {
+        Daily = 0,
+
+        OneTime = 1,
+
+        Gift = 2,
+
+        None = 255
+    }
+}

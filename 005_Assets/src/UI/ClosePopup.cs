@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ClosePopup : MonoBehaviour 
+{
+	public void OnClick()
+	{
+		PopUpController.ClosePopUp(false);
+	}
+}

@@ -1,0 +1,13 @@
+using Obravel.Operations;
+using Obravel.Operations.RequestAndResponse;
+using System.Collections.Generic;
+
+namespace Common.Operations.RequestAndResponse
+{
+	public class UpdateBaseItemsResponse : BaseResponse
+	{
+		public UpdateBaseItemsResponse() { }
+
+		public UpdateBaseItemsResponse(Dictionary<byte, object> dictionary) : base(dictionary) { }		
+	}
+}

@@ -1,0 +1,14 @@
+using CustomNetwork.Operations;
+
+public class GemSellButton : SellButton
+{
+    public GemListItem gemListItem;
+
+    protected override InvGameItem Item
+    {
+        get
+        {
+            return gemListItem.GameItem;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayMovieOnSpace : MonoBehaviour
+{
+    [SerializeField]
+    public UITexture texture;
+}
