@@ -5,7 +5,7 @@ public class DragonKillDebuff : Buff
 	private float hpDecreaseRate;
 	private BaseUnit unit;
 
-	public DragonKillDebuff(BaseUnit unit, float persentDecrease, string abilityAuraPrefabPath, string targetAuraPrefabPath)
+	public DragonKillDebuff(BaseUnit unit, float persentDecrease, string abilityAuraPrefabPath, string targetAuraPrefabPath = null)
 	{
 		GameObject abilityAura = (GameObject)Resources.Load(abilityAuraPrefabPath);
 		GameObject auraPrefab = (GameObject)Resources.Load(targetAuraPrefabPath);

@@ -52,7 +52,7 @@ public class TutorialGameManager : BaseGameManager
         }
         else
         {
-            Logger.WriteInfo(LevelType.ERROR, Obravel.Logger.LogOperation.NONE, "Details are not set for scene: {0}.", Application.loadedLevelName);
+            Logger.WriteInfo(LevelType.ERROR, LogOperation.NONE, "Details are not set for scene: {0}.", Application.loadedLevelName);
         }
 
         //  delegates

@@ -236,77 +236,77 @@ public class TutorialScript : MonoBehaviour
 
         //  collections
         dialogLibrary.Add("deadman", new DialogLibrary.Item(new GameObject[] { deadman, heroes[HeroType.AxeMan].unit.gameObject, },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.Deadman.Phrase0", 0, deadManAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.Deadman.Phrase1", 0, axemanAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Deadman.Phrase2", 0, deadManAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Deadman.Phrase3"),
-            new Dialog.Phrase(0, "NPC:Tutorial.Deadman.Phrase4"),
-            new Dialog.Phrase(1, "NPC:Tutorial.Deadman.Phrase5", 0, axemanAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.Deadman.Phrase0", 0, deadManAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.Deadman.Phrase1", 0, axemanAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Deadman.Phrase2", 0, deadManAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Deadman.Phrase3"),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Deadman.Phrase4"),
+            new Dialog2.Phrase(1, "NPC:Tutorial.Deadman.Phrase5", 0, axemanAction),
             }));
 
         dialogLibrary.Add("before_swordsman.part1", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.SwordsMan].unit.gameObject, },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.BeforeSwordsman1.Phrase0", 2.5f, swordsmanAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.BeforeSwordsman1.Phrase0", 2.5f, swordsmanAction),
             }));
 
         dialogLibrary.Add("before_swordsman.part2", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.AxeMan].unit.gameObject, },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.BeforeSwordsman2.Phrase0", 1.5f, axemanAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.BeforeSwordsman2.Phrase0", 1.5f, axemanAction),
             }));
 
         dialogLibrary.Add("swordsman", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.SwordsMan].unit.gameObject, heroes[HeroType.AxeMan].unit.gameObject },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.Swordsman.Phrase0", 0, swordsmanAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.Swordsman.Phrase1", 0, axemanAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Swordsman.Phrase2", 0, swordsmanAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.Swordsman.Phrase3", 0, axemanAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.Swordsman.Phrase0", 0, swordsmanAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.Swordsman.Phrase1", 0, axemanAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Swordsman.Phrase2", 0, swordsmanAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.Swordsman.Phrase3", 0, axemanAction),
             }));
 
         dialogLibrary.Add("swordsman_healed", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.SwordsMan].unit.gameObject, heroes[HeroType.AxeMan].unit.gameObject },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.SwordsmanHealed.Phrase0", 0, swordsmanAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.SwordsmanHealed.Phrase1", 0, axemanAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.SwordsmanHealed.Phrase2", 0, axemanAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.SwordsmanHealed.Phrase0", 0, swordsmanAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.SwordsmanHealed.Phrase1", 0, axemanAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.SwordsmanHealed.Phrase2", 0, axemanAction),
             }));
 
         dialogLibrary.Add("archer", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.AxeMan].unit.gameObject, heroes[HeroType.SwordsMan].unit.gameObject, heroes[HeroType.Archer].unit.gameObject },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(2, "NPC:Tutorial.Archer.Phrase0", 0, archerAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Archer.Phrase1", 0, axemanAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.Archer.Phrase2", 0, swordsmanAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Archer.Phrase3", 0, axemanAction),
-            new Dialog.Phrase(2, "NPC:Tutorial.Archer.Phrase4", 0, archerAction),
-            new Dialog.Phrase(1, "NPC:Tutorial.Archer.Phrase5", 0, swordsmanAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Archer.Phrase6", 0, axemanAction),
-            new Dialog.Phrase(2, "NPC:Tutorial.Archer.Phrase7", 0, archerAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(2, "NPC:Tutorial.Archer.Phrase0", 0, archerAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Archer.Phrase1", 0, axemanAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.Archer.Phrase2", 0, swordsmanAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Archer.Phrase3", 0, axemanAction),
+            new Dialog2.Phrase(2, "NPC:Tutorial.Archer.Phrase4", 0, archerAction),
+            new Dialog2.Phrase(1, "NPC:Tutorial.Archer.Phrase5", 0, swordsmanAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Archer.Phrase6", 0, axemanAction),
+            new Dialog2.Phrase(2, "NPC:Tutorial.Archer.Phrase7", 0, archerAction),
             }));
 
         dialogLibrary.Add("boss.part1", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.AxeMan].unit.gameObject, heroes[HeroType.SwordsMan].unit.gameObject, heroes[HeroType.Archer].unit.gameObject },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(1, "NPC:Tutorial.Boss1.Phrase0", 0, swordsmanAction),
-            new Dialog.Phrase(0, "NPC:Tutorial.Boss1.Phrase1", 0, axemanAction),
-            new Dialog.Phrase(2, "NPC:Tutorial.Boss1.Phrase2", 0, archerAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(1, "NPC:Tutorial.Boss1.Phrase0", 0, swordsmanAction),
+            new Dialog2.Phrase(0, "NPC:Tutorial.Boss1.Phrase1", 0, axemanAction),
+            new Dialog2.Phrase(2, "NPC:Tutorial.Boss1.Phrase2", 0, archerAction),
             }));
 
         dialogLibrary.Add("boss.part2", new DialogLibrary.Item(new GameObject[] { bossGO, },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.Boss2.Phrase0", 1.5f, boss.PlaySoundAction("ShortRoarSFX")),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.Boss2.Phrase0", 1.5f, boss.PlaySoundAction("ShortRoarSFX")),
             }));
 
         dialogLibrary.Add("boss.part3", new DialogLibrary.Item(new GameObject[] { heroes[HeroType.AxeMan].unit.gameObject, },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.Boss3.Phrase0", 1, axemanAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.Boss3.Phrase0", 1, axemanAction),
             }));
 
         dialogLibrary.Add("mage.part1", new DialogLibrary.Item(new GameObject[] { mage },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.Mage1.Phrase0", 2, mageAction),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.Mage1.Phrase0", 2, mageAction),
             }));
 
         dialogLibrary.Add("mage.part2", new DialogLibrary.Item(new GameObject[] { mage },
-            new Dialog.Phrase[] {
-            new Dialog.Phrase(0, "NPC:Tutorial.Mage2.Phrase0", 2, mageAction2),
+            new Dialog2.Phrase[] {
+            new Dialog2.Phrase(0, "NPC:Tutorial.Mage2.Phrase0", 2, mageAction2),
             }));
     }
 
@@ -318,7 +318,7 @@ public class TutorialScript : MonoBehaviour
 
     private void TakeWeapon()
     {
-        Common.Statistics.AddFlurryEvent("StartGameTutorial.Step.Deadman");
+        Statistics.AddFlurryEvent("StartGameTutorial.Step.Deadman");
         Hero.Unit.ShowWeapon();
     }
 
@@ -328,14 +328,14 @@ public class TutorialScript : MonoBehaviour
 
     private void AddSwordsman()
     {
-        Common.Statistics.AddFlurryEvent("StartGameTutorial.Step.Knight");
+        Statistics.AddFlurryEvent("StartGameTutorial.Step.Knight");
         AddBuddy(HeroType.SwordsMan);
         Hero.Unit.Hp = 0.2f * Hero.Unit.BaseStats.hp;
     }
 
     private void AddArcher()
     {
-        Common.Statistics.AddFlurryEvent("StartGameTutorial.Step.Archer");
+        Statistics.AddFlurryEvent("StartGameTutorial.Step.Archer");
         AddBuddy(HeroType.Archer);
     }
 
@@ -476,7 +476,7 @@ public class TutorialScript : MonoBehaviour
 
     private void ExitScene()
     {
-        Common.Statistics.AddFlurryEvent("StartGameTutorial.Step.Mage");
+        Statistics.AddFlurryEvent("StartGameTutorial.Step.Mage");
         AccountState.ClearHeroes();
         SceneLoader.LoadScene("MainMenu");
     }

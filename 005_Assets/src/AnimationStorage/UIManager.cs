@@ -9,6 +9,7 @@ using Epic.Data.Common.QuestModel;
 using Obravel.Storage.Unity3d;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Common.Data;
+using Common;
 
 public class UIManager : MonoBehaviour
 {
@@ -351,7 +352,7 @@ public class UIManager : MonoBehaviour
 	}
 
 	private void OnChangeLeader() {
-		ChooseHeroMenu.state = AccountState.isCastle ? MainMenuState.OnCastle : MainMenuState.InTown;
+		ChooseHeroMenu.state = AccountState.isCastle ? MainMenuState.ChooseLeaderCastle : MainMenuState.ChooseLeader;
 		if (AccountState.isCastle) {
 			Connection.Instance.LeaveRoom(() => {
 				SceneLoader.LoadScene("MainMenu");

@@ -3,10 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Common.Operations;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public class AlertManager : MonoBehaviour
 {
@@ -230,7 +231,7 @@ public class AlertManager : MonoBehaviour
 		return isTextAlertActive || isItemsAlertActive;
 	}
 
-	public static void ShowReconnectAlert(CustomErrorCode errorCode, DelegateButton.ButtonAction[] actions)
+	public static void ShowReconnectAlert(CustomErrorCode errorCode, params DelegateButton.ButtonAction[] actions)
 	{
 		SceneLoader.HideIfLoadingComplete();
 		

@@ -74,7 +74,7 @@ public class CoolDownButton : MonoBehaviour
 	{
 		if (onClickSound != null)
 		{
-			onClickSound.sound = isEnable ? OnClickSound.SoundType.Click : OnClickSound.SoundType.ClickDisable;
+			onClickSound.sound = isEnable ? OnClickSound.SoundType.Click : OnClickSound.SoundType.Blocked;
 		}
 		if (_cooldown)
 		{

@@ -1,7 +1,8 @@
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Operations.CustomOperations;
 using UnityEngine;
+using Common;
 
 public class HealthButton : CoolDownButton
 {
@@ -66,7 +67,7 @@ public class HealthButton : CoolDownButton
 		}
 		else
 		{
-			UseItemOp.SendRequest(
+			Operations.UseItemOp.SendRequest(
 				OnUseItem,
 				new UseItemRequest(-10L),
 				OnUseItemFail);

@@ -15,7 +15,7 @@ namespace Obravel.ByteParser {
 			return description;
 		}
 
-		public static object[] ToObjects (IList<BaseDataType> description, byte[] bytes) {
+		public static object[] ToObjects (this IList<BaseDataType> description, byte[] bytes) {
 			var data = new object[description.Count];
 			bytes = bytes ?? new byte[0];
 			if (description.Count == 0 && bytes.Length == 0) return data;
@@ -41,7 +41,7 @@ namespace Obravel.ByteParser {
 			return ToByteArray (description, objData);
 		}
 
-		public static byte[] ToByteArray (IList<BaseDataType> description, object[] data) {
+		public static byte[] ToByteArray (this IList<BaseDataType> description, object[] data) {
 			using (var ms = new MemoryStream ()) {
 				using (var writer = new BinaryWriter (ms)) {
 					for (var i = 0; i < description.Count; i++) {

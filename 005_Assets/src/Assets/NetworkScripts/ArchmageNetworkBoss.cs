@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public class ArchmageNetworkBoss : MovingNetworkBoss, IArchmageBoss
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Obravel.Common;
 using Obravel.Logger;
+using Common;
 
 public class FatNazgulBoss : MovingNetworkBoss
 {

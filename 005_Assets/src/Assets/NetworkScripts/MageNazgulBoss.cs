@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Obravel.Logger;
+using Common;
 
 public class MageNazgulBoss : MovingNetworkBoss
 {

@@ -1,3 +1,4 @@
+using Common;
 public class MammothNetworkBoss : RhinoNetworkBoss
 {
     protected override void OnPhotonInstantiate(PhotonMessageInfo info)

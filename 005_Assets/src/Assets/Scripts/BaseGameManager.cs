@@ -5,11 +5,12 @@ using Common.Operations.RequestAndResponse;
 using UnityEngine;
 using Common;
 using CommonTypes = Common.Types;
+using Types = Common.Types;
 using Common.Helpers;
 using Common.Utils;
 using System;
 using Common.Operations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using ChartboostSDK;
 using Obravel.Logger;
 
@@ -115,7 +116,7 @@ public class BaseGameManager : InfoGameManager
             LevelProgress.SerializeFinishedParams();
         }
 
-        FinishLevelOp.SendRequest(OnFinishResponse,
+        Operations.FinishLevelOp.SendRequest(OnFinishResponse,
             new FinishLevelRequest((short)details.levelNumber, LevelProgress.LootedGold, LevelProgress.LootedCrystal, LevelProgress.LootedBags, LevelProgress.ReviveCount, LevelProgress.IsWin, LevelProgress.UsedItems.ToArray(), LevelProgress.KilledMobsHashtable, LevelProgress.KilledHeroIds.ToArray(), LevelProgress.LootedBronzeBags, LevelProgress.SoloMid, AccountState.RandomSeed, LevelProgress.TimePlay),
             OnFinishFailed);
     }
@@ -724,7 +725,7 @@ public class BaseGameManager : InfoGameManager
         if (!AccountState.NeedShowStartPackage)
             AccountState.NeedShowStartPackage = true;
 
-        ShowTeleport(LevelProgress.SoloMid ? ExperienceType.Mythic : ExperienceType.Regular, teleportPosition);
+        ShowTeleport(LevelProgress.SoloMid ? ExperienceType.Solo : ExperienceType.Mission, teleportPosition);
     }
 
     protected void ShowTeleport(ExperienceType experienceType, Vector3? tPosition = null)
@@ -801,6 +802,8 @@ public class BaseGameManager : InfoGameManager
         yield return new WaitForSeconds(delay);
         col.enabled = true;
     }
+
+    private static readonly string[] howWinTexts = { "HowToWin.Text0", "HowToWin.Text1", "HowToWin.Text2", "HowToWin.Raid" };
 
     private void ShowHowToWin(string text = "")
     {

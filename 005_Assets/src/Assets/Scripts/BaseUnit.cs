@@ -703,7 +703,7 @@ public class BaseUnit : MonoBehaviour
         }
     }
 
-    public void ApplyDamageOnUnit(BaseUnit unit, float damage, float knockBackFactor, Vector3 knockBackDirection, float damageMultiplier)
+    public void ApplyDamageOnUnit(BaseUnit unit, float damage, float knockBackFactor, Vector3 knockBackDirection, float damageMultiplier = 1)
     {
         DamageUnit(unit, damage, knockBackFactor, knockBackDirection, damageMultiplier);
     }

@@ -3,6 +3,7 @@ using Common.Helpers;
 using Obravel.Logger;
 using UnityEngine;
 using System.Collections.Generic;
+using Common;
 
 public class CrystalCoffer : NPC
 {

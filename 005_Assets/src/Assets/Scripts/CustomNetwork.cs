@@ -4,6 +4,7 @@ using Obravel.Operations.CustomOperations;
 using Common.Operations.CustomOperations;
 using Common.Operations;
 using Common;
+using Obravel.Operations;
 
 public static class CustomNetwork
 {

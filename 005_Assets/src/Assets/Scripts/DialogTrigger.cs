@@ -1,5 +1,6 @@
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public class DialogTrigger : MonoBehaviour 
 {

@@ -2,6 +2,7 @@ using System.Text;
 using System.Collections.Generic;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public class FeaturesPermission : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Common.Types;
 
 /// <summary>
 /// Item database.
@@ -9,7 +10,7 @@ using UnityEngine;
 
 [AddComponentMenu("NGUI/Examples/Item Database")]
 [ExecuteInEditMode]
-public class InvDatabase : MonoBehaviour
+public partial class InvDatabase : MonoBehaviour
 {
     public const string FILE_NAME = "Store.db";
     public const string URL = "https://cdn.example/store/database.db";

@@ -11,6 +11,7 @@ using System.Text;
 using Common.Models.ConsumeModels;
 using ObravelExtentionMethods;
 using UnityEngine;
+using Common;
 
 // This class should only contain the information that actually gets saved
 [Serializable]
@@ -201,7 +202,7 @@ public class InvGameItem : IComparable
     {
         switch (baseItem.Quality)
         {
-            case QualityType.Common:
+            case QualityType.Normal:
                 label.color = new Color(254 / 255f, 160 / 255f, 26 / 255f);
                 label.color01 = new Color(255 / 255f, 249 / 255f, 225 / 255f);
                 return;

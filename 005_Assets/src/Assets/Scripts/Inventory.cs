@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Common.Helpers;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 // Defines base item information
 [Serializable]

@@ -86,6 +86,10 @@ public class Logger : Photon.MonoBehaviour
 		
 		WriteToFile(sb.ToString());
 	}
+
+	public static void i(string format, params object[] param) { Log.i(format, param); }
+	public static void w(string format, params object[] param) { Log.w(format, param); }
+	public static void e(string format, params object[] param) { Log.e(format, param); }
 	
 	#endregion
 	

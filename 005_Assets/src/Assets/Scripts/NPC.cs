@@ -1,5 +1,6 @@
 using Common.Types;
 using UnityEngine;
+using Common;
 
 
 public class NPC : MonoBehaviour
@@ -39,6 +40,7 @@ public class NPC : MonoBehaviour
         GuardAreanaHolder,
         ChooseDefendParty,
         ArenaDefenderList,
+        Main = None,
     }
 
     public NpcType npcType;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Common.Helpers;
 using Common.Types;
+using Common;
 
 public class NPCSignPanel : MonoBehaviour
 {

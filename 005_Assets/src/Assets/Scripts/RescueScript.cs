@@ -47,7 +47,7 @@ public class RescueScript : MonoBehaviour
         {
             if (!phrasePersonCorrect[talkerNumber[i]])
             {
-                dialog.AddPhrase(new Dialog.Phrase(talkerNumber[i], string.Format("NPC:{0}.Phrase{1}", propertyKey, i), 0.0f, new DialogAction[] {
+                dialog.AddPhrase(new Dialog2.Phrase(talkerNumber[i], string.Format("NPC:{0}.Phrase{1}", propertyKey, i), 0.0f, new DialogAction[] {
                     talkerNumber[i] == 0
                         ? Hero.Unit.PlaySoundAction("SpeechSFX")
                         : SoundEffects.PlaySoundAction("SpeechSFX", persons[talkerNumber[i]-1].GetComponent<SoundEffects>())

@@ -4,6 +4,7 @@ using UnityEngine;
 using Obravel.Storage;
 using Obravel.Common.Unity3d;
 using Obravel.Extentions.Unity3d;
+using Obravel.Extentions;
 using Obravel.Common;
 
 

@@ -5,6 +5,7 @@ using System.Linq;
 using Common.Models.StorageModels;
 using Common.Models.StorageModels.GridStorageItems;
 using Common.Types;
+using Items = Common.Types.Items;
 using Obravel.Extentions;
 using Obravel.Storage;
 
@@ -23,35 +24,35 @@ namespace Common.Helpers
         public static readonly Dictionary<HeroType, Dictionary<EquippedSlotType, BaseItemType>> DefaultHeroItemsDictionary = new Dictionary<HeroType, Dictionary<EquippedSlotType, BaseItemType>>
         {
             {
-                HeroType.Knight,
+                HeroType.SwordsMan,
                 new Dictionary<EquippedSlotType, BaseItemType>()
                 {
-                    { EquippedSlotType.Weapon, BaseItemType.KnightWeaponDefault },
-                    { EquippedSlotType.Armor, BaseItemType.KnightArmorDefault }
+                    { EquippedSlotType.Weapon, BaseItemType.RustySword },
+                    { EquippedSlotType.Armor, BaseItemType.FullArmor }
                 }
             },
             {
                 HeroType.Archer,
                 new Dictionary<EquippedSlotType, BaseItemType>()
                 {
-                    { EquippedSlotType.Weapon, BaseItemType.ArcherWeaponDefault },
-                    { EquippedSlotType.Armor, BaseItemType.ArcherArmorDefault }
+                    { EquippedSlotType.Weapon, BaseItemType.BrokenBow },
+                    { EquippedSlotType.Armor, BaseItemType.LightArmor }
                 }
             },
             {
-                HeroType.Assassin,
+                HeroType.AxeMan,
                 new Dictionary<EquippedSlotType, BaseItemType>()
                 {
-                    { EquippedSlotType.Weapon, BaseItemType.AssassinWeaponDefault },
-                    { EquippedSlotType.Armor, BaseItemType.AssassinArmorDefault }
+                    { EquippedSlotType.Weapon, BaseItemType.BluntAxe },
+                    { EquippedSlotType.Armor, BaseItemType.HeavyArmor }
                 }
             },
             {
                 HeroType.Mage,
                 new Dictionary<EquippedSlotType, BaseItemType>()
                 {
-                    { EquippedSlotType.Weapon, BaseItemType.MageWeaponDefault },
-                    { EquippedSlotType.Armor, BaseItemType.MageArmorDefault }
+                    { EquippedSlotType.Weapon, BaseItemType.OnlyDamage1 },
+                    { EquippedSlotType.Armor, BaseItemType.LightArmor }
                 }
             }
         };
@@ -127,7 +128,7 @@ namespace Common.Helpers
                 itemSellPrice *= l;
             }
 
-            if (quality == QualityType.Rare)
+            if (quality == QualityType.Exclusive)
             {
                 float r = isCraftable ? System.Math.Max((chanceLevel - 4) / 2f, 1) : 1;
                 itemSellPrice *= r;

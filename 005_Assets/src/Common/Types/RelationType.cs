@@ -7,5 +7,7 @@ namespace Common.Types
 		FbFriend = 2,
 		Block = 3,
 		Removed = 4,
+		LiveRequest = 5,
+		LiveRequestReversed = 6,
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Common.Types;
-using Debug = Obravel.Logger.Debug;
+using Debug = UnityEngine.Debug;
 
 public class EffectPositionHelper : MonoBehaviour 
 {

@@ -6,10 +6,11 @@ using UnityEngine;
 using MessageEvents;
 using ExitGames.Client.Photon;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Operations.CustomOperations;
 using Obravel.Common;
 using System.Linq;
+using Common;
 
 public delegate void NewsAndEventsChanged();
 
@@ -148,7 +149,7 @@ public class MessageService
     
 	public void UpdateNews()
 	{
-		GameEventListOp.SendRequest(NewsAndEventsLoaded, new GameEventListRequest(true, true, (byte)Language.CurrentLanguage()), OnGameEventListFail);
+		Operations.GameEventListOp.SendRequest(NewsAndEventsLoaded, new GameEventListRequest(true, true, (byte)Language.CurrentLanguage()), OnGameEventListFail);
 	}
     
 	private void OnGameEventListFail(short returnCode)
@@ -163,7 +164,7 @@ public class MessageService
 		{
 			Obravel.Logger.Log.i("Loading news and events, time diffrence: " + (eventsUpdateTime - CustomDate.Now));
 			
-			GameEventListOp.SendRequest(NewsAndEventsLoaded, new GameEventListRequest(true, true, (byte)Language.CurrentLanguage()), OnGameEventListFail);
+			Operations.GameEventListOp.SendRequest(NewsAndEventsLoaded, new GameEventListRequest(true, true, (byte)Language.CurrentLanguage()), OnGameEventListFail);
 			
 			AlertManager.ShowLoadingAlert(null, 30);
 			

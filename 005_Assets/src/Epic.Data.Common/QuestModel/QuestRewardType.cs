@@ -10,6 +10,8 @@ namespace Epic.Data.Common.QuestModel
         ManaPotion,
         Item,
         Teeth,
+        Attribute,
+        Skill,
     }
 
 }

@@ -7,5 +7,6 @@ namespace Epic.Data.Common.QuestModel
         Available,
         Completed,
         Rewarded,
+        None,
     }
 }

@@ -144,7 +144,7 @@ public class LevelDungeonGameManager : BaseGameManager
         
         if (!TutorialScroll.IsTutorialPassed(ScrollTutorials.DungeonDesert))
         {
-            UIManager.ShowTutorial("Tutorial:DungeonDesert.Title", "Tutorial:DungeonDesert.Text");
+            UIManager.ShowTutorial("Tutorial:DungeonDesert.Title", "Tutorial:DungeonDesert.Text", null);
             TutorialScroll.MarkTutorialPassed(ScrollTutorials.DungeonDesert);
         }
     }

@@ -3,6 +3,7 @@ using UnityEngine;
 using Obravel.Common;
 using Obravel.Logger;
 using Obravel.Operations;
+using Common;
 
 public class NetworkHero : BaseCharacter {
     const float lerpSpeed = 5;

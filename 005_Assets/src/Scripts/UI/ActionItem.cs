@@ -2,6 +2,7 @@ using UnityEngine;
 using Common.Types;
 using Obravel.Common;
 using Common.Helpers;
+using Common;
 
 public class ActionItem : MonoBehaviour {
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common.Types;
 using Epic.Data.Common.QuestModel;
+using Common;
 
 public class DailyBonus : MonoBehaviour
 {
@@ -95,7 +96,7 @@ public class DailyBonus : MonoBehaviour
         }
 
         AlertManager.ShowLoadingAlert();
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.REQUEST,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST,
                          "Complete quest {0}, type {1}, reward {2}.", AccountState.dailyBonusQuest.Id,
                          AccountState.dailyBonusQuest.Type.ToString(), AccountState.dailyBonusQuest.GetRewardStr());
         CustomNetwork.Operations.CompleteQuestOp.SendRequest(OnQuestCompleteHandler,
@@ -108,7 +109,7 @@ public class DailyBonus : MonoBehaviour
     private void OnQuestCompleteFail(short returnCode)
     {
         AlertManager.HideAlert();
-        Logger.WriteInfo(Obravel.Logger.LevelType.ERROR, Obravel.Logger.LogOperation.NONE,
+        Logger.WriteInfo(LevelType.ERROR, LogOperation.NONE,
                          "Failed to complete daily bonus quest. Code: {0}", returnCode);
         AlertManager.ShowAlertLang("Screens:Quests.CompleteFailed");
     }
@@ -127,7 +128,7 @@ public class DailyBonus : MonoBehaviour
         }
         icons[curDay].SetCheckedAnimated();
 
-        var items = Common.Operations.RequestAndResponse.ItemResponseData.DeserializeToGameItems(response.Items);
+        var items = ItemResponseData.DeserializeToGameItems(response.Items);
         AccountState.AddGeneratedItems(items);
         AccountState.isDailyBonusAvailable = false;
         UIManager.TheMainUI.UpdatePromotionButton();

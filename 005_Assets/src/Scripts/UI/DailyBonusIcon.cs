@@ -1,5 +1,6 @@
 using UnityEngine;
 using Epic.Data.Common.QuestModel;
+using Common;
 
 public class DailyBonusIcon : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using Common.Types;
 using ExitGames.Client.Photon;
 using Obravel.Common;
+using Common;
 
 public class PackageItem : MonoBehaviour
 {

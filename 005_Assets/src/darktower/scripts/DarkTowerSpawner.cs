@@ -7,6 +7,7 @@ using Obravel.Logger;
 using System.Collections.Generic;
 using System;
 using System.Collections;
+using Common;
 
 [RequireComponent(typeof(PhotonView))]
 public class DarkTowerSpawner : Photon.MonoBehaviour

@@ -7,7 +7,7 @@ namespace Obravel.Operations
     // Note: dont delete this attributes!
 
     [AttributeUsage(AttributeTargets.Property)]
-    public class ObjectDataMemberAttributeBase : Attribute
+    public class ObjectDataMemberAttributeBase : System.Attribute
     {
         public byte Code { get; set; }
 
@@ -34,7 +34,7 @@ namespace Obravel.Operations
 
                 foreach (var p in objType.GetProperties())
                 {
-                    if (Attribute.GetCustomAttribute(p, typeof(DataMemberAttribute)) is DataMemberAttribute attr)
+                    if (System.Attribute.GetCustomAttribute(p, typeof(DataMemberAttribute)) is DataMemberAttribute attr)
                         cachedProperties.Add(new CachedProperty { Attribute = attr, PropertyInfo = p });
                 }
 

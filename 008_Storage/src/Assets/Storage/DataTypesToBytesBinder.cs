@@ -131,7 +131,7 @@ namespace Obravel.Storage
             {
                 switch ((DataType)dataTypes[c].Type)
                 {
-                    case DataType.UByteArray:
+                    case DataType.ByteArray:
                         if (!((byte[])oldObjects[c]).SequenceEqual((byte[])newObjects[c])) return true;
                         break;
                     case DataType.ShortArray:

@@ -54,7 +54,7 @@ namespace Obravel.Storage
             {
                 Log.e("Storage version not set.");
             }
-            if(Log.ShouldLog())Log.d("Storage Get: {0}, version = {1}", key.ToStringFull(), Version);
+            if(Log.ShouldLog(LogLevel.Debug))Log.d("Storage Get: {0}, version = {1}", key.ToStringFull(), Version);
             BaseStorageItem item;
             if (InstanceCache.TryGetInstance(key, Version, out item))
             {

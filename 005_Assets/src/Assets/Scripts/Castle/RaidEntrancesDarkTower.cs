@@ -10,6 +10,7 @@ using Common.Utils;
 using Obravel.Logger;
 using Obravel.Extentions;
 using Obravel.Storage;
+using Common;
 
 public class RaidEntrancesDarkTower : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using Common.Api.Calls;
 using Common.Types;
 using UnityEngine;
 using Common.Helpers;
+using Common;
 
 public class LevelUpEffectManager : MonoBehaviour
 {

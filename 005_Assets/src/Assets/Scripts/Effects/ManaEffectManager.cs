@@ -1,5 +1,6 @@
 using UnityEngine;
 using Common.Managers;
+using Common;
 
 public class ManaEffectManager : MonoBehaviour
 {

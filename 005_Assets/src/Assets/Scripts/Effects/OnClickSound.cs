@@ -17,7 +17,8 @@ public class OnClickSound : MonoBehaviour
 		Crystal,
 		WeaponIn,
 		WeaponOut,
-		Coins
+		Coins,
+		Gold = Coins
 	}
 
 	public SoundType sound = SoundType.Click;

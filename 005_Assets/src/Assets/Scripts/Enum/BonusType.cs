@@ -3,5 +3,7 @@ public enum BonusType
 	Daily = 0,
 	Offline,
 	Gift,
-	TavernHire
+	TavernHire,
+	FreeGift,
+	WeekGift
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public static class EnumExtensions
 {
@@ -208,7 +209,7 @@ public static class EnumExtensions
 
     public static LevelProgressType Location(this NpcType type)
     {
-        return (int)type > (int)NpcType.WeaponUpgrade ? LevelProgressType.City : LevelProgressType.Home;
+        return (int)type > (int)NpcType.WeaponUpgrade ? LevelProgressType.Castle : LevelProgressType.Home;
     }
 
     // Elements
@@ -296,32 +297,32 @@ public static class EnumExtensions
 
 	public static bool IsFunScroll(this BaseItemType val)
 	{
-        return val >= BaseItemType.GoodjobScroll && val <= BaseItemType.CraftScroll;
+        return val >= BaseItemType.FireworkFunScroll && val <= BaseItemType.FireFartFunScroll;
 	}
 
     public static bool IsGoldPromoPack(this ResourcesShopItemType val)
 	{
-        return val >= ResourcesShopItemType.GoldPromoPack0 && val <= ResourcesShopItemType.GoldPromoPack4;
+        return val >= ResourcesShopItemType.GoldRush && val <= ResourcesShopItemType.GoldFever;
 	}
 
     public static bool IsCrystalPromoPack(this ResourcesShopItemType val)
 	{
-        return val >= ResourcesShopItemType.CrystalPromoPack0 && val <= ResourcesShopItemType.CrystalPromoPack4;
+        return val >= ResourcesShopItemType.CrystalMess && val <= ResourcesShopItemType.CrystalPower;
 	}
 
     public static bool IsPotionPromoPack(this ResourcesShopItemType val)
 	{
-        return val >= ResourcesShopItemType.PotionPromoPack0 && val <= ResourcesShopItemType.PotionPromoPack4;
+        return val >= ResourcesShopItemType.PotionsThirst && val <= ResourcesShopItemType.AlchemistsWonder;
 	}
 
 	public static bool IsGoldPack(this ResourcesShopItemType val)
 	{
-        return val >= ResourcesShopItemType.GoldPack0 && val <= ResourcesShopItemType.GoldPack5;
+        return val >= ResourcesShopItemType.StackOfGold && val <= ResourcesShopItemType.ZeppelinOfGold;
 	}
 
     public static bool IsCrystalPack(this ResourcesShopItemType val)
 	{
-        return val >= ResourcesShopItemType.CrystalPack0 && val <= ResourcesShopItemType.CrystalPack5;
+        return val >= ResourcesShopItemType.StackOfCrystals && val <= ResourcesShopItemType.ZeppelinOfCrystals;
 	}
 
     // Achievements
@@ -560,7 +561,7 @@ public static class EnumExtensions
     }
 
     // Level
-    public static DungeonType DungeonTypeFromLevelName(string stringId)
+    public static DungeonType DungeonTypeFromLevelName(this string stringId)
     {
         switch (stringId)
         {

@@ -5,6 +5,7 @@ using Common.Helpers;
 using Common.Types;
 using Obravel.Logger;
 using UnityEngine;
+using Common;
 
 public class UIFightRevive : MonoBehaviour
 {

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using Radical.AstarPathfindingProject.GridGraphs;
 using Radical.AstarPathfindingProject.Path;
 using Com.Ericmagnuson.Unity;
+using Common;
 
 public class HeroUIStats : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Common.Types;
 using UnityEngine;
 using Obravel.Logger;
+using Common;
 
 public class ScrollMagic
 {
@@ -97,7 +98,7 @@ public class ScrollMagic
 
             #region AntiMobScorpScroll
             case BaseItemType.AntiMobScorpScroll:
-                AntiMob(unit, new List<MobType> { MobType.Scorp }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
+                AntiMob(unit, new List<MobType> { MobType.Scorpion }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
                 break;
             #endregion
 
@@ -115,32 +116,32 @@ public class ScrollMagic
 
             #region AntimobTreewalkerScroll
             case BaseItemType.AntiMobTreewalkerScroll:
-                AntiMob(unit, new List<MobType> { MobType.Treewalker }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
+                AntiMob(unit, new List<MobType> { MobType.TreeWalker }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
                 break;
             #endregion
                 
             #region AntiBossOgreScroll
             case BaseItemType.AntiBossOgreScroll:
-                AntiMob(unit, new List<MobType> { MobType.OgreRageBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
+                AntiMob(unit, new List<MobType> { MobType.OgreBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
 
                 break;
             #endregion
 
             #region AntiBossBearScroll
             case BaseItemType.AntiBossBearScroll:
-                AntiMob(unit, new List<MobType> { MobType.DireBearBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
+                AntiMob(unit, new List<MobType> { MobType.Bear }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
                 break;
             #endregion 
 
             #region AntiBossScorpScroll
             case BaseItemType.AntiBossScorpScroll:
-                AntiMob(unit, new List<MobType> { MobType.ScorpBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
+                AntiMob(unit, new List<MobType> { MobType.ScorpionBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
                 break;
             #endregion
 
             #region AntiBossMongolScroll
             case BaseItemType.AntiBossMongolScroll:
-                AntiMob(unit, new List<MobType> { MobType.MongolBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
+                AntiMob(unit, new List<MobType> { MobType.OgreMongolBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
                 break;
             #endregion
 
@@ -152,25 +153,25 @@ public class ScrollMagic
 
             #region AntiBossMageScroll
             case BaseItemType.AntiBossMageScroll:
-                AntiMob(unit, new List<MobType> { MobType.MageBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
+                AntiMob(unit, new List<MobType> { MobType.ArchmageBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
                 break;
             #endregion
 
             #region AntiMobWinterBearScroll
             case BaseItemType.AntiMobWinterBearScroll:
-                AntiMob(unit, new List<MobType> { MobType.WinterBear }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
+                AntiMob(unit, new List<MobType> { MobType.BearWinter }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
                 break;
             #endregion
 
             #region AntiMobWinterGolemScroll
             case BaseItemType.AntiMobWinterGolemScroll:
-                AntiMob(unit, new List<MobType> { MobType.SnowGolem }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
+                AntiMob(unit, new List<MobType> { MobType.GolemWinter }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntimobFx");
                 break;
             #endregion
 
             #region AntiBossMammothScroll
             case BaseItemType.AntiBossMammothScroll:
-                AntiMob(unit, new List<MobType> { MobType.Mammoth }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
+                AntiMob(unit, new List<MobType> { MobType.MammothBoss }, 1.0f, 0.5f, 30, new StatsBonus(0.0f, 0, 0, 0, 100000), "BuffAntiBossFx");
                 break;
             #endregion
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using GameAnalyticsSDK;
 using Common.Types;
+using Common;
 
 public class Hero : BaseCharacter {
 

@@ -35,6 +35,11 @@ public interface HeroView
     byte GetSkillLevel(int skillId);
 
     /// <summary>
+    /// Gets the place of a buddy in the hero's party (-1: not in it)
+    /// </summary>
+    int GetBuddyIndex(long id);
+
+    /// <summary>
     /// Gets hero owner AccountID directly or from PartyView
     /// </summary>
     long AccountId { get; }

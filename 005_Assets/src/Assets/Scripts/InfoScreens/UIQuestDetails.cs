@@ -1,9 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Operations.CustomOperations;
 using Epic.Data.Common.QuestModel;
+using Common;
 
 public class UIQuestDetails : MonoBehaviour 
 {
@@ -127,7 +128,7 @@ public class UIQuestDetails : MonoBehaviour
 
         if (quest.IsLocal)
         {
-            Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.REQUEST,
+            Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST,
                 "Accept local quest {0}.", quest.Type);
 
             LocalQuestsBase.Accept((quest as LocalQuest).LocalId, OnQuestAcceptLocal);
@@ -135,10 +136,10 @@ public class UIQuestDetails : MonoBehaviour
         else
         {
             Statistics.AddFlurryEvent("Quest", new object[] { "QuestType", quest.Type, "Accepted", true, "Completed", false, "Canceled", false });
-            Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.REQUEST, 
+            Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST, 
                 "Accept quest {0}, type {1}, reward {2}.", quest.Id, quest.Type.ToString(), quest.GetRewardStr());
 
-            AcceptQuestOp.SendRequest(OnQuestAcceptHandler, new AcceptQuestRequest(quest.Id), OnQuestAcceptFail);
+            Operations.AcceptQuestOp.SendRequest(OnQuestAcceptHandler, new AcceptQuestRequest(quest.Id), OnQuestAcceptFail);
         }
 	}
     
@@ -146,7 +147,7 @@ public class UIQuestDetails : MonoBehaviour
     {
         AlertManager.HideAlert();
 
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Accept quest {0}, type {1}, reward {2}.", quest.Id, quest.Type.ToString(), quest.GetRewardStr());
         AlertManager.ShowAlertLang("Screens:Alert.QuestDetails.QuestAccepted");
         OnQuestUpdate();
@@ -155,7 +156,7 @@ public class UIQuestDetails : MonoBehaviour
     private void OnQuestAcceptFail(short returnCode)
     {
         AlertManager.HideAlert();
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Accept quest failed. Code {0}", returnCode);
         AlertManager.ShowAlertLang("Screens:Quests.AcceptFailed");
     }
@@ -163,7 +164,7 @@ public class UIQuestDetails : MonoBehaviour
     private void OnQuestAcceptHandler(AcceptQuestResponse response)
     {
         AlertManager.HideAlert();
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Accept quest {0}, type {1}, reward {2}.", quest.Id, quest.Type.ToString(), quest.GetRewardStr());
         AlertManager.ShowAlertLang("Screens:Alert.QuestDetails.QuestAccepted");
         OnQuestUpdate();
@@ -176,7 +177,7 @@ public class UIQuestDetails : MonoBehaviour
 
     void OnCompleteQuest(List<InvGameItem> obj)
     {
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Complete quest {0}, type {1}, reward {2}.", quest.Id, quest.Type.ToString(), quest.GetRewardStr());
 
         UpdateRewardItem(obj ?? quest.GetRewardItems());
@@ -223,7 +224,7 @@ public class UIQuestDetails : MonoBehaviour
         AlertManager.ShowLoadingAlert(null);
         if (quest.IsLocal)
         {
-            Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.REQUEST,
+            Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST,
                 "Refuse local quest {0}.", quest.Type);
 
             LocalQuestsBase.Refuse((quest as LocalQuest).LocalId, OnQuestCancelLocal);
@@ -231,14 +232,14 @@ public class UIQuestDetails : MonoBehaviour
         else
         {
             Statistics.AddFlurryEvent("Quest", new object[] { "QuestType", quest.Type, "Accepted", false, "Completed", false, "Canceled", true });
-            CancelQuestOp.SendRequest(OnQuestCancelHandler, new CancelQuestRequest(quest.Id), OnCancelQuestFail);
+            Operations.CancelQuestOp.SendRequest(OnQuestCancelHandler, new CancelQuestRequest(quest.Id), OnCancelQuestFail);
         }
     }
 
     private void OnQuestCancelLocal()
     {
         AlertManager.HideAlert();
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Refuse quest {0} with type {1}.", quest.Id, quest.Type.ToString());
         QuestRouter.Instance.HideRoute(quest);
     }
@@ -246,7 +247,7 @@ public class UIQuestDetails : MonoBehaviour
     private void OnCancelQuestFail(short returnCode)
     {
         AlertManager.HideAlert();
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Refuse quest failed. Code {0}, message {1}.", returnCode);
 
         AlertManager.ShowAlertLang("Screens:Quests.CancelFailed");
@@ -256,7 +257,7 @@ public class UIQuestDetails : MonoBehaviour
     {
         AlertManager.HideAlert();
 
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Operations.Common.LogOperation.RESPONSE,
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
             "Refuse quest {0} with type {1}.", quest.Id, quest.Type.ToString());
         QuestRouter.Instance.HideRoute(quest);
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common.Types;
 using System;
+using Common;
 
 public class LangItem : MonoBehaviour 
 {

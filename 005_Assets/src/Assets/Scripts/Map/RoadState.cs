@@ -14,5 +14,9 @@ public enum RoadState : int
     /// <summary>
     /// Road currently is closed but will be opened on level UP
     /// </summary>
-    Closed
+    Closed,
+
+    Virgin = Undefined,
+
+    Normal = Undefined
 }

@@ -2,5 +2,7 @@ public enum MysteryChestType
 {
     Crystal,
     Gold,
-    Legendary
+    Legendary,
+    Gear,
+    Regear
 }

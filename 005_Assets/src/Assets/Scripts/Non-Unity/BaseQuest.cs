@@ -1,3 +1,4 @@
+using Common;
 namespace Epic.Data.Common.QuestModel
 {
     using System;

@@ -2,5 +2,7 @@ public enum RealMoneyPurchase
 {
 	GoldPurchase,
 	CrystalsPurchase,
-	PromotionPurchase
+	PromotionPurchase,
+	Gold = GoldPurchase,
+	Crystals = CrystalsPurchase
 }

@@ -143,25 +143,25 @@ public class CraftTutorialScript : MonoBehaviour
 				Hero.Unit.gameObject, 
 				smithNPC.GetComponentInChildren<NPCSignPanel>().DialogPanel.gameObject
 			},
-			new Dialog.Phrase[]
+			new Dialog2.Phrase[]
 			{
-				new Dialog.Phrase(0, "NPC:Craft.Tutorial.0", 0, new DialogAction[]
+				new Dialog2.Phrase(0, "NPC:Craft.Tutorial.0", 0, new DialogAction[]
 				{
 					Hero.Unit.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(1, "NPC:Craft.Tutorial.1", 0, new DialogAction[]
+				new Dialog2.Phrase(1, "NPC:Craft.Tutorial.1", 0, new DialogAction[]
 				{
 					smithNPC.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(1, "NPC:Craft.Tutorial.2", 0),
+				new Dialog2.Phrase(1, "NPC:Craft.Tutorial.2", 0),
 				
-				new Dialog.Phrase(0, "NPC:Craft.Tutorial.3", 0),
+				new Dialog2.Phrase(0, "NPC:Craft.Tutorial.3", 0),
 				
-				new Dialog.Phrase(0, "NPC:Craft.Tutorial.4", 0),
+				new Dialog2.Phrase(0, "NPC:Craft.Tutorial.4", 0),
 
-				new Dialog.Phrase(1, "NPC:Craft.Tutorial.5", 0),
+				new Dialog2.Phrase(1, "NPC:Craft.Tutorial.5", 0),
 			})
 		);
 		

@@ -62,7 +62,7 @@ public class ForestTutorialScript : MonoBehaviour
 			AddPhrase(0, "NPC:ForestTutorial.Dialog.Phrase2", 0).
 			AddPhrase(0, "NPC:ForestTutorial.Dialog.Phrase3", 0).
 			AddPhrase(0, "NPC:ForestTutorial.Dialog.Phrase4", 0).
-			AddPhrase(new Dialog.Phrase(1, "NPC:ForestTutorial.Dialog.Phrase5", 0, new DialogAction[]
+			AddPhrase(new Dialog2.Phrase(1, "NPC:ForestTutorial.Dialog.Phrase5", 0, new DialogAction[]
 			                            {
 				otherTalkerSpeechSFX
 			})).

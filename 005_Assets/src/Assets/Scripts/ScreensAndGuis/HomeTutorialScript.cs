@@ -190,30 +190,30 @@ public class HomeTutorialScript : MonoBehaviour
 				mage.GetComponentInChildren<NPCSignPanel>().DialogPanel.gameObject, 
 				Hero.party[0].gameObject
 			},
-			new Dialog.Phrase[]
+			new Dialog2.Phrase[]
 			{
-				new Dialog.Phrase(0, "NPC:Home.Tutorial.Arrival.0", 0, new DialogAction[]
+				new Dialog2.Phrase(0, "NPC:Home.Tutorial.Arrival.0", 0, new DialogAction[]
 				{
 					Hero.Unit.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(1, "NPC:Home.Tutorial.Arrival.1", 0, new DialogAction[]
+				new Dialog2.Phrase(1, "NPC:Home.Tutorial.Arrival.1", 0, new DialogAction[]
 				{
 					mage.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(0, "NPC:Home.Tutorial.Arrival.2", 0),
+				new Dialog2.Phrase(0, "NPC:Home.Tutorial.Arrival.2", 0),
 				
-				new Dialog.Phrase(1, "NPC:Home.Tutorial.Arrival.3", 0),
+				new Dialog2.Phrase(1, "NPC:Home.Tutorial.Arrival.3", 0),
 				
-				new Dialog.Phrase(2, "NPC:Home.Tutorial.Arrival.4", 0, new DialogAction[]
+				new Dialog2.Phrase(2, "NPC:Home.Tutorial.Arrival.4", 0, new DialogAction[]
 				{
 					Hero.party[0].unit.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(1, "NPC:Home.Tutorial.Arrival.5", 0),
+				new Dialog2.Phrase(1, "NPC:Home.Tutorial.Arrival.5", 0),
 
-				new Dialog.Phrase(1, "NPC:Home.Tutorial.Arrival.6", 0)
+				new Dialog2.Phrase(1, "NPC:Home.Tutorial.Arrival.6", 0)
 			})
 		);
 		
@@ -222,9 +222,9 @@ public class HomeTutorialScript : MonoBehaviour
 			{
 				scrollSaler.GetComponentInChildren<NPCSignPanel>().DialogPanel.gameObject
 			},
-			new Dialog.Phrase[]
+			new Dialog2.Phrase[]
 			{
-				new Dialog.Phrase(0, "NPC:Home.Tutorial.MerchantThanks.0", 0, new DialogAction[]
+				new Dialog2.Phrase(0, "NPC:Home.Tutorial.MerchantThanks.0", 0, new DialogAction[]
 				{
 					scrollSaler.PlaySoundAction("SpeechSFX")
 				})
@@ -238,19 +238,19 @@ public class HomeTutorialScript : MonoBehaviour
 				Hero.party[0].gameObject,
 				Hero.party[1].gameObject
 			},
-			new Dialog.Phrase[]
+			new Dialog2.Phrase[]
 			{
-				new Dialog.Phrase(0, "NPC:Home.Tutorial.UsingScroll.0", 0, new DialogAction[]
+				new Dialog2.Phrase(0, "NPC:Home.Tutorial.UsingScroll.0", 0, new DialogAction[]
 				{
 					Hero.Unit.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(1, "NPC:Home.Tutorial.UsingScroll.1", 0, new DialogAction[]
+				new Dialog2.Phrase(1, "NPC:Home.Tutorial.UsingScroll.1", 0, new DialogAction[]
 				{
 					Hero.party[0].unit.PlaySoundAction("SpeechSFX")
 				}),
 				
-				new Dialog.Phrase(2, "NPC:Home.Tutorial.UsingScroll.2", 0, new DialogAction[]
+				new Dialog2.Phrase(2, "NPC:Home.Tutorial.UsingScroll.2", 0, new DialogAction[]
 				{
 					Hero.party[1].unit.PlaySoundAction("SpeechSFX")
 				})

@@ -6,6 +6,7 @@ using Common.Helpers;
 using Common.Quests;
 using Common.TableData;
 using Common.Operations.RequestAndResponse;
+using Common;
 
 public class MainUI : MonoBehaviour
 {

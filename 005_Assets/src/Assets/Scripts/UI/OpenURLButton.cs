@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 public class OpenURLButton : MonoBehaviour
 {
     public string url = "http://publisher.example/news.php?m=policy";

@@ -89,6 +89,14 @@ public class PopUpController : MonoBehaviour
         return popUp;
     }
 
+    // checkActive: the same popup already open is not opened again
+    public static GameObject OpenPopUp(Popups CurrentPopUp, bool checkActive, string permissionLayer)
+    {
+        if (checkActive && currPopUp == CurrentPopUp && popUp != null && popUp.activeSelf)
+            return null;
+        return OpenPopUp(CurrentPopUp, false, permissionLayer);
+    }
+
     public static bool ClosePopUp(bool immediate = false)
     {
         if (currPopUp != Popups.None)

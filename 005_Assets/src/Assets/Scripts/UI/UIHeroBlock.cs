@@ -1,5 +1,6 @@
 using UnityEngine;
 using Common.Types;
+using Common;
 
 public class UIHeroBlock : MonoBehaviour 
 {

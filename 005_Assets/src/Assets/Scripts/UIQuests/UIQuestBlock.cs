@@ -1,6 +1,7 @@
 using UnityEngine;
 using Epic.Data.Common.QuestModel;
 using Epic.Data.Common.Utils;
+using Common;
 
 public class UIQuestBlock : MonoBehaviour
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Common;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using UnityEngine;
 using Obravel.Storage.Unity3d;
 using Obravel.Logger;
@@ -348,7 +348,7 @@ public class PartyScreen : UIScreen
 
     public void OnBuyConfirm()
     {
-        BuyHeroForPartyOp.SendRequest(OnBuyHeroForParty,
+        Operations.BuyHeroForPartyOp.SendRequest(OnBuyHeroForParty,
             new BuyHeroForPartyRequest(
                 Hero.party[index].heroView.Id,
                 currItem.hero.Id,
@@ -398,7 +398,7 @@ public class PartyScreen : UIScreen
     public void BuddyButtonClicked()
     {
         AlertManager.ShowLoadingAlert();
-        HeroesForPartyOp.SendRequest(OnHeroForParty, new HeroesForPartyRequest(false), OnHeroForPartyFail);
+        Operations.HeroesForPartyOp.SendRequest(OnHeroForParty, new HeroesForPartyRequest(false), OnHeroForPartyFail);
     }
 
     public void InviteButtonClicked()
@@ -437,7 +437,7 @@ public class PartyScreen : UIScreen
         {
             filterFriends = true;
             AlertManager.ShowLoadingAlert();
-            HeroesForPartyOp.SendRequest(OnHeroForParty, new HeroesForPartyRequest(false), OnHeroForPartyFail);
+            Operations.HeroesForPartyOp.SendRequest(OnHeroForParty, new HeroesForPartyRequest(false), OnHeroForPartyFail);
         }
         else
         {
@@ -455,7 +455,7 @@ public class PartyScreen : UIScreen
         if (error != null)
             return;
 
-        UpdateSocialFriendsOp.SendRequest(OnUpdateFriends, new UpdateSocialFriendsRequest(friendsInGame.ToArray()), OnUpdateFriendsFail);
+        Operations.UpdateSocialFriendsOp.SendRequest(OnUpdateFriends, new UpdateSocialFriendsRequest(friendsInGame.ToArray()), OnUpdateFriendsFail);
     }
 
     private void OnUpdateFriendsFail(short returnCode)

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Obravel.Logger;
+using Common;
 
 public class TavernScreen : UIScreen
 {

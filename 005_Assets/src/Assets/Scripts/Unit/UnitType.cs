@@ -66,5 +66,10 @@ public enum UnitType
     /// <summary>
     /// The pilon.
     /// </summary>
-    Pilon
+    Pilon,
+
+    /// <summary>
+    /// The player's side (heroes and their party)
+    /// </summary>
+    Party = Hero
 }

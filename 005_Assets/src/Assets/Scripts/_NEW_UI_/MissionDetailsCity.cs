@@ -3,6 +3,7 @@ using Com.Ericmagnuson.Unity;
 using Common.Types;
 using Obravel.Logger;
 using PelviMex.Xbox;
+using Common;
 
 public class MissionDetailsCity : BaseMissionDetails
 {

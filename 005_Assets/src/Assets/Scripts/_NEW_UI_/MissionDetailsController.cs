@@ -7,6 +7,7 @@ using Com.Ericmagnuson.Unity;
 using Obravel.Logger;
 using PelviMex.Xbox;
 using Obravel;
+using Common;
 
 public class MissionDetailsController : BaseMissionDetails
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Com.Ericmagnuson.Unity;
 using Common.Types;
+using Common;
 
 public class MissionDetailsDungeon : BaseMissionDetails 
 {

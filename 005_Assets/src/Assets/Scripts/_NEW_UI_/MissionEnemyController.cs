@@ -1,6 +1,7 @@
 using UnityEngine;
 using Common.Types;
 using Obravel.Logger;
+using Common;
 
 public class MissionEnemyController : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using UnityEngine;
 using Obravel.Operations.CustomOperations;
 public class BagItem : MonoBehaviour 
@@ -55,7 +55,7 @@ public class BagItem : MonoBehaviour
             Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST, "Use item {0}. This single player mission {1}.", scroll.uid, AccountState.isSinglePlayer);
             if (AccountState.isOnline)
             {
-                UseItemOp.SendRequest(OnUseItem, new UseItemRequest(scroll.uid), OnUseItemFail);
+                Operations.UseItemOp.SendRequest(OnUseItem, new UseItemRequest(scroll.uid), OnUseItemFail);
             }
             else
             {

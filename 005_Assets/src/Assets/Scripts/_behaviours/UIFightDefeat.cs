@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Obravel.Logger;
 using Log = Obravel.Logger.Log;
+using Common;
 
 public class UIFightDefeat : BaseFightResult 
 {

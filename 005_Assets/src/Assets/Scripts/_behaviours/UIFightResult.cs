@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using Common.Helpers;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Facebook;
 using UnityEngine;
 using Obravel.ByteParser;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
+using Common;
 
 public class UIFightResult : BaseFightResult
 {
@@ -211,7 +212,7 @@ public class UIFightResult : BaseFightResult
             Log.i("Network state after shared: {0}.", PhotonNetwork.connectionStateDetailed);
             if (PhotonNetwork.connectionStateDetailed == PeerState.Joined)
             {
-                SocialShareOp.SendRequest(OnGetShareBonus, new SocialShareRequest(), OnSocialShareFail);
+                Operations.SocialShareOp.SendRequest(OnGetShareBonus, new SocialShareRequest(), OnSocialShareFail);
             }
             else
             {

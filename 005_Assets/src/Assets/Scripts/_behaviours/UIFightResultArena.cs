@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Obravel.Logger;
+using Common;
 
 public class UIFightResultArena : BaseFightResult
 {

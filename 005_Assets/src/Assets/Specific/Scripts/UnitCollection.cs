@@ -91,7 +91,7 @@ public static class UnitCollection
     {
         List<BaseUnit> ownInRange = new List<BaseUnit>();
 
-        if(unit.type == UnitType.Hero)
+        if(unit.type != UnitType.Hero)
         {
             foreach(BaseUnit tempUnit in GetUnitByType(UnitType.Pilon))
             {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Common;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 
 public class InfinityTowerGameManager : BaseGameManager
 {
@@ -27,7 +27,7 @@ public class InfinityTowerGameManager : BaseGameManager
         Statistics.AddFinishLevelEvent(MissionType.InfiniteTower, currentFloor, LevelProgress.IsWin, LevelProgress.TimePlay);
 		LevelProgress.WriteInfo(" InfinityTower ");
 		
-        FinishTowerLevelOp.SendRequest(
+        Operations.FinishTowerLevelOp.SendRequest(
             OnFinishResponse, 
             new FinishTowerLevelRequest(
                 InfinityTowerGameManager.currentFloor, 
@@ -76,7 +76,7 @@ public class InfinityTowerGameManager : BaseGameManager
     public void OnHomeStart()
     {
         AlertManager.ShowLoadingAlert(null, 30);
-        EnterTheTowerOp.SendRequest(OnTowerEnterResponse, new EnterTheTowerRequest(false), OnEnterTheTowerFail);
+        Operations.EnterTheTowerOp.SendRequest(OnTowerEnterResponse, new EnterTheTowerRequest(false), OnEnterTheTowerFail);
     }
     
     private void OnEnterTheTowerFail(short returnCode)
@@ -87,7 +87,7 @@ public class InfinityTowerGameManager : BaseGameManager
 
         if (returnCode != 0)
         {
-            Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.RESPONSE, "Enter the tower failed {0}.", returnCode);
+            Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Enter the tower failed {0}.", returnCode);
 
             AlertManager.ShowAlert(Language.Get("Errors:InfiniteTowerEnter.Title"), Language.GetFormatted("Errors:InfiniteTowerEnter.Message", returnCode), () => SceneLoader.LoadScene("HomeScene", true), OnClickSound.SoundType.Click);
         }
@@ -99,7 +99,7 @@ public class InfinityTowerGameManager : BaseGameManager
         
         SceneLoader.HideIfLoadingComplete();
 
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.RESPONSE, "Enter the tower");
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Enter the tower");
 
         currentFloor = (short)(maxFloor + 1);
 
@@ -123,7 +123,7 @@ public class InfinityTowerGameManager : BaseGameManager
 	{
 		base.ReviveParty(freeRevive);
 		
-        ReviveOp.SendRequest(OnReviveResponse, new ReviveRequest((byte)(LevelProgress.ReviveCount - 1)), OnReviveFail);
+        Operations.ReviveOp.SendRequest(OnReviveResponse, new ReviveRequest((byte)(LevelProgress.ReviveCount - 1)), OnReviveFail);
 		
 		timeOutEffect.EndEffect();
 		blinkEffectStart = false;
@@ -137,12 +137,12 @@ public class InfinityTowerGameManager : BaseGameManager
 	
     private void OnReviveFail(short returnCode)
     {
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.RESPONSE, "Sync revive failed with code {0}", returnCode);
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Sync revive failed with code {0}", returnCode);
     }
 
     private void OnReviveResponse(ReviveResponse response)
     {
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.RESPONSE, "Sync revive success");
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Sync revive success");
     }
 	
 	bool updateTime;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common;
 using Common.Types;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -82,7 +82,7 @@ public class UIDungeon : MonoBehaviour
             DelegateButton.ButtonAction yes = delegate
             {
                 AlertManager.HideAlert();
-                UnlockTheDungeonOp.SendRequest(OnDungeonUnlockResponse, new Common.Operations.RequestAndResponse.UnlockTheDungeonRequest((byte)LevelDungeonGameManager.CurrentType), OnDungeonUnlockFail);
+                Operations.UnlockTheDungeonOp.SendRequest(OnDungeonUnlockResponse, new Common.Operations.RequestAndResponse.UnlockTheDungeonRequest((byte)LevelDungeonGameManager.CurrentType), OnDungeonUnlockFail);
             };
 
             DelegateButton.ButtonAction no = delegate
@@ -112,7 +112,7 @@ public class UIDungeon : MonoBehaviour
         
         SceneLoader.HideIfLoadingComplete();
 
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.RESPONSE, "Unlock the dungeon failed {0}.", returnCode);
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Unlock the dungeon failed {0}.", returnCode);
 
         AlertManager.ShowAlert(Language.Get("Errors:DungeonUnlock.Title"), Language.GetFormatted("Errors:DungeonUnlock.Message", returnCode), ()=> SceneLoader.LoadScene("HomeScene", true), OnClickSound.SoundType.Click);
     }
@@ -128,7 +128,7 @@ public class UIDungeon : MonoBehaviour
         
         SceneLoader.HideIfLoadingComplete();
 
-        Logger.WriteInfo(Obravel.Logger.LevelType.ACTION, Obravel.Logger.LogOperation.RESPONSE, "Unlock the dungeon");
+        Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Unlock the dungeon");
         LevelDungeonGameManager.Progress = Common.Helpers.DungeonLevelHelper.GetDungeonInfo(response.DungeonInfo);
 
         ShowUnlockElements(false);

@@ -4,7 +4,7 @@ using Common.Types;
 
 using Common.Operations.RequestAndResponse;
 
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common;
 using Obravel.Common;
 
@@ -189,6 +189,6 @@ public class UIInfinityTowerStart : MonoBehaviour
         details.gameObject.GetComponent<UIAnchor>().relativeOffset += new Vector2(0, 0.06f);
 
         details.parentPopup = Popups.InfiniteTowerStart;
-        details.Open(eventData);
+        details.Open(new object[] { eventData });
     }
 }

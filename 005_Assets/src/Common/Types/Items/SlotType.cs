@@ -1,4 +1,4 @@
-namespace Common.Types.Items
+namespace Common.Types
 {        
     public enum SlotType
     {
@@ -12,5 +12,6 @@ namespace Common.Types.Items
 		GemChest	= 7,
 		GearChest	= 8,
 		GeneralChest= 9,
+		HealthPotion= 10,
     }
 }

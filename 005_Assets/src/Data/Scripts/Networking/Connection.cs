@@ -6,7 +6,7 @@ using Common.Helpers;
 using Common.Operations;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using DataStructureLibrary;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -14,6 +14,7 @@ using GameAnalyticsSDK;
 using Obravel.Common;
 using Obravel.Operations.CustomOperations;
 using Obravel.Storage;
+using Common;
 
 public class Connection : Photon.MonoBehaviour
 {
@@ -231,7 +232,7 @@ public class Connection : Photon.MonoBehaviour
         }
     }
 
-    public void Disconnect(Action onDisconnect)
+    public void Disconnect(Action onDisconnect = null)
     {
         if(AccountState.CurrentHero != null)
         {
@@ -356,7 +357,7 @@ public class Connection : Photon.MonoBehaviour
     {
         if (_needSyncUserInfoData == true)
         {
-            UserInfoOp.SendRequest(OnUserInfoHandler, new UserInfoRequest(string.Empty, (byte)Language.CurrentLanguage(), (byte)AccountState.CurrentPlatform, AccountState.GetDeviceID, string.Empty), OnResponseFail);
+            Operations.UserInfoOp.SendRequest(OnUserInfoHandler, new UserInfoRequest(string.Empty, (byte)Language.CurrentLanguage(), (byte)AccountState.CurrentPlatform, AccountState.GetDeviceID, string.Empty), OnResponseFail);
         }
 
         return _needSyncUserInfoData;
@@ -365,7 +366,7 @@ public class Connection : Photon.MonoBehaviour
     void JointTocastleRecommenderRoom()
     {
         Logger.i("[CON]  JointTocastleRecommenderRoom");
-        GetRecommendedCastleOp.SendRequest(OnGetCastleRoom, new GetRecommendedCastleRequest(), OnGetCastleRoomFail);
+        Operations.GetRecommendedCastleOp.SendRequest(OnGetCastleRoom, new GetRecommendedCastleRequest(), OnGetCastleRoomFail);
     }
 
     void OnGetCastleRoomFail(short returnCode)
@@ -689,7 +690,7 @@ public class Connection : Photon.MonoBehaviour
     {
         if (AccountState.LocalSettings.IsUserChanged || !AccountState.Progress.RecievedFirstSyncFromServer)
         {
-            GetClientDataOp.SendRequest(OnClientData, new ClientDataRequest(LocalData.Instance.ToBinaryData(), LocalData.Instance.GetHashCode()), OnResponseFail);
+            Operations.GetClientDataOp.SendRequest(OnClientData, new ClientDataRequest(LocalData.Instance.ToBinaryData(), LocalData.Instance.GetHashCode()), OnResponseFail);
             Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST, 
                 "Requesting client data from server."); 
 
@@ -705,7 +706,7 @@ public class Connection : Photon.MonoBehaviour
         {
             StorageClient.TryLoadWithOfflineStorage();
             Logger.i("[CON] Update Storage data with version {0} to {1}", StorageClient.Version, Storage.Version);
-            SyncStorageOp.SendRequest(OnSyncStorageHandler, new SyncStorageRequest(StorageClient.Version), OnResponseFail);
+            Operations.SyncStorageOp.SendRequest(OnSyncStorageHandler, new SyncStorageRequest(StorageClient.Version), OnResponseFail);
 
             return true;
         }

@@ -6,6 +6,7 @@ using Obravel.Logger;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Types;
+using Common;
 
 public class NazgulArenaGameManager : NetworkGameManager
 {

@@ -42,19 +42,19 @@ namespace Common.Helpers
         static CraftHelper()
         {
             int i = 0;
-            for (BaseItemType typeId = BaseItemType.GemSwordsMan1; typeId <= BaseItemType.GemSwordsManoo; typeId++, i++)
+            for (BaseItemType typeId = BaseItemType.GemSwordsMan1; typeId <= BaseItemType.GemSwordsMan10; typeId++, i++)
                 GemsSettings.Add(typeId, new GemParams(HeroType.SwordsMan, BaseGemParamses[i]));
 
             i = 0;
-            for (BaseItemType typeId = BaseItemType.GemAxeMan1; typeId <= BaseItemType.GemAxeManoo; typeId++, i++)
+            for (BaseItemType typeId = BaseItemType.GemAxeMan1; typeId <= BaseItemType.GemAxeMan10; typeId++, i++)
                 GemsSettings.Add(typeId, new GemParams(HeroType.AxeMan, BaseGemParamses[i]));
 
             i = 0;
-            for (BaseItemType typeId = BaseItemType.GemArcher1; typeId <= BaseItemType.GemArcheroo; typeId++, i++)
+            for (BaseItemType typeId = BaseItemType.GemArcher1; typeId <= BaseItemType.GemArcher10; typeId++, i++)
                 GemsSettings.Add(typeId, new GemParams(HeroType.Archer, BaseGemParamses[i]));
 
             i = 0;
-            for (BaseItemType typeId = BaseItemType.GemWizard1; typeId <= BaseItemType.GemWizardoo; typeId++, i++)
+            for (BaseItemType typeId = BaseItemType.GemWizard1; typeId <= BaseItemType.GemWizard10; typeId++, i++)
                 GemsSettings.Add(typeId, new GemParams(HeroType.Mage, BaseGemParamses[i]));
         }
 

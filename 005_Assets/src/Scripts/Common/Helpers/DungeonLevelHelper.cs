@@ -76,7 +76,7 @@ namespace Common.Helpers
         {
             if (bytes == null) return DefaultDungeonProgresses;
 
-            object[] dungeonsInfo = ToObjects(DungeonInfoDescription, bytes);
+            object[] dungeonsInfo = DungeonInfoDescription.ToObjects(bytes);
             var dungeonProgresses = new DungeonProgress[dungeonsInfo.Length/2];
             int i = 0;
             int j = 0;
@@ -132,7 +132,7 @@ namespace Common.Helpers
 
         public static byte[] DungeonInfoToBytes(object[] dungeonProgresses)
         {
-            return ToByteArray(DungeonInfoDescription, dungeonProgresses);
+            return DungeonInfoDescription.ToByteArray(dungeonProgresses);
         }
 
         public static int GetMaxGold(DungeonType dungeonType)

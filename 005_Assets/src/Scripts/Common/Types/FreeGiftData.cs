@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common.Types;
+using Common;
 
 public class FreeGiftData
 {

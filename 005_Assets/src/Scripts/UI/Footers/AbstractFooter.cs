@@ -1,5 +1,5 @@
 using UnityEngine;
-using NPC;
+using static NPC;
 
 /// <summary>
 /// Abstract footer, included two buttons by default.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NPC;
+using static NPC;
 
 /// <summary>
 /// Footer class for Gem Shop and Gem List screens.

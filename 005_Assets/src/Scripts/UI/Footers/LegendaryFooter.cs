@@ -1,5 +1,6 @@
 using UnityEngine;
-using NPC;
+using static NPC;
+using Common;
 
 public class LegendaryFooter : AbstractFooter 
 {

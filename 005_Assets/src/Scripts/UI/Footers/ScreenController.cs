@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using NPC;
+using static NPC;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Common.Helpers;
 using Common.Operations.DataTransferObjects;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Operations;
 using Obravel.Operations.CustomOperations;
 
@@ -77,7 +77,7 @@ public class ArenaDefenderList : UIScreen
     private void UpdateList()
     {
         AlertManager.ShowLoadingAlert((OnLoadingTimeoutDelegate)null, 30);
-        GetSingleArenaHeroesOp.SendRequest(new OperationResponseHandler<GetSingleArenaHeroesResponse>(this.OnGetSingleArenaHeroesResponse), new GetSingleArenaHeroesRequest(), new FailCallback(this.OnGetSingleArenaHeroesResponseFail));
+        Operations.GetSingleArenaHeroesOp.SendRequest(new OperationResponseHandler<GetSingleArenaHeroesResponse>(this.OnGetSingleArenaHeroesResponse), new GetSingleArenaHeroesRequest(), new FailCallback(this.OnGetSingleArenaHeroesResponseFail));
     }
 
     private void ShowEventDetails()

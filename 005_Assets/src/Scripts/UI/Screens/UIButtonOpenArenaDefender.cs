@@ -1,5 +1,6 @@
 using UnityEngine;
 using Common.Helpers;
+using Common;
 
 public class UIButtonOpenArenaDefender : MonoBehaviour
 {

@@ -23,7 +23,7 @@ public class StartSpawn : MonoBehaviour {
 		if (spawner != null) {
 			spawner.SpawnAllEnemies();
 		} else {
-			Logger.WriteInfo(Common.Types.LevelType.ERROR, Common.Types.LogOperation.NONE, "Start spawn utility helper: Spawner was not found.");
+			Logger.WriteInfo(LevelType.ERROR, LogOperation.NONE, "Start spawn utility helper: Spawner was not found.");
 		}
 	}
 	

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Obravel.Common;
+using Common;
 
 public static class TimeHelper {
 	

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Epic.Data.Common.QuestModel;
 using Pathfinding;
 using UnityEngine;
+using Common;
 
 public class UIQuestSlot : MonoBehaviour
 {

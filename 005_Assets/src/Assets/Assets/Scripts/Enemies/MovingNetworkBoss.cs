@@ -8,6 +8,7 @@ using ExitGames.Client.Photon;
 using Obravel.MessengerCenter;
 using Obravel.Common;
 using Obravel.Logger;
+using Common;
 
 
 /// <summary>

@@ -1,5 +1,6 @@
 public enum SpawnType
 {
     Standard,
-    WithoutJump
+    WithoutJump,
+    Random = Standard
 }

@@ -6,8 +6,9 @@ using Common.Types;
 using Obravel.Common;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork;
-using CustomNetwork.Operations;
+using static CustomNetwork;
+using static CustomNetwork;
+using Common;
 
 public class FriendsManager {
 
@@ -33,7 +34,7 @@ public class FriendsManager {
     {
         if (CustomDate.Now - lastSyncTime >= minUpdateDelay)
         {
-            RelationListOp.SendRequest(FriendsListRequested, new RelationListRequest(), FriendsListFail);
+            Operations.RelationListOp.SendRequest(FriendsListRequested, new RelationListRequest(), FriendsListFail);
             lastSyncTime = CustomDate.Now;
         }
         else
@@ -172,8 +173,8 @@ public class FriendsManager {
 
         AlertManager.ShowLoadingAlert(null, 30);
 
-        SendMessageOp.SendRequest(OnSendMessage, new SendMessageRequest(userId, Language.Get("Social:Messages.AddToFriendMessage")), OnSendMessageFail);
-        ChangeRelationOp.SendRequest(RelationChanged, new ChangeRelationRequest(userId, (byte) newRelation), OnRelationFail);
+        Operations.SendMessageOp.SendRequest(OnSendMessage, new SendMessageRequest(userId, Language.Get("Social:Messages.AddToFriendMessage")), OnSendMessageFail);
+        Operations.ChangeRelationOp.SendRequest(RelationChanged, new ChangeRelationRequest(userId, (byte) newRelation), OnRelationFail);
     }
 
     void OnSendMessageFail(short returnCode)

@@ -64,9 +64,9 @@ namespace Common.Helpers {
 	                }
 			        return new Dictionary<BaseItemType, byte> {{baseItemTypeBossRadBag, 2}};
 	            case RaidType.Nazgul:
-			        return new Dictionary<BaseItemType, byte> {{BaseItemType.MysteryBagNazguls, 3}};
+			        return new Dictionary<BaseItemType, byte> {{BaseItemType.MysteryBagDarkKnightRaid, 3}};
 	            case RaidType.Dragon:
-			        return new Dictionary<BaseItemType, byte> {{BaseItemType.MysteryBagDragon, 5}};
+			        return new Dictionary<BaseItemType, byte> {{BaseItemType.MysteryBagDragonRaid, 5}};
                 case RaidType.Dark:
 			        var levelDarkTowerRaid = DarkTowerHelper.GetRewardBags(level);
 			        var result = new Dictionary<BaseItemType, byte>();
@@ -122,16 +122,16 @@ namespace Common.Helpers {
 			{
 				case RaidType.Nazgul:
 					mobs = new Dictionary<MobTypeLevel, ushort>() {
-						{new MobTypeLevel(MobType.Attacker, raidBossLevel), 1 },
-						{new MobTypeLevel(MobType.RangeDamager, raidBossLevel), 1 },
-						{new MobTypeLevel(MobType.Tank, raidBossLevel), 1 }
+						{new MobTypeLevel(MobType.SlimNazgul, raidBossLevel), 1 },
+						{new MobTypeLevel(MobType.MegaNazgul, raidBossLevel), 1 },
+						{new MobTypeLevel(MobType.FatNazgul, raidBossLevel), 1 }
 					};
 					break;
 				case RaidType.Boss:
 					break;
 				case RaidType.Dragon:
 					mobs = new Dictionary<MobTypeLevel, ushort>() {
-						{new MobTypeLevel(MobType.Boss, raidBossLevel), 1 },
+						{new MobTypeLevel(MobType.DragonBoss, raidBossLevel), 1 },
 					};
 					break;
 			    case RaidType.Dark:

@@ -11,8 +11,8 @@ namespace Common.Helpers {
 		public const int DefaultLevel = 1;
 		public readonly static IList<HeroType> DefaultTypes = new List<HeroType>(new[] {
 																			HeroType.AxeMan,
-																			 HeroType.Bulgarian,
-																			 HeroType.Firework
+																			 HeroType.SwordsMan,
+																			 HeroType.Archer
 																		 });
 
 
@@ -49,7 +49,7 @@ namespace Common.Helpers {
         }
 
 
-	    public const HeroType AnyHeroType = HeroType.AnyHeroType;
+	    public const HeroType AnyHeroType = HeroType.Any;
 		public static Int32 ExpForParty(Int32 exp) {
 			return (exp*PartyExpCoeff).Round();
 		}

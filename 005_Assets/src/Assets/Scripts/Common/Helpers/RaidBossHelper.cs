@@ -44,15 +44,15 @@ namespace Assets.Common.Helpers
         {
             switch (mobType)
             {
-                case RaidMobType.WolfBoss:
+                case RaidMobType.RhinoBoss:
                     return avgUserLevel > 2;
-                case RaidMobType.ToadBoss:
+                case RaidMobType.OgreBoss:
                     return avgUserLevel > 8;
-                case RaidMobType.GolemBoss:
+                case RaidMobType.BearBoss:
                     return avgUserLevel > 12;
                 case RaidMobType.OgreMongolBoss:
                     return avgUserLevel > 18;
-                case RaidMobType.MinotaurBugBossBoss:
+                case RaidMobType.ScorpionBoss:
                     return avgUserLevel > 23;
                 case RaidMobType.ArchmageBoss:
                     return avgUserLevel > 29;

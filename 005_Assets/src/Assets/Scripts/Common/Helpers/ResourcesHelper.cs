@@ -10,7 +10,7 @@ using AmountType = Common.Types.AmountType;
 
 namespace Common.Helpers
 {
-    public class ResourcesHelper
+    public partial class ResourcesHelper
     {
         public const string productPrefix = "com.ralratia.elements.";
         public const string productPrefixPelvimex = "com.pelvimex.elements.";
@@ -145,7 +145,7 @@ namespace Common.Helpers
 
         public static PromotionData GetPromotion(ResourcesShopItemType resourcePackage)
         {
-            if (resourcePackage >= ResourcesShopItemType.HeroSmartShopFirst)
+            if (resourcePackage >= ResourcesShopItemType.EarthGear)
             {
                 var result = GetSmartShopingRSI(resourcePackage);
                 if (result != null)

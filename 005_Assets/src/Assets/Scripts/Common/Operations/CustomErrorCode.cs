@@ -7,6 +7,9 @@ namespace Common.Operations
         InternalServerError = (short)-1,
         Ok = (short)0,
         OkSecond = (short)1,
+        None = Ok,
+        NoError = Ok,
+        InfoAlreadyExists = OkSecond,
         InvalidAuthentication = (short)32767,
         GameIdAlreadyExists = (short)32766,
         GameFull = (short)32765,
@@ -107,6 +110,7 @@ namespace Common.Operations
         GetSingleArenaHeroesFailed = (short)32573,
         UserHeroesFailed = (short)32572,
         StartSingleArenaFailed = (short)32571,
+        AlreadyBeenRewarded = (short)32570,
 
         SocialNetworkLoginCancel = (short)-1000,
         SocialNetworkAuthFailed = (short)-1001,

@@ -4,6 +4,7 @@ using Common.Types;
 using Obravel.Logger;
 using Common.Models.StorageModels.GridStorageItems;
 using Obravel.Common.Unity3d;
+using Common;
 
 public class UIHeroDetails : MonoBehaviour
 {

@@ -5,6 +5,7 @@ using Obravel.Logger;
 using Common.Models.StorageModels.GridStorageItems;
 using Common.Helpers;
 using Obravel.Common.Unity3d;
+using Common;
 
 public class UIHeroUnlockDetails : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CustomNetwork;
+using static CustomNetwork;
 using Obravel.Storage.Unity3d;
 using Epic.Data.Common;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Common.Types;
@@ -34,7 +34,7 @@ public class SingleArenaGameManager : BaseGameManager
 
         LevelProgress.WriteInfo(" SingleArena ");
 
-        FinishSingleArenaOp.SendRequest(OnFinishResponse,
+        Operations.FinishSingleArenaOp.SendRequest(OnFinishResponse,
             new Common.Operations.RequestAndResponse.FinishSingleArenaRequest(LevelProgress.IsWin,
                   LevelProgress.TimePlay,ArenaId, AccountState.RandomSeed),
              OnFinishFailed);

@@ -5,6 +5,7 @@ using Common.Types;
 using Common.Models.StorageModels;
 using Common.User.Managers;
 using Assets.Scripts.Common.Managers;
+using Common;
 
 public class RaidTeleportTrigger : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common.Types;
 using Epic.Data.Common.Utils;
+using Common;
 
 public class NPCScreenUI : UIScreen
 {

@@ -12,7 +12,7 @@ public class UIQuestDescItem : MonoBehaviour
         icon.spriteName = spriteName;
         if (atlas.GetSprite(spriteName) == null)
         {
-            Logger.WriteInfo(Obravel.Logger.LevelType.ERROR, Obravel.Operations.Common.LogOperation.NONE, "No enemy sprite: {0}", spriteName);
+            Logger.WriteInfo(LevelType.ERROR, LogOperation.NONE, "No enemy sprite: {0}", spriteName);
         }
         if (text != null && text.Length > 0)
         {

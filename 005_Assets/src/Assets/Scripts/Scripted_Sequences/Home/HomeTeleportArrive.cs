@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Common;
 
 public class HomeTeleportArrive : TeleportArriveScript
 {    
@@ -135,11 +136,11 @@ public class HomeTeleportArrive : TeleportArriveScript
 
 		if(AccountState.isDailyBonusAvailable && AccountState.CurrentHeroLevel >= 2)
 		{
-            PopUpController.OpenPopUp(Popups.DailyBonus, isBackgroundVisible:false, modalLayer: "GUI");
+            PopUpController.OpenPopUp(Popups.DailyBonus, fade:false, layerName: "GUI");
 		}
         else if (AccountState.NeedShowActivePromotions)
         {
-            PopUpController.OpenPopUp(Popups.ActivePromotions, isBackgroundVisible: false, modalLayer: "GUI");
+            PopUpController.OpenPopUp(Popups.ActivePromotions, fade: false, layerName: "GUI");
         }
 		else
         {
@@ -241,7 +242,7 @@ public class HomeTeleportArrive : TeleportArriveScript
 		{
 			var block = UIManager.AddUIObjectScaled(Resources.Load("DialogBlock") as GameObject, hiredBuddies[i].gameObject);
 			dialog.AddTalker(block.GetComponent<DialogBlock>(), 1.5f);
-			dialog.AddPhrase(new Dialog.Phrase(i, fightResult == FightResult.Win ? hiredBuddiesWinDialogs[i] : hiredBuddiesLostDialogs[i], 0.8f, hiredBuddies[i].unit.PlaySoundAction("SpeechSFX")));
+			dialog.AddPhrase(new Dialog2.Phrase(i, fightResult == FightResult.Win ? hiredBuddiesWinDialogs[i] : hiredBuddiesLostDialogs[i], 0.8f, hiredBuddies[i].unit.PlaySoundAction("SpeechSFX")));
 		}		
 		dialog.Start ();
 	}
@@ -258,7 +259,7 @@ public class HomeTeleportArrive : TeleportArriveScript
             var block = UIManager.AddUIObjectScaled(Resources.Load("DialogBlock") as GameObject, buddy.gameObject);
 
 			dialog2.AddTalker(block.GetComponent<DialogBlock>(), 1.5f);
-			dialog2.AddPhrase(new Dialog.Phrase(i, myBuddiesBackDialogs[i], 1.2f, buddy.unit.PlaySoundAction("SpeechSFX")));
+			dialog2.AddPhrase(new Dialog2.Phrase(i, myBuddiesBackDialogs[i], 1.2f, buddy.unit.PlaySoundAction("SpeechSFX")));
 		}
 
 		yield return new WaitForSeconds(4);
@@ -281,7 +282,7 @@ public class HomeTeleportArrive : TeleportArriveScript
 		int increment = Random.Range(0, 2) * 2 + 1;
 		for(int i = 0; i < phrasesCount; i++)
 		{
-			dialog2.AddPhrase(new Dialog.Phrase(i & 1 , fightResult == FightResult.Win ? myBuddiesWinDialogs[rnd1] : myBuddiesLostDialogs[rnd1], 1.5f, Hero.party[i & 1].unit.PlaySoundAction("SpeechSFX")));
+			dialog2.AddPhrase(new Dialog2.Phrase(i & 1 , fightResult == FightResult.Win ? myBuddiesWinDialogs[rnd1] : myBuddiesLostDialogs[rnd1], 1.5f, Hero.party[i & 1].unit.PlaySoundAction("SpeechSFX")));
 			
 			rnd1 = (rnd1 + increment) % 4;
 		}

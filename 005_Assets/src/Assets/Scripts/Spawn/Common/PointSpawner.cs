@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Common;
  
 public class PointSpawner : TriggerSpawner 
 {

@@ -1,7 +1,7 @@
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
-using NPC;
+using static CustomNetwork;
+using static NPC;
 using UnityEngine;
 using Common.Helpers;
 using Epic.Data.Common.QuestModel;
@@ -92,7 +92,7 @@ public class AbilityDetailsScreen : UIScreen
 			if (AlertManager.CheckPrice(unlockPrice))
 			{
 				AlertManager.ShowLoadingAlert(null, 30);
-				UpgradeSkillOp.SendRequest(OnUnlockResponse, new UpgradeSkillRequest((byte)special.type), OnUnlockSkillFail);
+				Operations.UpgradeSkillOp.SendRequest(OnUnlockResponse, new UpgradeSkillRequest((byte)special.type), OnUnlockSkillFail);
 			}
 		};
 
@@ -158,7 +158,7 @@ public class AbilityDetailsScreen : UIScreen
 			if (AlertManager.CheckPrice(price))
 			{
 				AlertManager.ShowLoadingAlert(null, 30);
-				UpgradeSkillOp.SendRequest(OnUpgradeResponse, new UpgradeSkillRequest((byte)special.type), OnUnlockSkillFail);
+				Operations.UpgradeSkillOp.SendRequest(OnUpgradeResponse, new UpgradeSkillRequest((byte)special.type), OnUnlockSkillFail);
 
                 EffectsManager.instance.PlaySFX("UpgradeAbilitySFX");
 			}

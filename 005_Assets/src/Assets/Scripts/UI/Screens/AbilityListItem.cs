@@ -1,4 +1,4 @@
-using NPC;
+using static NPC;
 using UnityEngine;
 
 public class AbilityListItem : MonoBehaviour 

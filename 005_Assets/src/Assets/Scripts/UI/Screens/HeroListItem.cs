@@ -3,6 +3,7 @@ using UnityEngine;
 using Common.Types;
 using Obravel.Logger;
 using Common.Helpers;
+using Common;
 
 public class HeroListItem : MonoBehaviour
 {

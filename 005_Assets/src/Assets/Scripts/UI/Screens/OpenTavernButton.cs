@@ -1,5 +1,5 @@
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using UnityEngine;
 
 public class OpenTavernButton : MonoBehaviour
@@ -9,7 +9,7 @@ public class OpenTavernButton : MonoBehaviour
 	public void OnClick()
 	{
 		AlertManager.ShowLoadingAlert(null, 30);
-		HeroesForPartyOp.SendRequest(OnHeroForParty, new HeroesForPartyRequest(false), OnHeroForPartyFail);
+		Operations.HeroesForPartyOp.SendRequest(OnHeroForParty, new HeroesForPartyRequest(false), OnHeroForPartyFail);
 	}
 
 	private void OnHeroForPartyFail(short returnCode)

@@ -10,6 +10,9 @@ public class SoundEffects : MonoBehaviour
 {
 	private const float MINIMAL_DISTANCE_TO_PLAY_EFFECT = 20f;
 
+	// names of the unit sound effects that code plays by id
+	public enum SoundEffectID { Special2SFX, ScreamDamageSFX }
+
 	[Serializable]
 	public class SoundEffect
 	{

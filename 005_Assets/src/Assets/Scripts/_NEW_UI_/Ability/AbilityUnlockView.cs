@@ -1,10 +1,11 @@
 using UnityEngine;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Operations.CustomOperations;
 using Common.Types;
 using Obravel.Logger;
 using Common.Operations.RequestAndResponse;
 using Com.Ericmagnuson.Unity;
+using Common;
 
 public class AbilityUnlockView : MonoBehaviour
 {
@@ -77,7 +78,7 @@ public class AbilityUnlockView : MonoBehaviour
 			if(AlertManager.CheckPrice(unlockPrice, null))
 			{
 				AlertManager.ShowLoadingAlert(null, 30);
-				UpgradeSkillOp.SendRequest(OnUnlockSkillResponse, new UpgradeSkillRequest((byte)special.type), OnUnlockSkillFail);
+				Operations.UpgradeSkillOp.SendRequest(OnUnlockSkillResponse, new UpgradeSkillRequest((byte)special.type), OnUnlockSkillFail);
 			}
 		};
 

@@ -37,7 +37,7 @@ public class GameEventResponseData : AbstractResponseData
     {
         get
         {
-            GameEvent gameEvent = GameEventHelper.GetGameEvent(this.GameEventType);
+            var gameEvent = GameEventHelper.GetGameEvent(this.GameEventType);
             return gameEvent.RequiredLevel;
         }
     }

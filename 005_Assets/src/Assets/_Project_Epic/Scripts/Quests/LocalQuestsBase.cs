@@ -4,11 +4,12 @@ using Common.Operations;
 using Common.Operations.Notification;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Common;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
 using CodeStage.AntiCheat.ObscuredTypes;
+using LocalQuestResult = Common.Types.LocalQuestStatus;
 
 public class LocalQuestsBase
 {
@@ -137,7 +138,7 @@ public class LocalQuestsBase
         Log.i("[LocalQuestsBase] Accept {0} ", id);
         AlertManager.ShowLoadingAlert();
         lastHandler = handler;
-        ChangeLocalQuestOp.SendRequest(OnLocalQuestChange, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.Accept), OnChangeLocalQuestFail);
+        Operations.ChangeLocalQuestOp.SendRequest(OnLocalQuestChange, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.Accept), OnChangeLocalQuestFail);
     }
 
     public static void Complete(byte id, System.Action handler, System.Action handlerFail)
@@ -146,7 +147,7 @@ public class LocalQuestsBase
         AlertManager.ShowLoadingAlert();
         lastHandler = handler;
         lastHandlerFail = handlerFail;
-        ChangeLocalQuestOp.SendRequest(OnLocalQuestComplete, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.Complete),
+        Operations.ChangeLocalQuestOp.SendRequest(OnLocalQuestComplete, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.Complete),
             OnCompeteLocalQuestFail);
     }
 
@@ -167,7 +168,7 @@ public class LocalQuestsBase
         Log.i("[LocalQuestsBase] Refuse {0} ", id);
         AlertManager.ShowLoadingAlert();
         lastHandler = handler;
-        ChangeLocalQuestOp.SendRequest(OnLocalQuestChange, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.Refuse), OnChangeLocalQuestFail);
+        Operations.ChangeLocalQuestOp.SendRequest(OnLocalQuestChange, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.Refuse), OnChangeLocalQuestFail);
     }
 
     public static void Reward(byte id, System.Action handler = null)
@@ -175,7 +176,7 @@ public class LocalQuestsBase
         Log.i("[LocalQuestsBase] Reward {0} ", id);
         AlertManager.ShowLoadingAlert();
         lastHandler = handler;
-        ChangeLocalQuestOp.SendRequest(OnLocalQuestChange, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.RewardPickUp), OnChangeLocalQuestFail);
+        Operations.ChangeLocalQuestOp.SendRequest(OnLocalQuestChange, new ChangeLocalQuestRequest(id, (byte) LocalQuestResult.RewardPickUp), OnChangeLocalQuestFail);
     }
 
     #endregion

@@ -1,11 +1,13 @@
 using Common.Operations.DataTransferObjects;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
 
 using Common.Helpers;
 using Common.Operations.RequestAndResponse;
+using Common;
+using Common.Operations;
 
 public class ArenaDefItem : UnityEngine.MonoBehaviour 
 {
@@ -84,7 +86,7 @@ public class ArenaDefItem : UnityEngine.MonoBehaviour
 		{
 			AlertManager.ShowLoadingAlert(null, 30);
 			
-			UserHeroesOp.SendRequest(OnUserHeroesResponce, new UserHeroesRequest(data.UserId), OnFail);
+			Operations.UserHeroesOp.SendRequest(OnUserHeroesResponce, new UserHeroesRequest(data.UserId), OnFail);
 		}
 	}
 		
@@ -110,7 +112,7 @@ public class ArenaDefItem : UnityEngine.MonoBehaviour
 	
 	private void StartArenaReqest()
     {
-        StartSingleArenaOp.SendRequest(OnStartSingleArena, new StartSingleArenaRequest(data.UserId), OnFailStartArena);
+        Operations.StartSingleArenaOp.SendRequest(OnStartSingleArena, new StartSingleArenaRequest(data.UserId), OnFailStartArena);
     }
 	
 	private void OnFailStartArena(short returnCode)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Operations.RequestAndResponse;
 using Obravel.Operations.CustomOperations.Disconnecting;
 using Obravel.Common;

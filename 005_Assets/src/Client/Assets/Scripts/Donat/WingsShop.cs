@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Obravel.Operations.CustomOperations;
 using Obravel.Logger;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Operations.RequestAndResponse;
 using Newtonsoft.Json;
 using Common.Types;

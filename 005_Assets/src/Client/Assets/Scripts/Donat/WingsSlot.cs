@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Operations.RequestAndResponse;
 using Obravel.Operations.CustomOperations.Disconnecting;
 using Obravel.Logger;
@@ -10,6 +10,7 @@ using System;
 using Mono.Rocks;
 using Obravel.Common;
 using Obravel.Common.Data.ItemStatistic;
+using Common;
 
 public class WingsSlot : MonoBehaviour
 {
@@ -166,7 +167,7 @@ public class WingsSlot : MonoBehaviour
     void Confirm()
     {
         AlertManager.ShowLoadingAlert(null, 30);
-        BuyItemOp.SendRequest(new OperationResponseHandler<BuyItemResponse>(OnBuyItemHandler),
+        Operations.BuyItemOp.SendRequest(new OperationResponseHandler<BuyItemResponse>(OnBuyItemHandler),
             new BuyItemRequest(gameItem.baseItemID),
             new FailCallback(OnBuyItemFail));
     }

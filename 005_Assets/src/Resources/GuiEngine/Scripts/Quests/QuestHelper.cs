@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Epic.Data.Common.QuestModel;
 using Obravel.Operations.CustomOperations;
-using InvGameItem = Common.Types.InvGameItem;
 
 public class QuestHelper
 {
@@ -19,7 +18,7 @@ public class QuestHelper
         
         if (quest.Type == QuestType.OnceNpcTalk)
         {
-            TalkNpcOp.SendRequest(OnQuestCompleteHandler, new TalkNpcRequest((byte) quest.Npc), OnQuestCompleteFail);
+            Operations.TalkNpcOp.SendRequest(OnQuestCompleteHandler, new TalkNpcRequest((byte) quest.Npc), OnQuestCompleteFail);
         }
         else
         {
@@ -31,7 +30,7 @@ public class QuestHelper
             {
                 Statistics.AddFlurryEvent("Quest", "QuestType", quest.Type, "Accepted", false, "Completed", true, "Canceled", false);
                 Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST, "Complete quest {0}, type {1}, reward {2}.", quest.Id, quest.Type.ToString(),quest.GetRewardStr());
-                CompleteQuestOp.SendRequest(OnQuestCompleteHandler, new CompleteQuestRequest(quest.Id), OnQuestCompleteFail);
+                Operations.CompleteQuestOp.SendRequest(OnQuestCompleteHandler, new CompleteQuestRequest(quest.Id), OnQuestCompleteFail);
             }   
         }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Epic.Data.Common.QuestModel;
+using Common;
 
 public class QuestList : GenericSlotContainer<UIQuestSlot>
 {

@@ -5,12 +5,11 @@ using Obravel.Storage;
 using Common.Helpers;
 using Common.Types;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 
 using Hashtable = System.Collections.Hashtable;
 
 
-public delegate void CloseSmartShoppingDelegate();
 
 public class SmartShoppingAdv : MonoBehaviour
 {		

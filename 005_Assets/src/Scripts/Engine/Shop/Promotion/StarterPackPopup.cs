@@ -1,6 +1,7 @@
 using UnityEngine;
 using Common.Types;
 using Common.Operations.RequestAndResponse;
+using Common;
 
 public class StarterPackPopup : MonoBehaviour
 {

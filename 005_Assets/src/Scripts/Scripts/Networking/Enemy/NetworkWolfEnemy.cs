@@ -45,7 +45,7 @@ public class NetworkWolfEnemy : MovingNetworkBoss
             Special attackSpecial = GetSpecialById(SpecialID.runAttack);
             if (attackSpecial != null)
             {
-                Special(SpecialID.runToAttack);
+                Special(SpecialID.runAttack);
                 stateMachine[StateDataID.Special] = attackSpecial;
                 photonView.RPC("NetworkStartSpecial", PhotonTargets.Others, transform.position, transform.rotation, attackSpecial.Id, 0);
             }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common.BundleOperator;
 using Obravel.Logger;
+using Common;
 
 public class OgreNetworkBoss : MovingNetworkBoss
 {
@@ -66,7 +67,7 @@ public class OgreNetworkBoss : MovingNetworkBoss
         }
         else
         {
-            Logger.WriteInfo(Obravel.Extentions.LevelType.ERROR, Obravel.Extentions.LogOperation.NONE, "Incorrect special for this unit: {0}.", name);
+            Logger.WriteInfo(LevelType.ERROR, LogOperation.NONE, "Incorrect special for this unit: {0}.", name);
         }
     }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Common.BundleOperator;
 using UnityEngine;
 using Obravel.Extentions;
+using Common;
 
 public class ScorpionNetworkBoss : MovingNetworkBoss
 {

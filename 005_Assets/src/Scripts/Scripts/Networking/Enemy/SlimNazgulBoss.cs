@@ -2,6 +2,7 @@ using Common.BundleOperator;
 using FiniteStateMachineList;
 using UnityEngine;
 using Obravel.Extentions;
+using Common;
 
 public class SlimNazgulBoss : MovingNetworkBoss 
 {

@@ -5,10 +5,11 @@ using Common.Helpers;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
 
-using CustomNetwork.Operations;
+using static CustomNetwork;
 
 using Obravel.Common;
 using Obravel.Operations.CustomOperations;
+using Common;
 
 public class PremiumPackage: MonoBehaviour
 {
@@ -107,7 +108,7 @@ public class PremiumPackage: MonoBehaviour
 	{
         if (currentPack.isGift)
         {
-            CompleteQuestOp.SendRequest(
+            Operations.CompleteQuestOp.SendRequest(
                 new OperationResponseHandler<CompleteQuestResponse>(OnQuestCompleteHandler),
                 new CompleteQuestRequest(currentPack.id),
                 OnQuestCompleteFail);

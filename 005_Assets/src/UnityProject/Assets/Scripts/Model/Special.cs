@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Obravel.Logger;
+using Common;
 
 [Serializable]
 public class Special {
@@ -15,7 +16,7 @@ public class Special {
 		public SpecialParameterType _type;
 		public SpecialParameterType Id{
 			get{
-				if(_type == SpecialParameterType.none){
+				if(_type == SpecialParameterType.None){
 					try{
 						_type = (SpecialParameterType)Enum.Parse(typeof(SpecialParameterType), name);
 					} catch (InvalidCastException e){
@@ -64,7 +65,7 @@ public class Special {
 
 	public SpecialID Id{
 		get{
-			if(_id == SpecialID.none){
+			if(_id == SpecialID.None){
 				try{
 					_id = Special.ToEnum(name);
 				} catch (InvalidCastException e){

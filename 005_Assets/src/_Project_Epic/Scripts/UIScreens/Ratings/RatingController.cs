@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using UnityEngine;
 using Common.Types;
 
@@ -75,7 +75,7 @@ public class RatingController : MonoBehaviour
         number = 0;
         
         AlertManager.ShowLoadingAlert();
-        RatingListOp.SendRequest(OnRatingResponse, new RatingListRequest((byte)ratingType, (byte)ratingPeriod, number, (byte)(blockSize + 1)), OnRatingResponseFail);
+        Operations.RatingListOp.SendRequest(OnRatingResponse, new RatingListRequest((byte)ratingType, (byte)ratingPeriod, number, (byte)(blockSize + 1)), OnRatingResponseFail);
     }
 
     void OnRatingResponseFail(short returnCode)
@@ -88,7 +88,7 @@ public class RatingController : MonoBehaviour
     {
         lastListAction = ListAction.Expand;
         AlertManager.ShowLoadingAlert();
-        RatingListOp.SendRequest(OnRatingResponse, new RatingListRequest((byte)ratingType, (byte)ratingPeriod, number, (byte)(blockSize + 1)), OnRatingResponseFail);
+        Operations.RatingListOp.SendRequest(OnRatingResponse, new RatingListRequest((byte)ratingType, (byte)ratingPeriod, number, (byte)(blockSize + 1)), OnRatingResponseFail);
     }
 
     void OnRatingResponse(RatingListResponse response)

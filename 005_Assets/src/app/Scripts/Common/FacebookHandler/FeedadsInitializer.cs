@@ -4,8 +4,10 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Obravel.Operations.CustomOperations;
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using System.Collections.Generic;
+using Common;
+using Common.Operations;
 
 public class UnityAdsInitializer : MonoBehaviour
 {
@@ -128,7 +130,7 @@ public class UnityAdsInitializer : MonoBehaviour
     public static void RequstTransaction(Action<bool> onComplete)
     {
         _onCompete = onComplete;
-        FyberTransactionOp.SendRequest(OnCompleteFyber, new FyberTransactionRequest(), OnFailFyber);
+        Operations.FyberTransactionOp.SendRequest(OnCompleteFyber, new FyberTransactionRequest(), OnFailFyber);
     }
 
     private static void OnFailFyber(short returnCode)

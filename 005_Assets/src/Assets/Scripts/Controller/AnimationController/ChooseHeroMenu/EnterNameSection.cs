@@ -2,7 +2,7 @@ using Common;
 using Common.Helpers;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Sounds;
 using UnityEngine;
 using Obravel.Logger;
@@ -44,7 +44,7 @@ public class EnterNameSection : MonoBehaviour
 
         AlertManager.ShowLoadingAlert(null, 30);
 
-        ChangeNameOp.SendRequest(OnChangeNameHandler, new ChangeNameRequest(this.heroNameInput.text), this.OnChangeNameFail);
+        Operations.ChangeNameOp.SendRequest(OnChangeNameHandler, new ChangeNameRequest(this.heroNameInput.text), this.OnChangeNameFail);
     }
 
     private void OnChangeNameFail(short returnCode)

@@ -1,6 +1,7 @@
 using Obravel.Logger;
 using Common.Types;
 using UnityEngine;
+using Common;
 public class GameInfo : MonoBehaviour
 {
     public UILabel infoLabel;

@@ -6,6 +6,7 @@ using Common.Helpers;
 using Common.Operations;
 using UnityEngine;
 using Obravel.Tools;
+using Common;
 
 public class LoginSection : MonoBehaviour
 {

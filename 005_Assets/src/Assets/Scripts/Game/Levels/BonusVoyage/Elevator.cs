@@ -3,12 +3,13 @@ using System.Collections;
 using System;
 using Epic.Data.Common;
 using Epic.Data.Common.QuestModel;
-using CustomNetwork;
+using static CustomNetwork;
 using Common.Types;
 using Common.Operations.RequestAndResponse;
 using Epic.Common;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
+using Common;
 
 public class Elevator : MonoBehaviour
 {

@@ -13,6 +13,6 @@ public class NetworkBossLootGenerator : LootGenerator
         Vector3 heightOffset = type == RaidType.Dragon ? Vector3.forward*5 : Vector3.zero;
    
         for (int i = 0; i < bagsCount; i++)
-            LootGenerator.ThrowItem(lootPrefab[(int)LootType.LootBag], transform.position + heightOffset);
+            LootGenerator.ThrowItem(lootPrefab[(int)LootType.Bag], transform.position + heightOffset);
     }
 }

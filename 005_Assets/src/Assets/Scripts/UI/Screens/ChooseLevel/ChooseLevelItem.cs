@@ -1,9 +1,10 @@
 using Common.Operations.DataTransferObjects;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using UnityEngine;
 using Common.Operations;
 using Common.Operations.RequestAndResponse;
+using Common;
 
 public class ChooseLevelItem : MonoBehaviour
 {

@@ -8,9 +8,10 @@ using Obravel.Common.Unity3d.UI;
 
 using Common.Operations.DataTransferObjects;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Operations;
 using Common.Operations.RequestAndResponse;
+using Common;
 
 public class ChooseLevelUI : MonoBehaviour
 {
@@ -30,7 +31,7 @@ public class ChooseLevelUI : MonoBehaviour
 
         AlertManager.ShowLoadingAlert(null, 30);
 
-        CastleLevelInfoOp.SendRequest(LevelsInfoLoaded, new CastleLevelInfoRequest(), LevelInfoLoadedFail);
+        Operations.CastleLevelInfoOp.SendRequest(LevelsInfoLoaded, new CastleLevelInfoRequest(), LevelInfoLoadedFail);
     }
 
     void Start()

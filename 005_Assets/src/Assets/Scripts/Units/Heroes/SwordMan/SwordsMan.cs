@@ -83,7 +83,7 @@ public class SwordsMan : BaseUnitCharacter {
 			PlayAnimation("specialattack3");
 			Buff.AddBuff (this, new GodModeBuff (this, animationRunner.AnimationDuration ("specialattack3")));
 		} else {
-			Logger.WriteInfo(FacebookSDK.LevelType.ERROR, FacebookSDK.LogOperation.NONE, "Incorrect special for this unit: {0}", gameObject.name);
+			Logger.WriteInfo(LevelType.ERROR, LogOperation.NONE, "Incorrect special for this unit: {0}", gameObject.name);
 		}
 	}
 		

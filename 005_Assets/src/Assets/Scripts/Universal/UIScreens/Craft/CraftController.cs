@@ -1,6 +1,6 @@
 using System.Collections;
-using CustomNetwork;
-using CustomNetwork.Operations;
+using static CustomNetwork;
+using static CustomNetwork;
 using Obravel.Logger;
 using Common.Helpers;
 using Common.Operations.RequestAndResponse;
@@ -12,6 +12,7 @@ using Obravel.Operations.CustomOperations;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Common;
 
 public class CraftController : UIScreen
 {
@@ -106,7 +107,7 @@ public class CraftController : UIScreen
 			return;
 
         AlertManager.ShowLoadingAlert();
-        ExtendItemOp.SendRequest(OnCraftItemHandler,
+        Operations.ExtendItemOp.SendRequest(OnCraftItemHandler,
                                         new ExtendItemRequest(selectedItem.uid, selectedGemItem.uid),
                                         OnCraftItemFail);
     }

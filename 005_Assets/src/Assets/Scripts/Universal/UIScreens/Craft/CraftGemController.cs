@@ -1,6 +1,7 @@
 using UnityEngine;
 using Common.Types;
 using Common.Helpers;
+using Common;
 
 public class CraftGemController : MonoBehaviour
 {

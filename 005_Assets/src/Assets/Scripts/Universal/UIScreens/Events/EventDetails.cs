@@ -8,6 +8,7 @@ using Obravel.Common;
 using Obravel.Operations;
 using Obravel.Operations.CustomOperations;
 using UnityEngine;
+using Common;
 
 public class EventDetails : UIScreen
 {
@@ -53,7 +54,7 @@ public class EventDetails : UIScreen
 
         SetValues(null);
         AlertManager.ShowLoadingAlert();
-        GameEventInfoListOp.SendRequest(GameEventInfoListHandler, new GameEventInfoListRequest(eventData.Id), OnGameEventFail);
+        CustomNetwork.Operations.GameEventInfoListOp.SendRequest(GameEventInfoListHandler, new GameEventInfoListRequest(eventData.Id), OnGameEventFail);
     }
 
     void OnGameEventFail(short returnCode)
@@ -143,7 +144,7 @@ public class EventDetails : UIScreen
     void GetReward()
     {
         AlertManager.ShowLoadingAlert();        
-        GameEventRewardOp.SendRequest(OnRewardResponse, new GameEventRewardRequest(currentUserEventData.GameEventId), OnRewardFail);
+        CustomNetwork.Operations.GameEventRewardOp.SendRequest(OnRewardResponse, new GameEventRewardRequest(currentUserEventData.GameEventId), OnRewardFail);
     }
 
     void OnRewardFail(short returnCode)

@@ -1,6 +1,7 @@
 using Common.Helpers;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public class EventDetailsInfoBlock : MonoBehaviour
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Obravel.Common;
 using UnityEngine;
 using Common.Helpers;
+using Common;
 
 public class EventListItem : MonoBehaviour
 {

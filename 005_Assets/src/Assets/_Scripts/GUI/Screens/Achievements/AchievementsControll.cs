@@ -6,7 +6,7 @@ using Common.Types;
 using PelviMex.Xbox;
 using Obravel.Logger;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 
 public class AchievementsControll : UIScreen
 {
@@ -29,7 +29,7 @@ public class AchievementsControll : UIScreen
                               RatingFlagType.NazgulKillers |
                               RatingFlagType.TeethMiners;
 
-        AchievementsOp.SendRequest(OnCompleteAchievement, new AchievementsRequest(type), OnFail);
+        Operations.AchievementsOp.SendRequest(OnCompleteAchievement, new AchievementsRequest(type), OnFail);
     }
     
     private void OnFetchedXboxAchievements(List<XboxUnityManager.XBOXAchievement> obj)

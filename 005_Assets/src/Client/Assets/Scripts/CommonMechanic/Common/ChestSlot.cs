@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Common;
 
 public class ChestSlot : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using Common.Helpers;
 using Obravel.Logger;
+using Common;
 
 public class ResourcesShopItem : UnityEngine.MonoBehaviour
 {

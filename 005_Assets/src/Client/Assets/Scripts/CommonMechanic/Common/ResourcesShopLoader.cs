@@ -2,6 +2,7 @@ using Common.Helpers;
 using Common.Models.StorageModels.GridStorageItems;
 using Common.Types;
 using System.Collections.Generic;
+using Common;
 
 public class ResourcesShopLoader : UIScreen
 {
@@ -54,7 +55,7 @@ public class ResourcesShopLoader : UIScreen
 	
 	void InitItems ()
 	{
-		if ((ResourcesHelper.StorageItem.Status & Common.Helpers.ItemStatusLabel.Recommended) == Common.Helpers.ItemStatusLabel.Recommended)
+		if ((ResourcesHelper.StorageItem.Status & Common.Types.ResourcesStatus.FreeCrystalsOn) == Common.Types.ResourcesStatus.FreeCrystalsOn)
 		{
 			var freeItem = NewResourceItem(false);
 			freeItem.GetComponent<ResourcesShopItem>().SetFree();

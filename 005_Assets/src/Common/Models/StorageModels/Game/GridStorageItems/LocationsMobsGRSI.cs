@@ -43,9 +43,9 @@ namespace Common.Models.StorageModels.GridStorageItems
 
     public class LocationMobsSK : GridStorageKey
     {
-        public LocationMobsSK() : base((byte)StorageKeyType.LocationMobs) { }
+        public LocationMobsSK() : base((byte)StorageKeyType.LocationsMobs) { }
         public LocationMobsSK(LevelProgressType levelProgressType, MobType mobType)
-            : base((byte)StorageKeyType.LocationMobs, (byte)(levelProgressType + 1), (byte)(mobType + 1)) { }
+            : base((byte)StorageKeyType.LocationsMobs, (byte)(levelProgressType + 1), (byte)(mobType + 1)) { }
 
         public override byte GridPrimaryKeyLength { get { return sizeof(byte) * 2; } }
 

@@ -62,7 +62,7 @@ namespace Common.Models.StorageModels.GridStorageItems
         {
             get
             {
-                for (var i = ResourcesShopItemType.StackOfCrystals; i <= ResourcesShopItemType.GoldPackage3; i = (ResourcesShopItemType)(byte)((byte)i + 1))
+                for (var i = ResourcesShopItemType.StackOfCrystals; i <= ResourcesShopItemType.ZeppelinOfGold; i = (ResourcesShopItemType)(byte)((byte)i + 1))
                     yield return i;
             }
         }

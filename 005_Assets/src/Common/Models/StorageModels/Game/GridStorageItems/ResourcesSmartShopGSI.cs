@@ -62,8 +62,8 @@ namespace Common.Models.StorageModels.GridStorageItems
             {
                 foreach (var resourcesShopItemType in EnumExt.Elements<ResourcesShopItemType>())
                 {
-                    if ((byte)resourcesShopItemType < (byte)ResourcesShopItemType.SteelChest) continue;
-                    if ((byte)resourcesShopItemType > (byte)ResourcesShopItemType.BronzeChest) continue;
+                    if ((byte)resourcesShopItemType < (byte)ResourcesShopItemType.EarthGear) continue;
+                    if ((byte)resourcesShopItemType > (byte)ResourcesShopItemType.WizardsMaster) continue;
                     if (resourcesShopItemType == ResourcesShopItemType.MagePackage) continue;
                     yield return resourcesShopItemType;
                 }

@@ -92,8 +92,8 @@ namespace Common.Models.StorageModels.GridStorageItems
         private static readonly List<HeroType> Heroes = new List<HeroType>
 		{
 		    HeroType.Mage,
-            HeroType.Paladin,
-            HeroType.Warrior,
+            HeroType.SwordsMan,
+            HeroType.AxeMan,
             HeroType.Archer
 		};
         protected override IEnumerable<HeroType> InnerKeys { get { return Heroes; } }

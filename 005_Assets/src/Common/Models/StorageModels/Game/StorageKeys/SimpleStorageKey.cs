@@ -26,8 +26,8 @@ namespace Common.Models.StorageModels
 
     public class ChestStorageKey : GridStorageKey<ChestItemType>
     {
-        public ChestStorageKey() : base((byte)StorageKeyType.BaseChest) { }
-        public ChestStorageKey(ChestItemType chestItemType) : base((byte)StorageKeyType.BaseChest, (byte)chestItemType) { }
+        public ChestStorageKey() : base((byte)StorageKeyType.Chests) { }
+        public ChestStorageKey(ChestItemType chestItemType) : base((byte)StorageKeyType.Chests, (byte)chestItemType) { }
     }
 
     public class MobStatsStorageKey : GridStorageKey<MobType>

@@ -423,5 +423,9 @@ namespace Common.Types
         NormalBagDarkTower = 618,
 
         MagicBoxVideoReward = 619,
+
+        // names the home tutorial shop uses: the barbarian's first axe and the health potion
+        FatherStick = BluntAxe,
+        HealRegular = LifePotion,
     }
 }

@@ -9,6 +9,11 @@ namespace Common.Types
         Any = 4,
         Pandaren = 5,
         Duelist = 6,
-        Engineer = 7
+        Engineer = 7,
+        Fer = AxeMan,
+        Andh = SwordsMan,
+        Gur = Archer,
+        RingHero = Any,
+        None = 255
     }
 }

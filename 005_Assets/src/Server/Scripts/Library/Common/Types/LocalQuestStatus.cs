@@ -8,6 +8,10 @@ namespace Common.Types
 
         Reward = 2,
 
-        Refuse = 3
+        Refuse = 3,
+
+        Complete = Complet,
+
+        RewardPickUp = Reward
     }
 }

@@ -30,6 +30,8 @@ namespace Common.Types
         BossRaidValkyrieManager = 61,
         CastleWeaponSmith = 62,
         CastleWeaponShop = 63,
-        DarkTowerValkyieManager = 64
+        DarkTowerValkyieManager = 64,
+        Boss = DragonValkyrieManager,
+        Boss2 = NazgulValkyrieManager
     }
 }

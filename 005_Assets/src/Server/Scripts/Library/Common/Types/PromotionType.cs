@@ -8,6 +8,8 @@ namespace Common.Types
 
         Gift = 2,
 
+        Any = 254,
+
         None = 255
     }
 }

@@ -8,11 +8,12 @@ using Obravel.Storage.Types;
 #region
 
 using Common.Operations.RequestAndResponse;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.Logger;
 using UnityEngine;
 using Obravel.Operations.CustomOperations;
 using Common.Types;
+using Common;
 
 #endregion
 
@@ -83,7 +84,7 @@ public class UIProfile : UIScreen
             }
         }
 
-        HeroProfileOp.SendRequest(OnProfileInfo, new HeroProfileRequest(currentId), OnProfileInfoFail);
+        Operations.HeroProfileOp.SendRequest(OnProfileInfo, new HeroProfileRequest(currentId), OnProfileInfoFail);
         AlertManager.ShowLoadingAlert();
     }
 

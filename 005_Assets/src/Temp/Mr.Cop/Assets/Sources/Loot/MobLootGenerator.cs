@@ -44,14 +44,14 @@ public class MobLootGenerator : LootGenerator
 
             if (random < level)
             {
-                if ( index == (int)LootType.GoldBill )
+                if ( index == (int)LootType.Gold )
                 {
                     ThrowGold(index);
                     EffectsManager.instance.PlaySFX("GoldSFX");
                     break;
                 }
 
-                if (index == (int)LootType.LootBag)
+                if (index == (int)LootType.Bag)
                 {
                     if(InfoGameManager.current.AvailableBags(false))
                     {                        
@@ -61,7 +61,7 @@ public class MobLootGenerator : LootGenerator
                     break;
                 }
 
-                if (index == (int)LootType.SilverPuzzlePiece)
+                if (index == (int)LootType.SilverBag)
                 {
                     if (InfoGameManager.current.AvailableSilverBags())
                     {
@@ -71,13 +71,13 @@ public class MobLootGenerator : LootGenerator
                     break;
                 }
 
-                if (index == (int)LootType.Crystal)
+                if (index == (int)LootType.Crystals)
                 {
                     ThrowCrystal(index);
                     break;
                 }
 
-                if (index == (int)LootType.CoinBox)
+                if (index == (int)LootType.goldXN)
                 {
                     ThrowGoldXN(0);
                     EffectsManager.instance.PlaySFX("GoldSFX");

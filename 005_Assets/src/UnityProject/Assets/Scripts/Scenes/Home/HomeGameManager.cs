@@ -1,12 +1,13 @@
 using UnityEngine;
 using System;
 using Epic.Data.Common.QuestModel;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Common.Types;
 using Common.Operations;
 using Common.Operations.RequestAndResponse;
 using Obravel.Operations.CustomOperations;
 using Obravel.Utilities;
+using Common;
 
 public class HomeGameManager : BaseGameManager
 {
@@ -120,7 +121,7 @@ public class HomeGameManager : BaseGameManager
 
     void SendCompleteQuest(){
         Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST, "Complete tavern quest {0}.", AccountState.tavernBonusQuestId);
-        CompleteQuestOp.SendRequest(
+        Operations.CompleteQuestOp.SendRequest(
             OnQuestCompleteHandler,
             new CompleteQuestRequest(AccountState.tavernBonusQuestId),
             OnQuestCompleteFail);

@@ -3,10 +3,11 @@ using Common.Types;
 using Common.Helpers;
 using Obravel.Logger;
 using Obravel.Storage;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.ByteParser;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using Common;
 
 public class EventStandingItem : MonoBehaviour
 {

@@ -6,10 +6,10 @@ using Obravel.Logger;
 using Obravel.Storage;
 using Common.Types;
 using Screens;
-using CustomNetwork.Operations;
+using static CustomNetwork;
 using Obravel.ByteParser;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Types;
+using static CustomNetwork;
 
 public class EventsListController : UIScreen
 {
@@ -37,7 +37,7 @@ public class EventsListController : UIScreen
     
     public override void Open(object[] param)
     {
-        if (MessageService.Instance.LoadNewsAndEvents(showLoadingScreen: true))
+        if (MessageService.Instance.LoadNewsAndEvents(immediately: true))
         {
             // Cached.
             GameEventListHandler(MessageService.Instance.Events, true);

@@ -9,8 +9,8 @@ using Obravel.Logger;
 using Obravel.Storage;
 using Obravel.Operations;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
 
 public class GemFilterButton : MonoBehaviour
 {

@@ -9,8 +9,8 @@ using Obravel.Logger;
 using Obravel.Storage;
 using Obravel.Operations;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
 
 public class GemList : UIScreen
 {
@@ -105,7 +105,7 @@ public class GemList : UIScreen
         {
             if (CraftTutorialScript.IsActive)
             {
-                if (baseItem.id16 == (short)BaseItemType.BuddyGemForAttack)
+                if (baseItem.id16 == (short)BaseItemType.GemTutorial)
                 {
                     items.Add(baseItem);
                 }

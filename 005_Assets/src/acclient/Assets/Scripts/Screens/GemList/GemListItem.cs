@@ -3,8 +3,9 @@ using Common.Helpers;
 using Common.Types;
 using Obravel.ByteParser;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
+using Common;
 
 public class GemListItem : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using CustomNetwork.Operations;
+using static CustomNetwork;
 
 public class GemSellButton : SellButton
 {

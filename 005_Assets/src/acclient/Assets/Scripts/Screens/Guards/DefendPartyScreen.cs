@@ -7,9 +7,10 @@ using Common.Types;
 using Obravel.Logger;
 using Common.Operations.RequestAndResponse;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
 using Obravel.Extentions.Unity3d.Animator;
+using Common;
 
 public class DefendPartyScreen : UIScreen
 {
@@ -145,7 +146,7 @@ public class DefendPartyScreen : UIScreen
 
     public void OnBuyConfirm()
     {
-        SetHeroForDefenderArenaOp.SendRequest(OnHeroForDefenderArena, new SetHeroForDefenderArenaRequest(Hero.party[index].heroView.Id, currItem.hero.Id), OnHeroForDefenderArenaFail);
+        Operations.SetHeroForDefenderArenaOp.SendRequest(OnHeroForDefenderArena, new SetHeroForDefenderArenaRequest(Hero.party[index].heroView.Id, currItem.hero.Id), OnHeroForDefenderArenaFail);
         AlertManager.ShowLoadingAlert(null, 30);
     }
 

@@ -1,14 +1,15 @@
 using System.Collections.Generic;
 using Common.Helpers;
 using Common.Types;
-using Operations.CustomOperations;
+using Common.Operations.CustomOperations;
 using Obravel.Logger;
 using Obravel.Storage;
 using UnityEngine;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
 using Obravel.Extentions.Unity3d.Animator;
+using Common;
 
 public class GuardArenaScreen : UIScreen
 {

@@ -3,8 +3,9 @@ using UnityEngine;
 using Common.Types;
 using Common.Operations.RequestAndResponse;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
+using Common;
 
 public class FriendItem : MonoBehaviour {
     public UILabel textLabel;

@@ -5,8 +5,10 @@ using Common.Types;
 using Obravel.Storage;
 using Common.Operations.RequestAndResponse;
 using Obravel.Operations.CustomOperations;
-using CustomNetwork.Operations;
-using CustomNetwork.Types;
+using static CustomNetwork;
+using static CustomNetwork;
+using Common;
+using Common.Operations;
 
 public class FriendsListUI : MonoBehaviour {
 	
@@ -53,7 +55,7 @@ public class FriendsListUI : MonoBehaviour {
                 }
                 if (ids.Count > 0)
                 {
-                    UpdateSocialFriendsOp.SendRequest(FriendsInfoChanged, new UpdateSocialFriendsRequest(ids.ToArray()),(returnCode) =>
+                    Operations.UpdateSocialFriendsOp.SendRequest(FriendsInfoChanged, new UpdateSocialFriendsRequest(ids.ToArray()),(returnCode) =>
                     {
                         OnUpdateSocialFriendsFail(returnCode);
                     });

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Common.Types;
 using Common.Helpers;
+using Common;
 
 public class UIActivePromotions : MonoBehaviour
 {
@@ -52,7 +53,7 @@ public class UIActivePromotions : MonoBehaviour
 		
 		int index = 0;
 		
-		List<UIPack> packs = PromotionManager.GetAllPacks();
+		List<UIPack> packs = new List<UIPack>(PromotionManager.GetAllPacks());
 		
 		foreach(UIPack pack in packs){
 			GameObject newActionSlot = NGUITools.AddChild(promoGrid.gameObject, promoItemPrefab);

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using InvGameItem = Common.Types.InvGameItem;
+using Common;
 
 public class UIPack
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common.Types;
 using UnityEngine;
+using Common;
 
 public class ShopSlot : UIItemSlot
 {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>MainMenu's server region choice (a section ChooseHeroMenu holds); the region used is PhotonSettings'.</summary>
+public class RegionSelectMenu : MonoBehaviour
+{
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using Obravel.Logger;
+
+// Loads scenes and keeps the loading screen up until the new scene says it is ready
+public static class SceneLoader
+{
+    public static ISceneLoaderView View { get; set; }
+
+    public static bool IsSceneLoading { get; private set; }
+
+    public static void LoadScene(string sceneName, bool showLoader = false)
+    {
+        Log.i("SceneLoader: load {0}", sceneName);
+        IsSceneLoading = true;
+        if (showLoader)
+            Show();
+        Application.LoadLevel(sceneName);
+    }
+
+    public static void Show()
+    {
+        if (View != null)
+            View.Show();
+    }
+
+    // the new scene's manager holds the loading screen until it is initialized
+    public static void WaitForSceneLoading()
+    {
+        IsSceneLoading = true;
+    }
+
+    public static void HideIfLoadingComplete()
+    {
+        IsSceneLoading = false;
+        if (View != null)
+            View.Hide();
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Survival arena: the enemies come from several spawners of the scene (waves); the mission ends when
+/// every spawner of the arena has spawned and lost all its enemies.
+/// </summary>
+public class ArenaGameManager : BaseGameManager
+{
+    protected EnemySpawner[] arenaSpawners = new EnemySpawner[0];
+
+    protected override void Init()
+    {
+        base.Init();
+
+        arenaSpawners = NGUITools.FindActive<EnemySpawner>();
+        foreach (EnemySpawner spawner in arenaSpawners)
+        {
+            if (spawner != enemySpawner)
+            {
+                spawner.onAllEnemiesDied = OnAllEnemiesDied;
+            }
+        }
+    }
+
+    protected override void OnAllEnemiesDied()
+    {
+        if (LevelProgress.IsMisionEnded)
+        {
+            return;
+        }
+
+        foreach (EnemySpawner spawner in arenaSpawners)
+        {
+            if (spawner != null && (!spawner.AreAllSpawned() || !spawner.AreAllDead()))
+            {
+                return;
+            }
+        }
+
+        base.OnAllEnemiesDied();
+    }
+}

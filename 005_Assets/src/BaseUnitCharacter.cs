@@ -1,0 +1,253 @@
+using System;
+using Common.Helpers;
+using Common.Types;
+using UnityEngine;
+
+/// <summary>
+/// The unit of a hero class (AxeMan, SwordsMan, Archer, Wizard): a BaseUnit with experience and levels,
+/// the equipment models it shows (armor = the body model, weapon, wings), its abilities by kind,
+/// the third (party) ability, and events for the HUD when health or mana change or it is hit.
+/// </summary>
+public class BaseUnitCharacter : BaseUnit
+{
+    public Action OnChangeHp;
+    public Action OnChangeMp;
+    public Action onDamaged;
+
+    private int _exp;
+    public int Exp
+    {
+        get { return _exp; }
+    }
+
+    public GameObject Armor { get; private set; }
+    public GameObject Weapon { get; private set; }
+    public GameObject Wings { get; private set; }
+
+    public override float Hp
+    {
+        get { return base.Hp; }
+        set
+        {
+            if (_hp != value)
+            {
+                base.Hp = value;
+                if (OnChangeHp != null)
+                    OnChangeHp();
+            }
+        }
+    }
+
+    public override float Mana
+    {
+        get { return base.Mana; }
+        set
+        {
+            if (_mp != value)
+            {
+                base.Mana = value;
+                if (OnChangeMp != null)
+                    OnChangeMp();
+            }
+        }
+    }
+
+    protected override void OnDamage()
+    {
+        base.OnDamage();
+        if (onDamaged != null)
+            onDamaged();
+    }
+
+    /// <summary>A hero attacks the closest enemy that came within its attack range.</summary>
+    protected override bool SetClosestUnitInRange(FiniteStateMachineList.StateDataID key)
+    {
+        float distance;
+        var enemy = UnitCollection.GetShortDistanceToUnit(transform.position, UnitType.Enemy, out distance);
+        if (enemy != null && distance < attackRange)
+        {
+            ChangeTargetOn(enemy);
+            return true;
+        }
+        return false;
+    }
+
+    #region Experience
+    public void ClearExp()
+    {
+        _exp = 0;
+        SetLevel(1);
+    }
+
+    /// <summary>Adds experience; true when the unit reached a new level.</summary>
+    public bool AddExp(int exp)
+    {
+        if (exp <= 0)
+            return false;
+        _exp += exp;
+        int newLevel = ExpHelper.Calc(_exp).level;
+        if (newLevel > level)
+        {
+            SetLevel(newLevel);
+            return true;
+        }
+        return false;
+    }
+    #endregion
+
+    #region Abilities
+    public Special AbilityWithType(AbilityType abilityType)
+    {
+        foreach (var special in specials)
+        {
+            if (special != null && special.type == abilityType)
+                return special;
+        }
+        return null;
+    }
+
+    /// <summary>The third ability: the hero class's buff for the unit and, for the player's hero, its party and the other players.</summary>
+    protected void StartThirdAbility(float percentIncrease, float duration)
+    {
+        byte heroType = (byte)GetHeroType();
+        if (Hero.Is(this))
+        {
+            foreach (var character in Hero.Characters)
+            {
+                if (character != null && character.unit != null)
+                    Buff.UseBuffForType(character.unit, heroType, percentIncrease, duration);
+            }
+            if (AccountState.isNetwork)
+            {
+                var networkHero = GetComponent<NetworkHero>();
+                if (networkHero != null)
+                    networkHero.UseBuff(heroType, percentIncrease, duration, true);
+            }
+        }
+        else
+        {
+            Buff.UseBuffForType(this, heroType, percentIncrease, duration);
+        }
+    }
+    #endregion
+
+    #region Equipment
+    private AnimationDelegate ArmorDelegate
+    {
+        get { return Armor != null ? Armor.GetComponent<AnimationDelegate>() : null; }
+    }
+
+    private static GameObject CreateAttachment(InvGameItem item)
+    {
+        if (item == null || item.baseItem == null || item.baseItem.attachment == null)
+            return null;
+        return (GameObject)Instantiate(item.baseItem.attachment);
+    }
+
+    private void Attach(GameObject model, GameObject point)
+    {
+        model.transform.parent = point != null ? point.transform : transform;
+        model.transform.localPosition = Vector3.zero;
+        model.transform.localRotation = Quaternion.identity;
+        model.SetActive(true);
+    }
+
+    public void ChangeArmor(InvGameItem item)
+    {
+        var model = CreateAttachment(item);
+        if (model != null)
+            ChangeArmor(model, 0);
+    }
+
+    /// <summary>The armor is the body model: it brings the animations, the root bone and the attachment points.</summary>
+    public void ChangeArmor(GameObject armor, float delay)
+    {
+        if (armor == null)
+            return;
+        var oldArmor = Armor;
+        Armor = armor;
+        Attach(armor, null);
+
+        var animationDelegate = ArmorDelegate;
+        if (animationDelegate != null)
+        {
+            animationDelegate.animationRunner = animationRunner;
+            if (animationDelegate.rootBone != null)
+                rootBone = animationDelegate.rootBone;
+            if (Weapon != null)
+                Attach(Weapon, animationDelegate.weaponAtachmentPoint);
+            if (animationDelegate.bulletAtachmentPoint != null)
+                arrowSpawnPosition = animationDelegate.bulletAtachmentPoint;
+        }
+        if (Wings != null)
+            Attach(Wings, rootBone);
+        if (oldArmor != null && oldArmor != armor)
+            Destroy(oldArmor, delay);
+        if (animationRunner != null)
+            animationRunner.RefreshAnimation();
+    }
+
+    public void ChangeWeapon(InvGameItem item)
+    {
+        var model = CreateAttachment(item);
+        if (model != null)
+            ChangeWeapon(model, 0);
+    }
+
+    public void ChangeWeapon(GameObject weapon, float delay)
+    {
+        if (weapon == null)
+            return;
+        var oldWeapon = Weapon;
+        Weapon = weapon;
+        var animationDelegate = ArmorDelegate;
+        Attach(weapon, animationDelegate != null ? animationDelegate.weaponAtachmentPoint : null);
+        if (oldWeapon != null && oldWeapon != weapon)
+            Destroy(oldWeapon, delay);
+    }
+
+    public void ChangeWings(InvGameItem item, bool refreshAnimation = true)
+    {
+        var model = CreateAttachment(item);
+        if (model != null)
+            ChangeWings(model, refreshAnimation);
+    }
+
+    public void ChangeWings(GameObject wings, bool refreshAnimation)
+    {
+        if (wings == null)
+            return;
+        if (Wings != null && Wings != wings)
+            Destroy(Wings);
+        Wings = wings;
+        Attach(wings, rootBone);
+        if (refreshAnimation && animationRunner != null)
+            animationRunner.RefreshAnimation();
+    }
+
+    public void UnequipWings(bool destroy, bool refreshAnimation)
+    {
+        if (Wings == null)
+            return;
+        if (destroy)
+            Destroy(Wings);
+        else
+            Wings.SetActive(false);
+        Wings = null;
+        if (refreshAnimation && animationRunner != null)
+            animationRunner.RefreshAnimation();
+    }
+
+    public void HideWeapon()
+    {
+        if (Weapon != null)
+            Weapon.SetActive(false);
+    }
+
+    public void ShowWeapon()
+    {
+        if (Weapon != null)
+            Weapon.SetActive(true);
+    }
+    #endregion
+}

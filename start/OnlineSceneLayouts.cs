@@ -1,0 +1,122 @@
+// Unity's part of the online scenes (Castle, the raid lobbies and the raid arenas): the scene content that
+// a Unity scene file holds and the scene table cannot say (child objects, spawn points, array fields and
+// private serialized fields). Each layout is the first script of its scene (or of its object), so its
+// Awake runs before the game scripts' Awake, as the scene's data is there before any script wakes.
+using System.Collections.Generic;
+using System.Reflection;
+using Common.Types;
+using UnityEngine;
+
+public static class OnlineSceneLayout
+{
+    // A scene object with `count` children ("1".."count") spread on a line, as spawn points are placed.
+    public static Transform Points(string name, int count, Vector3 start, Vector3 step)
+    {
+        GameObject parent = GameObject.Find(name) ?? new GameObject(name);
+        for (int i = 0; i < count; i++)
+        {
+            GameObject point = new GameObject((i + 1).ToString());
+            point.transform.SetParent(parent.transform, false);
+            point.transform.position = start + step * i;
+        }
+        return parent.transform;
+    }
+
+    public static Transform[] Children(Transform parent)
+    {
+        List<Transform> list = new List<Transform>();
+        foreach (Transform child in parent) list.Add(child);
+        return list.ToArray();
+    }
+
+    public static void SetPrivate(object target, string field, object value)
+    {
+        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+    }
+}
+
+// A raid lobby of the Castle (the Valkyrie's teleport): its object carries this layout, RaidTeleportManager and
+// a PhotonView. One spot "1" (a RaidTeleportTrigger child with its spot effect), since this player is alone in
+// the room; the Valkyrie's DialogBlock beside it.
+public abstract class RaidLobbyLayout : MonoBehaviour
+{
+    protected abstract RaidType Raid { get; }
+
+    void Awake()
+    {
+        RaidTeleportManager manager = GetComponent<RaidTeleportManager>();
+        OnlineSceneLayout.SetPrivate(manager, "_raidType", Raid);
+
+        GameObject spot = new GameObject("1");
+        spot.transform.SetParent(transform, false);
+        spot.AddComponent<BoxCollider>().isTrigger = true;
+        GameObject effect = new GameObject("spotEffect");
+        effect.transform.SetParent(spot.transform, false);
+        RaidTeleportTrigger trigger = spot.AddComponent<RaidTeleportTrigger>();
+        trigger.spotNumber = 1;
+        trigger.spotEffect = effect.AddComponent<ParticleSystem>();
+        manager.raidTeleports = new[] { trigger };
+
+        GameObject valkyrie = new GameObject("Valkyrie");
+        valkyrie.transform.SetParent(transform, false);
+        valkyrie.AddComponent<DialogBlock>();
+    }
+}
+
+public class BossRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Boss; } } }
+public class DragonRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Dragon; } } }
+public class NazgulRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Nazgul; } } }
+public class DarkTowerRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Dark; } } }
+
+// BossRaid.Forest/Desert/Swamp/Winter: hero start and fight places, the boss place and the mob spawn points.
+public class BossRaidLayout : MonoBehaviour
+{
+    void Awake()
+    {
+        BossRaidGameManager manager = (BossRaidGameManager)FindObjectOfType(typeof(BossRaidGameManager));
+        manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -10), Vector3.right));
+        manager.heroFinghtPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroFight", 6, new Vector3(-3, 0, -4), Vector3.right));
+        manager.bossSpawnPositions = OnlineSceneLayout.Points("BossSpawn", 0, Vector3.zero, Vector3.zero);
+        manager.bossSpawnPositions.position = new Vector3(0, 0, 4);
+        manager.mobSpawnParent = OnlineSceneLayout.Points("MobSpawn", 6, new Vector3(-6, 0, 8), new Vector3(2.5f, 0, 0));
+    }
+}
+
+// SyncArena (the dragon raid): hero start places.
+public class DragonArenaLayout : MonoBehaviour
+{
+    void Awake()
+    {
+        DragonArenaGameManager manager = (DragonArenaGameManager)FindObjectOfType(typeof(DragonArenaGameManager));
+        manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -70), Vector3.right));
+    }
+}
+
+// BrokenCastle (the Nazgul raid): hero start and fight places, the Nazguls' and the mage's spawn points.
+public class NazgulArenaLayout : MonoBehaviour
+{
+    void Awake()
+    {
+        NazgulArenaGameManager manager = (NazgulArenaGameManager)FindObjectOfType(typeof(NazgulArenaGameManager));
+        manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -10), Vector3.right));
+        manager.heroFinghtPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroFight", 6, new Vector3(-3, 0, -4), Vector3.right));
+        manager.spawnPositions = OnlineSceneLayout.Children(OnlineSceneLayout.Points("NazgulSpawn", 2, new Vector3(-3, 0, 6), new Vector3(6, 0, 0)));
+        manager.magePos = new List<Transform>(OnlineSceneLayout.Children(OnlineSceneLayout.Points("MageSpawn", 1, new Vector3(0, 0, 10), Vector3.zero)));
+    }
+}
+
+// DarkTowerRaid: the "HeroPosition" places that DarkTowerRaidGameManager finds, and the spawner's boss and mob points.
+public class DarkTowerRaidLayout : MonoBehaviour
+{
+    void Awake()
+    {
+        OnlineSceneLayout.Points("HeroPosition", 6, new Vector3(-3, 0, -8), Vector3.right);
+        DarkTowerSpawner spawner = (DarkTowerSpawner)FindObjectOfType(typeof(DarkTowerSpawner));
+        OnlineSceneLayout.SetPrivate(spawner, "bossSpawnParent", OnlineSceneLayout.Points("BossSpawn", 1, new Vector3(0, 0, 6), Vector3.zero));
+        OnlineSceneLayout.SetPrivate(spawner, "mobSpawnParent", OnlineSceneLayout.Points("MobSpawn", 6, new Vector3(-6, 0, 8), new Vector3(2.5f, 0, 0)));
+    }
+}

@@ -1,0 +1,102 @@
+// Stand-in for the game server's single arena topic: GetSingleArenaHeroes 138 (the other players one may attack,
+// SingleArenaUserDTO rows), UserHeroes 137 (a player's defender heroes, HeroDTO rows), StartSingleArena 136 (a
+// fight gets its number and finish code), FinishSingleArena 139 (the fight's result: arena points for a win, for
+// the fight that was started with that number and code) and SetHeroForDefenderArena 140 (the account's own
+// defender party, as hero ids).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common.Operations;
+using Common.Types;
+
+namespace GameServerStandIn
+{
+    public static partial class GameServer
+    {
+        static readonly bool arenaHandlers = RegisterArenaHandlers();
+
+        public const short ArenaWinPoints = 10;
+        public const short ArenaLossPoints = -5;
+
+        public class ArenaFight
+        {
+            public short Number;
+            public byte FinishLevelCode;
+            public long DefenderUserId;
+            public bool Finished;
+        }
+
+        public const int StartArenaPoints = 100;
+        public static int AccountArenaPoints = StartArenaPoints;
+        public static readonly List<long> DefenderHeroes = new List<long>();
+        public static readonly List<ArenaFight> ArenaFights = new List<ArenaFight>();
+        static readonly Random arenaRandom = new Random(1138);
+        static short lastArenaNumber;
+
+        static bool RegisterArenaHandlers()
+        {
+            Register((byte)CustomOperationCode.GetSingleArenaHeroes, p =>
+            {
+                var ranked = OtherPlayers.OrderByDescending(o => o.ArenaPoints).ToList();
+                var rows = ranked.Select(o => new Dictionary<byte, object>
+                {
+                    { 180, new[] { (byte)o.Hero } },
+                    { 225, o.UserId },
+                    { 182, HeroExpLevel(o.Exp) },
+                    { 195, o.PartyName },
+                    { 127, ranked.IndexOf(o) + 1 },
+                    { 126, o.ArenaPoints }
+                }).ToList();
+                return new Dictionary<byte, object> { { 175, rows } };
+            });
+
+            Register((byte)CustomOperationCode.UserHeroes, p =>
+            {
+                OtherPlayer player = FindPlayer(Convert.ToInt64(p[225]));
+                return new Dictionary<byte, object> { { 180, new List<Dictionary<byte, object>> { HeroDtoRow(player) } } };
+            });
+
+            Register((byte)CustomOperationCode.StartSingleArena, p =>
+            {
+                OtherPlayer player = FindPlayer(Convert.ToInt64(p[225]));
+                var fight = new ArenaFight
+                {
+                    Number = ++lastArenaNumber,
+                    FinishLevelCode = (byte)arenaRandom.Next(1, 256),
+                    DefenderUserId = player.UserId
+                };
+                ArenaFights.Add(fight);
+                return new Dictionary<byte, object> { { 71, fight.FinishLevelCode }, { 88, fight.Number } };
+            });
+
+            Register((byte)CustomOperationCode.FinishSingleArena, p =>
+            {
+                short number = Convert.ToInt16(p[88]);
+                int code = Convert.ToInt32(p[71]);
+                ArenaFight fight = ArenaFights.Find(f => f.Number == number);
+                if (fight == null || fight.Finished)
+                    throw new OperationError((short)CustomErrorCode.FinishSingleArenaFailed, "no arena fight " + number);
+                if (code != fight.FinishLevelCode)
+                    throw new OperationError((short)CustomErrorCode.UserWrongFinishCode, "wrong finish code");
+                fight.Finished = true;
+                bool won = Convert.ToBoolean(p[168]);
+                short points = won ? ArenaWinPoints : ArenaLossPoints;
+                AccountArenaPoints = Math.Max(0, AccountArenaPoints + points);
+                OtherPlayer defender = OtherPlayers.Find(o => o.UserId == fight.DefenderUserId);
+                if (defender != null && won) defender.ArenaPoints = Math.Max(0, defender.ArenaPoints - ArenaWinPoints / 2);
+                return new Dictionary<byte, object> { { 71, (byte)arenaRandom.Next(1, 256) }, { 63, points } };
+            });
+
+            Register((byte)CustomOperationCode.SetHeroForDefenderArena, p =>
+            {
+                long heroId = Convert.ToInt64(p[193]);
+                long newHeroId = Convert.ToInt64(p[134]);
+                int index = DefenderHeroes.IndexOf(heroId);
+                if (index >= 0) DefenderHeroes[index] = newHeroId;
+                else if (!DefenderHeroes.Contains(newHeroId)) DefenderHeroes.Add(newHeroId);
+                return new Dictionary<byte, object> { { 186, new List<long>(DefenderHeroes) } };
+            });
+            return true;
+        }
+    }
+}

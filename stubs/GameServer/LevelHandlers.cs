@@ -1,0 +1,124 @@
+// Game server stand-in: the single-player missions. FinishLevel (188) takes the mission's loot: the gold and
+// crystals picked up (less the crystals of the revives), one item for each mystery bag, the finished mission
+// number (AccountLevelProgress), and a new finish-level code; SocialShare (152) pays the share bonus of the last
+// finished mission; UseItem (189) uses up a potion (-10 health, -20 mana) or one of an item (a scroll); Cheat (173)
+// sets the finished mission and adds experience to the leader; FyberTransaction
+// (143) gives the reward of a watched video (one item).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common.Helpers;
+using Common.Operations;
+using Common.Types;
+
+namespace GameServerStandIn
+{
+    public static partial class GameServer
+    {
+        // The crystals a shared mission result pays (FinishLevel answers it as SocialShareBonus).
+        public const int SocialShareBonusCrystals = 1;
+
+        static readonly bool levelHandlers = RegisterLevelHandlers();
+        static readonly Random levelRandom = new Random();
+        static int pendingShareBonus;
+
+        static bool RegisterLevelHandlers()
+        {
+            Register((byte)CustomOperationCode.FinishLevel, p =>
+            {
+                short levelId = Convert.ToInt16(p[177]);
+                int gold = Convert.ToInt32(p[192]);
+                int crystal = p.ContainsKey(191) ? Convert.ToInt32(p[191]) : 0;
+                int bags = Convert.ToInt32(p[176]);
+                int bronzeBags = p.ContainsKey(73) ? Convert.ToInt32(p[73]) : 0;
+                int reviveCount = Convert.ToInt32(p[160]);
+                bool completed = Convert.ToBoolean(p[168]);
+
+                int reviveCrystals = ReviveHelper.GetSumFunds(reviveCount).Crystal;
+                Funds change = new Funds(gold, crystal - reviveCrystals, 0);
+                AccountFunds = AccountFunds + change;
+
+                List<Dictionary<byte, object>> items = new List<Dictionary<byte, object>>();
+                for (int i = 0; i < bags + bronzeBags; i++)
+                {
+                    ServerItem item = BagItem();
+                    if (item != null) items.Add(item.ToRow());
+                }
+
+                if (completed && levelId > AccountLevelProgress) AccountLevelProgress = levelId;
+                pendingShareBonus = completed ? SocialShareBonusCrystals : 0;
+
+                Dictionary<byte, object> response = new Dictionary<byte, object>
+                {
+                    { 175, items },
+                    { 91, pendingShareBonus },
+                    { 71, (byte)levelRandom.Next(1, 256) },
+                };
+                if (change.Gold != 0) response[100] = change.Gold;
+                if (change.Crystal != 0) response[99] = change.Crystal;
+                return response;
+            });
+
+            Register((byte)CustomOperationCode.SocialShare, p =>
+            {
+                Dictionary<byte, object> response = new Dictionary<byte, object>();
+                if (pendingShareBonus > 0)
+                {
+                    AccountFunds = AccountFunds + new Funds(0, pendingShareBonus, 0);
+                    response[99] = pendingShareBonus;
+                    pendingShareBonus = 0;
+                }
+                return response;
+            });
+
+            Register((byte)CustomOperationCode.UseItem, p =>
+            {
+                long itemId = Convert.ToInt64(p[185]);
+                if (itemId == -10L || itemId == -20L)
+                {
+                    if ((itemId == -10L ? AccountHealthPotions : AccountManaPotions) < 1)
+                        throw new OperationError((short)CustomErrorCode.OperationInvalid, "no potion left");
+                    if (itemId == -10L) AccountHealthPotions--; else AccountManaPotions--;
+                }
+                else if (itemId > 0)
+                {
+                    ServerItem item = Items.Find(i => i.Id == itemId);
+                    if (item == null)
+                        throw new OperationError((short)CustomErrorCode.OperationInvalid, "no item " + itemId);
+                    if (item.Level > 1) item.Level--;
+                    else Items.Remove(item);
+                }
+                return new Dictionary<byte, object>();
+            });
+
+            Register((byte)CustomOperationCode.Cheat, p =>
+            {
+                if (p.ContainsKey(177) && p[177] != null) AccountLevelProgress = Convert.ToInt32(p[177]);
+                if (p.ContainsKey(187) && p[187] != null)
+                {
+                    ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
+                    if (leader != null) leader.Exp += Convert.ToInt32(p[187]);
+                }
+                return new Dictionary<byte, object>();
+            });
+
+            Register((byte)CustomOperationCode.FyberTransaction, p =>
+            {
+                List<Dictionary<byte, object>> items = new List<Dictionary<byte, object>>();
+                ServerItem item = BagItem();
+                if (item != null) items.Add(item.ToRow());
+                return new Dictionary<byte, object> { { 88, Guid.NewGuid().ToString("N") }, { 175, items } };
+            });
+            return true;
+        }
+
+        // What a mystery bag holds: one item of the game's item table, for the account's hero.
+        static ServerItem BagItem()
+        {
+            List<BaseItemRow> rows = BaseItems.Values.Where(r => r.Type == AccountHeroType || r.Type == HeroType.Any).ToList();
+            if (rows.Count == 0) rows = BaseItems.Values.ToList();
+            if (rows.Count == 0) return null;
+            return AddItem(AccountHeroType, rows[levelRandom.Next(rows.Count)].Id);
+        }
+    }
+}

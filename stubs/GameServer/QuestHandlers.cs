@@ -1,0 +1,217 @@
+// Stand-in for the game server's quest topic: the account's server quests (rows in the form UserInfo sends them,
+// QuestResponseData), the local-quest mask and the friends list, and the operations that change them:
+// RelationList 179, AcceptQuest 176, CancelQuest 184, CompleteQuest 185, TalkNpc 175, ChangeLocalQuest 153.
+// A quest's status travels in its Available field (BaseQuest: -2 accepted, -1 completed, 1 available, a later
+// time = not available yet); changed quests go back as UpdatedQuests (119), removed ones as DeletedQuests (118).
+// Rewards go back as Items (175), the way the client turns a quest's reward into items (BaseQuest.GetRewardItems).
+// The UserInfo handler (Account) sends QuestRows as the account's Quests and LocalQuestMask as its LocalQuests.
+using System;
+using System.Collections.Generic;
+using Common.Operations;
+using Common.Types;
+using Epic.Data.Common.QuestModel;
+using Obravel.Common;
+
+namespace GameServerStandIn
+{
+    public static partial class GameServer
+    {
+        // The account's server quests, each as the client reads it (QuestResponseData.Deserialize).
+        public static readonly List<Dictionary<byte, object>> QuestRows = new List<Dictionary<byte, object>>();
+        // Local quests: bit id = accepted, id + 21 = completed, id + 42 = rewarded (LocalQuestsBase).
+        public static long LocalQuestMask;
+        // Friends and other relations (RelationResponseData rows).
+        public static readonly List<Dictionary<byte, object>> RelationRows = new List<Dictionary<byte, object>>();
+        static long nextQuestId = 1000;
+        static long nextItemUid = 900000;
+
+        // after the fields above: field initializers run in the order they are written
+        static readonly bool questHandlers = RegisterQuestHandlers();
+
+        static bool RegisterQuestHandlers()
+        {
+            SeedQuests();
+            Register((byte)CustomOperationCode.RelationList, p => new Dictionary<byte, object>
+            {
+                { 154, new List<Dictionary<byte, object>>(RelationRows) }
+            });
+            Register((byte)CustomOperationCode.AcceptQuest, p =>
+            {
+                Dictionary<byte, object> row = FindQuest(p);
+                if (QuestStatusOf(row) != QuestStatus.Available)
+                    throw new OperationError((short)CustomErrorCode.OperationDenied, "quest is not available");
+                row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeAccepted;
+                return Changed(row);
+            });
+            Register((byte)CustomOperationCode.CancelQuest, p =>
+            {
+                Dictionary<byte, object> row = FindQuest(p);
+                if (QuestStatusOf(row) != QuestStatus.Accepted)
+                    throw new OperationError((short)CustomErrorCode.OperationDenied, "quest is not accepted");
+                row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeAvailable;
+                return Changed(row);
+            });
+            Register((byte)CustomOperationCode.CompleteQuest, p => CompleteQuest(FindQuest(p)));
+            Register((byte)CustomOperationCode.TalkNpc, p =>
+            {
+                byte npc = Convert.ToByte(p[(byte)CustomParameterCode.QuestNpc]);
+                foreach (Dictionary<byte, object> row in QuestRows)
+                {
+                    if (Convert.ToByte(row[(byte)CustomParameterCode.QuestType]) != (byte)QuestType.OnceNpcTalk) continue;
+                    BaseQuest quest = ToQuest(row);
+                    if ((byte)quest.Npc == npc && quest.IsAccepted || quest.IsCompleted && (byte)quest.Npc == npc)
+                        return CompleteQuest(row, quest);
+                }
+                throw new OperationError((short)CustomErrorCode.OperationDenied, "no talk quest for npc " + npc);
+            });
+            Register((byte)CustomOperationCode.ChangeLocalQuest, p =>
+            {
+                int id = Convert.ToByte(p[170]);
+                LocalQuestStatus status = (LocalQuestStatus)Convert.ToByte(p.ContainsKey(104) ? p[104] : (byte)0);
+                switch (status)
+                {
+                    case LocalQuestStatus.Accept:
+                        LocalQuestMask = CustomMask.SetBit(LocalQuestMask, id);
+                        break;
+                    case LocalQuestStatus.Refuse:
+                        LocalQuestMask = CustomMask.UnsetBit(LocalQuestMask, id);
+                        break;
+                    case LocalQuestStatus.Complet:
+                        if (!CustomMask.BitIsSet(LocalQuestMask, id))
+                            throw new OperationError((short)CustomErrorCode.OperationDenied, "local quest is not accepted");
+                        LocalQuestMask = CustomMask.SetBit(LocalQuestMask, id + 21);
+                        break;
+                    case LocalQuestStatus.Reward:
+                        if (!CustomMask.BitIsSet(LocalQuestMask, id + 21))
+                            throw new OperationError((short)CustomErrorCode.OperationDenied, "local quest is not completed");
+                        LocalQuestMask = CustomMask.SetBit(LocalQuestMask, id + 42);
+                        break;
+                }
+                return new Dictionary<byte, object>
+                {
+                    { 105, LocalQuestMask },
+                    { 175, new List<Dictionary<byte, object>>() }
+                };
+            });
+            return true;
+        }
+
+        // The quests a fresh account has: the daily bonus (day 1, open now), a talk quest of the mage,
+        // a hunting quest of the mage and the gift of the game's start.
+        static void SeedQuests()
+        {
+            QuestRows.Clear();
+            QuestRows.Add(NewQuestRow(QuestType.DailyBonus, NpcType.None, BaseQuest.AvailableTimeAvailable, 1, new byte[] { 0, 0, 0, 0, 0 }));
+            QuestRows.Add(NewQuestRow(QuestType.OnceNpcTalk, NpcType.Mage, BaseQuest.AvailableTimeAvailable, 1, new byte[0]));
+            QuestRows.Add(NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, new byte[0]));
+            QuestRows.Add(NewQuestRow(QuestType.OffLineBonus, NpcType.None, BaseQuest.AvailableTimeAccepted, 1,
+                BitConverter.GetBytes((int)PushNotificationType.StartGift)));
+        }
+
+        public static Dictionary<byte, object> NewQuestRow(QuestType type, NpcType npc, int available, int rewardLevel, byte[] data)
+        {
+            return new Dictionary<byte, object>
+            {
+                { (byte)CustomParameterCode.QuestId, nextQuestId++ },
+                { (byte)CustomParameterCode.QuestType, (byte)type },
+                { (byte)CustomParameterCode.Available, available },
+                { (byte)CustomParameterCode.QuestTextId, (int)type },
+                { (byte)CustomParameterCode.QuestRewardLevel, rewardLevel },
+                { (byte)CustomParameterCode.Data, data ?? new byte[0] },
+                { (byte)CustomParameterCode.QuestNpc, (byte)npc },
+                { 68, (byte)HeroType.Any }
+            };
+        }
+
+        static Dictionary<byte, object> FindQuest(Dictionary<byte, object> p)
+        {
+            long id = Convert.ToInt64(p[(byte)CustomParameterCode.QuestId]);
+            foreach (Dictionary<byte, object> row in QuestRows)
+                if ((long)row[(byte)CustomParameterCode.QuestId] == id) return row;
+            throw new OperationError((short)CustomErrorCode.OperationInvalid, "no quest " + id);
+        }
+
+        static BaseQuest ToQuest(Dictionary<byte, object> row)
+        {
+            return BaseQuest.Create(QuestResponseData.Deserialize(row));
+        }
+
+        static QuestStatus QuestStatusOf(Dictionary<byte, object> row)
+        {
+            return ToQuest(row).Status;
+        }
+
+        static Dictionary<byte, object> Changed(Dictionary<byte, object> row)
+        {
+            return new Dictionary<byte, object>
+            {
+                { 119, new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) } }
+            };
+        }
+
+        static Dictionary<byte, object> CompleteQuest(Dictionary<byte, object> row)
+        {
+            return CompleteQuest(row, ToQuest(row));
+        }
+
+        // Gives the quest's reward as items; a daily bonus moves on to the next day and closes until tomorrow,
+        // any other quest is done and leaves the account.
+        static Dictionary<byte, object> CompleteQuest(Dictionary<byte, object> row, BaseQuest quest)
+        {
+            bool daily = quest.Type == QuestType.DailyBonus;
+            if (!daily && quest.Status != QuestStatus.Completed && quest.Status != QuestStatus.Accepted)
+                throw new OperationError((short)CustomErrorCode.OperationDenied, "quest " + quest.Id + " is " + quest.Status);
+            if (daily && (quest.IsNotAvailable || quest.IsCompleted))
+                throw new OperationError((short)CustomErrorCode.OperationDenied, "daily bonus already taken");
+
+            var items = new List<Dictionary<byte, object>>();
+            foreach (QuestRewardItem reward in quest.GetReward())
+                items.Add(RewardItem(reward));
+
+            var answer = new Dictionary<byte, object> { { 175, items } };
+            if (daily)
+            {
+                byte[] data = (byte[])row[(byte)CustomParameterCode.Data];
+                byte day = data.Length > 0 ? data[0] : (byte)0;
+                byte[] next = new byte[5];
+                next[0] = (byte)((day + 1) % DailyBonusQuestModel.MaxDays);
+                BitConverter.GetBytes(CustomDate.Now).CopyTo(next, 1);
+                row[(byte)CustomParameterCode.Data] = next;
+                int secondsToTomorrow = 86400 - (CustomDate.Now % 86400);
+                row[(byte)CustomParameterCode.Available] = CustomDate.Now + secondsToTomorrow;
+                answer[119] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) };
+            }
+            else
+            {
+                QuestRows.Remove(row);
+                answer[118] = new long[] { quest.Id };
+            }
+            return answer;
+        }
+
+        // One reward as an item row (ItemResponseData): funds, experience and reputation as the client's pseudo items.
+        static Dictionary<byte, object> RewardItem(QuestRewardItem reward)
+        {
+            int typeId;
+            int count = reward.data;
+            switch (reward.type)
+            {
+                case QuestRewardType.Experience: typeId = -5000; break;
+                case QuestRewardType.Reputation: typeId = -6000; break;
+                case QuestRewardType.Gold: typeId = -3000; break;
+                case QuestRewardType.Crystal: typeId = -4000; break;
+                case QuestRewardType.HealthPotion: typeId = 22; break;
+                case QuestRewardType.ManaPotion: typeId = 23; break;
+                case QuestRewardType.Teeth: typeId = -7000; break;
+                default: typeId = reward.data; count = 1; break;
+            }
+            return new Dictionary<byte, object>
+            {
+                { 185, nextItemUid++ },
+                { (byte)CustomParameterCode.BaseItemId, typeId },
+                { (byte)CustomParameterCode.Slot, (byte)0 },
+                { (byte)CustomParameterCode.Level, count }
+            };
+        }
+    }
+}

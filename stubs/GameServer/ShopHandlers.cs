@@ -1,0 +1,125 @@
+// Stand-in for the game server's shop topic: real-money purchases StartBuyResources 141 and BuyResources 183
+// (a package is given only for a receipt the store really issued, see stubs/IAP; the store of the stand-in
+// charges nobody, so without a test's paid purchase the answer is "not paid"), the tavern HeroesForParty 170 and
+// BuyHeroForParty 167 (hire another player's hero for the price the tavern shows), UpgradeSkill 182 (unlock or
+// upgrade an ability of the current hero at AbilityHelper's price) and FyberTransaction 143 (the reward of a
+// watched video: the ad stand-ins never show one, so there is no transaction to reward).
+// Prices are taken from the account's funds (AccountFunds) and the answer carries the change (ChangePropertiesDTO).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common.Helpers;
+using Common.Operations;
+using Common.Types;
+
+namespace GameServerStandIn
+{
+    public static partial class GameServer
+    {
+        static readonly bool shopHandlers = RegisterShopHandlers();
+
+        // Packages whose purchase has started (StartBuyResources) and not yet been paid.
+        public static readonly HashSet<ResourcesShopItemType> PendingPurchases = new HashSet<ResourcesShopItemType>();
+        // Heroes of other players hired into the account's party.
+        public static readonly List<long> HiredHeroes = new List<long>();
+
+        static Dictionary<byte, object> FundsChange(Funds paid, Funds got)
+        {
+            return new Dictionary<byte, object>
+            {
+                { 100, got.Gold - paid.Gold },
+                { 99, got.Crystal - paid.Crystal },
+                { 82, got.Teeth - paid.Teeth }
+            };
+        }
+
+        static bool RegisterShopHandlers()
+        {
+            Register((byte)CustomOperationCode.StartBuyResources, p =>
+            {
+                PendingPurchases.Add((ResourcesShopItemType)Convert.ToByte(p[162]));
+                return new Dictionary<byte, object>();
+            });
+
+            Register((byte)CustomOperationCode.BuyResources, p =>
+            {
+                var package = (ResourcesShopItemType)Convert.ToByte(p[162]);
+                string receipt = p.ContainsKey(121) ? p[121] as string : null;
+                if (!IAP.RedeemReceipt(receipt))
+                    throw new OperationError((short)CustomErrorCode.BuyResourcesFailed, "the purchase of " + package + " is not paid");
+                PendingPurchases.Remove(package);
+                Funds funds = ResourcesHelper.GetPackageFunds(package);
+                AccountFunds = AccountFunds + funds;
+                var items = new List<Dictionary<byte, object>>();
+                if (funds.Gold > 0) items.Add(FundsItem(-3000, funds.Gold));
+                if (funds.Crystal > 0) items.Add(FundsItem(-4000, funds.Crystal));
+                return new Dictionary<byte, object> { { 175, items } };
+            });
+
+            Register((byte)CustomOperationCode.HeroesForParty, p =>
+            {
+                bool randomOnly = Convert.ToBoolean(p[136]);
+                var friends = new List<Dictionary<byte, object>>();
+                var top = new List<Dictionary<byte, object>>();
+                foreach (OtherPlayer player in OtherPlayers.OrderByDescending(o => o.Exp))
+                {
+                    Dictionary<byte, object> relation = RelationRows.Find(r => Convert.ToInt64(r[(byte)ParameterCode.AccountId]) == player.UserId);
+                    byte type = relation != null ? Convert.ToByte(relation[(byte)ParameterCode.RelationType]) : (byte)RelationType.None;
+                    bool friend = type == (byte)RelationType.Friend || type == (byte)RelationType.FbFriend;
+                    if (friend && !randomOnly) friends.Add(HeroRow(player));
+                    else top.Add(HeroRow(player));
+                }
+                return new Dictionary<byte, object> { { 142, friends }, { 141, top } };
+            });
+
+            Register((byte)CustomOperationCode.BuyHeroForParty, p =>
+            {
+                long oldHeroId = Convert.ToInt64(p[193]);
+                long newHeroId = Convert.ToInt64(p[134]);
+                var price = new Funds(Convert.ToInt32(p[192]), Convert.ToInt32(p[191]), 0);
+                if (OtherPlayers.All(o => o.HeroId != newHeroId))
+                    throw new OperationError((short)CustomErrorCode.BuyHeroForPartyFailed, "no hero " + newHeroId + " in the tavern");
+                if (price.Gold < 0 || price.Crystal < 0)
+                    throw new OperationError((short)CustomErrorCode.BuyHeroForPartyFailed, "wrong price");
+                Pay(price, (short)CustomErrorCode.BuyHeroForPartyFailed);
+                HiredHeroes.Remove(oldHeroId);
+                HiredHeroes.Add(newHeroId);
+                return FundsChange(price, new Funds(0, 0, 0));
+            });
+
+            Register((byte)CustomOperationCode.UpgradeSkill, p =>
+            {
+                byte skill = Convert.ToByte(p[161]);
+                if (skill > 2)
+                    throw new OperationError((short)CustomErrorCode.OperationInvalid, "no ability " + skill);
+                // the hero's Skills hold two digits an ability (HeroData)
+                ServerHero hero = AccountHero(AccountHeroType);
+                long digit = skill == 0 ? 1 : skill == 1 ? 100 : 10000;
+                byte level = (byte)(hero.Skills / digit % 100);
+                if (level >= 99)
+                    throw new OperationError((short)CustomErrorCode.OperationDenied, "the ability is at its last level");
+                Funds price = AbilityHelper.GetFunds(level, (AbilityType)skill);
+                Pay(price, (short)CustomErrorCode.OperationDenied);
+                hero.Skills += digit;
+                return FundsChange(price, new Funds(0, 0, 0));
+            });
+
+            Register((byte)CustomOperationCode.FyberTransaction, p =>
+            {
+                throw new OperationError((short)CustomErrorCode.FyberTransactionFailed, "no video was watched to the end");
+            });
+            return true;
+        }
+
+        static Dictionary<byte, object> FundsItem(int typeId, int count)
+        {
+            return new Dictionary<byte, object>
+            {
+                { 185, lastItemId++ },
+                { (byte)ParameterCode.ItemId, typeId },
+                { (byte)ParameterCode.ItemSlot, (byte)0 },
+                { (byte)ParameterCode.ItemLevelOrCount, count }
+            };
+        }
+    }
+}

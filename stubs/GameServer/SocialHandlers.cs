@@ -1,0 +1,307 @@
+// Stand-in for the game server's social topic: the other players of the server (a few, with one hero each and
+// their rating values), and the operations HeroProfile 174, RatingList 177, GameEventList 165 (news and game
+// events), GameEventInfoList 164 (an event's standings), GameEventReward 162, Achievements 150,
+// ChangeRelation 178 (the friends list of QuestHandlers' RelationRows) and SendMessage 180 (a personal message;
+// the other players are not online, so nothing answers back).
+// Rows are in the forms the client reads: RatingResponseData, GameEventResponseData, GameEventInfoResponseData,
+// HeroResponseData (HeroRow) and HeroDTO (HeroDtoRow).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common.Helpers;
+using Common.Operations;
+using Common.Types;
+using Obravel.Common;
+
+namespace GameServerStandIn
+{
+    public static partial class GameServer
+    {
+        public class OtherPlayer
+        {
+            public long UserId;
+            public string PartyName;
+            public HeroType Hero;
+            public int Exp;
+            public long Skills;
+            public int Reputation;
+            public int MobsKill;
+            public int BossesKill;
+            public int ArenaPoints;
+            public bool Online;
+
+            public long HeroId { get { return UserId * 10 + (byte)Hero; } }
+
+            public int Rating(RatingType type)
+            {
+                switch (type)
+                {
+                    case RatingType.Reputations: return Reputation;
+                    case RatingType.MobKillers: return MobsKill;
+                    case RatingType.BossKillers: return BossesKill;
+                    case RatingType.SingleArena: return ArenaPoints;
+                    default: return 0;
+                }
+            }
+        }
+
+        public static readonly List<OtherPlayer> OtherPlayers = new List<OtherPlayer>
+        {
+            new OtherPlayer { UserId = 2001, PartyName = "Ironhold", Hero = HeroType.SwordsMan, Exp = 12000, Skills = 10203, Reputation = 540, MobsKill = 1200, BossesKill = 14, ArenaPoints = 310, Online = true },
+            new OtherPlayer { UserId = 2002, PartyName = "Greenleaf", Hero = HeroType.Archer, Exp = 8000, Skills = 10101, Reputation = 320, MobsKill = 800, BossesKill = 6, ArenaPoints = 220 },
+            new OtherPlayer { UserId = 2003, PartyName = "Stonefist", Hero = HeroType.AxeMan, Exp = 20000, Skills = 20202, Reputation = 900, MobsKill = 2500, BossesKill = 30, ArenaPoints = 450 },
+            new OtherPlayer { UserId = 2004, PartyName = "Starfall", Hero = HeroType.Mage, Exp = 5000, Skills = 101, Reputation = 150, MobsKill = 400, BossesKill = 2, ArenaPoints = 120 }
+        };
+
+        // News lines (NewsMessage: id, subject, text, time) and the game events the server runs.
+        public static readonly List<string> NewsRows = new List<string>();
+        public class ServerGameEvent
+        {
+            public long Id;
+            public GameEventType Type;
+            public int Created;
+            public int Finished;
+            public readonly Dictionary<long, int> Values = new Dictionary<long, int>();
+            public readonly HashSet<long> Rewarded = new HashSet<long>();
+        }
+        public static readonly List<ServerGameEvent> GameEvents = new List<ServerGameEvent>();
+        // Achievements (AchievementType) the account has earned.
+        public static readonly HashSet<byte> EarnedAchievements = new HashSet<byte>();
+        // Personal messages the account sent: receiver and text.
+        public static readonly List<KeyValuePair<long, string>> SentMessages = new List<KeyValuePair<long, string>>();
+        // after the data above: field initializers run in the order they are written
+        static readonly bool socialHandlers = RegisterSocialHandlers();
+
+
+        public static OtherPlayer FindPlayer(long userId)
+        {
+            OtherPlayer player = OtherPlayers.Find(o => o.UserId == userId);
+            if (player == null)
+                throw new OperationError((short)CustomErrorCode.OperationInvalid, "no user " + userId);
+            return player;
+        }
+
+        // A hero as HeroResponseData reads it (inventory as an object array of item rows).
+        public static Dictionary<byte, object> HeroRow(OtherPlayer p)
+        {
+            return new Dictionary<byte, object>
+            {
+                { (byte)ParameterCode.Id, p.HeroId },
+                { (byte)ParameterCode.AccountId, p.UserId },
+                { (byte)ParameterCode.AccountName, p.PartyName },
+                { (byte)ParameterCode.Type, (byte)p.Hero },
+                { (byte)ParameterCode.Exp, p.Exp },
+                { (byte)ParameterCode.Party, new long[0] },
+                { (byte)ParameterCode.Skills, p.Skills },
+                { (byte)ParameterCode.HeroItemsList, new object[0] }
+            };
+        }
+
+        // A hero as HeroDTO reads it.
+        public static Dictionary<byte, object> HeroDtoRow(OtherPlayer p)
+        {
+            return new Dictionary<byte, object>
+            {
+                { (byte)CustomParameterCode.HeroId, p.HeroId },
+                { (byte)CustomParameterCode.UserId, p.UserId },
+                { (byte)CustomParameterCode.PartyName, p.PartyName },
+                { (byte)CustomParameterCode.HeroType, (byte)p.Hero },
+                { (byte)CustomParameterCode.Experience, p.Exp },
+                { (byte)CustomParameterCode.PartyIds, new long[0] },
+                { (byte)CustomParameterCode.Skills, p.Skills },
+                { (byte)CustomParameterCode.Inventory, new List<Dictionary<byte, object>>() }
+            };
+        }
+
+        static void SeedSocial()
+        {
+            int now = CustomDate.Now;
+            NewsRows.Add(string.Join("__@/_\\@__", new[] { "1", "Welcome, heroes", "The castle gates are open for the season.", (now - 3600).ToString() }));
+            var mobEvent = new ServerGameEvent { Id = 501, Type = GameEventType.Mob, Created = now - 86400, Finished = now + 86400 };
+            var arenaEvent = new ServerGameEvent { Id = 502, Type = GameEventType.SingleArena, Created = now - 3 * 86400, Finished = now - 3600 };
+            foreach (OtherPlayer p in OtherPlayers)
+            {
+                mobEvent.Values[p.UserId] = p.MobsKill / 10;
+                arenaEvent.Values[p.UserId] = p.ArenaPoints;
+            }
+            arenaEvent.Values[AccountUserId] = StartArenaPoints;
+            GameEvents.Add(mobEvent);
+            GameEvents.Add(arenaEvent);
+        }
+
+        static ServerGameEvent FindEvent(Dictionary<byte, object> p)
+        {
+            long id = Convert.ToInt64(p[(byte)CustomParameterCode.GameEventId]);
+            ServerGameEvent ev = GameEvents.Find(e => e.Id == id);
+            if (ev == null)
+                throw new OperationError((short)CustomErrorCode.GameEventRewardCantFindGameEvent, "no game event " + id);
+            return ev;
+        }
+
+        static List<KeyValuePair<long, int>> Standings(ServerGameEvent ev)
+        {
+            return ev.Values.OrderByDescending(v => v.Value).ToList();
+        }
+
+        static bool RegisterSocialHandlers()
+        {
+            SeedSocial();
+
+            Register((byte)CustomOperationCode.HeroProfile, p =>
+            {
+                long userId = Convert.ToInt64(p[(byte)CustomParameterCode.UserId]);
+                if (userId == AccountUserId)
+                {
+                    ServerHero hero = AccountHero(AccountHeroType);
+                    return new Dictionary<byte, object>
+                    {
+                        { 225, AccountUserId }, { 193, hero.Id }, { 187, hero.Exp }, { 188, (byte)hero.Type },
+                        { 195, AccountPartyName ?? string.Empty }, { 159, hero.Skills }, { 179, new List<Dictionary<byte, object>>() },
+                        { 153, (byte)RelationType.None }, { 143, true }, { 177, AccountLevelProgress }, { 182, AccountHeroes.Max(h => HeroExpLevel(h.Exp)) },
+                        { 133, AccountReputation }, { 139, 0 }, { 158, 0 }, { 137, OtherPlayers.Count(o => o.ArenaPoints > AccountArenaPoints) + 1 },
+                        { 138, RelationRows.Count }
+                    };
+                }
+                OtherPlayer player = FindPlayer(userId);
+                int rank = OtherPlayers.Count(o => o.ArenaPoints > player.ArenaPoints) + 1;
+                Dictionary<byte, object> relation = RelationRows.Find(r => Convert.ToInt64(r[(byte)ParameterCode.AccountId]) == player.UserId);
+                return new Dictionary<byte, object>
+                {
+                    { 225, player.UserId }, { 193, player.HeroId }, { 187, player.Exp }, { 188, (byte)player.Hero },
+                    { 195, player.PartyName }, { 159, player.Skills }, { 179, new List<Dictionary<byte, object>>() },
+                    { 153, relation != null ? (byte)relation[(byte)ParameterCode.RelationType] : (byte)RelationType.None },
+                    { 143, player.Online }, { 177, 0 }, { 182, HeroExpLevel(player.Exp) }, { 133, player.Reputation },
+                    { 139, player.BossesKill }, { 158, player.MobsKill }, { 137, rank }, { 138, 0 }
+                };
+            });
+
+            Register((byte)CustomOperationCode.RatingList, p =>
+            {
+                RatingType type = (RatingType)Convert.ToByte(p[(byte)CustomParameterCode.RatingType]);
+                int skip = Convert.ToByte(p[149]);
+                int take = Convert.ToByte(p[148]);
+                var rows = OtherPlayers.OrderByDescending(o => o.Rating(type)).Skip(skip).Take(take)
+                    .Select(o => new Dictionary<byte, object>
+                    {
+                        { (byte)ParameterCode.AccountId, o.UserId },
+                        { (byte)ParameterCode.AccountName, o.PartyName },
+                        { (byte)ParameterCode.RatingType, (byte)type },
+                        { (byte)ParameterCode.Level, o.Rating(type) }
+                    }).ToList();
+                return new Dictionary<byte, object> { { 151, rows } };
+            });
+
+            Register((byte)CustomOperationCode.GameEventList, p =>
+            {
+                var answer = new Dictionary<byte, object>();
+                if (Convert.ToBoolean(p[93])) answer[124] = NewsRows.ToArray();
+                if (Convert.ToBoolean(p[92]))
+                {
+                    answer[175] = GameEvents.Select(e => new Dictionary<byte, object>
+                    {
+                        { 132, e.Id },
+                        { (byte)ParameterCode.GameEventKind, (byte)e.Type },
+                        { (byte)ParameterCode.Created, e.Created },
+                        { (byte)ParameterCode.Finished, e.Finished }
+                    }).ToList();
+                }
+                return answer;
+            });
+
+            Register((byte)CustomOperationCode.GameEventInfoList, p =>
+            {
+                ServerGameEvent ev = FindEvent(p);
+                var rows = new List<Dictionary<byte, object>>();
+                int position = 0;
+                foreach (KeyValuePair<long, int> standing in Standings(ev))
+                {
+                    OtherPlayer player = OtherPlayers.Find(o => o.UserId == standing.Key);
+                    rows.Add(new Dictionary<byte, object>
+                    {
+                        { (byte)CustomParameterCode.GameEventInfoId, ev.Id },
+                        { (byte)CustomParameterCode.UserId, standing.Key },
+                        { (byte)CustomParameterCode.Level, player != null ? HeroExpLevel(player.Exp) : 1 },
+                        { (byte)CustomParameterCode.PartyName, player != null ? player.PartyName : AccountPartyName ?? string.Empty },
+                        { (byte)CustomParameterCode.GameEventInfoPosition, ++position },
+                        { (byte)CustomParameterCode.GameEventInfoEventValue, standing.Value }
+                    });
+                }
+                return new Dictionary<byte, object> { { 175, rows }, { 125, ev.Rewarded.Contains(AccountUserId) } };
+            });
+
+            // The reward of an ended event, by the account's place in it; once.
+            Register((byte)CustomOperationCode.GameEventReward, p =>
+            {
+                ServerGameEvent ev = FindEvent(p);
+                if (ev.Rewarded.Contains(AccountUserId))
+                    throw new OperationError((short)CustomErrorCode.AlreadyBeenRewarded, "already rewarded");
+                if (ev.Finished > CustomDate.Now)
+                    throw new OperationError((short)CustomErrorCode.GameEventRewardFailed, "the event has not ended");
+                long self = AccountUserId;
+                if (!ev.Values.ContainsKey(self))
+                    throw new OperationError((short)CustomErrorCode.GameEventRewardCantFind, "the account took no part in the event");
+                int place = Standings(ev).FindIndex(s => s.Key == self) + 1;
+                Funds funds;
+                int reputation;
+                GameEventHelper.Reward(place, ev.Type, ev.Values[self], out funds, out reputation);
+                ev.Rewarded.Add(AccountUserId);
+                AccountFunds = AccountFunds + funds;
+                return new Dictionary<byte, object> { { 100, funds.Gold }, { 99, funds.Crystal }, { 82, funds.Teeth }, { 98, reputation } };
+            });
+
+            Register((byte)CustomOperationCode.Achievements, p =>
+            {
+                var achievements = new Dictionary<byte, object>();
+                int flags = p.ContainsKey(152) && p[152] != null ? Convert.ToInt32(p[152]) : 0;
+                foreach (RatingType rating in Enum.GetValues(typeof(RatingType)))
+                {
+                    if ((flags & (1 << (int)rating)) == 0) continue;
+                    foreach (AchievementType achievement in rating.ToAchievements() ?? new AchievementType[0])
+                        achievements[(byte)achievement] = EarnedAchievements.Contains((byte)achievement);
+                }
+                return new Dictionary<byte, object> { { 67, achievements } };
+            });
+
+            Register((byte)CustomOperationCode.ChangeRelation, p =>
+            {
+                long userId = Convert.ToInt64(p[(byte)CustomParameterCode.UserId]);
+                byte relationType = Convert.ToByte(p[(byte)CustomParameterCode.RelationType]);
+                OtherPlayer player = FindPlayer(userId);
+                RelationRows.RemoveAll(r => Convert.ToInt64(r[(byte)ParameterCode.AccountId]) == userId);
+                if (relationType != (byte)RelationType.None && relationType != (byte)RelationType.Removed)
+                {
+                    RelationRows.Add(new Dictionary<byte, object>
+                    {
+                        { (byte)ParameterCode.AccountId, userId },
+                        { (byte)ParameterCode.AccountName, player.PartyName },
+                        { (byte)ParameterCode.RelationType, relationType },
+                        { (byte)ParameterCode.AccountOnline, player.Online }
+                    });
+                }
+                return new Dictionary<byte, object>();
+            });
+
+            Register((byte)CustomOperationCode.SendMessage, p =>
+            {
+                long to = Convert.ToInt64(p[(byte)CustomParameterCode.UserId]);
+                string text = (string)p[(byte)CustomParameterCode.Message];
+                if (string.IsNullOrEmpty(text))
+                    throw new OperationError((short)CustomErrorCode.SendMessageFailed, "empty message");
+                Dictionary<byte, object> relation = RelationRows.Find(r => Convert.ToInt64(r[(byte)ParameterCode.AccountId]) == to);
+                if (relation != null && Convert.ToByte(relation[(byte)ParameterCode.RelationType]) == (byte)RelationType.Block)
+                    throw new OperationError((short)CustomErrorCode.SendMessageBlocked, "blocked");
+                FindPlayer(to);
+                SentMessages.Add(new KeyValuePair<long, string>(to, text));
+                return new Dictionary<byte, object>();
+            });
+            return true;
+        }
+
+        // The hero level of an experience total (the game's level table).
+        static int HeroExpLevel(int exp)
+        {
+            try { return ExpHelper.Calc(exp).level; }
+            catch (Exception) { return 1; }
+        }
+    }
+}

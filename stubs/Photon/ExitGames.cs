@@ -1,0 +1,64 @@
+// Stand-in for ExitGames.Client.Photon (Photon3Unity3D.dll, the Photon client library under PUN):
+// Hashtable (the property table of rooms and players), and the OperationResponse and EventData
+// messages of the Photon protocol. Nothing is serialized: values travel in-process as they are.
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon
+{
+    // Photon's Hashtable: a Dictionary whose indexer answers null for a missing key.
+    public class Hashtable : Dictionary<object, object>
+    {
+        public Hashtable() { }
+        public Hashtable(int x) : base(x) { }
+
+        public new object this[object key]
+        {
+            get { object value; TryGetValue(key, out value); return value; }
+            set { base[key] = value; }
+        }
+
+        public override string ToString()
+        {
+            List<string> items = new List<string>();
+            foreach (KeyValuePair<object, object> pair in this)
+                items.Add("(" + (pair.Key == null ? "null" : pair.Key.GetType().Name) + ")" + pair.Key + "=" + (pair.Value ?? "null"));
+            return "{" + string.Join(", ", items.ToArray()) + "}";
+        }
+    }
+
+    public class OperationResponse
+    {
+        public byte OperationCode;
+        public short ReturnCode;
+        public string DebugMessage;
+        public Dictionary<byte, object> Parameters;
+
+        public object this[byte parameterCode]
+        {
+            get { object value = null; if (Parameters != null) Parameters.TryGetValue(parameterCode, out value); return value; }
+            set { if (Parameters == null) Parameters = new Dictionary<byte, object>(); Parameters[parameterCode] = value; }
+        }
+
+        public override string ToString()
+        {
+            return string.Format("OperationResponse {0}: ReturnCode: {1}.", OperationCode, ReturnCode);
+        }
+    }
+
+    public class EventData
+    {
+        public byte Code;
+        public Dictionary<byte, object> Parameters;
+
+        public object this[byte key]
+        {
+            get { object value = null; if (Parameters != null) Parameters.TryGetValue(key, out value); return value; }
+            set { if (Parameters == null) Parameters = new Dictionary<byte, object>(); Parameters[key] = value; }
+        }
+
+        public override string ToString()
+        {
+            return string.Format("Event {0}.", Code);
+        }
+    }
+}
