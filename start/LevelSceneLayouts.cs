@@ -30,14 +30,58 @@ public static class LevelLayout
         return g.transform;
     }
 
+    // The hero prefabs' inspector values: the unit type, and each class's three abilities (in the order of the
+    // hero's skill levels), their type, cost, cooldown and the parameters the class reads.
+    public static void HeroSpecials()
+    {
+        Specials("SwordsMan", Ability("inflames", AbilityType.Directional, 30, 8, "duration", 3, "accelerationRation", 0.5f, "applyDamageSec", 0.5f, "damagePerSecond", 20, "knockback", 1),
+            Ability("shieldattack", AbilityType.Directional, 30, 8, "damage", 50, "knockback", 2),
+            Ability("increasearmor", AbilityType.Buff, 40, 15, "range", 4, "percentincrease", 0.5f, "duration", 5));
+        Specials("AxeMan", Ability("superattack", AbilityType.Directional, 30, 8, "applyDamageSec", 0.5f, "damagePerSecond", 20, "knockback", 1, "duration", 3),
+            Ability("fastattack", AbilityType.Escape, 30, 8, "jumpDistance", 5, "damage", 50, "knockback", 2, "range", 3),
+            Ability("increasedamage", AbilityType.Buff, 40, 15, "range", 4, "percentincrease", 0.5f, "duration", 5));
+        Specials("Archer", Ability("massarrowattack", AbilityType.Directional, 30, 8, "arrowCount", 5, "damage", 30, "knockback", 1, "range", 3),
+            Ability("flyattack", AbilityType.Escape, 30, 8, "damage", 30, "knockback", 1, "range", 3),
+            Ability("increasehpreg", AbilityType.Buff, 40, 15, "percentincrease", 0.5f, "duration", 5));
+        Specials("Mage", Ability("iceshards", AbilityType.Directional, 30, 8, "damage", 40, "knockback", 1, "range", 3, "duration", 2),
+            Ability("giant", AbilityType.Escape, 30, 8, "duration", 5, "percentincrease", 0.5f),
+            Ability("increasempreg", AbilityType.Buff, 40, 15, "percentincrease", 0.5f, "duration", 5));
+    }
+
+    // The loot prefabs' inspector values: the throw animation's clip, the crystal's kind, the bag's kind
+    public static void LootPrefabs()
+    {
+        foreach (string loot in new[] { "coinsGO", "hpCrystal", "mpCrystal", "LootBag", "LootBagSilver", "LootBagBronze" })
+        {
+            GameObject prefab = (GameObject)Resources.Load(loot);
+            prefab.GetComponent<Animation>().clip = new AnimationClip { name = "throw", length = 0.6f };
+            prefab.GetComponent<Collider>().isTrigger = true;
+        }
+        ((GameObject)Resources.Load("hpCrystal")).GetComponent<CrystalController>().type = BaseLootItem.Lootable.Health;
+        ((GameObject)Resources.Load("LootBagSilver")).GetComponent<BagController>().bagType = MysteryBagType.MysteryBagSilver;
+        ((GameObject)Resources.Load("LootBagBronze")).GetComponent<BagController>().bagType = MysteryBagType.MysteryBagBronze;
+    }
+
+    static void Specials(string hero, params Special[] specials)
+    {
+        BaseUnit unit = ((GameObject)Resources.Load(hero, typeof(GameObject))).GetComponent<BaseUnit>();
+        unit.type = UnitType.Hero;
+        if (unit.specials.Count == 0) unit.specials.AddRange(specials);
+    }
+
+    static Special Ability(string name, AbilityType type, float manaCost, float cooldown, params object[] parameters)
+    {
+        Special special = new Special(name, manaCost) { type = type, cooldown = cooldown, spriteNamePrefix = name };
+        for (int i = 0; i + 1 < parameters.Length; i += 2)
+            special.parameters.Add(new Special.Param { name = (string)parameters[i], value = System.Convert.ToSingle(parameters[i + 1]) });
+        return special;
+    }
+
     // The teleport that opens at the end of a mission (the BaseTeleport prefab): a trigger the hero steps into.
     public static GameObject TeleportPrefab()
     {
-        GameObject prefab = new GameObject("BaseTeleport");
-        BoxCollider box = prefab.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        prefab.AddComponent<Teleport>();
-        prefab.SetActive(false);
+        GameObject prefab = (GameObject)Resources.Load("BaseTeleport", typeof(GameObject));
+        prefab.GetComponent<BoxCollider>().isTrigger = true;
         return prefab;
     }
 }
@@ -69,6 +113,36 @@ public class TutorialSceneLayout : MonoBehaviour
         tutorial.enemySpawnerLast = LevelLayout.Spawner("EnemySpawnerLast", new Vector3(20, 0, 0), "SkeletonEnemy", 1);
         tutorial.enemySpawnerBoss = LevelLayout.Spawner("EnemySpawnerBoss", new Vector3(28, 0, 0), "TutorialBoss", 1);
         tutorial.enemySpawnerOthers = LevelLayout.Spawner("EnemySpawnerOthers", new Vector3(26, 0, 0), "SkeletonEnemy", 1);
+        LevelLayout.HeroSpecials();
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CameraFollowTargets>();
+        // the tutorial's graph (TutorialScript.Init enables it): the dialogs of the library and TutorialScript's steps, in turn
+        tutorial.playMakerFSM = tutorial.GetComponent<PlayMakerFSM>();
+        tutorial.playMakerFSM.enabled = false;
+        TutorialStates(tutorial.playMakerFSM.Fsm, "dialog:deadman", "TakeWeapon", "dialog:before_swordsman.part1", "dialog:before_swordsman.part2",
+            "dialog:swordsman", "AddSwordsman", "ShowHealthButton", "ShowHPTutorialArrow", "dialog:swordsman_healed", "dialog:archer", "AddArcher",
+            "dialog:boss.part1", "dialog:boss.part2", "dialog:boss.part3", "MakePartyAttackBoss", "dialog:mage.part1", "MageTeleportAnimation",
+            "ResurrectParty", "PartyTeleportAnimation", "dialog:mage.part2", "SaveTutorialProgress", "ExitScene");
+    }
+
+    // One state a step, each going on to the next when it has finished: a ShowDialog of the library's key, or a
+    // SendMessage of TutorialScript's method.
+    static void TutorialStates(HutongGames.PlayMaker.Fsm fsm, params string[] steps)
+    {
+        var states = new HutongGames.PlayMaker.FsmState[steps.Length];
+        for (int i = 0; i < steps.Length; i++)
+        {
+            HutongGames.PlayMaker.FsmStateAction action = steps[i].StartsWith("dialog:")
+                ? (HutongGames.PlayMaker.FsmStateAction)new HutongGames.PlayMaker.Actions.ShowDialog { libraryKey = steps[i].Substring(7) }
+                : new HutongGames.PlayMaker.Actions.SendMessage { functionCall = new HutongGames.PlayMaker.FunctionCall { FunctionName = steps[i] } };
+            states[i] = new HutongGames.PlayMaker.FsmState { Name = i + "." + steps[i], Actions = new[] { action },
+                Transitions = i + 1 < steps.Length ? new[] { new HutongGames.PlayMaker.FsmTransition { EventName = "FINISHED", ToState = (i + 1) + "." + steps[i + 1] } }
+                                                   : new HutongGames.PlayMaker.FsmTransition[0] };
+        }
+        fsm.States = states;
+        fsm.StartState = states[0].Name;
     }
 }
 
@@ -79,6 +153,8 @@ public class MissionSceneLayout : MonoBehaviour
     {
         BaseGameManager manager = (BaseGameManager)FindObjectOfType(typeof(BaseGameManager));
         if (manager == null) return;
+        LevelLayout.HeroSpecials();
+        LevelLayout.LootPrefabs();
         LevelProgressType level = LevelProgressType.Forest1;
         for (LevelProgressType t = LevelProgressType.Forest1; t < LevelProgressType.InFuture; t++)
             if (SpecialLocations.LevelNameByProgressType(t) == Application.loadedLevelName) level = t;
@@ -86,7 +162,15 @@ public class MissionSceneLayout : MonoBehaviour
         manager.teleportPrefab = LevelLayout.TeleportPrefab();
         manager.teleportTransform = LevelLayout.Point("TeleportPosition", new Vector3(12, 0, 0));
         manager.groundTeleportObject = null;
-        manager.enemySpawner = LevelLayout.Spawner("EnemySpawner", new Vector3(8, 0, 0), "SkeletonEnemy", 3);
+        // the level's spawner waits for the manager's Init to spawn (a negative delay)
+        PointSpawner spawner = LevelLayout.Spawner("EnemySpawner", new Vector3(8, 0, 0), "SkeletonEnemy", 3);
+        spawner.delay = -1;
+        manager.enemySpawner = spawner;
+        // the main camera follows the hero
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CameraFollowTargets>();
     }
 }
 

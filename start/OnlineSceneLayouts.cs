@@ -22,6 +22,31 @@ public static class OnlineSceneLayout
         return parent.transform;
     }
 
+    // What every online scene with a hero holds: the heroes' inspector values (their abilities), the main
+    // camera that follows the hero; online, a hero comes without its party (the manager's inspector value).
+    public static void Hero()
+    {
+        LevelLayout.HeroSpecials();
+        ((BaseGameManager)Object.FindObjectOfType(typeof(BaseGameManager))).withPartyMembers = false;
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CameraFollowTargets>();
+    }
+
+    // The raid units' inspector values: each network unit prefab's mob type (its stats and whether it is a boss).
+    public static void NetworkUnits()
+    {
+        string[] names = { "RhinoBoss", "OgreBoss", "BearBoss", "ScorpionBoss", "OgreMongolBoss", "ArchmageBoss", "MammothBoss", "DemonBoss",
+            "network_boss_dragon", "FatNazgulBoss", "SlimNazgulBoss", "MageNazgulBoss", "Wolf", "WolfWinter", "Worgen", "Skeleton", "ArmoredSkeleton",
+            "TreeWalker", "RhinoEnemy", "BatSpit", "BearWinter", "Golem", "GolemWinter", "Killflower", "Ogre", "AcultistPriest" };
+        MobType[] types = { MobType.RhinoBoss, MobType.OgreBoss, MobType.Bear, MobType.ScorpionBoss, MobType.OgreMongolBoss, MobType.ArchmageBoss, MobType.MammothBoss, MobType.DemonBoss,
+            MobType.DragonBoss, MobType.FatNazgul, MobType.SlimNazgul, MobType.MegaNazgul, MobType.Wolf, MobType.WolfWinter, MobType.Worgen, MobType.Skeleton, MobType.ArmoredSkeleton,
+            MobType.TreeWalker, MobType.Rhino, MobType.BatSpit, MobType.BearWinter, MobType.Golem, MobType.GolemWinter, MobType.KillFlower, MobType.Ogre, MobType.AcultistPriest };
+        for (int i = 0; i < names.Length; i++)
+            ((GameObject)Resources.Load(names[i], typeof(GameObject))).GetComponent<BaseEnemy>().mobType = types[i];
+    }
+
     public static Transform[] Children(Transform parent)
     {
         List<Transform> list = new List<Transform>();
@@ -36,6 +61,15 @@ public static class OnlineSceneLayout
             FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
             if (f != null) { f.SetValue(target, value); return; }
         }
+    }
+}
+
+// Castle: what an online scene with a hero holds.
+public class CastleLayout : MonoBehaviour
+{
+    void Awake()
+    {
+        OnlineSceneLayout.Hero();
     }
 }
 
@@ -77,6 +111,8 @@ public class BossRaidLayout : MonoBehaviour
 {
     void Awake()
     {
+        OnlineSceneLayout.Hero();
+        OnlineSceneLayout.NetworkUnits();
         BossRaidGameManager manager = (BossRaidGameManager)FindObjectOfType(typeof(BossRaidGameManager));
         manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -10), Vector3.right));
         manager.heroFinghtPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroFight", 6, new Vector3(-3, 0, -4), Vector3.right));
@@ -91,6 +127,8 @@ public class DragonArenaLayout : MonoBehaviour
 {
     void Awake()
     {
+        OnlineSceneLayout.Hero();
+        OnlineSceneLayout.NetworkUnits();
         DragonArenaGameManager manager = (DragonArenaGameManager)FindObjectOfType(typeof(DragonArenaGameManager));
         manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -70), Vector3.right));
     }
@@ -101,6 +139,8 @@ public class NazgulArenaLayout : MonoBehaviour
 {
     void Awake()
     {
+        OnlineSceneLayout.Hero();
+        OnlineSceneLayout.NetworkUnits();
         NazgulArenaGameManager manager = (NazgulArenaGameManager)FindObjectOfType(typeof(NazgulArenaGameManager));
         manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -10), Vector3.right));
         manager.heroFinghtPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroFight", 6, new Vector3(-3, 0, -4), Vector3.right));
@@ -114,6 +154,8 @@ public class DarkTowerRaidLayout : MonoBehaviour
 {
     void Awake()
     {
+        OnlineSceneLayout.Hero();
+        OnlineSceneLayout.NetworkUnits();
         OnlineSceneLayout.Points("HeroPosition", 6, new Vector3(-3, 0, -8), Vector3.right);
         DarkTowerSpawner spawner = (DarkTowerSpawner)FindObjectOfType(typeof(DarkTowerSpawner));
         OnlineSceneLayout.SetPrivate(spawner, "bossSpawnParent", OnlineSceneLayout.Points("BossSpawn", 1, new Vector3(0, 0, 6), Vector3.zero));

@@ -8,12 +8,15 @@ public static class Program
 {
     public static void RegisterScenes()
     {
-        Host.RegisterScene("Intro", typeof(IntroSceneLayout), typeof(ApplicationInitializer), new[] { typeof(IntroScript), typeof(SoundEffects) }, typeof(UIManager), typeof(EffectsManager), typeof(InvDatabase));
+        Host.RegisterScene("Intro", typeof(IntroSceneLayout), typeof(ApplicationInitializer), new[] { typeof(IntroScript), typeof(SoundEffects) }, typeof(UIManager), new[] { typeof(EffectsManager), typeof(TimeoutEffect) }, typeof(InvDatabase));
         // A6: the first-run tutorial, the world map and the missions (layouts: LevelSceneLayouts.cs)
         Host.RegisterScene("Tutorial", typeof(TutorialSceneLayout), typeof(UISceneLayout), new[] { typeof(TutorialGameManager), typeof(TutorialScript), typeof(DialogLibrary), typeof(PlayMakerFSM) },
             new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
         Host.RegisterScene("MapScene", typeof(MapSceneLayout), typeof(UISceneLayout), typeof(MapGameManager),
             new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController));
+        // the map's mission popup (LevelFlag opens it): its enemy list with an enemy's prefab, its scroll list
+        Host.RegisterPrefab("MissionDetails", typeof(MissionDetailsController), new object[] { "enemiesPanel", typeof(UIGrid) },
+            new object[] { "enemyPrefab", typeof(MissionEnemyController) }, new object[] { "scrollsPanel", typeof(UIGrid) });
         foreach (LevelProgressType level in Enum.GetValues(typeof(LevelProgressType)))
         {
             if (level < LevelProgressType.Forest1 || level >= LevelProgressType.InFuture) continue;
@@ -29,30 +32,60 @@ public static class Program
             // A3: the login, name and leader menu (ChooseHeroMenu and its sections)
             typeof(MainMenuSceneLayout), typeof(ChooseHeroMenu), typeof(LoginSection), typeof(EnterNameSection), typeof(SelectHeroSection), typeof(UIHeroDetails), typeof(UIHeroUnlockDetails),
             typeof(StartMenuSectionUI), typeof(SocialConnectSection), typeof(ConnectSession), typeof(RegionSelectMenu), typeof(GameInfo), typeof(InvDatabase));
+        // the starter pack popup (a locked hero that can't be unlocked for free) and the popups' background texture
+        Host.RegisterPrefab("StarterPack", typeof(StarterPackPopup));
+        Host.RegisterPrefab("PopupBackground", typeof(UITexture));
         // A7: the village (HomeGameManager and the village's NPCs, dialogs and quest routing)
-        Host.RegisterScene("HomeScene", typeof(HomeSceneLayout), typeof(HomeGameManager), typeof(HomeTeleportArrive), typeof(MageController),
-            new[] { typeof(HomeTutorialScript), typeof(HomeTutorialGUI) }, typeof(NPC), typeof(NPCWeaponSmith), typeof(RescueScript),
-            typeof(DialogTrigger), typeof(DialogInit), typeof(QuestRouter));
+        Host.RegisterScene("HomeScene", typeof(HomeSceneLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) },
+            typeof(PopUpController), typeof(ScreenController), typeof(HomeGameManager), typeof(HomeTeleportArrive),
+            new[] { typeof(HomeTutorialScript), typeof(HomeTutorialGUI), typeof(PlayMakerFSM) }, new[] { typeof(NPC), typeof(MageController), typeof(BoxCollider), typeof(SoundEffects) },
+            new[] { typeof(NPCWeaponSmith), typeof(BoxCollider) }, new[] { typeof(RescueScript), typeof(PlayMakerFSM) }, typeof(DialogTrigger), typeof(DialogInit), typeof(QuestRouter), typeof(HUDRoot));
+        Host.RegisterPrefab("CommonHeader", typeof(Header));
+        Host.RegisterPrefab("NPCScreen", typeof(NPCScreenUI), new object[] { "questList", typeof(UIQuestList) }, new object[] { "questDetails", typeof(UIQuestDetails) },
+            new object[] { "questBlockPrefab", typeof(UIQuestBlock) }, new object[] { "rewardItemPrefab", typeof(UIQuestRewardItem) }, new object[] { "ItemDescPrefab", typeof(UIQuestDescItem) });
+        // the daily bonus popup with its day icon, and the promotions popup with a pack's details (a gift's Receive)
+        Host.RegisterPrefab("DailyBonus", typeof(DailyBonus), new object[] { "dailyItemPrefab", typeof(DailyBonusIcon) });
+        Host.RegisterPrefab("ActivePromotions", typeof(UIActivePromotions), new object[] { "detailBlock", typeof(PremiumPackage) }, new object[] { "actionsBlock" },
+            new object[] { "promoItemPrefab", typeof(ActionItem) }, new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) });
         // A8: the generated dungeons (desert, swamp) and the infinity tower
-        Host.RegisterScene("LevelDungeon1", typeof(DesertDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator) },
-            typeof(DoorController), typeof(DungeonPathController), typeof(DungeonSpawnerGenerator));
-        Host.RegisterScene("LevelDungeon2", typeof(SwampDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator) },
-            typeof(DoorController), typeof(DungeonPathController), typeof(DungeonSpawnerGenerator));
-        Host.RegisterScene("LevelInfiniteTower", typeof(InfinityTowerGameManager), typeof(InfinityWaveSpawner), typeof(TimeoutEffect));
+        Host.RegisterScene("LevelDungeon1", typeof(DesertDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator), typeof(DungeonSpawnerGenerator) },
+            typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
+            typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
+        Host.RegisterScene("LevelDungeon2", typeof(SwampDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator), typeof(DungeonSpawnerGenerator) },
+            typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
+            typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
+        Host.RegisterScene("LevelInfiniteTower", typeof(TowerSceneLayout), typeof(InfinityTowerGameManager), typeof(InfinityWaveSpawner),
+            typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
+        Host.RegisterPrefab("FightResultUI", typeof(UIFightResult), new object[] { "resItemPrefab", typeof(ResultItem) }, new object[] { "victoryParticlesRoot" },
+            new object[] { "shareLabel", typeof(UILabel), typeof(EmoticonsLabel) });
+        Host.RegisterPrefab("BaseTeleport", new[] { typeof(Teleport), typeof(BoxCollider) });
+        Host.RegisterPrefab("DungeonCrossroad", new[] { typeof(DungeonCrossroad), typeof(DungeonSpawner), typeof(BoxCollider) }, new object[] { "spawnPointsContainer" });
+        Host.RegisterPrefab("DungeonRoad", typeof(DungeonRoad), new object[] { "wallParent" }, new object[] { "trapParent" });
+        Host.RegisterPrefab("MainUI", typeof(MainUI), new object[] { "bagButton", typeof(BagButton) }, new object[] { "avatarPrefab", typeof(HeroUIStats) },
+            new object[] { "specialButtonPrefab", typeof(SpecialAbilityButton) }, new object[] { "arenaButton", typeof(BlinkButton) });
+        Host.RegisterPrefab("MissionDetailsDungeon", typeof(MissionDetailsDungeon), new object[] { "dungeonBlock", typeof(UIDungeon) });
+        Host.RegisterPrefab("InfinityTowerStatus", typeof(InfinityTowerBlock));
+        Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart));
+        Host.RegisterPrefab("InfiniteTowerFloorClear", typeof(UIInfinityTowerFloorCleared), new object[] { "resItemPrefab", typeof(ResultItem) });
         // online (A9): the Castle hub with its raid lobbies, and the raid arenas (layouts: OnlineSceneLayouts.cs)
-        Host.RegisterScene("Castle", new[] { typeof(CastleGameManager), typeof(PhotonView) }, new[] { typeof(Elevator), typeof(SoundEffects) }, typeof(ElevatorTrigger),
+        Host.RegisterScene("Castle", typeof(CastleLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot),
+            new[] { typeof(CastleGameManager), typeof(PhotonView) }, new[] { typeof(Elevator), typeof(SoundEffects) }, typeof(ElevatorTrigger),
             new[] { typeof(BossRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) }, new[] { typeof(DragonRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) },
             new[] { typeof(NazgulRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) }, new[] { typeof(DarkTowerRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) },
             new[] { typeof(RaidEntrancesDarkTower), typeof(PlayMakerFSM), typeof(SoundEffects) });
-        Host.RegisterScene("SyncArena", typeof(DragonArenaLayout), new[] { typeof(DragonArenaGameManager), typeof(PhotonView) }, new[] { typeof(NetworkAreaTrigger), typeof(PhotonView), typeof(BoxCollider) }, typeof(DragonBlock));
-        Host.RegisterScene("BrokenCastle", typeof(NazgulArenaLayout), new[] { typeof(NazgulArenaGameManager), typeof(PhotonView) });
+        Host.RegisterPrefab("ChooseLevel", typeof(ChooseLevelUI), new object[] { "levelItemPrefab", typeof(ChooseLevelItem) });
+        Host.RegisterPrefab("NotificationUI", typeof(UIPanel), new object[] { "notificationLabel", typeof(UILabel) });
+        Host.RegisterScene("SyncArena", typeof(DragonArenaLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(DragonArenaGameManager), typeof(PhotonView) }, new[] { typeof(NetworkAreaTrigger), typeof(PhotonView), typeof(BoxCollider) }, typeof(DragonBlock));
+        Host.RegisterScene("BrokenCastle", typeof(NazgulArenaLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(NazgulArenaGameManager), typeof(PhotonView) });
         foreach (string location in new[] { "Forest", "Desert", "Swamp", "Winter" })
-            Host.RegisterScene("BossRaid." + location, typeof(BossRaidLayout), new[] { typeof(BossRaidGameManager), typeof(PhotonView) });
+            Host.RegisterScene("BossRaid." + location, typeof(BossRaidLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(BossRaidGameManager), typeof(PhotonView) });
         // A10: the inventory and craft screens (ScreenController loads them by these names)
         Host.RegisterPrefab("InventoryHolder", new[] { typeof(UIInventoryScreen), typeof(UIInventory) });
         Host.RegisterPrefab("CraftSelectMenu", typeof(CraftSelectScreen), new object[] { "itemPrefab", typeof(CraftItem) });
-        Host.RegisterPrefab("CraftDetails", typeof(CraftController), typeof(CraftItem), typeof(CraftGemController),
-            new object[] { "craftDollPrefab", typeof(NPCWeaponSmith), typeof(BaseUnitAnimationRunner) });
+        Host.RegisterPrefab("CraftDetails", typeof(CraftController), typeof(CraftItem), typeof(CraftGemController), typeof(EmoticonsLabel),
+            new object[] { "craftDollPrefab", typeof(NPCWeaponSmith), typeof(BaseUnitAnimationRunner), typeof(BoxCollider) },
+            new object[] { "signPanelPrefab", typeof(NPCSignPanel) });
+        Host.RegisterPrefab("GemList", typeof(GemList), new object[] { "itemPrefab", typeof(GemListItem) });
         // A11/A12: the single arena fight (layout: ArenaSceneLayout.cs) and the screens of the shops, tavern,
         // abilities, profile, ratings, events, achievements, messages and arena (ScreenController/PopUpController load them by these names)
         Host.RegisterScene("SingleArena", typeof(SingleArenaSceneLayout), typeof(UISceneLayout), typeof(SingleArenaGameManager),
@@ -70,37 +103,78 @@ public static class Program
         Host.RegisterPrefab("EventsList", typeof(EventsListController), new object[] { "itemPrefab", typeof(EventListItem) });
         Host.RegisterPrefab("Achievements", typeof(AchievementsControll), new object[] { "itemPrefab", typeof(AchievementItem) });
         Host.RegisterPrefab("PersonalMessages", typeof(PersonalMessagesUI));
-        Host.RegisterPrefab("Block - Chat Root", typeof(ChatUI), typeof(ChatFullScreen));
+        Host.RegisterPrefab("Block - Chat Root", typeof(ChatUI), new[] { typeof(ChatFullScreen), typeof(UIPanel), typeof(UIDraggablePanel) });
         Host.RegisterPrefab("ArenaDefenderList", typeof(ArenaDefenderList), new object[] { "itemPrefab", typeof(ArenaDefItem) });
         Host.RegisterPrefab("GuardAreanaHolder", typeof(GuardArenaScreen));
         Host.RegisterPrefab("ChooseDefendParty", typeof(DefendPartyScreen));
-        Host.RegisterScene("DarkTowerRaid", typeof(DarkTowerRaidLayout), new[] { typeof(DarkTowerRaidGameManager), typeof(DarkTowerSpawner), typeof(PhotonView) });
-        // the raid units that PhotonNetwork instantiates by RaidMobType name (and the dragon): their network scripts
-        Host.RegisterPrefab("RhinoBoss", new[] { typeof(RhinoNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("OgreBoss", new[] { typeof(OgreNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("BearBoss", new[] { typeof(BearNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("ScorpionBoss", new[] { typeof(ScorpionNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("OgreMongolBoss", new[] { typeof(MongolNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("ArchmageBoss", new[] { typeof(ArchmageNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("MammothBoss", new[] { typeof(MammothNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("DemonBoss", new[] { typeof(DemonNetworkBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("network_boss_dragon", new[] { typeof(NetworkDragonBoss), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
+        // A4/A5: the units of the single-player levels: the four hero classes and the enemies the spawners make
+        foreach (Type hero in new[] { typeof(AxeMan), typeof(SwordsMan), typeof(Archer), typeof(Wizard) })
+            Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero) },
+                new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "OnlyLight", typeof(Light), typeof(MainHeroLight) }, new object[] { "nickNamePrefab", typeof(NickNamePanel) },
+                new object[] { "hudDamageShowPrefab", typeof(HUDText) }, new object[] { "groundCrackPrefab", typeof(GroundCrackEffect) }, new object[] { "axeEffect", typeof(MeshRenderer) },
+                new object[] { "MeshRoot" });
+        Host.RegisterPrefab("MobBirthEffect", typeof(SpawnEnemyEffect));
+        Host.RegisterPrefab("BaseTeleport", (object)new[] { typeof(BoxCollider), typeof(Teleport) });
+        // the loot that enemies drop (LootGenerator): a trigger the hero walks into, thrown along its animation
+        Host.RegisterPrefab("coinsGO", (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(CoinsController) });
+        foreach (string crystal in new[] { "hpCrystal", "mpCrystal" })
+            Host.RegisterPrefab(crystal, new[] { typeof(SphereCollider), typeof(Animation), typeof(MeshRenderer), typeof(CrystalController) }, new object[] { "effects", typeof(ParticleSystem) });
+        foreach (string bag in new[] { "LootBag", "LootBagSilver", "LootBagBronze" })
+            Host.RegisterPrefab(bag, (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(BagController) });
+        foreach (Type enemy in new[] { typeof(SkeletonEnemy), typeof(TutorialBoss) })
+            Host.RegisterPrefab(enemy.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), enemy },
+                new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "hudDamageShowPrefab", typeof(HUDText) });
+        Host.RegisterScene("DarkTowerRaid", typeof(DarkTowerRaidLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(DarkTowerRaidGameManager), typeof(DarkTowerSpawner), typeof(PhotonView) });
+        // the raid units that PhotonNetwork instantiates by RaidMobType name (and the dragon, the Nazguls): a unit's parts and its network scripts
+        RegisterNetworkUnit("RhinoBoss", typeof(RhinoNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("OgreBoss", typeof(OgreNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("BearBoss", typeof(BearNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("ScorpionBoss", typeof(ScorpionNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("OgreMongolBoss", typeof(MongolNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("ArchmageBoss", typeof(ArchmageNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("MammothBoss", typeof(MammothNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("DemonBoss", typeof(DemonNetworkBoss), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("network_boss_dragon", typeof(NetworkDragonBoss), typeof(NetworkBossLootGenerator));
         foreach (string nazgul in new[] { "FatNazgulBoss", "MageNazgulBoss", "SlimNazgulBoss" })
-            Host.RegisterPrefab(nazgul, new[] { Type.GetType(nazgul), typeof(PhotonView), typeof(NetworkBossLootGenerator) });
-        Host.RegisterPrefab("Wolf", new[] { typeof(NetworkWolfEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("WolfWinter", new[] { typeof(NetworkWolfEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("Worgen", new[] { typeof(NetworkWorgenEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("Skeleton", new[] { typeof(NetworkSkeletonEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("ArmoredSkeleton", new[] { typeof(NetworkSkeletonEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("TreeWalker", new[] { typeof(NetworkTreeWalkerEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("RhinoEnemy", new[] { typeof(RhinoNetworkEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("BatSpit", new[] { typeof(NetworkBatSpitEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("BearWinter", new[] { typeof(NetworkBearEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("Golem", new[] { typeof(NetworkGolemEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("GolemWinter", new[] { typeof(NetworkGolemWinterEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("Killflower", new[] { typeof(NetworkKillFlowerEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("Ogre", new[] { typeof(NetworkOgreEnemy), typeof(PhotonView) });
-        Host.RegisterPrefab("AcultistPriest", new[] { typeof(AcultistPriestNetworkEnemy), typeof(PhotonView) });
+            RegisterNetworkUnit(nazgul, Type.GetType(nazgul), typeof(NetworkBossLootGenerator));
+        RegisterNetworkUnit("Wolf", typeof(NetworkWolfEnemy));
+        RegisterNetworkUnit("WolfWinter", typeof(NetworkWolfEnemy));
+        RegisterNetworkUnit("Worgen", typeof(NetworkWorgenEnemy));
+        RegisterNetworkUnit("Skeleton", typeof(NetworkSkeletonEnemy));
+        RegisterNetworkUnit("ArmoredSkeleton", typeof(NetworkSkeletonEnemy));
+        RegisterNetworkUnit("TreeWalker", typeof(NetworkTreeWalkerEnemy));
+        RegisterNetworkUnit("RhinoEnemy", typeof(RhinoNetworkEnemy));
+        RegisterNetworkUnit("BatSpit", typeof(NetworkBatSpitEnemy));
+        RegisterNetworkUnit("BearWinter", typeof(NetworkBearEnemy));
+        RegisterNetworkUnit("Golem", typeof(NetworkGolemEnemy));
+        RegisterNetworkUnit("GolemWinter", typeof(NetworkGolemWinterEnemy));
+        RegisterNetworkUnit("Killflower", typeof(NetworkKillFlowerEnemy));
+        RegisterNetworkUnit("Ogre", typeof(NetworkOgreEnemy));
+        RegisterNetworkUnit("AcultistPriest", typeof(AcultistPriestNetworkEnemy));
+        // the prefabs that scripts' inspector fields hold (a scene's or a prefab's script): the field's name and the prefab's scripts
+        Host.RegisterPrefab("alertView", typeof(AlertView));
+        Host.RegisterPrefab("loadingView", typeof(LoadingView));
+        Host.RegisterPrefab("gemFooterPrefab", typeof(GemFooter));
+        Host.RegisterPrefab("legendaryFooterPrefab", typeof(LegendaryFooter));
+        Host.RegisterPrefab("langItemPrefab", typeof(LangItem));
+        Host.RegisterPrefab("dialogBlockPrefab", typeof(DialogBlock));
+        Host.RegisterPrefab("teleportPrefab", typeof(Teleport));
+        Host.RegisterPrefab("chooseLevelUIPrefab", typeof(ChooseLevelUI));
+        Host.RegisterPrefab("bagItemPrefab", typeof(BagItem));
+        Host.RegisterPrefab("birthEffectPrefab", typeof(BirthEffect));
+        Host.RegisterPrefab("resurrectEffectPrefab", typeof(ResurrectEffect));
+        Host.RegisterPrefab("levelUpEffectPrefab", typeof(LevelUpEffect));
+        Host.RegisterPrefab("friendItemPrefab", typeof(FriendItem));
+        Host.RegisterPrefab("profileIconPrefab", typeof(ProfileIcon));
+    }
+
+    static void RegisterNetworkUnit(string name, params Type[] scripts)
+    {
+        var root = new System.Collections.Generic.List<Type> { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(BaseUnitAnimationRunner), typeof(SoundEffects) };
+        root.AddRange(scripts);
+        root.Add(typeof(PhotonView));
+        Host.RegisterPrefab(name, root.ToArray(), new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "hudDamageShowPrefab", typeof(HUDText) },
+            new object[] { "nickNamePrefab", typeof(NickNamePanel) });
     }
 
     public static void Main(string[] args)

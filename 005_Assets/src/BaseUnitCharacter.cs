@@ -139,9 +139,9 @@ public class BaseUnitCharacter : BaseUnit
 
     private static GameObject CreateAttachment(InvGameItem item)
     {
-        if (item == null || item.baseItem == null || item.baseItem.attachment == null)
+        if (item == null || item.baseItem == null || item.baseItem.Attachment == null)
             return null;
-        return (GameObject)Instantiate(item.baseItem.attachment);
+        return (GameObject)Instantiate(item.baseItem.Attachment);
     }
 
     private void Attach(GameObject model, GameObject point)

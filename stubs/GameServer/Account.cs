@@ -189,7 +189,7 @@ namespace GameServerStandIn
             AccountReputation = 0;
             AccountHealthPotions = 3;
             AccountManaPotions = 3;
-            AccountLevelProgress = 0;
+            AccountLevelProgress = -1;   // no mission finished yet (Forest1 is level 0)
             AccountPromotions = 0;
             AccountDailyPromotions = 0;
             AccountIsPurchase = false;

@@ -19,7 +19,7 @@ namespace GameServerStandIn
 
         // Per DungeonType (Desert, Swamp): the dungeon level reached and the time it opens again.
         public static readonly DungeonProgress[] DungeonRows = { new DungeonProgress(1, 0), new DungeonProgress(1, 0) };
-        // The highest tower floor cleared.
+        // The tower info as FinishTowerLevelHelper.ParseTowerInfo reads it: score * 1000 + the highest floor cleared.
         public static int TowerInfo;
         public static int TowerCurrentFloor;
         public static int ReviveCount;
@@ -52,6 +52,13 @@ namespace GameServerStandIn
 
         static bool RegisterDungeonHandlers()
         {
+            Resetting += () =>
+            {
+                for (int i = 0; i < DungeonRows.Length; i++) DungeonRows[i] = new DungeonProgress(1, 0);
+                TowerInfo = 0;
+                TowerCurrentFloor = 0;
+                ReviveCount = 0;
+            };
             Register((byte)CustomOperationCode.UnlockTheDungeon, p =>
             {
                 DungeonProgress dungeon = Dungeon(p);
@@ -59,6 +66,9 @@ namespace GameServerStandIn
                 if (dungeon.NextStartTime > CustomDate.Now)
                 {
                     Funds price = DungeonLevelHelper.GetRestartPrice(dungeon.NextStartTime);
+                    if (AccountFunds.Crystal < price.Crystal)
+                        throw new OperationError((short)CustomErrorCode.OperationInvalid, "not enough crystals");
+                    AccountFunds = AccountFunds - price;
                     answer[99] = -price.Crystal;
                 }
                 dungeon.NextStartTime = CustomDate.Now;
@@ -75,6 +85,18 @@ namespace GameServerStandIn
                     { 175, new List<Dictionary<byte, object>>() },
                     { 91, 0 }
                 };
+                // the looted gold and the level's teeth (the client adds them itself), one item a bag
+                int bags = p.ContainsKey(176) ? Convert.ToInt32(p[176]) : 0;
+                int silverBags = p.ContainsKey(174) ? Convert.ToInt32(p[174]) : 0;
+                int gold = p.ContainsKey(192) ? Convert.ToInt32(p[192]) : 0;
+                int teeth = 0;
+                try { teeth = DungeonLevelHelper.GetTeethDrop(type, dungeon.LevelNumber).Teeth; } catch (Exception) { }
+                AccountFunds = AccountFunds + new Funds(gold, 0, teeth);
+                for (int i = 0; i < bags + silverBags; i++)
+                {
+                    ServerItem item = BagItem();
+                    if (item != null) ((List<Dictionary<byte, object>>)answer[175]).Add(item.ToRow());
+                }
                 if (won)
                 {
                     dungeon.NextStartTime = CustomDate.Now + DungeonDelay(dungeon.LevelNumber + 1, type);
@@ -86,15 +108,31 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.EnterTheTower, p =>
             {
                 bool isNew = p.ContainsKey(109) && (bool)p[109];
-                TowerCurrentFloor = isNew ? 1 : TowerInfo + 1;
+                short maxFloor; int score;
+                FinishTowerLevelHelper.ParseTowerInfo(TowerInfo, out maxFloor, out score);
+                Funds price = FinishTowerLevelHelper.GetEnterFunds(maxFloor);
+                if (AccountFunds.Gold < price.Gold)
+                    throw new OperationError((short)CustomErrorCode.OperationInvalid, "not enough gold");
+                AccountFunds = AccountFunds - price;
+                TowerCurrentFloor = isNew ? 1 : maxFloor + 1;
                 ReviveCount = 0;
-                return new Dictionary<byte, object>();
+                return new Dictionary<byte, object> { { 100, -price.Gold } };
             });
             Register((byte)CustomOperationCode.FinishTowerLevel, p =>
             {
-                int floor = Convert.ToInt32(p[182]);
+                short floor = Convert.ToInt16(p[182]);
                 bool cleared = p.ContainsKey(168) && (bool)p[168];
-                if (cleared && floor > TowerInfo) TowerInfo = floor;
+                short maxFloor; int score;
+                FinishTowerLevelHelper.ParseTowerInfo(TowerInfo, out maxFloor, out score);
+                if (cleared && floor > maxFloor)
+                {
+                    // the floors cleared in this run pay their gold and score, with the bonus of floors in a row;
+                    // the client adds the gold itself. Tower info: score * 1000 + the highest floor cleared.
+                    Funds reward; int runScore;
+                    FinishTowerLevelHelper.GetReward((short)(maxFloor + 1), floor, out reward, out runScore, true);
+                    AccountFunds = AccountFunds + reward;
+                    TowerInfo = runScore * 1000 + floor;
+                }
                 if (cleared) TowerCurrentFloor = floor + 1;
                 return new Dictionary<byte, object> { { 111, TowerInfo }, { 91, 0 } };
             });

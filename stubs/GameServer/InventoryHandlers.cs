@@ -2,7 +2,7 @@
 // item, equipped slot and level-or-count, owned by one hero) and the operations UpdateInventory 190 (what is
 // equipped where), ExtendItem 196 (craft: a gem raises an item's craft level, at the game's price and success
 // chance), SellItem 197 (the item goes, its sell price is paid) and BuyItem 198 (the price is taken, the item is the
-// current hero's). Prices come from the game's item table (Resources/InvDatabase) and its price rules (ItemHelper,
+// current hero's); each answer carries the change of the account's funds (ChangePropertiesDTO). Prices come from the game's item table (Resources/InvDatabase) and its price rules (ItemHelper,
 // CraftHelper). The account (Account.cs) sends HeroItemRows(hero) with each hero.
 using System;
 using System.Collections;
@@ -153,6 +153,8 @@ namespace GameServerStandIn
             AccountFunds = own - price;
         }
 
+        static readonly Funds NoFunds = new Funds(0, 0, 0);
+
         static bool RegisterInventoryHandlers()
         {
             Register((byte)CustomOperationCode.UpdateInventory, p =>
@@ -175,17 +177,22 @@ namespace GameServerStandIn
                     throw new OperationError((short)CustomErrorCode.OperationInvalid, "item " + item.Id + " is equipped");
                 BaseItemRow baseItem = BaseItem(item.TypeId);
                 Items.Remove(item);
-                AccountFunds = AccountFunds + ItemHelper.SellFunds(baseItem.Price, item.Level, baseItem.Quality, baseItem.Craftable);
-                return new Dictionary<byte, object> { { 185, item.Id } };
+                Funds got = ItemHelper.SellFunds(baseItem.Price, item.Level, baseItem.Quality, baseItem.Craftable);
+                AccountFunds = AccountFunds + got;
+                Dictionary<byte, object> answer = FundsChange(NoFunds, got);
+                answer[185] = item.Id;
+                return answer;
             });
             Register((byte)CustomOperationCode.BuyItem, p =>
             {
                 EnsureStartItems();
                 BaseItemRow baseItem = BaseItem(Convert.ToInt32(p[184]));
-                Pay(ItemHelper.BuyPrice(baseItem.Price, baseItem.DefaultItemOrCount, baseItem.Id, baseItem.Slot, baseItem.Quality),
-                    (short)CustomErrorCode.BuyItemFailed);
+                Funds price = ItemHelper.BuyPrice(baseItem.Price, baseItem.DefaultItemOrCount, baseItem.Id, baseItem.Slot, baseItem.Quality);
+                Pay(price, (short)CustomErrorCode.BuyItemFailed);
                 ServerItem item = AddItem(AccountHeroType, baseItem.Id);
-                return new Dictionary<byte, object> { { 175, new List<Dictionary<byte, object>> { item.ToRow() } } };
+                Dictionary<byte, object> answer = FundsChange(price, NoFunds);
+                answer[175] = new List<Dictionary<byte, object>> { item.ToRow() };
+                return answer;
             });
             Register((byte)CustomOperationCode.ExtendItem, p =>
             {
@@ -195,13 +202,15 @@ namespace GameServerStandIn
                 BaseItemType gemType = (BaseItemType)(short)gem.TypeId;
                 if (!baseItem.Craftable || CraftHelper.GetGemParams(gemType) == null || !CraftHelper.CanCraft(item.Level, gemType, item.Hero))
                     throw new OperationError((short)CustomErrorCode.ItemExtendFailed, "item " + item.Id + " can not be crafted with " + gemType);
-                Pay(CraftHelper.GetFunds(gemType, baseItem.Price), (short)CustomErrorCode.ItemExtendFailed);
+                Funds price = CraftHelper.GetFunds(gemType, baseItem.Price);
+                Pay(price, (short)CustomErrorCode.ItemExtendFailed);
                 Items.Remove(gem);
                 int level = item.Level;
+                // a failed upgrade costs its price and the gem as well
                 if (!CraftHelper.CraftLevel(gemType, ref level))
-                    throw new OperationError((short)CustomErrorCode.OkSecond, "craft failed, the gem is gone");
+                    throw new OperationError((short)CustomErrorCode.OkSecond, "craft failed, the gem is gone", FundsChange(price, NoFunds));
                 item.Level = level;
-                return new Dictionary<byte, object>();
+                return FundsChange(price, NoFunds);
             });
             return true;
         }

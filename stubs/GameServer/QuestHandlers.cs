@@ -31,6 +31,7 @@ namespace GameServerStandIn
         static bool RegisterQuestHandlers()
         {
             SeedQuests();
+            Resetting += SeedQuests;
             Register((byte)CustomOperationCode.RelationList, p => new Dictionary<byte, object>
             {
                 { 154, new List<Dictionary<byte, object>>(RelationRows) }
@@ -58,8 +59,9 @@ namespace GameServerStandIn
                 foreach (Dictionary<byte, object> row in QuestRows)
                 {
                     if (Convert.ToByte(row[(byte)CustomParameterCode.QuestType]) != (byte)QuestType.OnceNpcTalk) continue;
-                    BaseQuest quest = ToQuest(row);
-                    if ((byte)quest.Npc == npc && quest.IsAccepted || quest.IsCompleted && (byte)quest.Npc == npc)
+                    // the talk quest whose target is this NPC (the client asks with the target, NpcTalkQuestModel.CreateCompleted)
+                    NpcTalkQuestModel quest = (NpcTalkQuestModel)ToQuest(row);
+                    if ((byte)quest.TargetNpc == npc && (quest.IsAccepted || quest.IsCompleted))
                         return CompleteQuest(row, quest);
                 }
                 throw new OperationError((short)CustomErrorCode.OperationDenied, "no talk quest for npc " + npc);
@@ -96,13 +98,14 @@ namespace GameServerStandIn
             return true;
         }
 
-        // The quests a fresh account has: the daily bonus (day 1, open now), a talk quest of the mage,
+        // The quests a fresh account has: the daily bonus (day 1, open now), the mage's quest to talk to the weapon smith,
         // a hunting quest of the mage and the gift of the game's start.
         static void SeedQuests()
         {
             QuestRows.Clear();
+            LocalQuestMask = 0;
             QuestRows.Add(NewQuestRow(QuestType.DailyBonus, NpcType.None, BaseQuest.AvailableTimeAvailable, 1, new byte[] { 0, 0, 0, 0, 0 }));
-            QuestRows.Add(NewQuestRow(QuestType.OnceNpcTalk, NpcType.Mage, BaseQuest.AvailableTimeAvailable, 1, new byte[0]));
+            QuestRows.Add(NewQuestRow(QuestType.OnceNpcTalk, NpcType.Mage, BaseQuest.AvailableTimeAvailable, (int)QuestRewardType.Gold, new byte[] { (byte)NpcType.WeaponUpgrade }));
             QuestRows.Add(NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, new byte[0]));
             QuestRows.Add(NewQuestRow(QuestType.OffLineBonus, NpcType.None, BaseQuest.AvailableTimeAccepted, 1,
                 BitConverter.GetBytes((int)PushNotificationType.StartGift)));
@@ -166,7 +169,16 @@ namespace GameServerStandIn
 
             var items = new List<Dictionary<byte, object>>();
             foreach (QuestRewardItem reward in quest.GetReward())
+            {
                 items.Add(RewardItem(reward));
+                // the account gets the reward's funds and potions (items go with the answer)
+                if (reward.type == QuestRewardType.Gold) AccountFunds = new Funds(AccountFunds.Gold + reward.data, AccountFunds.Crystal, AccountFunds.Teeth);
+                else if (reward.type == QuestRewardType.Crystal) AccountFunds = new Funds(AccountFunds.Gold, AccountFunds.Crystal + reward.data, AccountFunds.Teeth);
+                else if (reward.type == QuestRewardType.Teeth) AccountFunds = new Funds(AccountFunds.Gold, AccountFunds.Crystal, AccountFunds.Teeth + reward.data);
+                else if (reward.type == QuestRewardType.Reputation) AccountReputation += reward.data;
+                else if (reward.type == QuestRewardType.HealthPotion) AccountHealthPotions += reward.data;
+                else if (reward.type == QuestRewardType.ManaPotion) AccountManaPotions += reward.data;
+            }
 
             var answer = new Dictionary<byte, object> { { 175, items } };
             if (daily)

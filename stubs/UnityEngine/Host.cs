@@ -747,14 +747,8 @@ namespace UnityEngine
                 }
             }
             if (!(ft == typeof(GameObject) || ft == typeof(Transform) || IsStandInType(ft))) return null;
-            // A prefab field named after a game script ("alertView", "langItemPrefab") holds a prefab carrying that script.
-            if (ft == typeof(GameObject) && (fieldName.EndsWith("View", StringComparison.Ordinal) || fieldName.EndsWith("Prefab", StringComparison.Ordinal)))
-            {
-                string scriptName = fieldName.EndsWith("Prefab", StringComparison.Ordinal) ? fieldName.Substring(0, fieldName.Length - 6) : fieldName;
-                if (scriptName.Length > 0) scriptName = char.ToUpperInvariant(scriptName[0]) + scriptName.Substring(1);
-                Type script = scriptName.Length > 0 ? FindTypeByName(scriptName, typeof(MonoBehaviour)) : null;
-                if (script != null && !IsStandInType(script)) return CreatePrefab(scriptName, null);
-            }
+            // A prefab field that the prefab table names ("alertView", "langItemPrefab") holds that prefab.
+            if (ft == typeof(GameObject) && prefabs.ContainsKey(fieldName)) return CreatePrefab(fieldName, null);
             if (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject))
             {
                 if (ft.IsAbstract) return null;
@@ -821,7 +815,7 @@ namespace UnityEngine
         // type or a Type[] (one object carrying all of them, named after the first). Fields of the game's script
         // types are wired to the prefab's own objects.
         // A part may also be an object[] { "childName", typeof(A), ... }: a child object of that name (the name a
-        // GameObject field of the prefab's scripts is wired by).
+        // GameObject field of the prefab's scripts is wired by); a name ending in "Prefab" is a prefab asset of its own.
         static readonly Dictionary<string, object[]> prefabs = new Dictionary<string, object[]>();
         public static void RegisterPrefab(string name, params object[] parts)
         {
@@ -851,10 +845,13 @@ namespace UnityEngine
                         if (i > 0)
                         {
                             o = new GameObject(named != null && named.Length > 0 && named[0] is string ? (string)named[0] : types[0].Name);
-                            o.transform.SetParent(g.transform, false);
+                            // a part named "...Prefab" is the prefab asset that field refers to, not a child: instances don't clone it
+                            if (o.name.EndsWith("Prefab", StringComparison.Ordinal)) { o.isAsset = true; own.Add(o); }
+                            else o.transform.SetParent(g.transform, false);
                         }
                         foreach (Type t in types) AddComponent(o, t);
                     }
+                    for (int i = 1; i < own.Count; i++) Wire(own[i], own);
                 }
                 else
                 {
@@ -1017,9 +1014,17 @@ namespace UnityEngine
                 else { Input.Press(k); RunFrames(3); }
                 return !QuitRequested;
             }
+            if (cmd == "click" && words.Count == 2)
+            {
+                // a tap on an object of the world: the mouse goes down where the main camera shows it
+                GameObject clicked = GameObject.Find(words[1]);
+                if (clicked == null || Camera.main == null) output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera");
+                else { Input.Click(Camera.main.WorldToScreenPoint(clicked.transform.position)); RunFrames(3); }
+                return !QuitRequested;
+            }
             if (words.Count < 2)
             {
-                output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>' or 'quit'");
+                output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>', 'click <object>' or 'quit'");
                 return !QuitRequested;
             }
             GameObject target = GameObject.Find(cmd);

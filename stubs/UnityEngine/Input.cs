@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine engine (no window): Input with keys pressed by the host (Host.Execute "key"),
-// and no mouse, touch, axes or accelerometer; the on-screen keyboard never shows.
+// a mouse click by the host (Host.Execute "click": button 0 down and held for one frame, up the next), and no
+// touch, axes or accelerometer; the on-screen keyboard never shows.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,10 +41,20 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
+        static bool clickQueued;
+        static int clickPhase; // 1: the button went down this frame, 2: it went up this frame
+        static Vector3 mouse;
+
         internal static void Press(KeyCode key) { pressed.Add(key); }
-        internal static void BeginFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }
+        internal static void Click(Vector3 screenPoint) { mouse = screenPoint; clickQueued = true; }
+        internal static void BeginFrame()
+        {
+            down.Clear(); down.UnionWith(pressed); pressed.Clear();
+            clickPhase = clickQueued ? 1 : clickPhase == 1 ? 2 : 0;
+            clickQueued = false;
+        }
         internal static void EndFrame() { down.Clear(); }
-        internal static void Reset() { pressed.Clear(); down.Clear(); multiTouchEnabled = true; }
+        internal static void Reset() { pressed.Clear(); down.Clear(); multiTouchEnabled = true; clickQueued = false; clickPhase = 0; }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
@@ -54,10 +65,10 @@ namespace UnityEngine
         public static bool anyKey { get { return down.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static bool GetMouseButton(int button) { return button == 0 && clickPhase == 1; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && clickPhase == 1; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && clickPhase == 2; }
+        public static Vector3 mousePosition { get { return mouse; } }
         public static float GetAxis(string axisName) { return 0f; }
         public static float GetAxisRaw(string axisName) { return 0f; }
         public static bool GetButton(string buttonName) { return false; }

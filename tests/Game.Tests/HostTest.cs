@@ -20,6 +20,7 @@ public abstract class HostTest : IDisposable
         Host.Reset();
         PhotonNetwork.ResetStandIn();
         GameServer.Reset();
+        AccountState.ClearHeroes();   // a new process starts with none
         Host.PersistentDataPathOverride = dataDir;
         Program.RegisterScenes();
     }
@@ -31,6 +32,23 @@ public abstract class HostTest : IDisposable
         foreach (var line in lines)
             Host.Execute(line, output);
         return output.ToString();
+    }
+
+    // A new player on this machine: the tutorial done, a guest login, a party name and a leader (the main menu's main screen)
+    protected void LogInAsNewPlayer(string party = "Heroes1", string leader = "SwordsMan")
+    {
+        AccountState.Progress.Tutorial = true;
+        Host.LoadScene("Intro");
+        Host.Wait(8);
+        Tap("LoginSection OnLoginDeviceClick", "wait 3", "heroNameInput OnInput " + party, "EnterNameSection OnCreateClick", "wait 3",
+            "SelectHeroSection OnPickHero " + leader, "SelectHeroSection OnConfirmClick", "wait 2");
+    }
+
+    // ... and on into the village
+    protected void EnterVillage()
+    {
+        LogInAsNewPlayer();
+        Tap("ChooseHeroMenu OnPlayClick", "wait 5");
     }
 
     public void Dispose()

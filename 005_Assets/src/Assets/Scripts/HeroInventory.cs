@@ -182,15 +182,14 @@ public class Inventory
         if (item == null)
             return;
 
-        Funds price = item.SellPrice;
         AlertManager.ShowLoadingAlert();
         CustomNetwork.Operations.SellItemOp.SendRequest(
             delegate(SellItemResponse response)
             {
                 AlertManager.HideAlert();
                 Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Item sold {0}.", response.ToString());
+                // the answer carries the gold paid for it (applied by the operation's post-process)
                 RemoveItem(response.ItemId);
-                AccountState.UserInfo.Funds += price;
             },
             new SellItemRequest(item.uid),
             delegate(short returnCode)
@@ -206,7 +205,6 @@ public class Inventory
         if (baseItem == null)
             return;
 
-        Funds price = baseItem.BuyPrice;
         AlertManager.ShowLoadingAlert();
         CustomNetwork.Operations.BuyItemOp.SendRequest(
             delegate(BuyItemResponse response)
@@ -219,7 +217,6 @@ public class Inventory
                     if (IsItemShownInInventory(newItem))
                         AddItem(newItem);
                 }
-                AccountState.UserInfo.Funds -= price;
 
                 if (OnBuySuccess != null)
                     OnBuySuccess(newItems);

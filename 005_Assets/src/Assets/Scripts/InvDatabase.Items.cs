@@ -14,8 +14,12 @@ public partial class InvDatabase
 
     void Awake()
     {
+        // the first database of the game stays for all scenes, as the Instance getter keeps it
         if (instance == null)
+        {
             instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
 
         if (items.Count == 0)
         {
@@ -23,7 +27,9 @@ public partial class InvDatabase
             if (asset != null)
                 items = ParseItems(asset.text);
         }
-        GetItemInfoWithStorage();
+        // the server's game data, once a sync has saved some (Connection syncs it again after SyncStorage)
+        if (Obravel.Storage.Storage.Version != 0)
+            GetItemInfoWithStorage();
     }
 
     public List<InvBaseItem> ParseItems(string text)

@@ -70,7 +70,10 @@ public class PhotonPeerListener
         var user = AccountState.UserInfo;
         if (changes.ChangeGold.HasValue || changes.ChangeCrystal.HasValue || changes.ChangeTeeth.HasValue)
         {
-            user.Funds = user.Funds + new Common.Types.Funds(changes.ChangeGold ?? 0, changes.ChangeCrystal ?? 0, changes.ChangeTeeth ?? 0);
+            // the changes are signed: what the server paid in, then what it took (Funds themselves are never negative)
+            int gold = changes.ChangeGold ?? 0, crystal = changes.ChangeCrystal ?? 0, teeth = changes.ChangeTeeth ?? 0;
+            user.Funds = user.Funds + new Common.Types.Funds(Math.Max(gold, 0), Math.Max(crystal, 0), Math.Max(teeth, 0))
+                - new Common.Types.Funds(Math.Max(-gold, 0), Math.Max(-crystal, 0), Math.Max(-teeth, 0));
         }
         if (changes.ChangeReputation.HasValue)
         {

@@ -216,10 +216,21 @@ public class UIInventory : SlotContainer
 
     private void UpdateStats()
     {
-        if (doll == null)
-            return;
-
         StatsBonus bonus = inventory.CalculateStatsBonus();
+        if (doll == null)
+        {
+            // no hero doll to read the hero's own stats from: the bonus of the equipment alone
+            if (attackLabel != null)
+                attackLabel.text = InvStat.StatToString(InvStat.Identifier.Damage, bonus.str);
+            if (defenseLabel != null)
+                defenseLabel.text = InvStat.StatToString(InvStat.Identifier.Armor, bonus.def);
+            if (healthLabel != null)
+                healthLabel.text = InvStat.StatToString(InvStat.Identifier.Health, bonus.hp);
+            if (manaLabel != null)
+                manaLabel.text = InvStat.StatToString(InvStat.Identifier.Mana, bonus.mp);
+            return;
+        }
+
         if (attackLabel != null)
             attackLabel.text = InvStat.StatWithBonusToString(InvStat.Identifier.Damage, doll, bonus);
         if (defenseLabel != null)

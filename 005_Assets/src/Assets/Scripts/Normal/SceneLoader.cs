@@ -12,6 +12,9 @@ public static class SceneLoader
     {
         Log.i("SceneLoader: load {0}", sceneName);
         IsSceneLoading = true;
+        // the level flags of the scene to come (A8: the dungeons and the tower)
+        AccountState.isDungeon = sceneName == SpecialLocations.SCENE_DUNGEON_DESERT || sceneName == SpecialLocations.SCENE_DUNGEON_SWAMP;
+        AccountState.isInfinityTower = sceneName == SpecialLocations.SCENE_TOWER;
         if (showLoader)
             Show();
         Application.LoadLevel(sceneName);

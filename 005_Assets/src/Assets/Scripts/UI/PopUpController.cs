@@ -94,7 +94,7 @@ public class PopUpController : MonoBehaviour
     {
         if (checkActive && currPopUp == CurrentPopUp && popUp != null && popUp.activeSelf)
             return null;
-        return OpenPopUp(CurrentPopUp, false, permissionLayer);
+        return OpenPopUp(CurrentPopUp, false, permissionLayer, true);
     }
 
     public static bool ClosePopUp(bool immediate = false)

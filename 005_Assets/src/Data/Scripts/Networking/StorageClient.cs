@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using Obravel.Logger;
 using Obravel.Storage;
 using UnityEngine;
@@ -29,11 +31,57 @@ public static class StorageClient
         TryLoadWithOfflineStorage();
     }
 
-    // Storage answers from the data saved by an earlier run until the server sends newer
+    // Storage answers from the data saved by an earlier run until the server sends newer; on the first run,
+    // from the game data that ships with the app (the offline storage), so that the offline tutorial has it
     public static void TryLoadWithOfflineStorage()
     {
+        if (Version == 0)
+            LoadOfflineStorage();
         Storage.Version = Version;
         Log.i("StorageClient: game data version {0}", Storage.Version);
+    }
+
+    public const string OfflineStorageAsset = "GameData";
+
+    // The shipped game data: one row a line, TAB-separated: "version <n>", or <item class> <key class>
+    // <key arguments, comma separated, or -> <the item's fields, as its Init(string[]) reads them>
+    private static void LoadOfflineStorage()
+    {
+        TextAsset asset = Resources.Load(OfflineStorageAsset, typeof(TextAsset)) as TextAsset;
+        if (asset == null)
+            return;
+        int version = 0;
+        foreach (var raw in asset.text.Split('\n'))
+        {
+            var cells = raw.TrimEnd('\r').Split('\t');
+            if (cells.Length < 2 || cells[0].StartsWith("#"))
+                continue;
+            if (cells[0] == "version")
+            {
+                version = int.Parse(cells[1], CultureInfo.InvariantCulture);
+                continue;
+            }
+            var item = (BaseStorageItem)Activator.CreateInstance(GameType(cells[0], typeof(BaseStorageItem)));
+            item.Init(cells.Skip(3).ToArray());
+            Storage.Set(MakeKey(cells[1], cells[2]), item.GetBytes());
+        }
+        Version = version;
+    }
+
+    private static Type GameType(string name, Type baseType)
+    {
+        return typeof(StorageClient).Assembly.GetTypes().First(t => t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract);
+    }
+
+    // the key class built by its constructor that takes as many arguments as the row gives
+    private static StorageKey MakeKey(string keyClass, string args)
+    {
+        string[] values = args == "-" ? new string[0] : args.Split(',');
+        ConstructorInfo ctor = GameType(keyClass, typeof(StorageKey)).GetConstructors().First(c => c.GetParameters().Length == values.Length);
+        object[] converted = ctor.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+            ? Enum.Parse(p.ParameterType, values[i].Trim(), true)
+            : Convert.ChangeType(values[i].Trim(), p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        return (StorageKey)ctor.Invoke(converted);
     }
 
     private class PrefsPersistence : IStoragePersistence

@@ -196,6 +196,8 @@ public class RaidTeleportManager : Photon.MonoBehaviour
         
         _playersLevel[spotNumber] = playerLevel;
 
+        _raidMobs[spotNumber] = raidMobs;
+
         Log.i("Add player isMasterClient {0}, IsAllReady {1}.", PhotonNetwork.isMasterClient, IsAllReady);
 
         if (!PhotonNetwork.isMasterClient || !IsAllReady)

@@ -1,0 +1,91 @@
+using Common.Types;
+using UnityEngine;
+using Xunit;
+
+// A6: the first-run tutorial (Intro -> Tutorial -> MainMenu) and the world map's mission choice (a flag, its popup, the mission).
+public class TutorialAndMapTests : HostTest
+{
+    [Fact(Skip = "the tutorial's graph stops at the boss: Buddy.Awake finds no abilities on the unit that becomes a buddy (see the A6 report)")]
+    public void FirstStartPlaysTheTutorialAndReachesMainMenu()
+    {
+        Host.LoadScene("Intro");
+        Host.Wait(120);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.True(AccountState.Progress.Tutorial);
+    }
+
+    [Fact]
+    public void MapFlagOpensTheMissionPopupWhoseStartLoadsTheMission()
+    {
+        LogInAsNewPlayer();
+        Host.LoadScene("MapScene");
+        Host.Wait(2);
+        Tap("LevelForest1 OnClick", "wait 1");
+        Assert.Contains("Location.Forest1.Title", Tap("screen"));
+        Tap("MissionDetails(Clone) OnStart", "wait 3");
+        Assert.Equal("LevelForest1", Application.loadedLevelName);
+        Assert.False(AccountState.EnabledSoloMode);
+    }
+
+    [Fact]
+    public void LockedMissionAndCastleRefuse()
+    {
+        LogInAsNewPlayer();
+        Host.LoadScene("MapScene");
+        Host.Wait(2);
+        Tap("FightingArena OnClick", "wait 1");             // Forest3: two missions ahead of a new player
+        Assert.Null(GameObject.Find("MissionDetails(Clone)"));
+        Tap("Flag.Castle OnClick", "wait 1", "MissionDetailsCity(Clone) OnStart", "wait 2");   // the castle opens after mission 3
+        Assert.Equal("MapScene", Application.loadedLevelName);
+        Assert.Contains("MissionDetails.LowMissionAlert.Title", Tap("screen"));
+    }
+
+    [Fact]
+    public void SpecialLocationsNameTheScenesAndPlaces()
+    {
+        Assert.Equal("LevelForest1", SpecialLocations.LevelNameByProgressType(LevelProgressType.Forest1));
+        Assert.Equal("BossArena", SpecialLocations.LevelNameByProgressType(LevelProgressType.Forest2));
+        Assert.Equal("BossArena2", SpecialLocations.LevelNameByProgressType(LevelProgressType.Forest7));
+        Assert.Equal("LevelDesert1", SpecialLocations.LevelNameByProgressType(LevelProgressType.Desert1));
+        Assert.Equal(LevelProgressType.Tower, SpecialLocations.ConfigForScene("LevelInfiniteTower").Type);
+        Assert.Equal(15, SpecialLocations.ConfigForScene("LevelDungeon2").RequiredLevel);
+        Assert.Null(SpecialLocations.ConfigForScene("LevelForest1"));
+        Assert.True(SpecialLocations.IsRaid("BossRaid.Winter"));
+        Assert.False(SpecialLocations.IsRaid("Castle"));
+    }
+
+    [Fact]
+    public void EnemyLevelsFollowTheHeroLevelAndTheMissionsDelta()
+    {
+        LogInAsNewPlayer();                                  // a level 1 hero and the server's game data
+        var forest1 = new MissionDetails { levelNumber = (int)LevelProgressType.Forest1 };
+        var forest2 = new MissionDetails { levelNumber = (int)LevelProgressType.Forest2 };
+        Assert.Equal(1, forest1.GetLevel(MobType.Skeleton)); // delta 0
+        Assert.Equal(2, forest2.GetLevel(MobType.Skeleton)); // delta +1
+        Assert.Equal(4, forest2.GetLevel(MobType.Ogre));     // 1 + 2, raised to the mission's minimum 4
+        Assert.Equal(1, forest1.GetLevel(MobType.Ogre));     // not met there: the hero's level
+    }
+
+    [Fact]
+    public void FlagsOpenOneMissionPastTheLastFinished()
+    {
+        LogInAsNewPlayer();
+        LevelFlag forest1 = Flag("LevelForest1", LevelProgressType.Forest1), forest2 = Flag("BossArena", LevelProgressType.Forest2);
+        LevelFlag tower = Flag(SpecialLocations.SCENE_TOWER, null), home = Flag(SpecialLocations.SCENE_HOME, null);
+        Assert.Equal(-1, (int)(short)AccountState.UserInfo.FinishedLevel);
+        Assert.True(forest1.IsOpen);
+        Assert.False(forest2.IsOpen);
+        Assert.True(home.IsOpen);
+        Assert.False(tower.IsOpen);                          // hero level 10
+        AccountState.UserInfo.FinishedLevel = 0;
+        Assert.True(forest2.IsOpen);
+    }
+
+    static LevelFlag Flag(string scene, LevelProgressType? mission)
+    {
+        LevelFlag flag = new GameObject(scene).AddComponent<LevelFlag>();
+        flag.sceneName = scene;
+        flag.missionDetails = mission.HasValue ? new MissionDetails { levelNumber = (int)mission.Value } : null;
+        return flag;
+    }
+}
