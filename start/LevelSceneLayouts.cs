@@ -35,7 +35,7 @@ public static class LevelLayout
     public static void HeroSpecials()
     {
         Specials("SwordsMan", Ability("inflames", AbilityType.Directional, 30, 8, "duration", 3, "accelerationRation", 0.5f, "applyDamageSec", 0.5f, "damagePerSecond", 20, "knockback", 1),
-            Ability("shieldattack", AbilityType.Directional, 30, 8, "damage", 50, "knockback", 2),
+            Ability("shieldattack", AbilityType.Escape, 30, 8, "damage", 50, "knockback", 2),
             Ability("increasearmor", AbilityType.Buff, 40, 15, "range", 4, "percentincrease", 0.5f, "duration", 5));
         Specials("AxeMan", Ability("superattack", AbilityType.Directional, 30, 8, "applyDamageSec", 0.5f, "damagePerSecond", 20, "knockback", 1, "duration", 3),
             Ability("fastattack", AbilityType.Escape, 30, 8, "jumpDistance", 5, "damage", 50, "knockback", 2, "range", 3),
@@ -129,7 +129,7 @@ public class TutorialSceneLayout : MonoBehaviour
 
     // One state a step, each going on to the next when it has finished: a ShowDialog of the library's key, or a
     // SendMessage of TutorialScript's method.
-    static void TutorialStates(HutongGames.PlayMaker.Fsm fsm, params string[] steps)
+    internal static void TutorialStates(HutongGames.PlayMaker.Fsm fsm, params string[] steps)
     {
         var states = new HutongGames.PlayMaker.FsmState[steps.Length];
         for (int i = 0; i < steps.Length; i++)
@@ -155,6 +155,11 @@ public class MissionSceneLayout : MonoBehaviour
         if (manager == null) return;
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
+        // the mission's floor, on the ground layer (8) that a tap finds, and the marker a tap leaves (Hero.StartSingleTap plays its animation)
+        GameObject ground = new GameObject("Ground");
+        ground.layer = 8;
+        ground.AddComponent<BoxCollider>().size = new Vector3(60, 0.1f, 60);
+        ((GameObject)Resources.Load("TargetPointer")).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
         LevelProgressType level = LevelProgressType.Forest1;
         for (LevelProgressType t = LevelProgressType.Forest1; t < LevelProgressType.InFuture; t++)
             if (SpecialLocations.LevelNameByProgressType(t) == Application.loadedLevelName) level = t;
@@ -163,14 +168,57 @@ public class MissionSceneLayout : MonoBehaviour
         manager.teleportTransform = LevelLayout.Point("TeleportPosition", new Vector3(12, 0, 0));
         manager.groundTeleportObject = null;
         // the level's spawner waits for the manager's Init to spawn (a negative delay)
-        PointSpawner spawner = LevelLayout.Spawner("EnemySpawner", new Vector3(8, 0, 0), "SkeletonEnemy", 3);
+        // (a boss arena's spawner brings its boss, and the boss's bots come in waves until the boss falls)
+        BossArenaGameManager arena = manager as BossArenaGameManager;
+        ((GameObject)Resources.Load("SkeletonEnemy", typeof(GameObject))).GetComponent<BaseEnemy>().mobType = MobType.Skeleton;
+        BaseEnemy ogre = ((GameObject)Resources.Load("OgreEnemy", typeof(GameObject))).GetComponent<BaseEnemy>();
+        ogre.mobType = MobType.OgreBoss;
+        if (ogre.specials.Count == 0)
+            foreach (string attack in new[] { "Attack1", "Attack2" })
+            {
+                Special special = new Special(attack, 0);
+                special.parameters.Add(new Special.Param { name = "knockback", value = 2 });
+                special.parameters.Add(new Special.Param { name = "damageMultiplier", value = 1 });
+                ogre.specials.Add(special);
+            }
+        PointSpawner spawner = LevelLayout.Spawner("EnemySpawner", new Vector3(8, 0, 0), arena != null ? "OgreEnemy" : "SkeletonEnemy", arena != null ? 1 : 3);
         spawner.delay = -1;
         manager.enemySpawner = spawner;
+        if (arena != null)
+        {
+            arena.botsSpawner = LevelLayout.Spawner("BotsSpawner", new Vector3(8, 0, 4), "SkeletonEnemy", 2);
+            arena.botsSpawner.delay = 1;
+            arena.botsSpawner.repeatPeriod = 8;
+        }
         // the main camera follows the hero
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         cam.AddComponent<CameraFollowTargets>();
+        ForestTutorial();
+    }
+
+    // LevelForest1: the arena master, met at the tutorial trigger on the way, talks to the hero; its graph waits
+    // for the dialog's end, then the master leaves (StartFinishTutorial).
+    static void ForestTutorial()
+    {
+        ForestTutorialScript tutorial = (ForestTutorialScript)FindObjectOfType(typeof(ForestTutorialScript));
+        if (tutorial == null) return;
+        tutorial.arenaMaster = new GameObject("ArenaMaster");
+        tutorial.arenaMaster.transform.position = new Vector3(6, 0, 2);
+        tutorial.arenaMaster.AddComponent<SoundEffects>();
+        NGUITools.AddChild(tutorial.arenaMaster, (GameObject)Resources.Load("DialogBlock", typeof(GameObject)));
+        tutorial.tutorialDialogPosition = LevelLayout.Point("TutorialDialogPosition", new Vector3(4, 0, 2));
+        TutorialTrigger trigger = (TutorialTrigger)FindObjectOfType(typeof(TutorialTrigger));
+        trigger.receiver = tutorial.gameObject;
+        trigger.collider.isTrigger = true;
+        var finish = new HutongGames.PlayMaker.FsmState { Name = "Finish", Transitions = new HutongGames.PlayMaker.FsmTransition[0],
+            Actions = new[] { new HutongGames.PlayMaker.Actions.SendMessage { functionCall = new HutongGames.PlayMaker.FunctionCall { FunctionName = "StartFinishTutorial" } } } };
+        var wait = new HutongGames.PlayMaker.FsmState { Name = "Wait", Actions = new HutongGames.PlayMaker.FsmStateAction[0],
+            Transitions = new[] { new HutongGames.PlayMaker.FsmTransition { EventName = "DialogFinished", ToState = "Finish" } } };
+        PlayMakerFSM fsm = tutorial.GetComponent<PlayMakerFSM>();
+        fsm.Fsm.States = new[] { wait, finish };
+        fsm.Fsm.StartState = "Wait";
     }
 }
 

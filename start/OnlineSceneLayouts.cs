@@ -27,7 +27,9 @@ public static class OnlineSceneLayout
     public static void Hero()
     {
         LevelLayout.HeroSpecials();
+        LevelLayout.LootPrefabs();
         ((BaseGameManager)Object.FindObjectOfType(typeof(BaseGameManager))).withPartyMembers = false;
+        ((BaseGameManager)Object.FindObjectOfType(typeof(BaseGameManager))).teleportPrefab = LevelLayout.TeleportPrefab();   // a won raid's way out
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
@@ -64,12 +66,33 @@ public static class OnlineSceneLayout
     }
 }
 
-// Castle: what an online scene with a hero holds.
+// Castle: what an online scene with a hero holds, and the dark tower's gate graph (RaidEntrancesDarkTower's FSM):
+// the hero stepping in has CheckGoToRaid decide; the gate opens (after the info alert the first time), or stops a
+// hero below the level or without the gold until the gate master's dialog is over.
 public class CastleLayout : MonoBehaviour
 {
     void Awake()
     {
         OnlineSceneLayout.Hero();
+        RaidEntrancesDarkTower gate = (RaidEntrancesDarkTower)FindObjectOfType(typeof(RaidEntrancesDarkTower));
+        if (gate == null) return;
+        HutongGames.PlayMaker.Fsm fsm = gate.GetComponent<PlayMakerFSM>().Fsm;
+        fsm.States = new[] { State("Idle", null, "OnTriggerEnter", "Check"),
+            State("Check", "CheckGoToRaid", "Finish", "Open", "ShowInfo", "Info", "Stop", "LevelRequired", "NoGold", "BuyGold"),
+            State("Info", null, "Finish", "Open"), State("LevelRequired", null, "DialogFinished", "Idle"),
+            State("BuyGold", null, "Start", "Open", "Stop", "Idle", "DialogFinished", "Idle"), State("Open", null) };
+        fsm.StartState = "Idle";
+    }
+
+    // a state that sends its owner that message (if any), with its transitions as event/state pairs
+    static HutongGames.PlayMaker.FsmState State(string name, string message, params string[] transitions)
+    {
+        var state = new HutongGames.PlayMaker.FsmState { Name = name, Transitions = new HutongGames.PlayMaker.FsmTransition[transitions.Length / 2] };
+        if (message != null)
+            state.Actions = new HutongGames.PlayMaker.FsmStateAction[] { new HutongGames.PlayMaker.Actions.SendMessage { functionCall = new HutongGames.PlayMaker.FunctionCall { FunctionName = message } } };
+        for (int i = 0; i < state.Transitions.Length; i++)
+            state.Transitions[i] = new HutongGames.PlayMaker.FsmTransition { EventName = transitions[2 * i], ToState = transitions[2 * i + 1] };
+        return state;
     }
 }
 
@@ -122,7 +145,7 @@ public class BossRaidLayout : MonoBehaviour
     }
 }
 
-// SyncArena (the dragon raid): hero start places.
+// SyncArena (the dragon raid): hero start places, the fight area's trigger (it tells the manager), the lair's door.
 public class DragonArenaLayout : MonoBehaviour
 {
     void Awake()
@@ -131,6 +154,9 @@ public class DragonArenaLayout : MonoBehaviour
         OnlineSceneLayout.NetworkUnits();
         DragonArenaGameManager manager = (DragonArenaGameManager)FindObjectOfType(typeof(DragonArenaGameManager));
         manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -70), Vector3.right));
+        ((NetworkAreaTrigger)FindObjectOfType(typeof(NetworkAreaTrigger))).callbackMessage = "OnFightAreaEntered";
+        manager.doorObject = new GameObject("Door");
+        manager.doorObject.AddComponent<BoxCollider>();
     }
 }
 

@@ -8,7 +8,7 @@ public static class Program
 {
     public static void RegisterScenes()
     {
-        Host.RegisterScene("Intro", typeof(IntroSceneLayout), typeof(ApplicationInitializer), new[] { typeof(IntroScript), typeof(SoundEffects) }, typeof(UIManager), new[] { typeof(EffectsManager), typeof(TimeoutEffect) }, typeof(InvDatabase));
+        Host.RegisterScene("Intro", typeof(IntroSceneLayout), typeof(ApplicationInitializer), new[] { typeof(IntroScript), typeof(SoundEffects) }, typeof(UIManager), new[] { typeof(EffectsManager), typeof(TimeoutEffect) }, typeof(InvDatabase), typeof(FlurryAnalyticsListener));
         // A6: the first-run tutorial, the world map and the missions (layouts: LevelSceneLayouts.cs)
         Host.RegisterScene("Tutorial", typeof(TutorialSceneLayout), typeof(UISceneLayout), new[] { typeof(TutorialGameManager), typeof(TutorialScript), typeof(DialogLibrary), typeof(PlayMakerFSM) },
             new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
@@ -26,27 +26,35 @@ public static class Program
             else if (scene == "BossArena" || scene == "BossArena2") manager = typeof(BossArenaGameManager);
             else if (scene == "LevelSurvival3") manager = typeof(Survival3GameManager);
             Host.RegisterScene(scene, typeof(MissionSceneLayout), typeof(UISceneLayout), manager, typeof(PathShower),
-                new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
+                new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot),
+                // the first mission's tutorial (a new party): the arena master's dialog at its trigger, then the abilities
+                scene == "LevelForest1" ? new[] { typeof(ForestTutorialScript), typeof(PlayMakerFSM), typeof(BoxCollider) } : new Type[0],
+                scene == "LevelForest1" ? new[] { typeof(TutorialTrigger), typeof(BoxCollider) } : new Type[0]);
         }
         Host.RegisterScene("MainMenu", typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController),
             // A3: the login, name and leader menu (ChooseHeroMenu and its sections)
             typeof(MainMenuSceneLayout), typeof(ChooseHeroMenu), typeof(LoginSection), typeof(EnterNameSection), typeof(SelectHeroSection), typeof(UIHeroDetails), typeof(UIHeroUnlockDetails),
-            typeof(StartMenuSectionUI), typeof(SocialConnectSection), typeof(ConnectSession), typeof(RegionSelectMenu), typeof(GameInfo), typeof(InvDatabase));
+            typeof(StartMenuSectionUI), typeof(SocialConnectSection), typeof(ConnectSession), typeof(RegionSelectMenu), typeof(GameInfo), typeof(InvDatabase),
+            typeof(ScreenController), typeof(ShopScreensLayout));   // A11: the screens over the menu (the starter pack's way to the resources shop)
         // the starter pack popup (a locked hero that can't be unlocked for free) and the popups' background texture
         Host.RegisterPrefab("StarterPack", typeof(StarterPackPopup));
         Host.RegisterPrefab("PopupBackground", typeof(UITexture));
         // A7: the village (HomeGameManager and the village's NPCs, dialogs and quest routing)
-        Host.RegisterScene("HomeScene", typeof(HomeSceneLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) },
-            typeof(PopUpController), typeof(ScreenController), typeof(HomeGameManager), typeof(HomeTeleportArrive),
+        Host.RegisterScene("HomeScene", typeof(HomeSceneLayout), typeof(VillageShopsLayout), typeof(ShopScreensLayout), typeof(InventoryScreensLayout), typeof(VillageCofferLayout), typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) },
+            typeof(PopUpController), typeof(ScreenController), new[] { typeof(HomeGameManager), typeof(HomeTeleportArrive) },
             new[] { typeof(HomeTutorialScript), typeof(HomeTutorialGUI), typeof(PlayMakerFSM) }, new[] { typeof(NPC), typeof(MageController), typeof(BoxCollider), typeof(SoundEffects) },
-            new[] { typeof(NPCWeaponSmith), typeof(BoxCollider) }, new[] { typeof(RescueScript), typeof(PlayMakerFSM) }, typeof(DialogTrigger), typeof(DialogInit), typeof(QuestRouter), typeof(HUDRoot));
-        Host.RegisterPrefab("CommonHeader", typeof(Header));
+            new[] { typeof(NPCWeaponSmith), typeof(BoxCollider) }, new[] { typeof(RescueScript), typeof(PlayMakerFSM) }, typeof(DialogTrigger), typeof(DialogInit), typeof(QuestRouter), new[] { typeof(HUDRoot), typeof(UIPanel) },
+            new[] { typeof(Teleport), typeof(BoxCollider) });   // the village's way out to the world map
+        Host.RegisterPrefab("CommonHeader", typeof(Header), new object[] { "closeButton", typeof(UIButton), typeof(CloseButton) });
+        Host.RegisterPrefab("NPCSignPanel", typeof(NPCSignPanel), new object[] { "panel", typeof(UIPanel) });   // the sign over an NPC: its panel fades while the NPC talks
         Host.RegisterPrefab("NPCScreen", typeof(NPCScreenUI), new object[] { "questList", typeof(UIQuestList) }, new object[] { "questDetails", typeof(UIQuestDetails) },
             new object[] { "questBlockPrefab", typeof(UIQuestBlock) }, new object[] { "rewardItemPrefab", typeof(UIQuestRewardItem) }, new object[] { "ItemDescPrefab", typeof(UIQuestDescItem) });
         // the daily bonus popup with its day icon, and the promotions popup with a pack's details (a gift's Receive)
         Host.RegisterPrefab("DailyBonus", typeof(DailyBonus), new object[] { "dailyItemPrefab", typeof(DailyBonusIcon) });
         Host.RegisterPrefab("ActivePromotions", typeof(UIActivePromotions), new object[] { "detailBlock", typeof(PremiumPackage) }, new object[] { "actionsBlock" },
-            new object[] { "promoItemPrefab", typeof(ActionItem) }, new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) });
+            new object[] { "promoItemPrefab", typeof(ActionItem) }, new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) },
+            new object[] { "description", typeof(UILabel), typeof(EmoticonsLabel) },
+            new object[] { "headerLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) });
         // A8: the generated dungeons (desert, swamp) and the infinity tower
         Host.RegisterScene("LevelDungeon1", typeof(DesertDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator), typeof(DungeonSpawnerGenerator) },
             typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
@@ -57,18 +65,27 @@ public static class Program
         Host.RegisterScene("LevelInfiniteTower", typeof(TowerSceneLayout), typeof(InfinityTowerGameManager), typeof(InfinityWaveSpawner),
             typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
         Host.RegisterPrefab("FightResultUI", typeof(UIFightResult), new object[] { "resItemPrefab", typeof(ResultItem) }, new object[] { "victoryParticlesRoot" },
+            new object[] { "resultLabel", typeof(UILabel) }, new object[] { "itemsLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) }, new object[] { "killsLabel", typeof(UILabel) },
+            new object[] { "hpLabel", typeof(UILabel) }, new object[] { "manaLabel", typeof(UILabel) }, new object[] { "reviveLabel", typeof(UILabel) },
             new object[] { "shareLabel", typeof(UILabel), typeof(EmoticonsLabel) });
+        Host.RegisterPrefab("FightReviveUI", typeof(UIFightRevive), new object[] { "reviveCost", typeof(UILabel), typeof(EmoticonsLabel) }, new object[] { "resItemPrefab", typeof(ResultItem) },
+            new object[] { "titleLabel", typeof(UILabel) }, new object[] { "messageLabel", typeof(UILabel) }, new object[] { "countDownLabel", typeof(UILabel) });
+        Host.RegisterPrefab("FightDefeatUI", typeof(UIFightDefeat), new object[] { "resItemPrefab", typeof(ResultItem) }, new object[] { "bloodGenerator", typeof(BloodGenerator) },
+            new object[] { "resultLabel", typeof(UILabel) }, new object[] { "itemsLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) }, new object[] { "killsLabel", typeof(UILabel) },
+            new object[] { "hpLabel", typeof(UILabel) }, new object[] { "manaLabel", typeof(UILabel) }, new object[] { "reviveLabel", typeof(UILabel) });
         Host.RegisterPrefab("BaseTeleport", new[] { typeof(Teleport), typeof(BoxCollider) });
         Host.RegisterPrefab("DungeonCrossroad", new[] { typeof(DungeonCrossroad), typeof(DungeonSpawner), typeof(BoxCollider) }, new object[] { "spawnPointsContainer" });
         Host.RegisterPrefab("DungeonRoad", typeof(DungeonRoad), new object[] { "wallParent" }, new object[] { "trapParent" });
-        Host.RegisterPrefab("MainUI", typeof(MainUI), new object[] { "bagButton", typeof(BagButton) }, new object[] { "avatarPrefab", typeof(HeroUIStats) },
-            new object[] { "specialButtonPrefab", typeof(SpecialAbilityButton) }, new object[] { "arenaButton", typeof(BlinkButton) });
-        Host.RegisterPrefab("MissionDetailsDungeon", typeof(MissionDetailsDungeon), new object[] { "dungeonBlock", typeof(UIDungeon) });
+        Host.RegisterPrefab("MainUI", typeof(MainUI), new object[] { "bagButton", typeof(BagButton) }, new object[] { "pauseButton", typeof(PauseButton), typeof(MainUIElement) }, new object[] { "messageButton", typeof(MessageButton) }, new object[] { "avatarPrefab", typeof(HeroUIStats) },
+            new object[] { "specialButtonPrefab", typeof(SpecialAbilityButton), typeof(UIButton) }, new object[] { "arenaButton", typeof(BlinkButton), typeof(UIButtonOpenArenaDefender) },
+            new object[] { "heathButtonCooldown", typeof(HealthButton), typeof(UIButton), typeof(BoxCollider), typeof(PlayAllTweens) },
+            new object[] { "toggleUIButton", typeof(UIToggle) }, new object[] { "levelProgressBar", typeof(UIProgressBar) }, new object[] { "promotionButton", typeof(BlinkButton) });
+        Host.RegisterPrefab("MissionDetailsDungeon", typeof(MissionDetailsDungeon), new object[] { "dungeonBlock", typeof(UIDungeon) }, new object[] { "costLabel", typeof(UILabel), typeof(EmoticonsLabel) });
         Host.RegisterPrefab("InfinityTowerStatus", typeof(InfinityTowerBlock));
-        Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart));
+        Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart), new object[] { "priceLabel", typeof(UILabel), typeof(EmoticonsLabel) });
         Host.RegisterPrefab("InfiniteTowerFloorClear", typeof(UIInfinityTowerFloorCleared), new object[] { "resItemPrefab", typeof(ResultItem) });
         // online (A9): the Castle hub with its raid lobbies, and the raid arenas (layouts: OnlineSceneLayouts.cs)
-        Host.RegisterScene("Castle", typeof(CastleLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot),
+        Host.RegisterScene("Castle", typeof(CastleLayout), typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot),
             new[] { typeof(CastleGameManager), typeof(PhotonView) }, new[] { typeof(Elevator), typeof(SoundEffects) }, typeof(ElevatorTrigger),
             new[] { typeof(BossRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) }, new[] { typeof(DragonRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) },
             new[] { typeof(NazgulRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) }, new[] { typeof(DarkTowerRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) },
@@ -81,39 +98,79 @@ public static class Program
             Host.RegisterScene("BossRaid." + location, typeof(BossRaidLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(BossRaidGameManager), typeof(PhotonView) });
         // A10: the inventory and craft screens (ScreenController loads them by these names)
         Host.RegisterPrefab("InventoryHolder", new[] { typeof(UIInventoryScreen), typeof(UIInventory) });
-        Host.RegisterPrefab("CraftSelectMenu", typeof(CraftSelectScreen), new object[] { "itemPrefab", typeof(CraftItem) });
+        Host.RegisterPrefab("CraftSelectMenu", typeof(CraftSelectScreen), new object[] { "itemPrefab", typeof(CraftItem) },
+            new object[] { "WeaponTab", typeof(UICheckbox), typeof(CraftFilter) }, new object[] { "ArmorTab", typeof(UICheckbox), typeof(CraftFilter) });
         Host.RegisterPrefab("CraftDetails", typeof(CraftController), typeof(CraftItem), typeof(CraftGemController), typeof(EmoticonsLabel),
             new object[] { "craftDollPrefab", typeof(NPCWeaponSmith), typeof(BaseUnitAnimationRunner), typeof(BoxCollider) },
             new object[] { "signPanelPrefab", typeof(NPCSignPanel) });
-        Host.RegisterPrefab("GemList", typeof(GemList), new object[] { "itemPrefab", typeof(GemListItem) });
+        Host.RegisterPrefab("GemList", typeof(GemList), new object[] { "itemPrefab", typeof(GemListItem) }, new object[] { "tabsRoot" },
+            new object[] { "EarthTab", typeof(UICheckbox), typeof(GemFilterButton) }, new object[] { "FireTab", typeof(UICheckbox), typeof(GemFilterButton) },
+            new object[] { "WindTab", typeof(UICheckbox), typeof(GemFilterButton) }, new object[] { "WaterTab", typeof(UICheckbox), typeof(GemFilterButton) });
+        // the full backpack / too many gems popups (PopUpController loads them by the popup's name), with their close button
+        Host.RegisterPrefab("InventoryFull", typeof(FullInventory), new object[] { "closeButton", typeof(CloseFullInventory) });
+        Host.RegisterPrefab("GemsFull", typeof(FullGems), new object[] { "closeButton", typeof(CloseFullInventory) });
         // A11/A12: the single arena fight (layout: ArenaSceneLayout.cs) and the screens of the shops, tavern,
         // abilities, profile, ratings, events, achievements, messages and arena (ScreenController/PopUpController load them by these names)
         Host.RegisterScene("SingleArena", typeof(SingleArenaSceneLayout), typeof(UISceneLayout), typeof(SingleArenaGameManager),
             new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
         Host.RegisterPrefab("FightResultArenaUI", typeof(UIFightResultArena));
         Host.RegisterPrefab("BannerPopup", typeof(BannerPopups));
-        Host.RegisterPrefab("TavernHolder", typeof(TavernScreen));
-        Host.RegisterPrefab("PartyHolder", typeof(PartyScreen), new object[] { "heroItemPrefab", typeof(HeroListItem) });
-        Host.RegisterPrefab("ResourcesShop", typeof(ResourcesShopLoader));
-        Host.RegisterPrefab("CastleShop", new[] { typeof(ShopScreen), typeof(Shop) });
-        Host.RegisterPrefab("WingsScreen", new[] { typeof(ShopScreen), typeof(WingsShop) });
-        Host.RegisterPrefab("ProfileRoot", typeof(UIProfile));
-        Host.RegisterPrefab("RatingMenu", typeof(RatingMenuController));
-        Host.RegisterPrefab("RatingList", new[] { typeof(RatingListUIScreen), typeof(RatingController) }, new object[] { "itemPrefab", typeof(RatingItem) });
+        // the tavern (the party's two places, each with its button to the hire screen, and the stats under each hero) and the hire screen (its tabs, a hero's attributes)
+        Host.RegisterPrefab("TavernHolder", typeof(TavernScreen), new object[] { "TavernButton0", typeof(OpenTavernButton) }, new object[] { "TavernButton1", typeof(OpenTavernButton) },
+            new object[] { "leftName", typeof(UILabel) }, new object[] { "leftLevel", typeof(UILabel) }, new object[] { "rightName", typeof(UILabel) }, new object[] { "rightLevel", typeof(UILabel) },
+            new object[] { "centerName", typeof(UILabel) }, new object[] { "centerLevel", typeof(UILabel) });
+        Host.RegisterPrefab("PartyHolder", typeof(PartyScreen), new object[] { "heroItemPrefab", typeof(HeroListItem) }, new object[] { "attr", typeof(TavernHeroAttributes) }, new object[] { "facebookProfileIcon", typeof(WebTexture) },
+            new object[] { "friendsCheckbox", typeof(UICheckbox), typeof(TavernRadioButton) }, new object[] { "topPlayaCheckbox", typeof(UICheckbox), typeof(TavernRadioButton) },
+            new object[] { "myHeroesCheckbox", typeof(UICheckbox), typeof(TavernRadioButton) });
+        // the abilities: the list of the hero's three, and an ability's details
+        Host.RegisterPrefab("AbilityListScreen", typeof(AbilityListScreen), new object[] { "Ability0", typeof(AbilityListItem) }, new object[] { "Ability1", typeof(AbilityListItem) },
+            new object[] { "Ability2", typeof(AbilityListItem) });
+        Host.RegisterPrefab("AbilityDetailsScreen", new[] { typeof(AbilityDetailsScreen), typeof(SoundEffects) }, new object[] { "unlockPrice", typeof(EmoticonsLabel) },
+            new object[] { "upgradePrice", typeof(EmoticonsLabel) });
+        Host.RegisterPrefab("ResourcesShop", typeof(ResourcesShopLoader), new object[] { "goldCheckbox", typeof(UICheckbox), typeof(ResourceFilter) },
+            new object[] { "crystalsCheckbox", typeof(UICheckbox), typeof(ResourceFilter) });
+        Host.RegisterPrefab("shopItemPrefab", typeof(ResourcesShopItem), new object[] { "description", typeof(EmoticonsLabel) });
+        Host.RegisterPrefab("CastleShop", (object)new[] { typeof(ShopScreen), typeof(Shop) });
+        Host.RegisterPrefab("WingsScreen", (object)new[] { typeof(ShopScreen), typeof(WingsShop) });
+        // A11: the village's weapon shop (its tabs: the gear chests, weapons, armors, rings; the chest that breaks open) and a shop's row
+        Host.RegisterPrefab("WeaponShop", new[] { typeof(ShopScreen), typeof(Shop), typeof(SoundEffects) }, new object[] { "GearChestTab", typeof(UICheckbox), typeof(ShopTab) },
+            new object[] { "WeaponTab", typeof(UICheckbox), typeof(ShopTab) }, new object[] { "ArmorTab", typeof(UICheckbox), typeof(ShopTab) }, new object[] { "RingTab", typeof(UICheckbox), typeof(ShopTab) },
+            new object[] { "gearChestsTab", typeof(GearChestSlot) }, new object[] { "priceLabel", typeof(EmoticonsLabel) },
+            new object[] { "chestRegularPrefab", typeof(BaseUnitAnimationRunner) }, new object[] { "chestCrystalPrefab", typeof(BaseUnitAnimationRunner) });
+        Host.RegisterPrefab("AlchemyShop", new[] { typeof(ShopScreen), typeof(Shop), typeof(SoundEffects) }, new object[] { "PotionTab", typeof(UICheckbox), typeof(ShopTab) },
+            new object[] { "ScrollTab", typeof(UICheckbox), typeof(ShopTab) });
+        Host.RegisterPrefab("ShopSlot", typeof(ShopSlot), new object[] { "price", typeof(EmoticonsLabel) });
+        Host.RegisterPrefab("WingsSlot", typeof(WingsSlot), new object[] { "priceLabel", typeof(EmoticonsLabel) });
+        Host.RegisterPrefab("ProfileRoot", typeof(UIProfile), new object[] { "heroLevel", typeof(HeroLevel) });
+        Host.RegisterPrefab("RatingMenu", typeof(RatingMenuController), new object[] { "itemPrefab", typeof(UIRatingButton) });
+        Host.RegisterPrefab("RatingList", new[] { typeof(RatingListUIScreen), typeof(RatingController) }, new object[] { "itemPrefab", typeof(RatingItem) },
+            new object[] { "DailyFilter", typeof(UICheckbox), typeof(RatingFilter) }, new object[] { "AllTimeFilter", typeof(UICheckbox), typeof(RatingFilter) });
         Host.RegisterPrefab("EventsList", typeof(EventsListController), new object[] { "itemPrefab", typeof(EventListItem) });
+        Host.RegisterPrefab("EventDetails", typeof(EventDetails), new object[] { "infoBlock", typeof(EventDetailsInfoBlock) }, new object[] { "prizesBlock", typeof(EventDetailsPrizesBlock) },
+            new object[] { "standingTable", typeof(EventStandingTable) });
         Host.RegisterPrefab("Achievements", typeof(AchievementsControll), new object[] { "itemPrefab", typeof(AchievementItem) });
         Host.RegisterPrefab("PersonalMessages", typeof(PersonalMessagesUI));
+        // A12: the village's bonus crystal coffer and its diamond
+        Host.RegisterPrefab("CrystalCoffer", new[] { typeof(CrystalCoffer), typeof(BoxCollider) }, new object[] { "model", typeof(Animation) });
+        Host.RegisterPrefab("diamondPrefab", (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(DiamondController) });
         Host.RegisterPrefab("Block - Chat Root", typeof(ChatUI), new[] { typeof(ChatFullScreen), typeof(UIPanel), typeof(UIDraggablePanel) });
-        Host.RegisterPrefab("ArenaDefenderList", typeof(ArenaDefenderList), new object[] { "itemPrefab", typeof(ArenaDefItem) });
+        Host.RegisterPrefab("ArenaDefenderList", typeof(ArenaDefenderList), new object[] { "itemPrefab", typeof(ArenaDefItem) },
+            new object[] { "BattleTab", typeof(UICheckbox), typeof(ArenaFilter) }, new object[] { "EventTab", typeof(UICheckbox), typeof(ArenaFilter) },   // the arena's tabs: its fights, its event
+            new object[] { "eventDetails", typeof(EventDetails) }, new object[] { "infoBlock", typeof(EventDetailsInfoBlock) }, new object[] { "prizesBlock", typeof(EventDetailsPrizesBlock) },
+            new object[] { "standingTable", typeof(EventStandingTable) });
         Host.RegisterPrefab("GuardAreanaHolder", typeof(GuardArenaScreen));
-        Host.RegisterPrefab("ChooseDefendParty", typeof(DefendPartyScreen));
+        Host.RegisterPrefab("ChooseDefendParty", typeof(DefendPartyScreen), new object[] { "heroItemPrefab", typeof(HeroListItem) }, new object[] { "attr", typeof(TavernHeroAttributes) });
         // A4/A5: the units of the single-player levels: the four hero classes and the enemies the spawners make
         foreach (Type hero in new[] { typeof(AxeMan), typeof(SwordsMan), typeof(Archer), typeof(Wizard) })
             Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero) },
                 new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "OnlyLight", typeof(Light), typeof(MainHeroLight) }, new object[] { "nickNamePrefab", typeof(NickNamePanel) },
                 new object[] { "hudDamageShowPrefab", typeof(HUDText) }, new object[] { "groundCrackPrefab", typeof(GroundCrackEffect) }, new object[] { "axeEffect", typeof(MeshRenderer) },
+                new object[] { "thirdAttackPrefab", typeof(AxeMan3AttackEffect) }, new object[] { "crackEffectPrefab", typeof(GroundCrackEffect) }, new object[] { "escapeAbilityPrefab", typeof(AxeManEscapeAbilityEffect) }, new object[] { "fastAttackEffectPrefab", typeof(AxeManFastAttackEffect), typeof(BoxCollider) },
+                new object[] { "knockForwardDustPrefab", typeof(KnockForwardDustEffect), typeof(Animation), typeof(MeshRenderer) }, new object[] { "specialArrowPrefab", typeof(ArcherBullet), typeof(BoxCollider) }, new object[] { "thirdAbilityPrefab", typeof(ParticleSystem) },
+                new object[] { "burnEffectPrefab", typeof(ParticleSystem) }, new object[] { "newBulletPrefab", hero == typeof(SwordsMan) ? typeof(SwordsManBullet) : hero == typeof(Wizard) ? typeof(WizardBullet) : typeof(ArcherBullet), typeof(BoxCollider) },
                 new object[] { "MeshRoot" });
-        Host.RegisterPrefab("MobBirthEffect", typeof(SpawnEnemyEffect));
+        Host.RegisterPrefab("MobBirthEffect", typeof(SpawnEnemyEffect), new object[] { "_groundEffect", typeof(MeshRenderer) });
+        Host.RegisterPrefab("TargetPointer", typeof(Animation));
         Host.RegisterPrefab("BaseTeleport", (object)new[] { typeof(BoxCollider), typeof(Teleport) });
         // the loot that enemies drop (LootGenerator): a trigger the hero walks into, thrown along its animation
         Host.RegisterPrefab("coinsGO", (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(CoinsController) });
@@ -121,9 +178,9 @@ public static class Program
             Host.RegisterPrefab(crystal, new[] { typeof(SphereCollider), typeof(Animation), typeof(MeshRenderer), typeof(CrystalController) }, new object[] { "effects", typeof(ParticleSystem) });
         foreach (string bag in new[] { "LootBag", "LootBagSilver", "LootBagBronze" })
             Host.RegisterPrefab(bag, (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(BagController) });
-        foreach (Type enemy in new[] { typeof(SkeletonEnemy), typeof(TutorialBoss) })
+        foreach (Type enemy in new[] { typeof(SkeletonEnemy), typeof(TutorialBoss), typeof(OgreEnemy) })
             Host.RegisterPrefab(enemy.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), enemy },
-                new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "hudDamageShowPrefab", typeof(HUDText) });
+                new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "hudDamageShowPrefab", typeof(HUDText) }, new object[] { "crackedPrefab", typeof(GroundCrackEffect) }, new object[] { "axeEffect", typeof(MeshRenderer) });
         Host.RegisterScene("DarkTowerRaid", typeof(DarkTowerRaidLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(DarkTowerRaidGameManager), typeof(DarkTowerSpawner), typeof(PhotonView) });
         // the raid units that PhotonNetwork instantiates by RaidMobType name (and the dragon, the Nazguls): a unit's parts and its network scripts
         RegisterNetworkUnit("RhinoBoss", typeof(RhinoNetworkBoss), typeof(NetworkBossLootGenerator));
@@ -157,14 +214,21 @@ public static class Program
         Host.RegisterPrefab("gemFooterPrefab", typeof(GemFooter));
         Host.RegisterPrefab("legendaryFooterPrefab", typeof(LegendaryFooter));
         Host.RegisterPrefab("langItemPrefab", typeof(LangItem));
+        // the tips scroll (UIManager.ShowTutorial): its continue button closes it
+        Host.RegisterPrefab("TutorialScroll", typeof(TutorialScroll), new object[] { "exitButton", typeof(ExitButton), typeof(BoxCollider) });
         Host.RegisterPrefab("dialogBlockPrefab", typeof(DialogBlock));
         Host.RegisterPrefab("teleportPrefab", typeof(Teleport));
+        Host.RegisterPrefab("teleportEffectPrefab", typeof(ParticleSystem));
+        Host.RegisterPrefab("buffPrefab", typeof(BuffUIStats));
         Host.RegisterPrefab("chooseLevelUIPrefab", typeof(ChooseLevelUI));
         Host.RegisterPrefab("bagItemPrefab", typeof(BagItem));
-        Host.RegisterPrefab("birthEffectPrefab", typeof(BirthEffect));
+        Host.RegisterPrefab("birthEffectPrefab", typeof(SpawnEnemyEffect), new object[] { "_groundEffect", typeof(MeshRenderer) });   // EnemySpawner's
         Host.RegisterPrefab("resurrectEffectPrefab", typeof(ResurrectEffect));
         Host.RegisterPrefab("levelUpEffectPrefab", typeof(LevelUpEffect));
-        Host.RegisterPrefab("friendItemPrefab", typeof(FriendItem));
+        Host.RegisterPrefab("arrowPrefab", typeof(UISprite));
+        Host.RegisterPrefab("HUDText", typeof(HUDText));
+        Host.RegisterPrefab("hudAlertView", typeof(HUDText));
+        Host.RegisterPrefab("friendItemPrefab", typeof(FriendItem), new object[] { "avatarIcon", typeof(WebTexture) });
         Host.RegisterPrefab("profileIconPrefab", typeof(ProfileIcon));
     }
 

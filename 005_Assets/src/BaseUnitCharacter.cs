@@ -59,19 +59,6 @@ public class BaseUnitCharacter : BaseUnit
             onDamaged();
     }
 
-    /// <summary>A hero attacks the closest enemy that came within its attack range.</summary>
-    protected override bool SetClosestUnitInRange(FiniteStateMachineList.StateDataID key)
-    {
-        float distance;
-        var enemy = UnitCollection.GetShortDistanceToUnit(transform.position, UnitType.Enemy, out distance);
-        if (enemy != null && distance < attackRange)
-        {
-            ChangeTargetOn(enemy);
-            return true;
-        }
-        return false;
-    }
-
     #region Experience
     public void ClearExp()
     {

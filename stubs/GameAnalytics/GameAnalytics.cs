@@ -1,5 +1,6 @@
-// Stand-in for the GameAnalytics Unity SDK (GameAnalyticsSDK): analytics that drops every event; the settings
-// object keeps the custom user id and area that the game sets.
+// Stand-in for the GameAnalytics Unity SDK (GameAnalyticsSDK): analytics that drops every event (a design event's
+// name and value go to the log, as the SDK's own logging shows them); the settings object keeps the custom user id
+// and area that the game sets.
 namespace GameAnalyticsSDK
 {
     public static class GA_Progression
@@ -20,8 +21,8 @@ namespace GameAnalyticsSDK
 
         public static void NewProgressionEvent(GA_Progression.GAProgressionStatus progressionStatus, string progression01) { }
         public static void NewProgressionEvent(GA_Progression.GAProgressionStatus progressionStatus, string progression01, string progression02) { }
-        public static void NewDesignEvent(string eventName) { }
-        public static void NewDesignEvent(string eventName, float eventValue) { }
+        public static void NewDesignEvent(string eventName) { UnityEngine.Debug.Log("[GameAnalytics] design event " + eventName); }
+        public static void NewDesignEvent(string eventName, float eventValue) { UnityEngine.Debug.Log("[GameAnalytics] design event " + eventName + " = " + eventValue.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static void NewBusinessEvent(string currency, int amount, string itemType, string itemId, string cartType) { }
     }
 }

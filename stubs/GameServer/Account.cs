@@ -88,6 +88,7 @@ namespace GameServerStandIn
                 AccountLanguage = request.Language;
                 AccountPlatform = request.DevicePlatform;
                 AccountFinishLevelCode = (byte)accountRandom.Next(1, 256);
+                ComeBack();
                 return Answer(new UserInfoResponse(UserRow(), new List<Dictionary<byte, object>>(QuestRows),
                     new Dictionary<byte, object>(AccountSocialConnects), GameDataVersion, AccountFinishLevelCode,
                     HeroRows(), new List<Dictionary<byte, object>>(), AccountIsPurchase));
@@ -238,7 +239,7 @@ namespace GameServerStandIn
                 DungeonInfo = DungeonInfoBytes(),
                 HeroId = AccountLeaderId,
                 MagicBoxCount = 0,
-                IsSyncClientLog = false,
+                IsSyncClientLog = AccountSyncClientLog,
             };
             return user.Serialize();
         }

@@ -1,11 +1,12 @@
 // Stand-in for the game server's single arena topic: GetSingleArenaHeroes 138 (the other players one may attack,
 // SingleArenaUserDTO rows), UserHeroes 137 (a player's defender heroes, HeroDTO rows), StartSingleArena 136 (a
-// fight gets its number and finish code), FinishSingleArena 139 (the fight's result: arena points for a win, for
-// the fight that was started with that number and code) and SetHeroForDefenderArena 140 (the account's own
-// defender party, as hero ids).
+// fight gets its number and finish code, and the account pays the fight's price), FinishSingleArena 139 (the
+// fight's result: arena points for a win, for the fight that was started with that number and code) and
+// SetHeroForDefenderArena 140 (the account's own defender party, as hero ids). GameServer.Reset drops them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Helpers;
 using Common.Operations;
 using Common.Types;
 
@@ -35,6 +36,12 @@ namespace GameServerStandIn
 
         static bool RegisterArenaHandlers()
         {
+            Resetting += () =>
+            {
+                AccountArenaPoints = StartArenaPoints;
+                DefenderHeroes.Clear();
+                ArenaFights.Clear();
+            };
             Register((byte)CustomOperationCode.GetSingleArenaHeroes, p =>
             {
                 var ranked = OtherPlayers.OrderByDescending(o => o.ArenaPoints).ToList();
@@ -59,6 +66,8 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.StartSingleArena, p =>
             {
                 OtherPlayer player = FindPlayer(Convert.ToInt64(p[225]));
+                Funds price = SingleArenaHelper.GetFightPrice();
+                Pay(price, (short)CustomErrorCode.StartSingleArenaFailed);
                 var fight = new ArenaFight
                 {
                     Number = ++lastArenaNumber,
@@ -66,7 +75,10 @@ namespace GameServerStandIn
                     DefenderUserId = player.UserId
                 };
                 ArenaFights.Add(fight);
-                return new Dictionary<byte, object> { { 71, fight.FinishLevelCode }, { 88, fight.Number } };
+                Dictionary<byte, object> answer = FundsChange(price, NoFunds);
+                answer[71] = fight.FinishLevelCode;
+                answer[88] = fight.Number;
+                return answer;
             });
 
             Register((byte)CustomOperationCode.FinishSingleArena, p =>

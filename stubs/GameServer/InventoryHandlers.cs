@@ -157,6 +157,8 @@ namespace GameServerStandIn
 
         static bool RegisterInventoryHandlers()
         {
+            // a new account holds only its start items
+            Resetting += () => { Items.Clear(); lastItemId = 0; startItems = false; };
             Register((byte)CustomOperationCode.UpdateInventory, p =>
             {
                 HeroType hero = (HeroType)Convert.ToByte(p[188]);
@@ -173,8 +175,6 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.SellItem, p =>
             {
                 ServerItem item = FindItem(Convert.ToInt64(p[185]));
-                if (item.Slot != (byte)EquippedSlotType.None)
-                    throw new OperationError((short)CustomErrorCode.OperationInvalid, "item " + item.Id + " is equipped");
                 BaseItemRow baseItem = BaseItem(item.TypeId);
                 Items.Remove(item);
                 Funds got = ItemHelper.SellFunds(baseItem.Price, item.Level, baseItem.Quality, baseItem.Craftable);
@@ -189,7 +189,7 @@ namespace GameServerStandIn
                 BaseItemRow baseItem = BaseItem(Convert.ToInt32(p[184]));
                 Funds price = ItemHelper.BuyPrice(baseItem.Price, baseItem.DefaultItemOrCount, baseItem.Id, baseItem.Slot, baseItem.Quality);
                 Pay(price, (short)CustomErrorCode.BuyItemFailed);
-                ServerItem item = AddItem(AccountHeroType, baseItem.Id);
+                ServerItem item = AddItem(AccountHeroType, ChestLoot(baseItem) ?? baseItem.Id);
                 Dictionary<byte, object> answer = FundsChange(price, NoFunds);
                 answer[175] = new List<Dictionary<byte, object>> { item.ToRow() };
                 return answer;

@@ -1,9 +1,8 @@
 // Game server stand-in: the single-player missions. FinishLevel (188) takes the mission's loot: the gold and
 // crystals picked up (less the crystals of the revives), one item for each mystery bag, the finished mission
-// number (AccountLevelProgress), and a new finish-level code; SocialShare (152) pays the share bonus of the last
+// number (AccountLevelProgress), the potions drunk, the leader's experience, and a new finish-level code; SocialShare (152) pays the share bonus of the last
 // finished mission; UseItem (189) uses up a potion (-10 health, -20 mana) or one of an item (a scroll); Cheat (173)
-// sets the finished mission and adds experience to the leader; FyberTransaction
-// (143) gives the reward of a watched video (one item).
+// sets the finished mission and adds experience to the leader.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,8 +34,13 @@ namespace GameServerStandIn
                 bool completed = Convert.ToBoolean(p[168]);
 
                 int reviveCrystals = ReviveHelper.GetSumFunds(reviveCount).Crystal;
-                Funds change = new Funds(gold, crystal - reviveCrystals, 0);
-                AccountFunds = AccountFunds + change;
+                AccountFunds = AccountFunds + new Funds(gold, crystal, 0) - new Funds(0, reviveCrystals, 0);
+                // the potions drunk in the mission (UsedItems: -10 health, -20 mana)
+                foreach (object used in (System.Collections.IEnumerable)p[175] ?? new long[0])
+                {
+                    if (Convert.ToInt64(used) == -10L && AccountHealthPotions > 0) AccountHealthPotions--;
+                    if (Convert.ToInt64(used) == -20L && AccountManaPotions > 0) AccountManaPotions--;
+                }
 
                 List<Dictionary<byte, object>> items = new List<Dictionary<byte, object>>();
                 for (int i = 0; i < bags + bronzeBags; i++)
@@ -45,6 +49,16 @@ namespace GameServerStandIn
                     if (item != null) items.Add(item.ToRow());
                 }
 
+                // the leader's experience for the killed mobs, by the game's rules (the client has shown it already)
+                ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
+                if (completed && leader != null && p[158] is System.Collections.IDictionary)
+                {
+                    Dictionary<MobTypeLevel, ushort> mobs = new Dictionary<MobTypeLevel, ushort>();
+                    foreach (System.Collections.DictionaryEntry m in (System.Collections.IDictionary)p[158])
+                        mobs[new MobTypeLevel(Convert.ToInt16(m.Key))] = Convert.ToUInt16(m.Value);
+                    leader.Exp += FinishLevelHelper.GetFullExp(mobs, (byte)ExpHelper.Calc(leader.Exp).level, levelId > AccountLevelProgress,
+                        (LevelProgressType)levelId, false, p.ContainsKey(74) && Convert.ToBoolean(p[74]));
+                }
                 if (completed && levelId > AccountLevelProgress) AccountLevelProgress = levelId;
                 pendingShareBonus = completed ? SocialShareBonusCrystals : 0;
 
@@ -54,8 +68,9 @@ namespace GameServerStandIn
                     { 91, pendingShareBonus },
                     { 71, (byte)levelRandom.Next(1, 256) },
                 };
-                if (change.Gold != 0) response[100] = change.Gold;
-                if (change.Crystal != 0) response[99] = change.Crystal;
+                // the client adds the looted funds itself (ReadFinishLevelResponce -> OnMissionFinished): the change it is
+                // told is only the revives' price, which it kept apart until now (LevelProgress.GetLocalCrystal)
+                if (reviveCrystals != 0) response[99] = -reviveCrystals;
                 return response;
             });
 
@@ -100,14 +115,6 @@ namespace GameServerStandIn
                     if (leader != null) leader.Exp += Convert.ToInt32(p[187]);
                 }
                 return new Dictionary<byte, object>();
-            });
-
-            Register((byte)CustomOperationCode.FyberTransaction, p =>
-            {
-                List<Dictionary<byte, object>> items = new List<Dictionary<byte, object>>();
-                ServerItem item = BagItem();
-                if (item != null) items.Add(item.ToRow());
-                return new Dictionary<byte, object> { { 88, Guid.NewGuid().ToString("N") }, { 175, items } };
             });
             return true;
         }

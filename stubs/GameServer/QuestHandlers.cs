@@ -4,7 +4,8 @@
 // A quest's status travels in its Available field (BaseQuest: -2 accepted, -1 completed, 1 available, a later
 // time = not available yet); changed quests go back as UpdatedQuests (119), removed ones as DeletedQuests (118).
 // Rewards go back as Items (175), the way the client turns a quest's reward into items (BaseQuest.GetRewardItems).
-// The UserInfo handler (Account) sends QuestRows as the account's Quests and LocalQuestMask as its LocalQuests.
+// The UserInfo handler (Account) sends QuestRows as the account's Quests and LocalQuestMask as its LocalQuests,
+// after ComeBack has given the offline bonus of a player back after a day or more.
 using System;
 using System.Collections.Generic;
 using Common.Operations;
@@ -22,6 +23,8 @@ namespace GameServerStandIn
         public static long LocalQuestMask;
         // Friends and other relations (RelationResponseData rows).
         public static readonly List<Dictionary<byte, object>> RelationRows = new List<Dictionary<byte, object>>();
+        // When the player last came (the time of his last login, CustomDate seconds; 0 before the first).
+        public static int LastSeen;
         static long nextQuestId = 1000;
         static long nextItemUid = 900000;
 
@@ -104,11 +107,23 @@ namespace GameServerStandIn
         {
             QuestRows.Clear();
             LocalQuestMask = 0;
+            LastSeen = 0;
             QuestRows.Add(NewQuestRow(QuestType.DailyBonus, NpcType.None, BaseQuest.AvailableTimeAvailable, 1, new byte[] { 0, 0, 0, 0, 0 }));
             QuestRows.Add(NewQuestRow(QuestType.OnceNpcTalk, NpcType.Mage, BaseQuest.AvailableTimeAvailable, (int)QuestRewardType.Gold, new byte[] { (byte)NpcType.WeaponUpgrade }));
             QuestRows.Add(NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, new byte[0]));
             QuestRows.Add(NewQuestRow(QuestType.OffLineBonus, NpcType.None, BaseQuest.AvailableTimeAccepted, 1,
                 BitConverter.GetBytes((int)PushNotificationType.StartGift)));
+        }
+
+        // A login after a day or more away: the offline bonus quests the account holds are done (their gift waits
+        // for the player); then the player is seen now.
+        static void ComeBack()
+        {
+            if (LastSeen != 0 && CustomDate.Now - LastSeen >= 86400)
+                foreach (Dictionary<byte, object> row in QuestRows)
+                    if (Convert.ToByte(row[(byte)CustomParameterCode.QuestType]) == (byte)QuestType.OffLineBonus && QuestStatusOf(row) == QuestStatus.Accepted)
+                        row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeCompleted;
+            LastSeen = CustomDate.Now;
         }
 
         public static Dictionary<byte, object> NewQuestRow(QuestType type, NpcType npc, int available, int rewardLevel, byte[] data)

@@ -52,8 +52,7 @@ namespace GameServerStandIn
                     int reputation = FinishRaidHelper.GetReputation(raidType, raidBossLevel);
                     AccountFunds = AccountFunds + funds;
                     AccountReputation += reputation;
-                    if (funds.Gold != 0) response[100] = funds.Gold;
-                    if (funds.Crystal != 0) response[99] = funds.Crystal;
+                    // the client adds the raid's funds itself (LevelProgress.SetLoot -> OnMissionFinished): only the reputation is told
                     if (reputation != 0) response[98] = reputation;
                 }
                 AccountFinishLevelCode = (byte)(AccountFinishLevelCode % 255 + 1);

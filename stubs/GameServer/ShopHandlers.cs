@@ -3,7 +3,7 @@
 // charges nobody, so without a test's paid purchase the answer is "not paid"), the tavern HeroesForParty 170 and
 // BuyHeroForParty 167 (hire another player's hero for the price the tavern shows), UpgradeSkill 182 (unlock or
 // upgrade an ability of the current hero at AbilityHelper's price) and FyberTransaction 143 (the reward of a
-// watched video: the ad stand-ins never show one, so there is no transaction to reward).
+// watched video: the ad stand-ins never show one, so there is no transaction to reward), and a chest's loot (BuyItem).
 // Prices are taken from the account's funds (AccountFunds) and the answer carries the change (ChangePropertiesDTO).
 using System;
 using System.Collections.Generic;
@@ -35,6 +35,7 @@ namespace GameServerStandIn
 
         static bool RegisterShopHandlers()
         {
+            Resetting += () => { PendingPurchases.Clear(); HiredHeroes.Clear(); };
             Register((byte)CustomOperationCode.StartBuyResources, p =>
             {
                 PendingPurchases.Add((ResourcesShopItemType)Convert.ToByte(p[162]));
@@ -53,7 +54,9 @@ namespace GameServerStandIn
                 var items = new List<Dictionary<byte, object>>();
                 if (funds.Gold > 0) items.Add(FundsItem(-3000, funds.Gold));
                 if (funds.Crystal > 0) items.Add(FundsItem(-4000, funds.Crystal));
-                return new Dictionary<byte, object> { { 175, items } };
+                Dictionary<byte, object> answer = FundsChange(new Funds(0, 0, 0), funds);
+                answer[175] = items;
+                return answer;
             });
 
             Register((byte)CustomOperationCode.HeroesForParty, p =>
@@ -109,6 +112,15 @@ namespace GameServerStandIn
                 throw new OperationError((short)CustomErrorCode.FyberTransactionFailed, "no video was watched to the end");
             });
             return true;
+        }
+
+        // A chest bought in a shop (BuyItem) opens at once: the buyer gets one of the items its chest row holds (ChestGRSI).
+        static readonly Random chestRandom = new Random();
+        static int? ChestLoot(BaseItemRow chest)
+        {
+            if (chest.Slot != SlotType.GearChest && chest.Slot != SlotType.GemChest) return null;
+            int[] loot = ItemHelper.GetStorageItem((ChestItemType)Enum.Parse(typeof(ChestItemType), ((BaseItemType)(short)chest.Id).ToString())).Items;
+            return loot[chestRandom.Next(loot.Length)];
         }
 
         static Dictionary<byte, object> FundsItem(int typeId, int count)

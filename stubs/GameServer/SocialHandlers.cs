@@ -1,10 +1,11 @@
 // Stand-in for the game server's social topic: the other players of the server (a few, with one hero each and
-// their rating values), and the operations HeroProfile 174, RatingList 177, GameEventList 165 (news and game
+// their rating values; those online played today), and the operations HeroProfile 174, RatingList 177 (a page of
+// the players by the rating's value: today's rating holds those who played today), GameEventList 165 (news and game
 // events), GameEventInfoList 164 (an event's standings), GameEventReward 162, Achievements 150,
 // ChangeRelation 178 (the friends list of QuestHandlers' RelationRows) and SendMessage 180 (a personal message;
 // the other players are not online, so nothing answers back).
-// Rows are in the forms the client reads: RatingResponseData, GameEventResponseData, GameEventInfoResponseData,
-// HeroResponseData (HeroRow) and HeroDTO (HeroDtoRow).
+// Rows are in the forms the client reads: RatingResponseData, GameEventResponseData (with its GameEventInfoData),
+// GameEventInfoResponseData, HeroResponseData (HeroRow) and HeroDTO (HeroDtoRow).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +51,16 @@ namespace GameServerStandIn
             new OtherPlayer { UserId = 2001, PartyName = "Ironhold", Hero = HeroType.SwordsMan, Exp = 12000, Skills = 10203, Reputation = 540, MobsKill = 1200, BossesKill = 14, ArenaPoints = 310, Online = true },
             new OtherPlayer { UserId = 2002, PartyName = "Greenleaf", Hero = HeroType.Archer, Exp = 8000, Skills = 10101, Reputation = 320, MobsKill = 800, BossesKill = 6, ArenaPoints = 220 },
             new OtherPlayer { UserId = 2003, PartyName = "Stonefist", Hero = HeroType.AxeMan, Exp = 20000, Skills = 20202, Reputation = 900, MobsKill = 2500, BossesKill = 30, ArenaPoints = 450 },
-            new OtherPlayer { UserId = 2004, PartyName = "Starfall", Hero = HeroType.Mage, Exp = 5000, Skills = 101, Reputation = 150, MobsKill = 400, BossesKill = 2, ArenaPoints = 120 }
+            new OtherPlayer { UserId = 2004, PartyName = "Starfall", Hero = HeroType.Mage, Exp = 5000, Skills = 101, Reputation = 150, MobsKill = 400, BossesKill = 2, ArenaPoints = 120 },
+            // newcomers below them, two of them playing today
+            new OtherPlayer { UserId = 2005, PartyName = "Ashvale", Hero = HeroType.AxeMan, Exp = 700, Skills = 10101, Reputation = 90, MobsKill = 150, BossesKill = 1, ArenaPoints = 60, Online = true },
+            new OtherPlayer { UserId = 2006, PartyName = "Brightwater", Hero = HeroType.Archer, Exp = 600, Skills = 10101, Reputation = 80, MobsKill = 140, BossesKill = 1, ArenaPoints = 55 },
+            new OtherPlayer { UserId = 2007, PartyName = "Coldforge", Hero = HeroType.SwordsMan, Exp = 500, Skills = 10101, Reputation = 70, MobsKill = 130, BossesKill = 0, ArenaPoints = 50 },
+            new OtherPlayer { UserId = 2008, PartyName = "Duskwood", Hero = HeroType.AxeMan, Exp = 400, Skills = 10101, Reputation = 60, MobsKill = 120, BossesKill = 0, ArenaPoints = 45 },
+            new OtherPlayer { UserId = 2009, PartyName = "Emberfall", Hero = HeroType.Archer, Exp = 300, Skills = 10101, Reputation = 50, MobsKill = 110, BossesKill = 0, ArenaPoints = 40 },
+            new OtherPlayer { UserId = 2010, PartyName = "Frostpeak", Hero = HeroType.SwordsMan, Exp = 200, Skills = 10101, Reputation = 40, MobsKill = 100, BossesKill = 0, ArenaPoints = 35 },
+            new OtherPlayer { UserId = 2011, PartyName = "Glenmoor", Hero = HeroType.AxeMan, Exp = 100, Skills = 10101, Reputation = 30, MobsKill = 90, BossesKill = 0, ArenaPoints = 30 },
+            new OtherPlayer { UserId = 2012, PartyName = "Hollowmere", Hero = HeroType.Archer, Exp = 50, Skills = 10101, Reputation = 20, MobsKill = 80, BossesKill = 0, ArenaPoints = 25, Online = true }
         };
 
         // News lines (NewsMessage: id, subject, text, time) and the game events the server runs.
@@ -143,9 +153,32 @@ namespace GameServerStandIn
             return ev.Values.OrderByDescending(v => v.Value).ToList();
         }
 
+        static string PartyNameOf(long userId)
+        {
+            OtherPlayer player = OtherPlayers.Find(o => o.UserId == userId);
+            return player != null ? player.PartyName : AccountPartyName ?? string.Empty;
+        }
+
+        // An event's leader and, when the account takes part, its value, place and whether it was rewarded (GameEventInfoData).
+        static string EventInfo(ServerGameEvent ev)
+        {
+            List<KeyValuePair<long, int>> standings = Standings(ev);
+            if (standings.Count == 0) return string.Empty;
+            var info = new GameEventInfoData(PartyNameOf(standings[0].Key), standings[0].Value);
+            int place = standings.FindIndex(v => v.Key == AccountUserId) + 1;
+            if (place > 0)
+                info.SetCurrent(PartyNameOf(AccountUserId), ev.Values[AccountUserId], ev.Rewarded.Contains(AccountUserId), place);
+            return info.ToString();
+        }
+
         static bool RegisterSocialHandlers()
         {
             SeedSocial();
+            Resetting += () =>
+            {
+                foreach (ServerGameEvent ev in GameEvents) ev.Rewarded.Clear();
+                EarnedAchievements.Clear();
+            };
 
             Register((byte)CustomOperationCode.HeroProfile, p =>
             {
@@ -178,9 +211,10 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.RatingList, p =>
             {
                 RatingType type = (RatingType)Convert.ToByte(p[(byte)CustomParameterCode.RatingType]);
+                bool today = Convert.ToByte(p[147]) == 0;   // the period: today (0) or all time (1)
                 int skip = Convert.ToByte(p[149]);
                 int take = Convert.ToByte(p[148]);
-                var rows = OtherPlayers.OrderByDescending(o => o.Rating(type)).Skip(skip).Take(take)
+                var rows = OtherPlayers.Where(o => o.Online || !today).OrderByDescending(o => o.Rating(type)).Skip(skip).Take(take)
                     .Select(o => new Dictionary<byte, object>
                     {
                         { (byte)ParameterCode.AccountId, o.UserId },
@@ -202,7 +236,8 @@ namespace GameServerStandIn
                         { 132, e.Id },
                         { (byte)ParameterCode.GameEventKind, (byte)e.Type },
                         { (byte)ParameterCode.Created, e.Created },
-                        { (byte)ParameterCode.Finished, e.Finished }
+                        { (byte)ParameterCode.Finished, e.Finished },
+                        { (byte)ParameterCode.Info, EventInfo(e) }
                     }).ToList();
                 }
                 return answer;
@@ -220,7 +255,7 @@ namespace GameServerStandIn
                     {
                         { (byte)CustomParameterCode.GameEventInfoId, ev.Id },
                         { (byte)CustomParameterCode.UserId, standing.Key },
-                        { (byte)CustomParameterCode.Level, player != null ? HeroExpLevel(player.Exp) : 1 },
+                        { (byte)CustomParameterCode.Level, player != null ? HeroExpLevel(player.Exp) : AccountHeroes.Max(h => HeroExpLevel(h.Exp)) },
                         { (byte)CustomParameterCode.PartyName, player != null ? player.PartyName : AccountPartyName ?? string.Empty },
                         { (byte)CustomParameterCode.GameEventInfoPosition, ++position },
                         { (byte)CustomParameterCode.GameEventInfoEventValue, standing.Value }

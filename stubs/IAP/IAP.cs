@@ -1,5 +1,5 @@
-// Stand-in for prime31's IAP Combo plug-in (IAP, IAPProduct): there is no store, so a product request
-// answers at once with an empty product list.
+// Stand-in for prime31's IAP Combo plug-in (IAP, IAPProduct): a store without payments. A product request
+// answers at once with the products asked for; a purchase answers unpaid (see purchaseConsumableProduct).
 using System;
 using System.Collections.Generic;
 
@@ -36,8 +36,12 @@ public static class IAP
         if (completionHandler != null) completionHandler(answer != null, answer ?? "billing is not available");
     }
 
+    // The store lists each product asked for, at the one price the stand-in store sets for every product.
     public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
     {
-        if (completionHandler != null) completionHandler(new List<IAPProduct>());
+        var products = new List<IAPProduct>();
+        foreach (string id in androidSkus ?? iosProductIdentifiers ?? new string[0])
+            products.Add(new IAPProduct { productId = id, title = id, price = "0.99 $", description = id, currencyCode = "USD" });
+        if (completionHandler != null) completionHandler(products);
     }
 }

@@ -33,6 +33,7 @@ public static class PhotonNetwork
 
     static PhotonNetwork()
     {
+        autoJoinLobby = true;   // PUN's default; the game turns it off once a process (PhotonSettings.InitSetting), so a reset keeps it
         Defaults();
     }
 
@@ -54,7 +55,6 @@ public static class PhotonNetwork
         player = new PhotonPlayer(-1, string.Empty);
         PhotonServerSettings = (ServerSettings)Resources.Load("PhotonServerSettings", typeof(ServerSettings));
         AuthValues = null;
-        autoJoinLobby = true;
         UsePrefabCache = true;
         PrefabCache.Clear();
         logLevel = PhotonLogLevel.ErrorsOnly;

@@ -739,6 +739,11 @@ namespace UnityEngine
                 }
                 else if (typeof(Component).IsAssignableFrom(ft))
                 {
+                    // the object named after the field first (a prefab's own labels: resultLabel, killsLabel), else the first of that type
+                    foreach (GameObject g in all)
+                        if (g.name == fieldName && g.GetComponent(ft) != null) return g.GetComponent(ft);
+                    // an engine or widget field whose own object carries one (an EmoticonsLabel's label, a loot's trigger collider)
+                    if (IsStandInType(ft) && owner.GetComponent(ft) != null) return owner.GetComponent(ft);
                     foreach (GameObject g in all)
                     {
                         Component c = g.GetComponent(ft);

@@ -21,6 +21,8 @@ public abstract class HostTest : IDisposable
         PhotonNetwork.ResetStandIn();
         GameServer.Reset();
         AccountState.ClearHeroes();   // a new process starts with none
+        AccountState.CountKillMob = AccountState.CountKillBoss = 0;   // ... and has killed nothing (the kill achievements)
+        PromotionManager.ClearAllPromotions();   // ... and without generated promotions
         Host.PersistentDataPathOverride = dataDir;
         Program.RegisterScenes();
     }
@@ -34,10 +36,11 @@ public abstract class HostTest : IDisposable
         return output.ToString();
     }
 
-    // A new player on this machine: the tutorial done, a guest login, a party name and a leader (the main menu's main screen)
+    // A new player on this machine: the tutorials done (the first fight's and the village's), a guest login, a party name and a leader (the main menu's main screen)
     protected void LogInAsNewPlayer(string party = "Heroes1", string leader = "SwordsMan")
     {
         AccountState.Progress.Tutorial = true;
+        AccountState.Progress.HomeTutorialArrivalDialog = AccountState.Progress.HomeTutorialPurchase = AccountState.Progress.HomeTutorialInventory = AccountState.Progress.HomeTutorialTeleport = true;   // and the village's
         Host.LoadScene("Intro");
         Host.Wait(8);
         Tap("LoginSection OnLoginDeviceClick", "wait 3", "heroNameInput OnInput " + party, "EnterNameSection OnCreateClick", "wait 3",

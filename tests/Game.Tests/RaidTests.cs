@@ -12,10 +12,10 @@ using Xunit;
 // A9: the online castle (floors and the elevator), its raid lobbies and the raids.
 public class RaidTests : HostTest
 {
-    // a returning player whose leader (the swordsman) is at level 4: enough for a boss raid (average level above 2)
-    void EnterCastle()
+    // a returning player whose leader (the swordsman) has that experience; 1000 is level 4: enough for a boss raid (average level above 2)
+    void EnterCastle(int exp = 1000)
     {
-        GameServer.AccountHero(HeroType.SwordsMan).Exp = 1000;
+        GameServer.AccountHero(HeroType.SwordsMan).Exp = exp;
         LogInAsNewPlayer();
         SceneLoader.LoadScene("Castle");
         Host.Wait(6);
@@ -64,6 +64,55 @@ public class RaidTests : HostTest
 
         Assert.Equal(scene, Host.CurrentScene);
         Assert.StartsWith(room + Elevator.CurrentFloor + "_", PhotonNetwork.room.name);
+    }
+
+    // Job 18: the dragon's death, counted in the room (KilledBoss), opens the way out; a level 20 raid pays once
+    [Fact]
+    public void TheDragonsDeathEndsItsRaidWithFinishRaidAndItsReward()
+    {
+        EnterCastle(80000);
+        Tap("DragonRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");
+        CustomNetwork.SetRoom("KilledBoss", (byte)1);
+        Tap("wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");
+        Assert.Contains("FinishRaidRequest - [135]=1; [182]=20;", Log.ToString());
+        Tap("FightResultUI(Clone) FinishLevel", "wait 8");
+        Assert.Equal("Castle", Host.CurrentScene);
+        Assert.Equal(new Funds(1500, 21, 20), AccountState.UserInfo.Funds);
+        Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
+        Assert.Equal(5, GameServer.AccountReputation);
+    }
+
+    // Job 19: a level 12 leader with the gold passes the gate; the tower's two floors are fought to FinishRaid
+    [Fact]
+    public void TheDarkTowerGateLetsAHeroInWhoseFloorsEndWithFinishRaid()
+    {
+        GameServer.AccountFunds = new Funds(2000, 0, 0);
+        EnterCastle(20000);
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1", "confirmButton OnClick");
+        Assert.Equal("Open", Gate.ActiveStateName);
+
+        Tap("DarkTowerRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");
+        Assert.Equal("DarkTowerRaid", Host.CurrentScene);
+        for (int i = 0; i < 120 && GameObject.Find("FightResultUI(Clone)") == null; i++) Host.Wait(1);
+        Assert.Equal(2, DarkTowerRaidGameManager.CurrentFloor);
+        Assert.Contains("FinishRaidRequest - [135]=3; [182]=2;", Log.ToString());
+        Tap("FightResultUI(Clone) FinishLevel", "wait 8");
+        Assert.Equal("Castle", Host.CurrentScene);
+        Assert.Equal(2300, AccountState.UserInfo.Funds.Gold);                 // the floors pay 100 + 200, once
+        Assert.Equal(2300, GameServer.AccountFunds.Gold);
+    }
+
+    HutongGames.PlayMaker.Fsm Gate { get { return GameObject.Find("RaidEntrancesDarkTower").GetComponent<PlayMakerFSM>().Fsm; } }
+
+    [Theory]
+    [InlineData(1000, 2000, "LevelRequired")]                                   // level 4: below 7
+    [InlineData(20000, 500, "BuyGold")]                                         // less than 1000 gold
+    public void TheDarkTowerGateStopsAHeroBelowLevel7OrWithoutTheGold(int exp, int gold, string state)
+    {
+        GameServer.AccountFunds = new Funds(gold, 0, 0);
+        EnterCastle(exp);
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1");
+        Assert.Equal(state, Gate.ActiveStateName);
     }
 
     [Fact]

@@ -5,26 +5,33 @@ using Xunit;
 // A6: the first-run tutorial (Intro -> Tutorial -> MainMenu) and the world map's mission choice (a flag, its popup, the mission).
 public class TutorialAndMapTests : HostTest
 {
-    [Fact(Skip = "the tutorial's graph stops at the boss: Buddy.Awake finds no abilities on the unit that becomes a buddy (see the A6 report)")]
+    [Fact]
     public void FirstStartPlaysTheTutorialAndReachesMainMenu()
     {
         Host.LoadScene("Intro");
         Host.Wait(120);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.True(AccountState.Progress.Tutorial);
+        Assert.Contains("[Dialog] 0: Tutorial.Mage2.Phrase0", Log.ToString());    // every step of the graph ran, the last dialog too
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     [Fact]
     public void MapFlagOpensTheMissionPopupWhoseStartLoadsTheMission()
     {
-        LogInAsNewPlayer();
-        Host.LoadScene("MapScene");
-        Host.Wait(2);
+        EnterVillage();
+        AccountState.Progress.ForestTutorial = false;        // a new party (the process's progress outlives a test)
+        Tap("Teleport OnClick", "wait 3");                   // the village's way out
+        Assert.Equal("MapScene", Application.loadedLevelName);
         Tap("LevelForest1 OnClick", "wait 1");
-        Assert.Contains("Location.Forest1.Title", Tap("screen"));
+        Assert.Contains("titleLabel: Forest Edge", Tap("screen"));
         Tap("MissionDetails(Clone) OnStart", "wait 3");
         Assert.Equal("LevelForest1", Application.loadedLevelName);
         Assert.False(AccountState.EnabledSoloMode);
+        Assert.False(UIManager.TheMainUI.abilitiesBlock.activeSelf);      // the first mission's tutorial: the arena master shows them
+        Tap("TutorialTrigger OnTriggerEnter \"" + Hero.instance.name + "\"", "wait 40");
+        Assert.True(UIManager.TheMainUI.abilitiesBlock.activeSelf);
+        Assert.Null(GameObject.Find("ArenaMaster"));                       // gone when the dialog is over
     }
 
     [Fact]
@@ -37,7 +44,9 @@ public class TutorialAndMapTests : HostTest
         Assert.Null(GameObject.Find("MissionDetails(Clone)"));
         Tap("Flag.Castle OnClick", "wait 1", "MissionDetailsCity(Clone) OnStart", "wait 2");   // the castle opens after mission 3
         Assert.Equal("MapScene", Application.loadedLevelName);
-        Assert.Contains("MissionDetails.LowMissionAlert.Title", Tap("screen"));
+        Assert.Contains("Finish Forest Road to open the castle.", Tap("screen"));
+        Tap("key Escape", "key Escape");                     // the alert, then the castle's popup
+        Assert.False(PopUpController.IsAnyPopupActive());
     }
 
     [Fact]

@@ -1,36 +1,137 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Common.Types;
 using Epic.Data.Common.QuestModel;
 using GameServerStandIn;
+using Obravel.Common;
 using UnityEngine;
 using Xunit;
 
+// A7: the village (HomeScene), its NPCs and dialogs, quests, the daily bonus and gifts.
 public class VillageTests : HostTest
 {
-    // Job 6: login -> Play -> HomeScene: the village is up with its quest giver and the account's quests
+    string Quest(QuestType type) { foreach (var row in GameServer.QuestRows) if ((byte)row[164] == (byte)type) return "status " + row[167]; return "gone"; }
+
+    // Job 6: the mage greets the hero walking by; the smith's screen opens on a tap and refuses the craft to a level-1 hero
     [Fact]
-    public void PlayEntersTheVillageWithTheMageAndTheAccountsQuests()
+    public void NpcsGreetOpenTheirScreenAndRefuseWhatTheHeroHasNotReached()
     {
         EnterVillage();
-
         Assert.Equal("HomeScene", Host.CurrentScene);
-        Assert.NotNull(GameObject.Find("Mage"));
-        Assert.Contains(AccountState.FindQuestByNPC(NpcType.Mage), q => q.Type == QuestType.OnceNpcTalk);
+        Tap("MageDialogTrigger OnTriggerEnter \"" + Hero.instance.name + "\"", "wait 4");
+        Assert.Contains("phraseLabel: Welcome back, hero!", Tap("screen"));
+        string smith = Tap("click WeaponSmith", "wait 4", "NPCScreen(Clone) EnterScreen", "wait 1", "screen");
+        Assert.Contains("phraseLabel: Bring me your weapons.", smith);
+        Assert.Contains("text: The smith works for heroes of level 7 and up", smith);
     }
 
-    // Rule: a quest row as the server sends it becomes its model, and the daily bonus gives the reward of its day
+    // Job 6: a new player's first visit: the village tutorial's arrival talk plays phrase by phrase (hero, mage, buddy in turn)
     [Fact]
-    public void DailyBonusQuestGivesTheRewardOfItsDay()
+    public void FirstVisitTheArrivalTalkPlaysPhraseByPhrase()
+    {
+        LogInAsNewPlayer();
+        AccountState.Progress.HomeTutorialArrivalDialog = false;   // the village tutorial is not done yet
+        Tap("ChooseHeroMenu OnPlayClick", "wait 35");
+        MatchCollection said = Regex.Matches(Log.ToString(), @"\[Dialog\] (\d): (.*)");
+        Assert.Equal(7, said.Count);
+        Assert.Equal("0: So this is the village.", said[0].Groups[1].Value + ": " + said[0].Groups[2].Value.Trim());
+        Assert.Equal("1: Welcome, heroes. You came just in time.", said[1].Groups[1].Value + ": " + said[1].Groups[2].Value.Trim());
+        Assert.Equal("2: Then we will take them back!", said[4].Groups[1].Value + ": " + said[4].Groups[2].Value.Trim());
+        Assert.True(AccountState.Progress.HomeTutorialArrivalDialog);
+        Assert.False(HomeTutorialScript.IsActive);
+    }
+
+    // Job 7: the mage's talk quest: route, accept, refuse (confirmed), accept again; the smith it sends the hero to gives the reward
+    [Fact]
+    public void TalkQuestIsAcceptedRefusedAndRewardedAtTheSmith()
+    {
+        EnterVillage();
+        int gold = GameServer.AccountFunds.Gold;
+        Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRouteQuestClick", "wait 1");
+        Assert.Equal("Mage", PathShower.Target.name);   // an available quest leads to its giver
+        Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
+        Assert.Equal("status -2", Quest(QuestType.OnceNpcTalk));
+        Tap("questBlockPrefab(Clone) ButtonClicked", "questDetails OnCancelClick", "confirmButton OnClick", "wait 2");
+        Assert.Equal("status 1", Quest(QuestType.OnceNpcTalk));
+        Tap("questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick", "questBlockPrefab(Clone) OnRouteClick", "wait 1");
+        Tap("click WeaponSmith", "wait 4", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRewardClick", "wait 2");
+        Assert.Equal("gone", Quest(QuestType.OnceNpcTalk));
+        Assert.Equal(gold + 250, GameServer.AccountFunds.Gold);
+        Assert.Equal(gold + 250, AccountState.UserInfo.Funds.Gold);
+    }
+
+    // Job 7: a local quest (the weapon trader's, for a level-5 hero) is accepted and refused through ChangeLocalQuest
+    [Fact]
+    public void LocalQuestIsAcceptedAndRefused()
+    {
+        GameServer.AccountHero(HeroType.SwordsMan).Exp = 1600;
+        EnterVillage();
+        Tap("DailyBonus(Clone) ClaimReward", "wait 3", "DailyBonus(Clone) ClaimReward", "wait 1");
+        Tap("click WeaponTrader", "wait 4", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRouteQuestClick", "wait 1");
+        Tap("click WeaponTrader", "wait 4", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
+        Assert.Equal(1L << (int)LocalQuests.BuyRingExp, GameServer.LocalQuestMask);
+        Assert.True(LocalQuestsBase.IsAccepted((byte)LocalQuests.BuyRingExp));
+        Tap("questBlockPrefab(Clone) ButtonClicked", "questDetails OnCancelClick", "confirmButton OnClick", "wait 2");
+        Assert.Equal(0L, GameServer.LocalQuestMask);
+        Assert.False(LocalQuestsBase.IsAccepted((byte)LocalQuests.BuyRingExp));
+    }
+
+    // Job 35: a level-2 hero arriving in the village gets the popup with today's reward; claiming sends CompleteQuest once,
+    // a second claim the same day sends nothing
+    [Fact]
+    public void DailyBonusIsClaimedOnceADay()
+    {
+        GameServer.AccountHero(HeroType.SwordsMan).Exp = 100;
+        EnterVillage();
+        int potions = GameServer.AccountHealthPotions;
+        Assert.Contains("dayLabel: [E4E4e4]Day 1[-]", Tap("screen"));
+        Assert.Contains("buttonLabel: OK", Tap("DailyBonus(Clone) ClaimReward", "wait 2", "screen"));
+        Tap("DailyBonus(Clone) ClaimReward", "wait 2");
+        Assert.Single(Regex.Matches(Log.ToString(), "CompleteQuestRequest"));
+        Assert.Equal(potions + 1, GameServer.AccountHealthPotions);
+        Assert.False(AccountState.isDailyBonusAvailable);
+        Assert.Null(GameObject.Find("DailyBonus(Clone)"));
+    }
+
+    // Job 36: a player back after two days finds the start gift among the promotions; Receive sends CompleteQuest
+    [Fact]
+    public void AfterTimeOfflineTheGiftIsReceived()
+    {
+        GameServer.LastSeen = CustomDate.Now - 2 * 86400;
+        EnterVillage();
+        int gold = GameServer.AccountFunds.Gold;
+        Assert.True(PromotionManager.IsFreeGiftAvailable());
+        Tap("MainUI(Clone) ShowDailyBonusMenu", "wait 1", "DailyBonus(Clone) ClaimReward", "wait 2", "DailyBonus(Clone) ClaimReward", "wait 1");
+        Assert.Contains("text: Your gift is in your bag.", Tap("detailBlock OnBuy", "wait 2", "screen"));
+        Assert.Equal("gone", Quest(QuestType.OffLineBonus));
+        Assert.Equal(gold + 500, GameServer.AccountFunds.Gold);
+    }
+
+    // Rules: each quest type's row becomes its model with its initial status; the daily bonus gives the reward of its day
+    // and closes until the next day; a kill quest counts up to the number needed
+    [Fact]
+    public void QuestRowsBecomeTheirModels()
     {
         var day1 = BaseQuest.Create(new QuestResponseData { Id = 7, QuestType = (byte)QuestType.DailyBonus, Available = 1, Data = new byte[] { 1, 0, 0, 0, 0 } });
         var day0 = BaseQuest.Create(new QuestResponseData { Id = 8, QuestType = (byte)QuestType.DailyBonus, Available = 1, Data = new byte[] { 0, 0, 0, 0, 0 } });
-
         Assert.IsType<DailyBonusQuestModel>(day1);
-        Assert.Equal(QuestStatus.Accepted, day1.Status);
         List<QuestRewardItem> reward = day1.GetReward();
-        Assert.Single(reward);
-        Assert.Equal(QuestRewardType.Gold, reward[0].type);
+        Assert.Equal(QuestRewardType.Gold, Assert.Single(reward).type);
         Assert.Equal(400, reward[0].data);
         Assert.Equal(QuestRewardType.HealthPotion, day0.GetReward()[0].type);
+
+        var talk = BaseQuest.Create(new QuestResponseData { Id = 9, QuestType = (byte)QuestType.OnceNpcTalk, Available = 1, Data = new byte[] { (byte)NpcType.WeaponUpgrade } });
+        Assert.Equal(NpcType.WeaponUpgrade, Assert.IsType<NpcTalkQuestModel>(talk).TargetNpc);
+        Assert.Equal(QuestStatus.Available, talk.Status);
+        var offline = BaseQuest.Create(new QuestResponseData { Id = 10, QuestType = (byte)QuestType.OffLineBonus, Available = -1, Data = System.BitConverter.GetBytes((int)PushNotificationType.Week1) });
+        Assert.Equal(QuestStatus.Completed, Assert.IsType<OfflineQuestModel>(offline).Status);
+        Assert.Contains(offline.GetReward(), r => r.type == QuestRewardType.Gold && r.data > 0);
+        var tomorrow = BaseQuest.Create(new QuestResponseData { Id = 12, QuestType = (byte)QuestType.DailyBonus, Available = CustomDate.Now + 3600, Data = new byte[5] });
+        Assert.Equal(QuestStatus.NotAvailable, tomorrow.Status);   // taken today: closed until the next day's start, then open again (its initial status)
+        Assert.Equal(QuestStatus.Accepted, BaseQuest.Create(new QuestResponseData { Id = 13, QuestType = (byte)QuestType.DailyBonus, Available = CustomDate.Now - 60, Data = new byte[5] }).Status);
+        var kills = new MobKillInfo(8, 10);   // kills count up to the number needed, no further
+        kills.UpdateProgress(5);
+        Assert.True(kills.IsCompleted && kills.killed == 10);
+        Assert.IsType<NextLevelQuestModel>(BaseQuest.Create(new QuestResponseData { Id = 11, QuestType = (byte)QuestType.NextLevel, Available = -2, Data = new byte[5] }));
     }
 }

@@ -161,7 +161,7 @@ public static class AccountState
         return heroes.FindAll(h => h.AccountId == accountId);
     }
 
-    /// <summary>The three own heroes that guard the arena: the leader first, then its own party, then the others.</summary>
+    /// <summary>The three own heroes that guard the arena: the leader's own party (the first and second place), then the others, the leader last (the middle place).</summary>
     public static List<HeroView> GetMyDefendParty()
     {
         var result = new List<HeroView>();
@@ -179,7 +179,9 @@ public static class AccountState
             if (result.Count >= 3) break;
             if (!result.Contains(hero)) result.Add(hero);
         }
-        return result.Count > 3 ? result.GetRange(0, 3) : result;
+        if (result.Count > 3) result = result.GetRange(0, 3);
+        if (leader != null && result.Remove(leader)) result.Add(leader);
+        return result;
     }
 
     public static bool HeroIsLocked(HeroType type)

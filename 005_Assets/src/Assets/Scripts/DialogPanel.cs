@@ -24,13 +24,13 @@ public class DialogPanel : MonoBehaviour
 		Label.text = phrase;
 		gameObject.SetActive(true);
 		if (signPanel != null)
-			signPanel.gameObject.SetActive(false);
+			signPanel.TempHide();
 	}
 
 	public void Hide()
 	{
 		gameObject.SetActive(false);
 		if (signPanel != null)
-			signPanel.gameObject.SetActive(true);
+			signPanel.DiscardTempHide();
 	}
 }

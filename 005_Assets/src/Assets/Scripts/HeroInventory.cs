@@ -6,30 +6,18 @@ using Common;
 using Common.Types;
 using Obravel.Operations.CustomOperations;
 using UnityEngine;
-using Common;
 
 // The hero's inventory: the backpack (every item the hero owns) and the equipped slots.
 // Equipped items are items of the backpack whose slot is not None.
 public class Inventory
 {
-    public const int PocketLimit = 50;
-
-    // Raised when an item bought through BuyItem has been added to the inventory
-    public static event Action<List<InvGameItem>> OnBuySuccess;
-
-    private readonly bool isMine;
     private readonly List<InvGameItem> items;
     private StatsBonus statsBonusCache;
 
+    // isMine: the player's own hero (not a profile's); the inventory keeps no difference
     public Inventory(bool isMine, List<InvGameItem> items)
     {
-        this.isMine = isMine;
         this.items = items ?? new List<InvGameItem>();
-    }
-
-    public bool IsMine
-    {
-        get { return isMine; }
     }
 
     public List<InvGameItem> Items
@@ -52,7 +40,6 @@ public class Inventory
         items.Add(item);
         if (item.Equiped)
             ClearCache();
-        MarkInventoryDirty();
     }
 
     public void RemoveItem(long uid)
@@ -67,7 +54,6 @@ public class Inventory
         if (items[index].Equiped)
             ClearCache();
         items.RemoveAt(index);
-        MarkInventoryDirty();
     }
 
     public InvGameItem GetAnyItemByBaseId(int baseId)
@@ -116,7 +102,6 @@ public class Inventory
             items.Add(item);
 
         ClearCache();
-        MarkInventoryDirty();
     }
 
     public void UnequipItem(EquippedSlotType slot)
@@ -127,7 +112,6 @@ public class Inventory
 
         current.slot = EquippedSlotType.None;
         ClearCache();
-        MarkInventoryDirty();
     }
 
     // Bonus of every equipped item to the hero's stats
@@ -190,6 +174,7 @@ public class Inventory
                 Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Item sold {0}.", response.ToString());
                 // the answer carries the gold paid for it (applied by the operation's post-process)
                 RemoveItem(response.ItemId);
+                DelegateNotificationCenter.DefaultCenter.PostNotification(new NotificationCenter.Notification(null, DelegateNotificationCenter.NotificationID.SoldItem));
             },
             new SellItemRequest(item.uid),
             delegate(short returnCode)
@@ -212,14 +197,9 @@ public class Inventory
                 AlertManager.HideAlert();
                 Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Item bought {0}.", response.ToString());
                 List<InvGameItem> newItems = ItemResponseData.DeserializeToGameItems(response.Items);
-                foreach (InvGameItem newItem in newItems)
-                {
-                    if (IsItemShownInInventory(newItem))
-                        AddItem(newItem);
-                }
+                // potions to the hero's potions, items to the inventory
+                AccountState.AddGeneratedItems(newItems);
 
-                if (OnBuySuccess != null)
-                    OnBuySuccess(newItems);
                 if (onBought != null)
                     onBought(newItems);
             },
@@ -233,12 +213,6 @@ public class Inventory
     }
 
     #endregion Server
-
-    private void MarkInventoryDirty()
-    {
-        if (isMine && UIInventory.Instance != null)
-            UIInventory.Instance.needsUpdate = true;
-    }
 
     #region Static
 

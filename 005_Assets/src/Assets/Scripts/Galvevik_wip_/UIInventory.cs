@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common;
 using Common.Types;
 using UnityEngine;
-using Common;
 
 // The inventory screen's contents (on the screen object beside UIInventoryScreen): the hero's backpack filtered by
 // the screen's tabs, the equipment slots, the hero doll and the hero's stats with the bonus of what is equipped.
@@ -56,6 +55,7 @@ public class UIInventory : SlotContainer
             slot.MarkDirty();
             equipmentSlots.Add(slot);
         }
+        DelegateNotificationCenter.DefaultCenter.AddObserver(OnSoldItem, DelegateNotificationCenter.NotificationID.SoldItem);
     }
 
     void Start()
@@ -65,14 +65,15 @@ public class UIInventory : SlotContainer
 
     void OnDestroy()
     {
+        DelegateNotificationCenter.DefaultCenter.RemoveObserver(DelegateNotificationCenter.NotificationID.SoldItem, OnSoldItem);
         if (Instance == this)
             Instance = null;
     }
 
-    // A tab of the screen: the slot type name ("None" shows every item)
-    void OnFilter(string slotType)
+    // the sold item is gone from the backpack
+    void OnSoldItem(NotificationCenter.Notification notification)
     {
-        Filter((SlotType)Enum.Parse(typeof(SlotType), slotType, true));
+        Refresh();
     }
 
     public override void Filter(Enum type)

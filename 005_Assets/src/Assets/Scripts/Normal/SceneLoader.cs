@@ -15,6 +15,18 @@ public static class SceneLoader
         // the level flags of the scene to come (A8: the dungeons and the tower)
         AccountState.isDungeon = sceneName == SpecialLocations.SCENE_DUNGEON_DESERT || sceneName == SpecialLocations.SCENE_DUNGEON_SWAMP;
         AccountState.isInfinityTower = sceneName == SpecialLocations.SCENE_TOWER;
+        AccountState.isHome = sceneName == SpecialLocations.SCENE_HOME;
+        // (A9: the castle and the raids)
+        AccountState.isCastle = sceneName == SpecialLocations.SCENE_CASTLE;
+        AccountState.isRaid = SpecialLocations.IsRaid(sceneName);
+        AccountState.isBossArena = sceneName.StartsWith("BossRaid.");
+        AccountState.isDragonArena = sceneName == SpecialLocations.SCENE_DRAGON;
+        AccountState.isNazgulArena = sceneName == SpecialLocations.SCENE_NAZGUL;
+        AccountState.isDarkTower = sceneName == SpecialLocations.SCENE_DARK_TOWER_RAID;
+        // (A6: a mission of the world map is the single-player fight)
+        AccountState.isSinglePlayer = false;
+        for (Common.Types.LevelProgressType t = Common.Types.LevelProgressType.Forest1; t < Common.Types.LevelProgressType.InFuture; t++)
+            AccountState.isSinglePlayer |= SpecialLocations.LevelNameByProgressType(t) == sceneName;
         if (showLoader)
             Show();
         Application.LoadLevel(sceneName);

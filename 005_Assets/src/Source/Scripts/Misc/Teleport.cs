@@ -40,7 +40,7 @@ public class Teleport : MonoBehaviour
         EffectsManager.instance.PlaySFX("Teleport");
 
         BaseGameManager manager = InfoGameManager.current;
-        if (manager != null && manager.LevelProgress.IsMisionEnded)
+        if (manager != null && (manager.LevelProgress.IsMisionEnded || AccountState.isRaid))   // a raid's teleport opens when its boss is dead (ShowTeleport)
         {
             manager.ShowVictory();
         }

@@ -155,7 +155,7 @@ public class WingsShop : GenericSlotContainer<WingsSlot>
 
     private void UpdateDoll(InvGameItem gameItem)
     {
-        var wing = (GameObject)GameObject.Instantiate(gameItem.baseItem.attachment);
+        var wing = (GameObject)GameObject.Instantiate(gameItem.baseItem.Attachment);
         Inventory.PrepareItemForInventory(wing);
         unit.ChangeWings(wing, true);
     }

@@ -67,7 +67,7 @@ namespace Common.Helpers
             {
                 if (i < pairsFromString.Count && j < updateInfo.Count)
                 {
-                    if (pairsFromString[i].Value < updateInfo[j].Value)
+                    if (pairsFromString[i].Value > updateInfo[j].Value)
                     {
                         if (!updatedUsers.Contains(pairsFromString[i].Key))
                             newArray.Add(pairsFromString[i]);

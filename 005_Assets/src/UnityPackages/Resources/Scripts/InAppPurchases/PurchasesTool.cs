@@ -6,7 +6,8 @@ using Obravel.Logger;
 /// <summary>
 /// Real-money purchases: the store (IAPManager / prime31 IAP) takes the payment, then the game server
 /// is told (BuyResources) and gives the goods. A purchase paid in the store and not yet taken by the
-/// server stays in UnfinishedPurchase (the game then keeps the connection) and is sent again.
+/// server stays in UnfinishedPurchase (the game then keeps the connection) and is sent again. A purchase the
+/// store did not take is shown as failed.
 /// </summary>
 public static class PurchasesTool
 {
@@ -49,11 +50,25 @@ public static class PurchasesTool
             {
                 AlertManager.HideAlert();
                 Log.i("[Purchases] {0} not bought: {1}", productId, receipt);
+                AlertManager.ShowAlertLang("Screens:ResourcesShop.PurchaseFailed");
                 return;
             }
             UnfinishedPurchase = new Purchase { type = type, productId = productId, price = price, receipt = receipt, onSuccess = onSuccess };
-            SendToServer(UnfinishedPurchase);
+            StartOnServer(UnfinishedPurchase);
         });
+    }
+
+    // The server is told a paid purchase is coming (StartBuyResources), then it is sent (BuyResources).
+    private static void StartOnServer(Purchase purchase)
+    {
+        CustomNetwork.Operations.StartBuyResourcesOp.SendRequest(
+            response => SendToServer(purchase),
+            new StartBuyResourcesRequest((byte)purchase.type, StorageClient.Version),
+            code =>
+            {
+                AlertManager.HideAlert();
+                Log.w("[Purchases] server did not start purchase {0}: {1}", purchase.productId, code);
+            });
     }
 
     private static void SendToServer(Purchase purchase)
