@@ -13,7 +13,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.value; }
-        public static ObscuredInt operator ++(ObscuredInt input) { return new ObscuredInt((int)(input.value + 1)); }
         public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt((int)(input.value - 1)); }
 
         public bool Equals(ObscuredInt other) { return value.Equals(other.value); }
@@ -31,8 +30,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return value.value; }
-        public static ObscuredFloat operator ++(ObscuredFloat input) { return new ObscuredFloat((float)(input.value + 1)); }
-        public static ObscuredFloat operator --(ObscuredFloat input) { return new ObscuredFloat((float)(input.value - 1)); }
 
         public bool Equals(ObscuredFloat other) { return value.Equals(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredFloat && Equals((ObscuredFloat)obj); }
@@ -49,8 +46,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredShort(short value) { return new ObscuredShort(value); }
         public static implicit operator short(ObscuredShort value) { return value.value; }
-        public static ObscuredShort operator ++(ObscuredShort input) { return new ObscuredShort((short)(input.value + 1)); }
-        public static ObscuredShort operator --(ObscuredShort input) { return new ObscuredShort((short)(input.value - 1)); }
 
         public bool Equals(ObscuredShort other) { return value.Equals(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredShort && Equals((ObscuredShort)obj); }
@@ -68,7 +63,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredByte(byte value) { return new ObscuredByte(value); }
         public static implicit operator byte(ObscuredByte value) { return value.value; }
         public static ObscuredByte operator ++(ObscuredByte input) { return new ObscuredByte((byte)(input.value + 1)); }
-        public static ObscuredByte operator --(ObscuredByte input) { return new ObscuredByte((byte)(input.value - 1)); }
 
         public bool Equals(ObscuredByte other) { return value.Equals(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredByte && Equals((ObscuredByte)obj); }
@@ -85,8 +79,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
         public static implicit operator long(ObscuredLong value) { return value.value; }
-        public static ObscuredLong operator ++(ObscuredLong input) { return new ObscuredLong((long)(input.value + 1)); }
-        public static ObscuredLong operator --(ObscuredLong input) { return new ObscuredLong((long)(input.value - 1)); }
 
         public bool Equals(ObscuredLong other) { return value.Equals(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredLong && Equals((ObscuredLong)obj); }

@@ -54,9 +54,6 @@ public abstract class UITweener : IgnoreTimeScale
         }
     }
 
-    public float factor { get { return mFactor; } }
-    public Direction direction { get { return mAmountPerDelta < 0f ? Direction.Reverse : Direction.Forward; } }
-
     protected virtual void Start() { Update(); }
 
     protected virtual void Update()

@@ -9,7 +9,6 @@ namespace ExitGames.Client.Photon
     public class Hashtable : Dictionary<object, object>
     {
         public Hashtable() { }
-        public Hashtable(int x) : base(x) { }
 
         public new object this[object key]
         {
@@ -33,12 +32,6 @@ namespace ExitGames.Client.Photon
         public string DebugMessage;
         public Dictionary<byte, object> Parameters;
 
-        public object this[byte parameterCode]
-        {
-            get { object value = null; if (Parameters != null) Parameters.TryGetValue(parameterCode, out value); return value; }
-            set { if (Parameters == null) Parameters = new Dictionary<byte, object>(); Parameters[parameterCode] = value; }
-        }
-
         public override string ToString()
         {
             return string.Format("OperationResponse {0}: ReturnCode: {1}.", OperationCode, ReturnCode);
@@ -49,12 +42,6 @@ namespace ExitGames.Client.Photon
     {
         public byte Code;
         public Dictionary<byte, object> Parameters;
-
-        public object this[byte key]
-        {
-            get { object value = null; if (Parameters != null) Parameters.TryGetValue(key, out value); return value; }
-            set { if (Parameters == null) Parameters = new Dictionary<byte, object>(); Parameters[key] = value; }
-        }
 
         public override string ToString()
         {

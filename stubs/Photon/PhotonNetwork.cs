@@ -214,21 +214,6 @@ public static class PhotonNetwork
         return EnterRoom(roomName, roomOptions, true);
     }
 
-    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-    {
-        return EnterRoom(string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName, roomOptions, true);
-    }
-
-    public static bool JoinRoom(string roomName)
-    {
-        return EnterRoom(roomName, null, false);
-    }
-
-    public static bool JoinRandomRoom()
-    {
-        return EnterRoom(null, null, false);
-    }
-
     // In-process rooms exist only while this client is inside, so joining an existing one always fails.
     static bool EnterRoom(string roomName, RoomOptions options, bool create)
     {

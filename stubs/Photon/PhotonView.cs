@@ -206,12 +206,6 @@ public class PhotonStream
     readonly List<object> data;
     int current;
 
-    public PhotonStream(bool write, object[] incomingData)
-    {
-        this.write = write;
-        data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-    }
-
     public bool isWriting { get { return write; } }
 
     public void SendNext(object obj)

@@ -57,7 +57,6 @@ namespace HutongGames.PlayMaker
         }
 
         public void Start() { if (StartState != null) SwitchState(GetState(StartState)); }
-        public void SetState(string stateName) { SwitchState(GetState(stateName)); }
 
         public void Event(string fsmEventName)
         {

@@ -12,11 +12,4 @@ public class PlayMakerFSM : MonoBehaviour
 
     void Start() { Fsm.Start(); }
     void Update() { Fsm.Update(); }
-
-    // Runs one action as the active state (what a scene's state would do): OnEnter now, then OnUpdate each frame
-    // until it calls Finish(). Its fields are used as set (Reset is the editor's "new action" call, not made here).
-    public void RunAction(FsmStateAction action)
-    {
-        Fsm.SwitchState(new FsmState { Name = action.GetType().Name, Actions = new[] { action } });
-    }
 }

@@ -7,14 +7,12 @@ namespace HutongGames.PlayMaker
     {
         public string Name { get; set; }
         protected NamedVariable() { Name = ""; }
-        protected NamedVariable(string name) { Name = name; }
     }
 
     public class FsmFloat : NamedVariable
     {
         public float Value { get; set; }
         public FsmFloat() { }
-        public FsmFloat(string name) : base(name) { }
         public static implicit operator FsmFloat(float value) { return new FsmFloat { Value = value }; }
     }
 
@@ -22,7 +20,6 @@ namespace HutongGames.PlayMaker
     {
         public int Value { get; set; }
         public FsmInt() { }
-        public FsmInt(string name) : base(name) { }
         public static implicit operator FsmInt(int value) { return new FsmInt { Value = value }; }
     }
 
@@ -30,7 +27,6 @@ namespace HutongGames.PlayMaker
     {
         public bool Value { get; set; }
         public FsmBool() { }
-        public FsmBool(string name) : base(name) { }
         public static implicit operator FsmBool(bool value) { return new FsmBool { Value = value }; }
     }
 
@@ -38,7 +34,6 @@ namespace HutongGames.PlayMaker
     {
         public string Value { get; set; }
         public FsmString() { Value = ""; }
-        public FsmString(string name) : base(name) { Value = ""; }
         public static implicit operator FsmString(string value) { return new FsmString { Value = value }; }
     }
 
@@ -46,16 +41,12 @@ namespace HutongGames.PlayMaker
     {
         public UnityEngine.GameObject Value { get; set; }
         public FsmGameObject() { }
-        public FsmGameObject(string name) : base(name) { }
-        public static implicit operator FsmGameObject(UnityEngine.GameObject value) { return new FsmGameObject { Value = value }; }
     }
 
     public class FsmObject : NamedVariable
     {
         public UnityEngine.Object Value { get; set; }
         public FsmObject() { }
-        public FsmObject(string name) : base(name) { }
-        public static implicit operator FsmObject(UnityEngine.Object value) { return new FsmObject { Value = value }; }
     }
 
     public enum OwnerDefaultOption { UseOwner, SpecifyGameObject }

@@ -15,10 +15,6 @@ namespace UnityEngine
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         public GameObject(string name)
         {
             this.name = name;
@@ -32,7 +28,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
@@ -47,7 +42,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -64,16 +58,11 @@ namespace UnityEngine
             SetActive(state);
         }
         internal void SetActiveRaw(bool value) { activeSelfValue = value; }
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType) { return Host.AddComponent(this, componentType); }
@@ -112,11 +101,6 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed && c is T) r.Add((T)(object)c);
             return r.ToArray();
         }
-        public Component GetComponentInChildren(Type type)
-        {
-            Component[] all = GetComponentsInChildren(type, false);
-            return all.Length > 0 ? all[0] : null;
-        }
         public T GetComponentInChildren<T>()
         {
             T[] all = GetComponentsInChildren<T>(false);
@@ -142,21 +126,6 @@ namespace UnityEngine
             foreach (Component c in g.components.ToArray()) if (!c.destroyed) add(c);
             foreach (Transform child in g.tr.ChildList()) CollectInChildren(child.go, includeInactive, add);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parentTf)
-            {
-                T c = t.go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> r = new List<T>();
-            for (Transform t = tr; t != null; t = t.parentTf) r.AddRange(t.go.GetComponents<T>());
-            return r.ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -166,31 +135,10 @@ namespace UnityEngine
             if (!Host.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            List<GameObject> all = new List<GameObject>();
-            Collect(this, all);
-            foreach (GameObject g in all) any |= Host.SendMessageTo(g, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
         static void Collect(GameObject g, List<GameObject> all)
         {
             all.Add(g);
             foreach (Transform c in g.tr.ChildList()) Collect(c.go, all);
-        }
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            for (Transform t = tr; t != null; t = t.parentTf) any |= Host.SendMessageTo(t.go, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
         }
 
         // Finds an active object by name, or by a path "a/b" from a root object.
@@ -213,27 +161,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject g in Host.SceneObjects()) if (g.activeInHierarchy && g.tag == tag) r.Add(g);
-            return r.ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject g = new GameObject(type.ToString());
-            g.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>();
-            else if (type == PrimitiveType.Capsule) g.AddComponent<CapsuleCollider>();
-            else g.AddComponent<BoxCollider>();
-            return g;
         }
     }
 
@@ -274,8 +201,6 @@ namespace UnityEngine
         public Transform parent { get { return parentTf; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.parentTf != null) t = t.parentTf; return t; } }
         public int childCount { get { return children.Count; } }
-
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTf) return;
@@ -301,15 +226,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentTf == null ? 0 : parentTf.children.IndexOf(this); }
-        public void SetAsFirstSibling() { if (parentTf != null) { parentTf.children.Remove(this); parentTf.children.Insert(0, this); } }
-        public void SetAsLastSibling() { if (parentTf != null) { parentTf.children.Remove(this); parentTf.children.Add(this); } }
-        public void DetachChildren() { foreach (Transform c in ChildList()) c.SetParent(null, true); }
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.parentTf) if (t == parent) return true;
-            return false;
-        }
         public Transform Find(string name)
         {
             Transform cur = this;
@@ -330,25 +246,18 @@ namespace UnityEngine
             Vector3 local = localPos + localRot * Vector3.Scale(localScl, p);
             return parentTf == null ? local : parentTf.TransformPoint(local);
         }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 q = parentTf == null ? p : parentTf.InverseTransformPoint(p);
             return Divide(Quaternion.Inverse(localRot) * (q - localPos), localScl);
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
-        public Vector3 InverseTransformVector(Vector3 v) { return Divide(Quaternion.Inverse(rotation) * v, lossyScale); }
         static Vector3 Divide(Vector3 a, Vector3 b)
         {
             return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
         }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -362,30 +271,16 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRot = localRot * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRot = localRot * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-        }
     }
 }

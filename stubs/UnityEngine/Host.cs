@@ -59,8 +59,6 @@ namespace UnityEngine
             return -1;
         }
         internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].Key : "#" + index; }
-        internal static int SceneCount { get { return scenes.Count; } }
-        internal static bool HasPendingLoad { get { return pendingLoad != null; } }
 
         internal static void QueueLoad(string name, AsyncOperation op)
         {
@@ -636,10 +634,6 @@ namespace UnityEngine
         {
             foreach (PendingInvoke i in invokes) if (i.owner == mb && (name == null || i.name == name)) i.cancelled = true;
             invokes.RemoveAll(i => i.cancelled);
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return invokes.Exists(i => !i.cancelled && i.owner == mb && (name == null || i.name == name));
         }
 
         static void RunInvokes()

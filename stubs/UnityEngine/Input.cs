@@ -28,11 +28,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -55,41 +52,24 @@ namespace UnityEngine
         }
         internal static void EndFrame() { down.Clear(); }
         internal static void Reset() { pressed.Clear(); down.Clear(); multiTouchEnabled = true; clickQueued = false; clickPhase = 0; }
-
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyDown(string name) { KeyCode k; return System.Enum.TryParse(name, true, out k) && GetKeyDown(k); }
-        public static bool GetKey(string name) { KeyCode k; return System.Enum.TryParse(name, true, out k) && GetKey(k); }
-        public static bool GetKeyUp(string name) { KeyCode k; return System.Enum.TryParse(name, true, out k) && GetKeyUp(k); }
-        public static bool anyKey { get { return down.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static bool GetMouseButton(int button) { return button == 0 && clickPhase == 1; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && clickPhase == 1; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && clickPhase == 2; }
         public static Vector3 mousePosition { get { return mouse; } }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
-        public static bool GetButton(string buttonName) { return false; }
         public static bool GetButtonDown(string buttonName) { return false; }
         public static bool GetButtonUp(string buttonName) { return false; }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static string inputString { get { return ""; } }
     }
 
     public class TouchScreenKeyboard
     {
         public static bool visible { get { return false; } }
-        public static bool isSupported { get { return false; } }
-        public static bool hideInput { get; set; }
         public string text { get; set; } = "";
-        public bool active { get; set; }
-        public bool done { get { return true; } }
-        public bool wasCanceled { get { return false; } }
     }
 }

@@ -8,39 +8,20 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public float this[int i]
-        {
-            get { return i == 0 ? x : i == 1 ? y : throw new IndexOutOfRangeException(); }
-            set { if (i == 0) x = value; else if (i == 1) y = value; else throw new IndexOutOfRangeException(); }
-        }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-        public void Normalize() { this = normalized; }
         public void Set(float x, float y) { this.x = x; this.y = y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
-        {
-            Vector2 d = target - current; float m = d.magnitude;
-            return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
-        }
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public override bool Equals(object o) { return o is Vector2 && this == (Vector2)o; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
         public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
@@ -61,7 +42,6 @@ namespace UnityEngine
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -69,10 +49,8 @@ namespace UnityEngine
         public Vector3 normalized { get { return Normalize(this); } }
         public void Normalize() { this = Normalize(this); }
         public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
         public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
         public static float Magnitude(Vector3 v) { return v.magnitude; }
-        public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -81,35 +59,16 @@ namespace UnityEngine
         }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return Lerp(a, b, t); }
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             Vector3 d = target - current; float m = d.magnitude;
             return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
-        }
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float angle = Angle(current, target) * Mathf.Deg2Rad;
-            if (angle <= maxRadiansDelta || angle < 1e-6f) return target;
-            Vector3 axis = Cross(current, target);
-            if (axis.sqrMagnitude < 1e-12f) axis = up;
-            return Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * current;
         }
         public static float Angle(Vector3 from, Vector3 to)
         {
             float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
             return (float)Math.Acos(d) * Mathf.Rad2Deg;
         }
-        public static Vector3 ClampMagnitude(Vector3 v, float maxLength) { return v.magnitude > maxLength ? v.normalized * maxLength : v; }
-        public static Vector3 Project(Vector3 v, Vector3 onNormal)
-        {
-            float n = Dot(onNormal, onNormal);
-            return n < 1e-12f ? zero : onNormal * (Dot(v, onNormal) / n);
-        }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
-        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
-        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -128,7 +87,6 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public Vector4(float x, float y, float z) { this.x = x; this.y = y; this.z = z; w = 0; }
         public float this[int i]
         {
             get { switch (i) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; } throw new IndexOutOfRangeException(); }
@@ -137,15 +95,10 @@ namespace UnityEngine
         public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
         public static Vector4 one { get { return new Vector4(1, 1, 1, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z + w * w); } }
-        public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
         public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
         public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
-        public static Vector4 operator *(float d, Vector4 a) { return a * d; }
-        public static Vector4 operator /(Vector4 a, float d) { return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d); }
         public static bool operator ==(Vector4 a, Vector4 b) { return (a - b).magnitude < 1e-5f; }
         public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
-        public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0); }
-        public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
         public override bool Equals(object o) { return o is Vector4 && this == (Vector4)o; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
@@ -270,7 +223,6 @@ namespace UnityEngine
             return Normalized(q);
         }
         public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 a = from.normalized, b = to.normalized;
@@ -284,31 +236,11 @@ namespace UnityEngine
             }
             return AngleAxis(Vector3.Angle(a, b), Vector3.Cross(a, b));
         }
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(Normalized(a), Normalized(b))), 1f);
-            return (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             return Normalized(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        }
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b);
-            if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-            if (d > 0.9995f) return LerpUnclamped(a, b, t);
-            double th = Math.Acos(d), s = Math.Sin(th);
-            float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-        }
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            return angle <= maxDegreesDelta || angle == 0f ? to : Slerp(from, to, maxDegreesDelta / angle);
         }
     }
 
@@ -323,32 +255,14 @@ namespace UnityEngine
         public static Color green { get { return new Color(0, 1, 0, 1); } }
         public static Color blue { get { return new Color(0, 0, 1, 1); } }
         public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-        public static Color magenta { get { return new Color(1, 0, 1, 1); } }
-        public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f, 1); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color grey { get { return gray; } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public float this[int i]
-        {
-            get { switch (i) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; } throw new IndexOutOfRangeException(); }
-            set { switch (i) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException(); } }
-        }
-        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
         public static Color Lerp(Color x, Color y, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
         }
-        public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
-        public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
-        public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
-        public static Color operator *(Color x, float d) { return new Color(x.r * d, x.g * d, x.b * d, x.a * d); }
-        public static Color operator *(float d, Color x) { return x * d; }
-        public static Color operator /(Color x, float d) { return new Color(x.r / d, x.g / d, x.b / d, x.a / d); }
         public static bool operator ==(Color x, Color y) { return (Vector4)x == (Vector4)y; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
         public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-        public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
         public override bool Equals(object o) { return o is Color && this == (Color)o; }
         public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
@@ -358,7 +272,6 @@ namespace UnityEngine
     {
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
         public static implicit operator Color32(Color c)
         {
             return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255f),
@@ -370,35 +283,23 @@ namespace UnityEngine
     {
         public const float PI = 3.14159274f;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = 0.0174532924f;
         public const float Rad2Deg = 57.29578f;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
-        public static float Asin(float f) { return (float)Math.Asin(f); }
-        public static float Acos(float f) { return (float)Math.Acos(f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static float Min(params float[] values) { float m = values.Length > 0 ? values[0] : 0; foreach (float v in values) if (v < m) m = v; return m; }
         public static int Min(int a, int b) { return a < b ? a : b; }
-        public static int Min(params int[] values) { int m = values.Length > 0 ? values[0] : 0; foreach (int v in values) if (v < m) m = v; return m; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static float Max(params float[] values) { float m = values.Length > 0 ? values[0] : 0; foreach (float v in values) if (v > m) m = v; return m; }
         public static int Max(int a, int b) { return a > b ? a : b; }
-        public static int Max(params int[] values) { int m = values.Length > 0 ? values[0] : 0; foreach (int v in values) if (v > m) m = v; return m; }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Exp(float power) { return (float)Math.Exp(power); }
         public static float Log(float f, float p) { return (float)Math.Log(f, p); }
         public static float Log(float f) { return (float)Math.Log(f); }
-        public static float Log10(float f) { return (float)Math.Log10(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
@@ -409,57 +310,28 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-        public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float d = Repeat(b - a, 360f);
-            if (d > 180f) d -= 360f;
-            return a + d * Clamp01(t);
-        }
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-        }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
         public static float DeltaAngle(float current, float target)
         {
             float d = Repeat(target - current, 360f);
             return d > 180f ? d - 360f : d;
         }
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t); t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
-        public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-        public static int NextPowerOfTwo(int value) { int p = 1; while (p < value) p <<= 1; return p; }
     }
 
     public struct Rect
     {
         float mx, my, mw, mh;
         public Rect(float x, float y, float width, float height) { mx = x; my = y; mw = width; mh = height; }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
         public float x { get { return mx; } set { mx = value; } }
         public float y { get { return my; } set { my = value; } }
-        public float width { get { return mw; } set { mw = value; } }
-        public float height { get { return mh; } set { mh = value; } }
         public float xMin { get { return mx; } set { float xm = xMax; mx = value; mw = xm - mx; } }
         public float yMin { get { return my; } set { float ym = yMax; my = value; mh = ym - my; } }
         public float xMax { get { return mx + mw; } set { mw = value - mx; } }
         public float yMax { get { return my + mh; } set { mh = value - my; } }
         public Vector2 center { get { return new Vector2(mx + mw / 2f, my + mh / 2f); } }
         public Vector2 position { get { return new Vector2(mx, my); } set { mx = value.x; my = value.y; } }
-        public Vector2 size { get { return new Vector2(mw, mh); } set { mw = value.x; mh = value.y; } }
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
         public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
-        public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
         public static bool operator ==(Rect a, Rect b) { return a.mx == b.mx && a.my == b.my && a.mw == b.mw && a.mh == b.mh; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
         public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
@@ -472,22 +344,13 @@ namespace UnityEngine
         Vector3 c, e;
         public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
         public Vector3 center { get { return c; } set { c = value; } }
-        public Vector3 size { get { return e * 2f; } set { e = value * 0.5f; } }
-        public Vector3 extents { get { return e; } set { e = value; } }
         public Vector3 min { get { return c - e; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return c + e; } set { SetMinMax(min, value); } }
         public void SetMinMax(Vector3 min, Vector3 max) { e = (max - min) * 0.5f; c = min + e; }
-        public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float amount) { e += new Vector3(amount, amount, amount) * 0.5f; }
         public bool Contains(Vector3 p)
         {
             Vector3 lo = min, hi = max;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
-        public bool Intersects(Bounds b)
-        {
-            return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
         }
         // Slab test; distance is along the ray from its origin (0 when the origin is inside).
         public bool IntersectRay(Ray ray, out float distance)
@@ -511,7 +374,6 @@ namespace UnityEngine
             distance = (float)Math.Max(tmin, 0);
             return true;
         }
-        public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
         public override string ToString() { return "Center: " + c + ", Extents: " + e; }
     }
 
@@ -541,24 +403,6 @@ namespace UnityEngine
             {
                 Vector3 v;
                 do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do v = insideUnitSphere; while (v.sqrMagnitude < 1e-6f);
-                return v.normalized;
-            }
-        }
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
                 return v;
             }
         }

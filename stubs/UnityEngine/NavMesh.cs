@@ -5,12 +5,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
 
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public int mask { get; set; }
         public bool hit { get; set; }
@@ -21,18 +19,10 @@ namespace UnityEngine
         internal Vector3[] cornerList = new Vector3[0];
         public Vector3[] corners { get { return (Vector3[])cornerList.Clone(); } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { cornerList = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
-        public int GetCornersNonAlloc(Vector3[] results)
-        {
-            int n = System.Math.Min(results.Length, cornerList.Length);
-            System.Array.Copy(cornerList, results, n);
-            return n;
-        }
     }
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
         static readonly List<string> layers = new List<string> { "Default", "Not Walkable", "Jump" };
 
         // Layer names get stable small numbers in order of first use (Unity's built-in three first).
@@ -44,7 +34,6 @@ namespace UnityEngine
             layers.Add(layerName);
             return layers.Count - 1;
         }
-        public static int GetAreaFromName(string areaName) { return GetNavMeshLayerFromName(areaName); }
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit { position = sourcePosition, distance = 0f, mask = 1, hit = true };
@@ -69,29 +58,13 @@ namespace UnityEngine
         bool pathSet, stopped;
 
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
-        public float stoppingDistance { get; set; }
-        public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
         public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
-        public bool autoRepath { get; set; } = true;
         public int walkableMask { get; set; } = -1;
-        public int areaMask { get { return walkableMask; } set { walkableMask = value; } }
-        public bool isOnNavMesh { get { return true; } }
         public bool pathPending { get { return false; } }
-        public bool hasPath { get { return pathSet; } }
-        public bool isStopped { get { return stopped; } set { stopped = value; } }
-        public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
-        public Vector3 nextPosition { get { return transform.position; } set { } }
-        public Vector3 steeringTarget { get { return pathSet ? dest : transform.position; } }
         public Vector3 velocity { get; set; }
-        public Vector3 desiredVelocity { get { return pathSet && !stopped ? (dest - transform.position).normalized * speed : Vector3.zero; } }
 
         public Vector3 destination
         {
@@ -106,15 +79,12 @@ namespace UnityEngine
             get { NavMeshPath p = new NavMeshPath(); if (pathSet) NavMesh.CalculatePath(transform.position, dest, walkableMask, p); return p; }
             set { if (value != null && value.cornerList.Length > 0) SetDestination(value.cornerList[value.cornerList.Length - 1]); }
         }
-        public bool SetPath(NavMeshPath p) { path = p; return p != null && p.cornerList.Length > 0; }
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) { return NavMesh.CalculatePath(transform.position, targetPosition, walkableMask, path); }
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) { return NavMesh.Raycast(transform.position, targetPosition, out hit, walkableMask); }
-        public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit) { return NavMesh.SamplePosition(transform.position, out hit, maxDistance, areaMask); }
         public void ResetPath() { pathSet = false; velocity = Vector3.zero; }
         public void Stop() { stopped = true; velocity = Vector3.zero; }
         public void Stop(bool stopUpdates) { Stop(); }
         public void Resume() { stopped = false; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; pathSet = false; return true; }
         public void Move(Vector3 offset) { transform.position += offset; }
 
         void Update()
@@ -140,17 +110,6 @@ namespace UnityEngine
     public class NavMeshObstacle : Behaviour
     {
         public float height { get; set; } = 1f;
-        public float radius { get; set; } = 0.5f;
         public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public bool carving { get; set; }
-        public Vector3 velocity { get; set; }
-    }
-
-    public class OffMeshLink : Behaviour
-    {
-        public bool activated { get; set; } = true;
-        public Transform startTransform { get; set; }
-        public Transform endTransform { get; set; }
     }
 }

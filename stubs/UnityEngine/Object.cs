@@ -38,12 +38,7 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target) { Host.KeepOnLoad(target); }
-
-        public static Object Instantiate(Object original) { return Host.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original, null, null); }
 
@@ -64,7 +59,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go != null ? go.transform : null; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         internal override string GetName() { return go != null ? go.name : base.GetName(); }
         internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
         internal virtual bool IsEnabled { get { return true; } }
@@ -76,33 +70,21 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public Light light { get { return GetComponent<Light>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public Component GetComponent(string type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
-        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(false); }
-        public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -115,41 +97,29 @@ namespace UnityEngine
         }
         internal override bool IsEnabled { get { return isEnabled; } }
         internal void SetEnabledRaw(bool v) { isEnabled = v; }
-        public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value) { return Host.StartCoroutine(this, methodName, value); }
         public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine); }
         public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Host.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Host.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
     public enum Space { World = 0, Self = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     // Marks a type of a stand-in folder (an engine or plug-in component): scene wiring gives such fields placeholders.
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
@@ -158,46 +128,17 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.All)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.All)]
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
     }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
-    [AttributeUsage(AttributeTargets.All)]
-    public class PropertyAttribute : Attribute { }
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
-    }
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class SpaceAttribute : PropertyAttribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
-    [AttributeUsage(AttributeTargets.All)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
 }
 
 namespace UnityEngine.Events { }

@@ -19,13 +19,8 @@ namespace UnityEngine
         public static float time { get { return (float)gameTime; } }
         public static float timeSinceLevelLoad { get { return (float)(gameTime - levelStartTime); } }
         public static float deltaTime { get { return Host.TimeStep * scale; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledDeltaTime { get { return Host.TimeStep; } }
-        public static float unscaledTime { get { return (float)realTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
         public static float realtimeSinceStartup { get { return (float)realTime; } }
-        public static int frameCount { get { return frames; } }
         public static float timeScale
         {
             get { return scale; }
@@ -38,33 +33,21 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-        public static bool developerConsoleVisible { get; set; }
 
         public static void Log(object message) { Write(LogType.Log, ToText(message), ""); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, ToText(message), ""); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, ToText(message), ""); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception)
         {
             string stack = exception.StackTrace ?? "";
             string first = stack.Split('\n')[0].Trim();
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (first.Length > 0 ? " (" + first + ")" : ""), stack);
         }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
 
         static string ToText(object message) { return message == null ? "Null" : message.ToString(); }
 
@@ -82,16 +65,12 @@ namespace UnityEngine
         WindowsEditor = 7, IPhonePlayer = 8, XBOX360 = 10, PS3 = 9, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17,
         MetroPlayerX86 = 18, WP8Player = 20
     }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Application
@@ -99,18 +78,12 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         static readonly List<LogCallback> logCallbacks = new List<LogCallback>();
         static LogCallback registered;
-        public static event LogCallback logMessageReceived
-        {
-            add { logCallbacks.Add(value); }
-            remove { logCallbacks.Remove(value); }
-        }
         public static void RegisterLogCallback(LogCallback handler)
         {
             if (registered != null) logCallbacks.Remove(registered);
             registered = handler;
             if (handler != null) logCallbacks.Add(handler);
         }
-        public static void RegisterLogCallbackThreaded(LogCallback handler) { RegisterLogCallback(handler); }
         [ThreadStatic] static bool inLog;
         internal static void RaiseLog(string text, string stack, LogType type)
         {
@@ -126,26 +99,13 @@ namespace UnityEngine
         internal static void ResetLogCallbacks() { logCallbacks.Clear(); registered = null; }
 
         public static string loadedLevelName { get { return Host.CurrentScene ?? ""; } }
-        public static int loadedLevel { get { return Host.SceneIndex(Host.CurrentScene); } }
-        public static int levelCount { get { return Host.SceneCount; } }
-        public static bool isLoadingLevel { get { return Host.HasPendingLoad; } }
         public static void LoadLevel(string name) { Host.QueueLoad(name, null); }
         public static void LoadLevel(int index) { Host.QueueLoad(Host.SceneName(index), null); }
-        public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Host.QueueLoad(name, op); return op; }
-        public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Host.SceneName(index)); }
 
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "5.4.0f3"; } }
-        public static string bundleIdentifier { get { return "com.game.elements"; } }
-        public static string systemLanguage { get { return "English"; } }
 
         public static string persistentDataPath
         {
@@ -158,9 +118,7 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string temporaryCachePath { get { return persistentDataPath; } }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
         public static void Quit() { Host.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url + " (not opened)"); }
@@ -220,7 +178,6 @@ namespace UnityEngine
             object v;
             return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             object v;
@@ -254,14 +211,7 @@ namespace UnityEngine
         internal string textValue = "";
         internal byte[] bytesValue = new byte[0];
         public string text { get { return textValue; } }
-        public byte[] bytes { get { return bytesValue; } }
         public override string ToString() { return textValue; }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object result;
-        public Object asset { get { return result; } }
     }
 
     public static class Resources
@@ -282,12 +232,7 @@ namespace UnityEngine
             if (result != null) cache[key] = result;
             return result;
         }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, null); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { result = Load(path, type), done = true }; }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type type) { return (Object[])Array.CreateInstance(type ?? typeof(Object), 0); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
-        public static void UnloadAsset(Object assetToUnload) { }
         internal static void ClearCache() { cache.Clear(); }
 
         static Object LoadNew(string path, Type type)
