@@ -212,6 +212,9 @@ public class MissionSceneLayout : MonoBehaviour
         TutorialTrigger trigger = (TutorialTrigger)FindObjectOfType(typeof(TutorialTrigger));
         trigger.receiver = tutorial.gameObject;
         trigger.collider.isTrigger = true;
+        trigger.transform.SetParent(tutorial.transform, false);             // across the way to the first enemies; gone with the tutorial
+        trigger.transform.position = new Vector3(4, 0, 0);
+        ((BoxCollider)trigger.collider).size = new Vector3(1, 4, 20);
         var finish = new HutongGames.PlayMaker.FsmState { Name = "Finish", Transitions = new HutongGames.PlayMaker.FsmTransition[0],
             Actions = new[] { new HutongGames.PlayMaker.Actions.SendMessage { functionCall = new HutongGames.PlayMaker.FunctionCall { FunctionName = "StartFinishTutorial" } } } };
         var wait = new HutongGames.PlayMaker.FsmState { Name = "Wait", Actions = new HutongGames.PlayMaker.FsmStateAction[0],

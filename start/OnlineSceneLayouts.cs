@@ -49,6 +49,31 @@ public static class OnlineSceneLayout
             ((GameObject)Resources.Load(names[i], typeof(GameObject))).GetComponent<BaseEnemy>().mobType = types[i];
     }
 
+    // the floor a tap finds (the ground layer, 8), a square of that side, and the marker a tap leaves
+    public static void Ground(Vector3 center, float side)
+    {
+        ((GameObject)Resources.Load("TargetPointer")).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
+        GameObject ground = new GameObject("Ground");
+        ground.layer = 8;
+        ground.transform.position = center;
+        ground.AddComponent<BoxCollider>().size = new Vector3(side, 0.1f, side);
+    }
+
+    // a raid boss prefab's attacks (its specials, as the inspector holds them): name, cooldown, parameters by name and value
+    public static void Specials(string prefab, params Special[] specials)
+    {
+        BaseEnemy unit = ((GameObject)Resources.Load(prefab, typeof(GameObject))).GetComponent<BaseEnemy>();
+        if (unit.specials.Count == 0) unit.specials.AddRange(specials);
+    }
+
+    public static Special Attack(string name, float cooldown, params object[] parameters)
+    {
+        Special special = new Special(name, 0) { cooldown = cooldown };
+        for (int i = 0; i + 1 < parameters.Length; i += 2)
+            special.parameters.Add(new Special.Param { name = (string)parameters[i], value = System.Convert.ToSingle(parameters[i + 1]) });
+        return special;
+    }
+
     public static Transform[] Children(Transform parent)
     {
         List<Transform> list = new List<Transform>();
@@ -107,6 +132,7 @@ public abstract class RaidLobbyLayout : MonoBehaviour
     {
         RaidTeleportManager manager = GetComponent<RaidTeleportManager>();
         OnlineSceneLayout.SetPrivate(manager, "_raidType", Raid);
+        transform.position = new Vector3(10 * (int)Raid - 15, 0, 20);      // the lobbies stand in a row, away from the hero's start
 
         GameObject spot = new GameObject("1");
         spot.transform.SetParent(transform, false);
@@ -154,9 +180,50 @@ public class DragonArenaLayout : MonoBehaviour
         OnlineSceneLayout.NetworkUnits();
         DragonArenaGameManager manager = (DragonArenaGameManager)FindObjectOfType(typeof(DragonArenaGameManager));
         manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -70), Vector3.right));
-        ((NetworkAreaTrigger)FindObjectOfType(typeof(NetworkAreaTrigger))).callbackMessage = "OnFightAreaEntered";
+        NetworkAreaTrigger area = (NetworkAreaTrigger)FindObjectOfType(typeof(NetworkAreaTrigger));
+        area.callbackMessage = "OnFightAreaEntered";
+        area.transform.position = new Vector3(0, 0, -62);                   // the lair's entrance, across the way in
+        area.GetComponent<BoxCollider>().size = new Vector3(60, 10, 2);
+        area.GetComponent<BoxCollider>().isTrigger = true;
         manager.doorObject = new GameObject("Door");
         manager.doorObject.AddComponent<BoxCollider>();
+        OnlineSceneLayout.Ground(new Vector3(0, 0, -55), 60);
+        // the dragon's lair before its place (0.3, 0, -51): each attack's area (AttackColliders, named as its specials read
+        // them) and the highlights that show a coming attack; the whole lair for the roar and the rage's debuff
+        Transform areas = new GameObject("AttackColliders").AddComponent<DragonAttackTrigger>().transform;
+        Transform highlights = new GameObject("DragonAttacksHighlights").transform;
+        Area(areas, "SpecialHurtAll", new Vector3(0, 0, -55), new Vector3(60, 10, 60));
+        Area(areas, "SpecialKillDebuff", new Vector3(0, 0, -55), new Vector3(60, 10, 60));
+        Area(areas, "SpecialMelee1", new Vector3(0, 0, -54), new Vector3(8, 4, 6));
+        Area(highlights, "SpecialMelee1", new Vector3(0, 0, -54), Vector3.zero);
+        for (int i = 1; i <= 3; i++)
+        {
+            Area(areas, "SpecialMelee2_" + i, new Vector3(4 * i - 8, 0, -54), new Vector3(5, 4, 6));
+            Area(areas, "SpecialRanged1_" + i, new Vector3(6 * i - 12, 0, -60), new Vector3(7, 4, 16));
+            Area(highlights, "SpecialRange1_" + i, new Vector3(6 * i - 12, 0, -60), Vector3.zero);
+        }
+        for (int i = 0; i < 7; i++)
+            Area(areas, "SpecialFlight_" + i, new Vector3(3 * i - 9, 0, -56), new Vector3(3, 4, 3));
+        // its attacks (the prefab's specials): the time-out debuff, the roar on its cooldown, the flight below each fifth of
+        // its health, and the melee and fire attacks by their rates
+        OnlineSceneLayout.Specials("network_boss_dragon", OnlineSceneLayout.Attack("SpecialKillDebuff", 0, "damagePercent", 20, "damageMultiplier", 1, "knockback", 0),
+            OnlineSceneLayout.Attack("SpecialHurtAll", 20, "damageMultiplier", 0.5f, "knockback", 0),
+            OnlineSceneLayout.Attack("FlightPhase", 0, "ballCount", 3, "damageMultiplier", 1, "knockback", 2, "groundDamageMultiplier", 1.5f),
+            OnlineSceneLayout.Attack("SpecialMelee1", 0, "rate", 0.4f, "damageMultiplier", 1, "knockback", 2),
+            OnlineSceneLayout.Attack("SpecialMelee2", 0, "rate", 0.3f, "damageMultiplier", 1, "knockback", 1),
+            OnlineSceneLayout.Attack("SpecialRange1", 0, "rate", 0.3f, "damageMultiplier", 1, "knockback", 0));
+    }
+
+    // a named area: a trigger box (a highlight's has no size but its renderer)
+    static void Area(Transform parent, string name, Vector3 center, Vector3 size)
+    {
+        GameObject area = new GameObject(name);
+        area.transform.SetParent(parent, false);
+        area.transform.position = center;
+        if (size == Vector3.zero) { area.AddComponent<MeshRenderer>(); return; }
+        BoxCollider box = area.AddComponent<BoxCollider>();
+        box.size = size;
+        box.isTrigger = true;
     }
 }
 
@@ -171,8 +238,31 @@ public class NazgulArenaLayout : MonoBehaviour
         manager.startHeroSpawnPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroStart", 6, new Vector3(-3, 0, -10), Vector3.right));
         manager.heroFinghtPosition = OnlineSceneLayout.Children(OnlineSceneLayout.Points("HeroFight", 6, new Vector3(-3, 0, -4), Vector3.right));
         manager.spawnPositions = OnlineSceneLayout.Children(OnlineSceneLayout.Points("NazgulSpawn", 2, new Vector3(-3, 0, 6), new Vector3(6, 0, 0)));
-        manager.magePos = new List<Transform>(OnlineSceneLayout.Children(OnlineSceneLayout.Points("MageSpawn", 1, new Vector3(0, 0, 10), Vector3.zero)));
+        manager.magePos = new List<Transform>(OnlineSceneLayout.Children(OnlineSceneLayout.Points("MageSpawn", 4, new Vector3(-6, 0, 10), new Vector3(4, 0, 0))));
+        OnlineSceneLayout.Ground(new Vector3(0, 0, 0), 40);
+        // the fight area's trigger across the way in (it tells the manager), and Diablo, who speaks in the intro
+        NetworkAreaTrigger area = (NetworkAreaTrigger)FindObjectOfType(typeof(NetworkAreaTrigger));
+        area.callbackMessage = "OnFightAreaEntered";
+        area.transform.position = new Vector3(0, 0, -7);
+        area.GetComponent<BoxCollider>().size = new Vector3(40, 10, 2);
+        area.GetComponent<BoxCollider>().isTrigger = true;
+        manager.diablo = new GameObject("Diablo");
+        manager.diablo.transform.position = new Vector3(0, 0, 14);
+        manager.diablo.AddComponent<Animation>();
+        manager.diablo.AddComponent<DialogBlock>();
+        // the Nazguls' attacks (their prefabs' specials): the fat one's explosion, the slim one's blow around him, the mage's
+        // shots and teleports
+        OnlineSceneLayout.Specials("FatNazgulBoss", OnlineSceneLayout.Attack("ExplosionSpecial", 10, "range", 4, "knockback", 2, "damageMultiplier", 1.5f));
+        OnlineSceneLayout.Specials("SlimNazgulBoss", OnlineSceneLayout.Attack("AroundAttackSpecial", 0, "range", 3, "knockback", 1, "damageMultiplier", 1));
+        OnlineSceneLayout.Specials("MageNazgulBoss", OnlineSceneLayout.Attack("ShootSpecial", 5, "bulletsCount", 3, "knockback", 1, "damageMultiplier", 1),
+            OnlineSceneLayout.Attack("TeleportSpecial", 8));
+        NazgulBullet shot = ((GameObject)Resources.Load("NazgulBullet", typeof(GameObject))).GetComponent<NazgulBullet>();   // a trigger that hits whom it meets
+        shot.bulletCollider = shot.collider;
+        shot.collider.isTrigger = true;
+        shot.speed = 2;
+        ((GameObject)Resources.Load("MageNazgulBoss", typeof(GameObject))).GetComponent<BaseUnit>().newBulletPrefab = shot.gameObject;
     }
+
 }
 
 // DarkTowerRaid: the "HeroPosition" places that DarkTowerRaidGameManager finds, and the spawner's boss and mob points.

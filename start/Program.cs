@@ -38,6 +38,11 @@ public static class Program
             typeof(ScreenController), typeof(ShopScreensLayout));   // A11: the screens over the menu (the starter pack's way to the resources shop)
         // the starter pack popup (a locked hero that can't be unlocked for free) and the popups' background texture
         Host.RegisterPrefab("StarterPack", typeof(StarterPackPopup));
+        // A11: a locked ability's unlock popup (the HUD's ability button); its four parameter labels: ShopScreensLayout
+        Host.RegisterPrefab("AbilityUnlock", typeof(AbilityUnlockView), new object[] { "buyBlock" }, new object[] { "okBlock" }, new object[] { "titleLabel", typeof(UILabel) },
+            new object[] { "abilityName", typeof(UILabel) }, new object[] { "abilityDescription", typeof(UILabel) }, new object[] { "unlockMessage", typeof(UILabel) },
+            new object[] { "price", typeof(UILabel), typeof(EmoticonsLabel) }, new object[] { "effect", typeof(UILabel) }, new object[] { "duration", typeof(UILabel) },
+            new object[] { "cooldown", typeof(UILabel) }, new object[] { "manaCost", typeof(UILabel) });
         Host.RegisterPrefab("PopupBackground", typeof(UITexture));
         // A7: the village (HomeGameManager and the village's NPCs, dialogs and quest routing)
         Host.RegisterScene("HomeScene", typeof(HomeSceneLayout), typeof(VillageShopsLayout), typeof(ShopScreensLayout), typeof(InventoryScreensLayout), typeof(VillageCofferLayout), typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) },
@@ -93,7 +98,7 @@ public static class Program
         Host.RegisterPrefab("ChooseLevel", typeof(ChooseLevelUI), new object[] { "levelItemPrefab", typeof(ChooseLevelItem) });
         Host.RegisterPrefab("NotificationUI", typeof(UIPanel), new object[] { "notificationLabel", typeof(UILabel) });
         Host.RegisterScene("SyncArena", typeof(DragonArenaLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(DragonArenaGameManager), typeof(PhotonView) }, new[] { typeof(NetworkAreaTrigger), typeof(PhotonView), typeof(BoxCollider) }, typeof(DragonBlock));
-        Host.RegisterScene("BrokenCastle", typeof(NazgulArenaLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(NazgulArenaGameManager), typeof(PhotonView) });
+        Host.RegisterScene("BrokenCastle", typeof(NazgulArenaLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(NazgulArenaGameManager), typeof(PhotonView) }, new[] { typeof(NetworkAreaTrigger), typeof(PhotonView), typeof(BoxCollider) });
         foreach (string location in new[] { "Forest", "Desert", "Swamp", "Winter" })
             Host.RegisterScene("BossRaid." + location, typeof(BossRaidLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(BossRaidGameManager), typeof(PhotonView) });
         // A10: the inventory and craft screens (ScreenController loads them by these names)
@@ -160,9 +165,9 @@ public static class Program
             new object[] { "standingTable", typeof(EventStandingTable) });
         Host.RegisterPrefab("GuardAreanaHolder", typeof(GuardArenaScreen));
         Host.RegisterPrefab("ChooseDefendParty", typeof(DefendPartyScreen), new object[] { "heroItemPrefab", typeof(HeroListItem) }, new object[] { "attr", typeof(TavernHeroAttributes) });
-        // A4/A5: the units of the single-player levels: the four hero classes and the enemies the spawners make
+        // A4/A5: the units of the single-player levels: the four hero classes and the enemies the spawners make (a hero carries a Rigidbody: it sets off the triggers it walks into)
         foreach (Type hero in new[] { typeof(AxeMan), typeof(SwordsMan), typeof(Archer), typeof(Wizard) })
-            Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero) },
+            Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Rigidbody), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero) },
                 new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "OnlyLight", typeof(Light), typeof(MainHeroLight) }, new object[] { "nickNamePrefab", typeof(NickNamePanel) },
                 new object[] { "hudDamageShowPrefab", typeof(HUDText) }, new object[] { "groundCrackPrefab", typeof(GroundCrackEffect) }, new object[] { "axeEffect", typeof(MeshRenderer) },
                 new object[] { "thirdAttackPrefab", typeof(AxeMan3AttackEffect) }, new object[] { "crackEffectPrefab", typeof(GroundCrackEffect) }, new object[] { "escapeAbilityPrefab", typeof(AxeManEscapeAbilityEffect) }, new object[] { "fastAttackEffectPrefab", typeof(AxeManFastAttackEffect), typeof(BoxCollider) },
@@ -192,8 +197,10 @@ public static class Program
         RegisterNetworkUnit("MammothBoss", typeof(MammothNetworkBoss), typeof(NetworkBossLootGenerator));
         RegisterNetworkUnit("DemonBoss", typeof(DemonNetworkBoss), typeof(NetworkBossLootGenerator));
         RegisterNetworkUnit("network_boss_dragon", typeof(NetworkDragonBoss), typeof(NetworkBossLootGenerator));
+        Host.RegisterPrefab("DragonStatus", typeof(DragonBlock));   // the dragon's health and rage time (MainUI.DragonStats)
         foreach (string nazgul in new[] { "FatNazgulBoss", "MageNazgulBoss", "SlimNazgulBoss" })
             RegisterNetworkUnit(nazgul, Type.GetType(nazgul), typeof(NetworkBossLootGenerator));
+        Host.RegisterPrefab("NazgulBullet", (object)new[] { typeof(BoxCollider), typeof(NazgulBullet) });   // the mage Nazgul's shot
         RegisterNetworkUnit("Wolf", typeof(NetworkWolfEnemy));
         RegisterNetworkUnit("WolfWinter", typeof(NetworkWolfEnemy));
         RegisterNetworkUnit("Worgen", typeof(NetworkWorgenEnemy));
@@ -238,7 +245,7 @@ public static class Program
         root.AddRange(scripts);
         root.Add(typeof(PhotonView));
         Host.RegisterPrefab(name, root.ToArray(), new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "hudDamageShowPrefab", typeof(HUDText) },
-            new object[] { "nickNamePrefab", typeof(NickNamePanel) });
+            new object[] { "nickNamePrefab", typeof(NickNamePanel) }, new object[] { "hudHealthBarPrefab", typeof(UISlider) });
     }
 
     public static void Main(string[] args)

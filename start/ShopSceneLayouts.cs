@@ -60,6 +60,9 @@ public class ShopScreensLayout : MonoBehaviour
         }
         GameObject abilities = Prefab("AbilityListScreen");
         abilities.GetComponent<AbilityListScreen>().abilityList = abilities.GetComponentsInChildren<AbilityListItem>(true);
+        // the ability unlock popup's parameters: effect, duration, cooldown, mana (a popup is loaded by its bare name)
+        GameObject unlock = (GameObject)Resources.Load("AbilityUnlock");
+        unlock.GetComponent<AbilityUnlockView>().abilityParameters = new[] { Label(unlock, "effect"), Label(unlock, "duration"), Label(unlock, "cooldown"), Label(unlock, "manaCost") };
         // the resources shop's two tabs: gold packs, crystal packs
         GameObject resources = Prefab("ResourcesShop");
         foreach (ResourceFilter tab in resources.GetComponentsInChildren<ResourceFilter>(true))
@@ -72,6 +75,11 @@ public class ShopScreensLayout : MonoBehaviour
     static GameObject Prefab(string name)
     {
         return (GameObject)Resources.Load(name, typeof(GameObject));
+    }
+
+    static UILabel Label(GameObject prefab, string name)
+    {
+        return prefab.transform.Find(name).GetComponent<UILabel>();
     }
 
     static void Radio(UICheckbox checkbox, GameObject screen, bool startsChecked)

@@ -30,7 +30,7 @@ public class HomeSceneLayout : MonoBehaviour
             else
             {
                 npc.npcType = NpcType.Mage;
-                npc.screenName = NPC.ScreenNames.Quests;
+                npc.screenName = NPC.ScreenNames.None;   // its quests are on its NPC screen (UIManager.ShowScreen opens no Quests screen)
                 npc.gameObject.name = "Mage";
                 npc.transform.position = new Vector3(6, 0, 8);
                 npc.gameObject.AddComponent<BaseUnitAnimationRunner>();   // the mage's model, whose portal the arrival plays

@@ -90,6 +90,8 @@ namespace GameServerStandIn
                         if (!CustomMask.BitIsSet(LocalQuestMask, id + 21))
                             throw new OperationError((short)CustomErrorCode.OperationDenied, "local quest is not completed");
                         LocalQuestMask = CustomMask.SetBit(LocalQuestMask, id + 42);
+                        foreach (QuestRewardItem reward in LocalQuest.GetReward((LocalQuests)id))   // the quest's gold and crystals (LocalQuest)
+                            AccountFunds = AccountFunds + new Funds(reward.type == QuestRewardType.Gold ? reward.data : 0, reward.type == QuestRewardType.Crystal ? reward.data : 0, 0);
                         break;
                 }
                 return new Dictionary<byte, object>

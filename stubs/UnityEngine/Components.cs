@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine engine (no window): rendering, sound, animation, particle, light, camera and
 // physics components as plain state holders that keep what the code sets and draw or play nothing.
-// Physics.Raycast tests rays against the bounds of active colliders.
+// Physics.Raycast tests rays against the bounds of active colliders; triggers fire when the bounds of colliders meet.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -481,7 +481,8 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float d;
-            if (!enabled || gameObject == null || !gameObject.activeInHierarchy || !bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
+            // as Unity's, a ray that starts inside the collider does not hit it
+            if (!enabled || gameObject == null || !gameObject.activeInHierarchy || bounds.Contains(ray.origin) || !bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
             hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = this, normal = -ray.direction };
             return true;
         }
@@ -583,5 +584,63 @@ namespace UnityEngine
             return hits.Length > 0;
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+
+        // The physics step's triggers (the host runs it after FixedUpdate): an enabled trigger and another enabled
+        // collider whose bounds meet, one of the two with a Rigidbody (on its object or a parent) or a
+        // CharacterController, send OnTriggerEnter, then OnTriggerStay each step, then OnTriggerExit when they part,
+        // with the other collider, to both objects (and to a Rigidbody's object above them). As in Unity, a collider
+        // disabled, deactivated or destroyed inside a trigger leaves it without OnTriggerExit.
+        static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
+
+        internal static void StepTriggers()
+        {
+            List<Collider> all = new List<Collider>();
+            foreach (Object o in Host.FindObjects(typeof(Collider))) if (((Collider)o).enabled) all.Add((Collider)o);
+            all.Sort((a, b) => a.instanceId.CompareTo(b.instanceId));
+            Bounds[] box = all.ConvertAll(c => c.bounds).ToArray();
+            Component[] body = all.ConvertAll(Body).ToArray();
+            Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    if (!all[i].isTrigger && !all[j].isTrigger || body[i] == null && body[j] == null || all[i].go == all[j].go || body[i] != null && body[i] == body[j]) continue;
+                    Vector3 a0 = box[i].min, a1 = box[i].max, b0 = box[j].min, b1 = box[j].max;
+                    if (a0.x <= b1.x && b0.x <= a1.x && a0.y <= b1.y && b0.y <= a1.y && a0.z <= b1.z && b0.z <= a1.z)
+                        now[((long)all[i].instanceId << 32) | (uint)all[j].instanceId] = new[] { all[i], all[j] };
+                }
+            Dictionary<long, Collider[]> before = touching;
+            touching = now;
+            foreach (KeyValuePair<long, Collider[]> p in before)
+                if (!now.ContainsKey(p.Key) && In(p.Value[0]) && In(p.Value[1])) SendTrigger("OnTriggerExit", p.Value);
+            foreach (KeyValuePair<long, Collider[]> p in now)
+                SendTrigger(before.ContainsKey(p.Key) ? "OnTriggerStay" : "OnTriggerEnter", p.Value);
+        }
+
+        internal static void ForgetTriggers() { touching = new Dictionary<long, Collider[]>(); }
+
+        static bool In(Collider c) { return c && c.enabled && c.go.activeInHierarchy; }
+
+        static Component Body(Collider c)
+        {
+            if (c is CharacterController) return c;
+            for (Transform t = c.transform; t != null; t = t.parentTf)
+            {
+                Rigidbody r = (Rigidbody)t.go.GetComponent(typeof(Rigidbody));
+                if (r) return r;
+            }
+            return null;
+        }
+
+        static void SendTrigger(string message, Collider[] pair)
+        {
+            for (int k = 0; k < 2; k++)
+            {
+                Collider self = pair[k], other = pair[1 - k];
+                if (!In(self) || !In(other)) return;
+                Host.SendMessageTo(self.go, message, other);
+                Component b = Body(self);
+                if (b != null && b.go != self.go) Host.SendMessageTo(b.go, message, other);
+            }
+        }
     }
 }

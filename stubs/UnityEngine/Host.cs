@@ -115,6 +115,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             Each("FixedUpdate");
+            Physics.StepTriggers();
             Each("Update");
             RunCoroutines(false);
             RunInvokes();
@@ -1149,6 +1150,7 @@ namespace UnityEngine
             Time.Reset();
             Resources.ClearCache();
             Input.Reset();
+            Physics.ForgetTriggers();
             PlayerPrefs.Forget();
             Application.ResetLogCallbacks();
         }

@@ -63,9 +63,9 @@ public class FightTests : HostTest
         StartMission();
         Tap("wait 10");
         Assert.Contains(LootGenerator.all, l => l.name == "coinsGO(Clone)");
-        Tap("click coinsGO(Clone)", "wait 2", "coinsGO(Clone) OnTriggerEnter \"SwordsMan 1\"");   // the hero walks into the coins
+        Tap("click coinsGO(Clone)", "wait 2");                           // the hero walks into the coins
         Assert.Equal(5, (int)InfoGameManager.current.LevelProgress.LootedGold);
-        Tap("click BaseTeleport(Clone)", "wait 3", "BaseTeleport(Clone) OnTriggerEnter \"SwordsMan 1\"", "wait 3");
+        Tap("click BaseTeleport(Clone)", "wait 6");                       // ... and into the teleport
         string screen = Tap("screen");
         Assert.Contains("Victory", screen);
         Assert.Contains("killsLabel: 3", screen);
@@ -92,7 +92,7 @@ public class FightTests : HostTest
         Assert.Equal(1, (int)InfoGameManager.current.LevelProgress.ReviveCount);
         Assert.Equal("6", InfoGameManager.current.LevelProgress.GetReviveCostCrystalInfo());   // the next costs twice as much
         Assert.Equal(20, AccountState.UserInfo.Funds.Crystal);           // paid when the mission is finished
-        Tap("wait 5", "click BaseTeleport(Clone)", "wait 3", "BaseTeleport(Clone) OnTriggerEnter \"SwordsMan 1\"", "wait 3");
+        Tap("wait 5", "click BaseTeleport(Clone)", "wait 6");
         Assert.Contains("[160]=1", Log.ToString());                       // FinishLevel's revive count
         Assert.Equal(17, AccountState.UserInfo.Funds.Crystal);
     }

@@ -23,6 +23,7 @@ public abstract class HostTest : IDisposable
         AccountState.ClearHeroes();   // a new process starts with none
         AccountState.CountKillMob = AccountState.CountKillBoss = 0;   // ... and has killed nothing (the kill achievements)
         PromotionManager.ClearAllPromotions();   // ... and without generated promotions
+        UnityEngine.Random.seed = 1;   // the same chances on every run
         Host.PersistentDataPathOverride = dataDir;
         Program.RegisterScenes();
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Assets.Common.Helpers;
 using Common.Helpers;
 using Common.Models.StorageModels;
@@ -66,20 +67,132 @@ public class RaidTests : HostTest
         Assert.StartsWith(room + Elevator.CurrentFloor + "_", PhotonNetwork.room.name);
     }
 
-    // Job 18: the dragon's death, counted in the room (KilledBoss), opens the way out; a level 20 raid pays once
+    // Job 18: the party in its lair wakes the dragon, whose attacks hit by their areas; the hero, tapping it and drinking
+    // potions, kills it; the way out ends the raid with FinishRaid; a level 20 raid pays once
     [Fact]
-    public void TheDragonsDeathEndsItsRaidWithFinishRaidAndItsReward()
+    public void ThePartyKillsTheDragonAndItsRaidEndsWithFinishRaidAndItsReward()
     {
-        EnterCastle(80000);
-        Tap("DragonRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");
-        CustomNetwork.SetRoom("KilledBoss", (byte)1);
+        GameServer.AccountHealthPotions = 20;
+        BaseUnit dragon = EnterDragonLair();
+        Fight(dragon, 300);
+        Assert.True(dragon.IsDead);
+        Assert.True(AccountState.UserInfo.HealthPotions < 20);                          // its attacks reached the hero
         Tap("wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");
-        Assert.Contains("FinishRaidRequest - [135]=1; [182]=20;", Log.ToString());
+        Assert.Contains("FinishRaidRequest - [135]=1; [182]=20; [72]=0; [168]=True;", Log.ToString());
         Tap("FightResultUI(Clone) FinishLevel", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);
         Assert.Equal(new Funds(1500, 21, 20), AccountState.UserInfo.Funds);
         Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
         Assert.Equal(5, GameServer.AccountReputation);
+    }
+
+    // the loss path: a hero alone without potions falls to the dragon; the defeat reports the lost raid and leads back to the Castle
+    [Fact]
+    public void ARaidLostToTheDragonEndsWithFinishRaidAndGoesBackToTheCastle()
+    {
+        BaseUnit dragon = EnterDragonLair();
+        Funds funds = AccountState.UserInfo.Funds;
+        Tap("click network_boss_dragon(Clone)");
+        for (int i = 0; i < 120 && !Hero.Unit.IsDead; i++) Host.Wait(1);
+        Tap("wait 3");
+        Assert.False(dragon.IsDead);
+        Assert.Contains("FinishRaidRequest - [135]=1; [182]=20; [72]=0; [168]=False;", Log.ToString());
+        Tap("FightDefeatUI(Clone) FinishLevel", "wait 1", "exitButton OnClick", "wait 8");   // the how-to-win scroll, then the way back
+        Assert.Equal("Castle", Host.CurrentScene);
+        Assert.Equal(funds, AccountState.UserInfo.Funds);                                    // no reward
+        Assert.Equal(0, GameServer.AccountReputation);
+    }
+
+    BaseUnit EnterDragonLair()
+    {
+        EnterCastle(80000);
+        Tap("DragonRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10", "NetworkAreaTrigger OnTriggerEnter " + HeroName, "wait 5");
+        UnityEngine.Random.InitState(5);
+        return GameObject.Find("network_boss_dragon(Clone)").GetComponent<BaseUnit>();
+    }
+
+    // the player's part: tap the enemy when it is near before the camera and the hero is not at it; a potion when the hero is low
+    void Fight(BaseUnit enemy, int seconds)
+    {
+        for (int i = 0; i < seconds && !enemy.IsDead && !Hero.Unit.IsDead; i++)
+        {
+            float depth = Camera.main.WorldToViewportPoint(enemy.transform.position).z;
+            if (depth > 0 && depth < 60 && (!Hero.Unit.HasTarget() || Vector3.Distance(enemy.transform.position, Hero.Position) > 3))
+                Tap("click " + enemy.name);
+            if (Hero.Unit.Hp < 300) Tap("heathButtonCooldown OnClick");
+            Host.Wait(1);
+        }
+    }
+
+    // Job 18: in the broken castle Diablo speaks, then sends the three Nazguls, whose attacks are their own (an explosion,
+    // a blow around, shots and teleports); the hero kills them, and the way out ends the raid with FinishRaid and its reward
+    [Fact]
+    public void ThePartyKillsTheThreeNazgulsAndTheirRaidEndsWithFinishRaid()
+    {
+        GameServer.AccountHealthPotions = 20;
+        EnterCastle(80000);
+        Funds funds = AccountState.UserInfo.Funds;
+        Tap("NazgulRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10", "NetworkAreaTrigger OnTriggerEnter " + HeroName, "wait 20");
+        UnityEngine.Random.InitState(5);
+        foreach (string nazgul in new[] { "SlimNazgulBoss", "FatNazgulBoss", "MageNazgulBoss" })
+        {
+            BaseUnit unit = GameObject.Find(nazgul + "(Clone)").GetComponent<BaseUnit>();
+            Fight(unit, 200);
+            Assert.True(unit.IsDead);
+        }
+        Tap("wait 1", "exitButton OnClick", "wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");   // the tip the first bag brings, then the way out
+        Assert.Contains("FinishRaidRequest - [135]=0; [182]=20; [72]=0; [168]=True;", Log.ToString());
+        Tap("FightResultUI(Clone) FinishLevel", "wait 8");
+        Assert.Equal("Castle", Host.CurrentScene);
+        Assert.True(AccountState.UserInfo.Funds.Gold > funds.Gold);
+        Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
+    }
+
+    // Each network boss picks its next attack by phase. The dragon: its rage's end brings its debuff, before all else; its roar
+    // comes off cooldown; each fifth of its health lost sends it flying, once; else its melee attacks need a hero in reach.
+    // The Nazguls: the fat one explodes only off cooldown; the mage shoots the nearest hero off cooldown.
+    [Fact]
+    public void EachNetworkBossChoosesItsAttackByPhase()
+    {
+        BaseEnemy dragon = (BaseEnemy)EnterDragonLair();                                 // the hero waits at the lair's entrance
+        List<SpecialID> picks = Picks(dragon, 40);
+        Assert.Contains(SpecialID.SpecialRange1, picks);
+        Assert.DoesNotContain(SpecialID.SpecialMelee1, picks);
+        Assert.DoesNotContain(SpecialID.SpecialMelee2, picks);
+        dragon.Hp = dragon.BaseStats.hp * 0.7f;
+        Assert.Equal(SpecialID.FlightPhase, Pick(dragon));
+        Assert.DoesNotContain(SpecialID.FlightPhase, Picks(dragon, 40));
+        Hero.Unit.transform.position = dragon.transform.position;
+        Assert.Contains(SpecialID.SpecialMelee1, Picks(dragon, 40));
+        dragon.GetSpecialById(SpecialID.SpecialHurtAll).cooldown = 0;
+        dragon.Hp = dragon.BaseStats.hp * 0.5f;
+        Assert.Equal(SpecialID.SpecialHurtAll, Pick(dragon));
+        ((NetworkDragonBoss)dragon).rageTime = 0.01f;
+        Assert.Equal(SpecialID.SpecialKillDebuff, Pick(dragon));
+
+        SceneLoader.LoadScene("Castle");                                                // on to the Nazguls
+        Tap("wait 6", "NazgulRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10", "NetworkAreaTrigger OnTriggerEnter " + HeroName, "wait 20");
+        BaseEnemy fat = GameObject.Find("FatNazgulBoss(Clone)").GetComponent<BaseEnemy>(), mage = GameObject.Find("MageNazgulBoss(Clone)").GetComponent<BaseEnemy>();
+        Assert.Equal(SpecialID.None, Pick(fat));
+        fat.GetSpecialById(SpecialID.ExplosionSpecial).cooldown = -1;
+        Assert.Equal(SpecialID.ExplosionSpecial, Pick(fat));
+        mage.GetSpecialById(SpecialID.ShootSpecial).cooldown = -1;
+        Assert.Equal(SpecialID.ShootSpecial, Pick(mage));
+        Assert.Equal(Hero.Unit, mage.TargetEnemy);
+    }
+
+    static SpecialID Pick(BaseEnemy boss)
+    {
+        object[] args = { boss is NetworkDragonBoss ? (object)0L : 0 };
+        Special special = (Special)boss.GetType().GetMethod("ChooseSpecial", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(boss, args);
+        return special == null ? SpecialID.None : special.Id;
+    }
+
+    static List<SpecialID> Picks(BaseEnemy boss, int count)
+    {
+        List<SpecialID> picks = new List<SpecialID>();
+        for (int i = 0; i < count; i++) picks.Add(Pick(boss));
+        return picks;
     }
 
     // Job 19: a level 12 leader with the gold passes the gate; the tower's two floors are fought to FinishRaid

@@ -60,20 +60,28 @@ public class VillageTests : HostTest
         Assert.Equal(gold + 250, AccountState.UserInfo.Funds.Gold);
     }
 
-    // Job 7: a local quest (the weapon trader's, for a level-5 hero) is accepted and refused through ChangeLocalQuest
+    // Job 7: the weapon trader's local quest for a level-13 swordsman: accepted, refused, accepted again through
+    // ChangeLocalQuest; it leads to the smith, whose craft completes it; the trader gives its gold
     [Fact]
-    public void LocalQuestIsAcceptedAndRefused()
+    public void LocalQuestIsAcceptedCompletedByACraftAndRewarded()
     {
-        GameServer.AccountHero(HeroType.SwordsMan).Exp = 1600;
+        GameServer.AccountHero(HeroType.SwordsMan).Exp = 22100;
+        GameServer.AddItem(HeroType.SwordsMan, (int)BaseItemType.GemSwordsMan6);
         EnterVillage();
-        Tap("DailyBonus(Clone) ClaimReward", "wait 3", "DailyBonus(Clone) ClaimReward", "wait 1");
-        Tap("click WeaponTrader", "wait 4", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRouteQuestClick", "wait 1");
-        Tap("click WeaponTrader", "wait 4", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
-        Assert.Equal(1L << (int)LocalQuests.BuyRingExp, GameServer.LocalQuestMask);
-        Assert.True(LocalQuestsBase.IsAccepted((byte)LocalQuests.BuyRingExp));
-        Tap("questBlockPrefab(Clone) ButtonClicked", "questDetails OnCancelClick", "confirmButton OnClick", "wait 2");
-        Assert.Equal(0L, GameServer.LocalQuestMask);
-        Assert.False(LocalQuestsBase.IsAccepted((byte)LocalQuests.BuyRingExp));
+        byte id = (byte)LocalQuests.UpgradeAndhWeapon;
+        Tap("DailyBonus(Clone) ClaimReward", "wait 3", "DailyBonus(Clone) ClaimReward", "wait 1", "click WeaponTrader", "wait 4");
+        Tap("questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
+        Assert.Equal(1L << id, GameServer.LocalQuestMask);
+        Tap("questBlockPrefab(Clone) ButtonClicked", "questDetails OnCancelClick", "confirmButton OnClick", "wait 2", "questBlockPrefab(Clone) ButtonClicked",
+            "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick", "questBlockPrefab(Clone) OnRouteClick", "wait 1");
+        Assert.Equal("WeaponSmith", PathShower.Target.name);
+        Tap("click WeaponSmith", "wait 8", "NPCScreen(Clone) EnterScreen", "wait 2", "itemPrefab(Clone) OnItemClick", "wait 2", "CraftGemController OnButtonClick", "wait 2",
+            "000 OnClickSelect", "wait 2", "CraftDetails(Clone) OnCraft", "wait 12");
+        Assert.True(LocalQuestsBase.IsCompleted(id));
+        int gold = GameServer.AccountFunds.Gold;
+        Tap("confirmButton OnClick", "closeButton OnClick", "wait 2", "click WeaponTrader", "wait 8", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRewardClick", "wait 2");
+        Assert.True(LocalQuestsBase.IsRewarded(id));
+        Assert.Equal(new[] { gold + 500, gold + 500 }, new[] { GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold });
     }
 
     // Job 35: a level-2 hero arriving in the village gets the popup with today's reward; claiming sends CompleteQuest once,

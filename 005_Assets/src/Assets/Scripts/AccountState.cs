@@ -225,6 +225,7 @@ public static class AccountState
     {
         UserInfo.HeroId = heroId;
         DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
+        UpdateLocalQuests();   // the local quests open to the new leader
     }
 
     public static void ClearHeroes()

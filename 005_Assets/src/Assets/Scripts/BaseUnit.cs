@@ -1268,6 +1268,7 @@ public class BaseUnit : MonoBehaviour
         else
         {
             ActiveBuffs.Add(buff);
+            RecalcFinalStats();
         }
         RecalcBaseStats();
         if (OnAddBuff != null)

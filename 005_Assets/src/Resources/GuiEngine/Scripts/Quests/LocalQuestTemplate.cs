@@ -10,7 +10,7 @@ public class LocalQuestTemplate
     public int requiredLevel;
     public int maxLevel;
 
-	public LocalQuestTemplate(LocalQuests id, QuestType type, NpcType npc, int maxCharLevel) : this(id,type,npc, HeroType.None, maxCharLevel)
+	public LocalQuestTemplate(LocalQuests id, QuestType type, NpcType npc, int maxCharLevel) : this(id,type,npc, HeroType.Any, maxCharLevel)
 	{
 		
 	}
