@@ -35,12 +35,13 @@ public class ArenaAndProfileTests : HostTest
         Assert.Equal(gold - 50, AccountState.UserInfo.Funds.Gold);   // the fight's price
         Assert.NotNull(GameObject.Find("AxeMan 2003"));         // Stonefist's axeman defends
 
-        Tap("wait 30", "click \"AxeMan 2003\"");
+        Tap("click \"AxeMan 2003\"");   // the leader joins his party at once
         for (int i = 0; i < 40 && GameObject.Find("FightResultArenaUI(Clone)") == null; i++) Tap("wait 3");
         Tap("wait 2");
         Assert.True(GameServer.ArenaFights.Single().Finished);
         Assert.Equal(GameServer.AccountArenaPoints > GameServer.StartArenaPoints ? "+10" : "-5", Text("reviveLabel"));
         Tap("FightResultArenaUI(Clone) FinishLevel", "wait 5");
+        if (UIManager.IsTutorialScrollVisible()) Tap("TutorialScroll(Clone) CloseScroll", "wait 5");   // after a loss: the how-to-win hint, read
         Assert.Equal("HomeScene", Host.CurrentScene);
     }
 
