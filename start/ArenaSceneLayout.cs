@@ -23,7 +23,8 @@ public class SingleArenaSceneLayout : MonoBehaviour
         ground.layer = 8;
         ground.AddComponent<BoxCollider>().size = new Vector3(40, 0.1f, 40);
         // the marker a tap on the ground leaves (Hero.StartSingleTap plays its animation)
-        ((GameObject)Resources.Load("TargetPointer")).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
+        foreach (string marker in new[] { "TargetPointer", "TargetGroup" })   // the tap and the double tap markers
+            ((GameObject)Resources.Load(marker)).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
         // the main camera follows the hero
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";

@@ -159,7 +159,8 @@ public class MissionSceneLayout : MonoBehaviour
         GameObject ground = new GameObject("Ground");
         ground.layer = 8;
         ground.AddComponent<BoxCollider>().size = new Vector3(60, 0.1f, 60);
-        ((GameObject)Resources.Load("TargetPointer")).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
+        foreach (string marker in new[] { "TargetPointer", "TargetGroup" })   // the tap and the double tap markers
+            ((GameObject)Resources.Load(marker)).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
         LevelProgressType level = LevelProgressType.Forest1;
         for (LevelProgressType t = LevelProgressType.Forest1; t < LevelProgressType.InFuture; t++)
             if (SpecialLocations.LevelNameByProgressType(t) == Application.loadedLevelName) level = t;

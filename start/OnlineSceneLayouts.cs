@@ -52,7 +52,8 @@ public static class OnlineSceneLayout
     // the floor a tap finds (the ground layer, 8), a square of that side, and the marker a tap leaves
     public static void Ground(Vector3 center, float side)
     {
-        ((GameObject)Resources.Load("TargetPointer")).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
+        foreach (string marker in new[] { "TargetPointer", "TargetGroup" })   // the tap and the double tap markers
+            ((GameObject)Resources.Load(marker)).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
         GameObject ground = new GameObject("Ground");
         ground.layer = 8;
         ground.transform.position = center;

@@ -176,6 +176,7 @@ public static class Program
                 new object[] { "MeshRoot" });
         Host.RegisterPrefab("MobBirthEffect", typeof(SpawnEnemyEffect), new object[] { "_groundEffect", typeof(MeshRenderer) });
         Host.RegisterPrefab("TargetPointer", typeof(Animation));
+        Host.RegisterPrefab("TargetGroup", typeof(Animation));
         Host.RegisterPrefab("BaseTeleport", (object)new[] { typeof(BoxCollider), typeof(Teleport) });
         // the loot that enemies drop (LootGenerator): a trigger the hero walks into, thrown along its animation
         Host.RegisterPrefab("coinsGO", (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(CoinsController) });

@@ -37,6 +37,9 @@ public class FightTests : HostTest
         Tap("heathButtonCooldown OnClick");                               // a health potion heals the party
         Assert.True(Hero.Characters.All(c => c.unit.IsFullHP));
         Assert.Equal(2, (int)AccountState.UserInfo.HealthPotions);
+        int seen = Log.ToString().Length;
+        Tap("click Ground", "click Ground", "wait 1");                    // a double tap: the party dodges, its marker shows
+        Assert.DoesNotContain("Exception", Log.ToString().Substring(seen));
     }
 
     [Fact]

@@ -23,6 +23,8 @@ public abstract class HostTest : IDisposable
         AccountState.ClearHeroes();   // a new process starts with none
         AccountState.CountKillMob = AccountState.CountKillBoss = 0;   // ... and has killed nothing (the kill achievements)
         PromotionManager.ClearAllPromotions();   // ... and without generated promotions
+        AccountState.newLevelFinish = AccountState.singlePlayerFinished = false;   // ... and has finished no mission
+        AccountState.LastMissionFightResult = FightResult.None;
         PopUpController.ClosePopUp(true);   // ... and with no popup open (a test may end on one, e.g. the fight result)
         typeof(Hero).GetNestedType("DoubleClickRecognission", System.Reflection.BindingFlags.NonPublic).GetMethod("Reset").Invoke(null, null);   // ... and no tap yet (the host's clock restarts at 0: a last tap kept would make the next test's taps double taps)
         UnityEngine.Random.seed = 1;   // the same chances on every run
