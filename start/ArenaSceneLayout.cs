@@ -18,13 +18,8 @@ public class SingleArenaSceneLayout : MonoBehaviour
         }
         typeof(SingleArenaGameManager).GetField("enemyPos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, positions);
         LevelLayout.HeroSpecials();
-        // the arena's floor, on the ground layer (8) that a tap finds
-        GameObject ground = new GameObject("Ground");
-        ground.layer = 8;
-        ground.AddComponent<BoxCollider>().size = new Vector3(40, 0.1f, 40);
-        // the marker a tap on the ground leaves (Hero.StartSingleTap plays its animation)
-        foreach (string marker in new[] { "TargetPointer", "TargetGroup" })   // the tap and the double tap markers
-            ((GameObject)Resources.Load(marker)).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
+        // the arena's floor, on the ground layer (8) that a tap finds, and the markers a tap leaves
+        OnlineSceneLayout.Ground(Vector3.zero, 40);
         // the main camera follows the hero
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";

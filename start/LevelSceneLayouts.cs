@@ -156,11 +156,7 @@ public class MissionSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         // the mission's floor, on the ground layer (8) that a tap finds, and the marker a tap leaves (Hero.StartSingleTap plays its animation)
-        GameObject ground = new GameObject("Ground");
-        ground.layer = 8;
-        ground.AddComponent<BoxCollider>().size = new Vector3(60, 0.1f, 60);
-        foreach (string marker in new[] { "TargetPointer", "TargetGroup" })   // the tap and the double tap markers
-            ((GameObject)Resources.Load(marker)).GetComponent<Animation>().clip = new AnimationClip { name = "tap", length = 0.5f };
+        OnlineSceneLayout.Ground(Vector3.zero, 60);
         LevelProgressType level = LevelProgressType.Forest1;
         for (LevelProgressType t = LevelProgressType.Forest1; t < LevelProgressType.InFuture; t++)
             if (SpecialLocations.LevelNameByProgressType(t) == Application.loadedLevelName) level = t;
