@@ -21,10 +21,7 @@ public class SingleArenaSceneLayout : MonoBehaviour
         // the arena's floor, on the ground layer (8) that a tap finds, and the markers a tap leaves
         OnlineSceneLayout.Ground(Vector3.zero, 40);
         // the main camera follows the hero
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CameraFollowTargets>();
+        LevelLayout.FollowCamera();
     }
 }
 

@@ -8,6 +8,15 @@ using UnityEngine;
 
 public static class LevelLayout
 {
+    // The main camera, following the hero (CameraFollowTargets).
+    public static void FollowCamera()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CameraFollowTargets>();
+    }
+
     // A spawner with one spawn point of `count` enemies of that prefab (a prefab carries the script of its name).
     public static PointSpawner Spawner(string name, Vector3 position, string enemyPrefab, int count)
     {
@@ -114,10 +123,7 @@ public class TutorialSceneLayout : MonoBehaviour
         tutorial.enemySpawnerBoss = LevelLayout.Spawner("EnemySpawnerBoss", new Vector3(28, 0, 0), "TutorialBoss", 1);
         tutorial.enemySpawnerOthers = LevelLayout.Spawner("EnemySpawnerOthers", new Vector3(26, 0, 0), "SkeletonEnemy", 1);
         LevelLayout.HeroSpecials();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CameraFollowTargets>();
+        LevelLayout.FollowCamera();
         // the tutorial's graph (TutorialScript.Init enables it): the dialogs of the library and TutorialScript's steps, in turn
         tutorial.playMakerFSM = tutorial.GetComponent<PlayMakerFSM>();
         tutorial.playMakerFSM.enabled = false;
@@ -188,10 +194,7 @@ public class MissionSceneLayout : MonoBehaviour
             arena.botsSpawner.repeatPeriod = 8;
         }
         // the main camera follows the hero
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CameraFollowTargets>();
+        LevelLayout.FollowCamera();
         ForestTutorial();
     }
 

@@ -30,10 +30,7 @@ public static class OnlineSceneLayout
         LevelLayout.LootPrefabs();
         ((BaseGameManager)Object.FindObjectOfType(typeof(BaseGameManager))).withPartyMembers = false;
         ((BaseGameManager)Object.FindObjectOfType(typeof(BaseGameManager))).teleportPrefab = LevelLayout.TeleportPrefab();   // a won raid's way out
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CameraFollowTargets>();
+        LevelLayout.FollowCamera();
     }
 
     // The raid units' inspector values: each network unit prefab's mob type (its stats and whether it is a boss).

@@ -96,10 +96,7 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         manager.groundTeleportObject = null;
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CameraFollowTargets>();
+        LevelLayout.FollowCamera();
         DungeonLevelGenerator generator = (DungeonLevelGenerator)FindObjectOfType(typeof(DungeonLevelGenerator));
         generator.levelWidth = 3;
         generator.levelHeight = 3;
@@ -150,10 +147,7 @@ public class TowerSceneLayout : MonoBehaviour
         manager.details = new MissionDetails { levelNumber = (int)LevelProgressType.Tower, stringId = LevelProgressType.Tower.ToString() };
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CameraFollowTargets>();
+        LevelLayout.FollowCamera();
         InfinityWaveSpawner spawner = (InfinityWaveSpawner)FindObjectOfType(typeof(InfinityWaveSpawner));
         manager.enemySpawner = spawner;
         // two spawn points; floor n (of the three presets, in turn) brings one wave of n + 1 skeletons at the floor's level n
