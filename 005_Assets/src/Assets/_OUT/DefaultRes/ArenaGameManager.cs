@@ -29,9 +29,10 @@ public class ArenaGameManager : BaseGameManager
             return;
         }
 
+        // a spawner that has lost all its enemies resets its counts before it calls back: done is one that has spawned and has none to kill
         foreach (EnemySpawner spawner in arenaSpawners)
         {
-            if (spawner != null && (!spawner.AreAllSpawned() || !spawner.AreAllDead()))
+            if (spawner != null && (spawner.Spawned == 0 || !spawner.AreAllDead()))
             {
                 return;
             }
