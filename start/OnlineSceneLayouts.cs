@@ -90,8 +90,9 @@ public static class OnlineSceneLayout
 }
 
 // Castle: what an online scene with a hero holds, and the dark tower's gate graph (RaidEntrancesDarkTower's FSM):
-// the hero stepping in has CheckGoToRaid decide; the gate opens (after the info alert the first time), or stops a
-// hero below the level or without the gold until the gate master's dialog is over.
+// the hero stepping in has CheckGoToRaid decide; the gate opens (after the info alert the first time, then the gate
+// master's good luck) onto the raid's lobby behind it, or sends a hero below the level or without the gold to the gate
+// master, whose alert (the level, or the gold to buy) is over before he may step in again.
 public class CastleLayout : MonoBehaviour
 {
     void Awake()
@@ -99,20 +100,31 @@ public class CastleLayout : MonoBehaviour
         OnlineSceneLayout.Hero();
         RaidEntrancesDarkTower gate = (RaidEntrancesDarkTower)FindObjectOfType(typeof(RaidEntrancesDarkTower));
         if (gate == null) return;
+        gate.transform.position = new Vector3(15, 0, 14);                   // before the dark tower's lobby, out of reach until the gate opens
+        GameObject lobby = GameObject.Find("DarkTowerRaidLobby");
+        lobby.SetActive(false);
+        GameObject master = new GameObject("GateMaster");
+        master.transform.position = new Vector3(18, 0, 14);
+        NGUITools.AddChild(master, (GameObject)Resources.Load("DialogBlock", typeof(GameObject)));
+        GameObject masterPosition = LevelLayout.Point("GateMasterPosition", new Vector3(17, 0, 13)).gameObject;
         HutongGames.PlayMaker.Fsm fsm = gate.GetComponent<PlayMakerFSM>().Fsm;
-        fsm.States = new[] { State("Idle", null, "OnTriggerEnter", "Check"),
-            State("Check", "CheckGoToRaid", "Finish", "Open", "ShowInfo", "Info", "Stop", "LevelRequired", "NoGold", "BuyGold"),
-            State("Info", null, "Finish", "Open"), State("LevelRequired", null, "DialogFinished", "Idle"),
-            State("BuyGold", null, "Start", "Open", "Stop", "Idle", "DialogFinished", "Idle"), State("Open", null) };
+        fsm.States = new[] { State("Idle", null, null, "OnTriggerEnter", "Check"),
+            State("Check", "CheckGoToRaid", null, "Finish", "GoodLuck", "ShowInfo", "Info", "Stop", "LevelRequired", "NoGold", "BuyGold"),
+            State("Info", null, null, "Finish", "GoodLuck"), State("LevelRequired", "ForceToGateMasterLevelRequired", masterPosition, "DialogFinished", "Idle"),
+            State("BuyGold", "ForceToGateMasterBuyGold", masterPosition, "Start", "GoodLuck", "Stop", "Idle", "DialogFinished", "Idle"),
+            State("GoodLuck", "GoodLuckDialog", master, "DialogFinished", "Open"), State("Open", null, null) };
+        fsm.GetState("Open").Actions = new HutongGames.PlayMaker.FsmStateAction[] { new HutongGames.PlayMaker.Actions.ActivateGameObject { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault {
+            OwnerOption = HutongGames.PlayMaker.OwnerDefaultOption.SpecifyGameObject, GameObject = new HutongGames.PlayMaker.FsmGameObject { Value = lobby } } } };
         fsm.StartState = "Idle";
     }
 
-    // a state that sends its owner that message (if any), with its transitions as event/state pairs
-    static HutongGames.PlayMaker.FsmState State(string name, string message, params string[] transitions)
+    // a state that sends its owner that message (if any; with that GameObject, if any), with its transitions as event/state pairs
+    static HutongGames.PlayMaker.FsmState State(string name, string message, GameObject argument, params string[] transitions)
     {
         var state = new HutongGames.PlayMaker.FsmState { Name = name, Transitions = new HutongGames.PlayMaker.FsmTransition[transitions.Length / 2] };
         if (message != null)
-            state.Actions = new HutongGames.PlayMaker.FsmStateAction[] { new HutongGames.PlayMaker.Actions.SendMessage { functionCall = new HutongGames.PlayMaker.FunctionCall { FunctionName = message } } };
+            state.Actions = new HutongGames.PlayMaker.FsmStateAction[] { new HutongGames.PlayMaker.Actions.SendMessage { functionCall = new HutongGames.PlayMaker.FunctionCall { FunctionName = message,
+                ParameterType = argument != null ? "GameObject" : "None", GameObjectParameter = new HutongGames.PlayMaker.FsmGameObject { Value = argument } } } };
         for (int i = 0; i < state.Transitions.Length; i++)
             state.Transitions[i] = new HutongGames.PlayMaker.FsmTransition { EventName = transitions[2 * i], ToState = transitions[2 * i + 1] };
         return state;

@@ -195,13 +195,17 @@ public class RaidTests : HostTest
         return picks;
     }
 
-    // Job 19: a level 12 leader with the gold passes the gate; the tower's two floors are fought to FinishRaid
+    // Job 19: a level 4 leader with the gold is stopped at the gate until the cheat makes him level 9 in the same scene; then the
+    // gate opens (its info alert, the gate master's good luck) onto the lobby; the tower's two floors are fought to FinishRaid
     [Fact]
     public void TheDarkTowerGateLetsAHeroInWhoseFloorsEndWithFinishRaid()
     {
         GameServer.AccountFunds = new Funds(2000, 0, 0);
-        EnterCastle(20000);
-        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1", "confirmButton OnClick");
+        EnterCastle();
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1", "confirmButton OnClick", "pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 2");
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1");
+        Assert.Contains("header: The Dark Tower", Tap("screen"));
+        Tap("confirmButton OnClick", "wait 5");
         Assert.Equal("Open", Gate.ActiveStateName);
 
         Tap("DarkTowerRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");
@@ -217,15 +221,20 @@ public class RaidTests : HostTest
 
     HutongGames.PlayMaker.Fsm Gate { get { return GameObject.Find("RaidEntrancesDarkTower").GetComponent<PlayMakerFSM>().Fsm; } }
 
+    // the gate master's alert, once the hero is led to him; its button lets the hero step in again; the lobby stays out of reach
     [Theory]
-    [InlineData(1000, 2000, "LevelRequired")]                                   // level 4: below 7
-    [InlineData(20000, 500, "BuyGold")]                                         // less than 1000 gold
-    public void TheDarkTowerGateStopsAHeroBelowLevel7OrWithoutTheGold(int exp, int gold, string state)
+    [InlineData(1000, 2000, "LevelRequired", "Level too low", "confirmButton")]              // level 4: below 7
+    [InlineData(20000, 500, "BuyGold", "Not enough resources", "rejectButton")]             // less than 1000 gold: no gold bought
+    public void TheDarkTowerGateStopsAHeroBelowLevel7OrWithoutTheGold(int exp, int gold, string state, string alert, string button)
     {
         GameServer.AccountFunds = new Funds(gold, 0, 0);
         EnterCastle(exp);
-        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1");
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 8");
         Assert.Equal(state, Gate.ActiveStateName);
+        Assert.Contains("header: " + alert, Tap("screen"));
+        Tap(button + " OnClick", "wait 1");
+        Assert.Equal("Idle", Gate.ActiveStateName);
+        Assert.Null(GameObject.Find("DarkTowerRaidLobby"));
     }
 
     [Fact]
