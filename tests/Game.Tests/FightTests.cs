@@ -13,6 +13,7 @@ public class FightTests : HostTest
         LogInAsNewPlayer();
         AccountState.Progress.ForestTutorial = true;
         if (flag == "BossArena") { AccountState.UserInfo.FinishedLevel = 0; AccountState.UpdateExp(100); }   // the first one done, at level 2
+        if (flag == "LevelSurvival3") { AccountState.UserInfo.FinishedLevel = 3; AccountState.UpdateExp(2500); }   // four done, at level 6
         Host.LoadScene("MapScene");
         Host.Wait(2);
         Random.InitState(5);                                              // the fight's chances (the loot)
@@ -79,6 +80,19 @@ public class FightTests : HostTest
         Assert.Equal(AccountState.CurrentHero.Exp, GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Exp);
         Tap("FightResultUI(Clone) NextFight", "wait 3");
         Assert.Equal("BossArena", Application.loadedLevelName);
+    }
+
+    // the fifth mission (LevelSurvival3, Survival3GameManager's arena) is won when its spawners have lost all: the teleport, FinishLevel, home
+    [Fact]
+    public void TheFifthMissionEndsWhenItsArenaIsClear()
+    {
+        StartMission("LevelSurvival3");
+        Tap("click SkeletonEnemy(Clone)", "wait 30", "click BaseTeleport(Clone)", "wait 6");
+        Assert.Contains("resultLabel: Victory", Tap("screen"));
+        Assert.Contains("FinishLevelRequest - [177]=4;", Log.ToString());
+        Assert.Equal(4, (int)AccountState.UserInfo.FinishedLevel);
+        Tap("FightResultUI(Clone) FinishLevel", "wait 3");
+        Assert.Equal("HomeScene", Application.loadedLevelName);
     }
 
     [Fact]
