@@ -153,7 +153,7 @@ namespace UnityEngine
         {
             get
             {
-                if (pendingLoad != null || destroys.Count > 0 || coroutines.Exists(c => !c.done)) return false;
+                if (pendingLoad != null || destroys.Exists(d => d.obj) || coroutines.Exists(c => !c.done)) return false;
                 if (invokes.Exists(i => !i.cancelled)) return false;
                 if (pendingStart.Exists(c => !c.destroyed && !c.started && c.IsEnabled && c.go.activeInHierarchy)) return false;
                 if (Busy != null)
@@ -163,7 +163,7 @@ namespace UnityEngine
             }
         }
 
-        public static void RunUntilIdle(int maxFrames = 3000)
+        public static void RunUntilIdle(int maxFrames = 9000)   // at most five minutes of game time (the first-run tutorial takes about 100 s)
         {
             for (int i = 0; i < maxFrames && !QuitRequested && !IsIdle; i++) Frame();
         }

@@ -3,17 +3,20 @@ using Xunit;
 
 public class BootTests : HostTest
 {
+    // the first run without input (`< /dev/null`): the tutorial plays through to the main menu's login
     [Fact]
-    public void IntroBootsAndLoadsTheTutorialOnTheFirstRun()
+    public void IntroBootsAndRunsTheTutorialOnTheFirstRun()
     {
         Host.LoadScene("Intro");
-        Host.Wait(10);
+        Host.Run(new System.IO.StringReader(""), new System.IO.StringWriter());
 
-        Assert.Equal("Tutorial", Host.CurrentScene);
         var log = Log.ToString();
         Assert.Contains("Autobanning loaded", log);
         Assert.Contains("FacebookHelper: initialized, logged in False", log);
         Assert.Contains("SceneLoader: load Tutorial", log);
+        Assert.Contains("[Dialog] 0: Tutorial.Mage2.Phrase0", log);
+        Assert.Equal("MainMenu", Host.CurrentScene);
+        Assert.True(AccountState.Progress.Tutorial);
     }
 
     [Fact]
