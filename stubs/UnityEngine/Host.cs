@@ -1017,7 +1017,7 @@ namespace UnityEngine
             if (cmd == "click" && words.Count == 2)
             {
                 // a tap on an object of the world: the mouse goes down where the main camera shows it
-                GameObject clicked = GameObject.Find(words[1]);
+                GameObject clicked = Named(words[1]);
                 if (clicked == null || Camera.main == null) output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera");
                 else { Input.Click(Camera.main.WorldToScreenPoint(clicked.transform.position)); RunFrames(3); }
                 return !QuitRequested;
@@ -1027,7 +1027,7 @@ namespace UnityEngine
                 output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>', 'click <object>' or 'quit'");
                 return !QuitRequested;
             }
-            GameObject target = GameObject.Find(cmd);
+            GameObject target = Named(cmd);
             if (target == null)
             {
                 output.WriteLine("Error: no active object named '" + cmd + "'");
@@ -1039,6 +1039,18 @@ namespace UnityEngine
             if (!SendMessageTo(target, message, value)) output.WriteLine("Error: '" + cmd + "' has no method '" + message + "'");
             RunFrames(3);
             return !QuitRequested;
+        }
+
+        // The object an input line names: the first active one of that name (or a path `Parent/Child`), as GameObject.Find;
+        // `name#N` is the N-th active one of several of that name, in the transform tree's order (a list's N-th row as shown).
+        static GameObject Named(string name)
+        {
+            int hash = name.LastIndexOf('#'), n;
+            if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out n) || n < 1) return GameObject.Find(name);
+            List<GameObject> all = new List<GameObject>();
+            foreach (GameObject g in SceneObjects()) if (g.transform.parent == null) CollectTree(g, all);
+            List<GameObject> found = all.FindAll(g => g.activeInHierarchy && g.name == name.Substring(0, hash));
+            return n <= found.Count ? found[n - 1] : null;
         }
 
         static List<string> SplitLine(string line)
@@ -1078,7 +1090,7 @@ namespace UnityEngine
                     // (e.g. `Trigger OnTriggerEnter AxeMan` is the hero's collider entering the trigger)
                     if (ps.Length == 1 && (ps[0].ParameterType == typeof(GameObject) || typeof(Component).IsAssignableFrom(ps[0].ParameterType)))
                     {
-                        GameObject named = GameObject.Find(arg);
+                        GameObject named = Named(arg);
                         if (named == null) continue;
                         if (ps[0].ParameterType == typeof(GameObject)) return named;
                         Component found = named.GetComponent(ps[0].ParameterType);

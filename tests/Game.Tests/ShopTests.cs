@@ -23,12 +23,6 @@ public class ShopTests : HostTest
 
     string Visit(string npc) { return Tap("click " + npc, "wait 10", "NPCScreen(Clone) EnterScreen", "wait 2", "screen"); }
 
-    static void TapSlot(string item)
-    {
-        Shop.activeShop.slots.Cast<ShopSlot>().First(s => s.gameObject.activeInHierarchy && s.SlotItem.name == item).SendMessage("OnClick");
-        Host.Wait(1);
-    }
-
     static int Owned(params int[] ids) { return GameServer.Items.Count(i => ids.Contains(i.TypeId)); }
 
     [Fact]
@@ -39,12 +33,11 @@ public class ShopTests : HostTest
         string shop = Visit("WeaponTrader");
         Assert.Contains("label: $200", shop);
         int swords = Owned(73);
-        TapSlot("Iron Sword");
-        Tap("confirmButton OnClick", "wait 2");
+        Tap("ShopSlot(Clone)#3 OnClick", "wait 1", "confirmButton OnClick", "wait 2");   // the third row (the second needs level 4)
         Assert.Equal(swords + 1, Owned(73));
         Assert.Equal(50, GameServer.AccountFunds.Gold);
         Assert.Equal(50, AccountState.UserInfo.Funds.Gold);
-        TapSlot("Iron Sword");
+        Tap("ShopSlot(Clone)#3 OnClick", "wait 1");
         Assert.Equal("Not enough resources", Alert.header.text);
         Tap("rejectButton OnClick", "wait 1");
         Assert.Equal(swords + 1, Owned(73));
@@ -118,10 +111,9 @@ public class ShopTests : HostTest
         Assert.Contains("centerName: Heroes1", Visit("TavernKeeper"));
         string second = Hero.party[1].heroView.AccountName;
         Tap("TavernButton0 OnClick", "wait 2", "topPlayaCheckbox OnClick", "wait 1");
-        Object.FindObjectsOfType(typeof(HeroListItem)).Cast<HeroListItem>().First(h => h.hero.AccountName == "Starfall").OnClick();
-        Tap("PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");
-        Assert.Equal(new[] { "Starfall", second }, Hero.party.Select(b => b.heroView.AccountName));
-        Assert.Contains(20043L, GameServer.HiredHeroes);
+        Tap("heroItemPrefab(Clone)#2 OnClick", "PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");   // the second row
+        Assert.Equal(new[] { "Ironhold", second }, Hero.party.Select(b => b.heroView.AccountName));
+        Assert.Contains(20011L, GameServer.HiredHeroes);
         Assert.True(GameServer.AccountFunds.Gold < 500);
         Assert.Equal(GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold);
     }
