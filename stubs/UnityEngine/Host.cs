@@ -1022,9 +1022,22 @@ namespace UnityEngine
                 else { Input.Click(Camera.main.WorldToScreenPoint(clicked.transform.position)); RunFrames(3); }
                 return !QuitRequested;
             }
+            if (cmd == "server" && words.Count > 1)
+            {
+                // what the game's server sends by itself: another player's personal message (`server message <userId> <text>`),
+                // its request for the client's logs (`server logs`: the user row's flag, read at the next login)
+                long from;
+                if (words[1] == "logs") GameServerStandIn.GameServer.AccountSyncClientLog = true;
+                else if (words[1] == "message" && words.Count > 3 && long.TryParse(words[2], out from))
+                    try { GameServerStandIn.GameServer.MessageFrom(from, string.Join(" ", words.GetRange(3, words.Count - 3))); }
+                    catch (GameServerStandIn.OperationError e) { output.WriteLine("Error: " + e.Message); }
+                else output.WriteLine("Error: expected 'server message <userId> <text>' or 'server logs'");
+                RunFrames(3);
+                return !QuitRequested;
+            }
             if (words.Count < 2)
             {
-                output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>', 'click <object>' or 'quit'");
+                output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>', 'click <object>', 'server ...' or 'quit'");
                 return !QuitRequested;
             }
             GameObject target = Named(cmd);

@@ -48,8 +48,7 @@ public class SocialTests : HostTest
         Assert.EndsWith("Heroes1: Hi all", ChatUI.Instance.textLabel.text.TrimEnd());
 
         int unread = AccountState.LocalSettings.NewMessages(GameMessageType.Personal);
-        GameServer.MessageFrom(2001, "Hello there");
-        Tap("wait 1");
+        Tap("server message 2001 Hello there", "wait 1");
         Assert.Equal(unread + 1, AccountState.LocalSettings.NewMessages(GameMessageType.Personal));
         Tap("messageButton OnClick", "wait 1");
         Assert.Contains("Ironhold: Hello there", Label("PersonalMessages(Clone)", "messagesLabel"));
@@ -109,8 +108,7 @@ public class SocialTests : HostTest
     public void TheServerAskingForLogsGetsTheLogFiles()
     {
         LogInAsNewPlayer();
-        GameServer.AccountSyncClientLog = true;
-        Tap("ChooseHeroMenu OnLogoutClick", "wait 2", "LoginSection OnLoginDeviceClick", "wait 3");
+        Tap("server logs", "ChooseHeroMenu OnLogoutClick", "wait 2", "LoginSection OnLoginDeviceClick", "wait 3");
         Assert.Equal("Automatic report send", GameServer.UploadedLogs.Single().Key);
         Assert.NotEmpty(GameServer.UploadedLogs.Single().Value);
     }
