@@ -144,10 +144,10 @@ public class ShopTests : HostTest
         Assert.False(((AbilityDetailsScreen)Object.FindObjectOfType(typeof(AbilityDetailsScreen))).upgradeButton.activeSelf);
     }
 
-    void TapLocked(AbilityType type)
+    // the HUD's N-th ability button (1 Directional, 2 Escape, 3 Buff), locked
+    void TapLocked(int button)
     {
-        Object.FindObjectsOfType(typeof(SpecialAbilityButton)).Cast<SpecialAbilityButton>().Single(b => b.IsLocked && b.Special.type == type).SendMessage("OnClick");
-        Tap("wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3");
+        Tap("specialButtonPrefab(Clone)#" + button + " OnClick", "wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3");
     }
 
     // Job 28 from the HUD: a locked ability's button offers its unlock (UpgradeSkill) for crystals; one beyond them is refused
@@ -158,12 +158,12 @@ public class ShopTests : HostTest
         GameServer.AccountHero(HeroType.SwordsMan).Skills = 1;   // a new hero's: the first ability only
         AccountState.Progress.ForestTutorial = true;   // the HUD shows the abilities
         EnterVillageAt(1600);   // level 5
-        TapLocked(AbilityType.Escape);
+        TapLocked(2);   // Escape
         Assert.Equal(101, GameServer.AccountHero(HeroType.SwordsMan).Skills);
         Assert.Equal(5, AccountState.UserInfo.Funds.Crystal);
         Assert.Equal(1, Hero.Unit.specials.Single(s => s.type == AbilityType.Escape).level);
         Tap("confirmButton OnClick", "wait 1");
-        TapLocked(AbilityType.Buff);   // 100 crystals
+        TapLocked(3);   // Buff: 100 crystals
         Assert.Equal("Not enough resources", Alert.header.text);
         Assert.Equal(101, GameServer.AccountHero(HeroType.SwordsMan).Skills);
     }
