@@ -95,8 +95,7 @@ public class ArenaAndProfileTests : HostTest
         Assert.Equal("Rewards", arenaEvent.buttonLabel.text);
         int gold = AccountState.UserInfo.Funds.Gold;
 
-        Host.Call(arenaEvent, "OnButtonClick");
-        Tap("wait 2", "EventDetails(Clone) GetReward", "wait 2");
+        Tap("itemPrefab(Clone)#2 OnButtonClick", "wait 2", "EventDetails(Clone) GetReward", "wait 2");   // the second row's button
         Assert.Equal(gold + 200, AccountState.UserInfo.Funds.Gold);   // fifth of the arena: 2 gold a point
         Assert.False(GameObject.Find("EventDetails(Clone)").GetComponent<EventDetails>().rewardButton.activeSelf);
         Assert.Contains(MessageService.Instance.News, n => n.subject == "Welcome, heroes");

@@ -53,8 +53,7 @@ public class UnitTests : HostTest
     {
         StartMission();
         float def = Hero.Unit.FinalStats.def;
-        UIManager.TheMainUI.GetSpecialButton(SpecialID.increasearmor).SendMessage("OnClick");  // his third ability's button
-        Tap("wait 1");
+        Tap("specialButtonPrefab(Clone)#3 OnClick", "wait 1");  // his third ability's button
         Assert.Equal(def * 1.5f, Hero.Unit.FinalStats.def);  // half as much again, for 5 s
         Tap("wait 3.5");
         Assert.Equal(def * 1.5f, Hero.Unit.FinalStats.def);
