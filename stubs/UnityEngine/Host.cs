@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine engine (no window): the player loop that Unity would be. It keeps the scene
 // table and the objects, sends Unity's messages (found by name), runs coroutines, invokes and deferred
 // destroys, loads scenes (wiring the fields a scene would have set), clones objects for Instantiate, and
-// reads player taps as text lines (Execute/Run).
+// reads player taps, and what the game server sends by itself (`server ...`), as text lines (Execute/Run).
 using System;
 using System.Collections;
 using System.Collections.Generic;
