@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine engine (no window): the player loop that Unity would be. It keeps the scene
 // table and the objects, sends Unity's messages (found by name), runs coroutines, invokes and deferred
 // destroys, loads scenes (wiring the fields a scene would have set), clones objects for Instantiate, and
-// reads player taps as text lines (Execute/Run).
+// reads player taps, and what the game server sends by itself (`server ...`), as text lines (Execute/Run).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -153,7 +153,7 @@ namespace UnityEngine
         {
             get
             {
-                if (pendingLoad != null || destroys.Count > 0 || coroutines.Exists(c => !c.done)) return false;
+                if (pendingLoad != null || destroys.Exists(d => d.obj) || coroutines.Exists(c => !c.done)) return false;
                 if (invokes.Exists(i => !i.cancelled)) return false;
                 if (pendingStart.Exists(c => !c.destroyed && !c.started && c.IsEnabled && c.go.activeInHierarchy)) return false;
                 if (Busy != null)
@@ -163,7 +163,7 @@ namespace UnityEngine
             }
         }
 
-        public static void RunUntilIdle(int maxFrames = 3000)
+        public static void RunUntilIdle(int maxFrames = 9000)   // at most five minutes of game time (the first-run tutorial takes about 100 s)
         {
             for (int i = 0; i < maxFrames && !QuitRequested && !IsIdle; i++) Frame();
         }
@@ -1017,17 +1017,30 @@ namespace UnityEngine
             if (cmd == "click" && words.Count == 2)
             {
                 // a tap on an object of the world: the mouse goes down where the main camera shows it
-                GameObject clicked = GameObject.Find(words[1]);
+                GameObject clicked = Named(words[1]);
                 if (clicked == null || Camera.main == null) output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera");
                 else { Input.Click(Camera.main.WorldToScreenPoint(clicked.transform.position)); RunFrames(3); }
                 return !QuitRequested;
             }
-            if (words.Count < 2)
+            if (cmd == "server" && words.Count > 1)
             {
-                output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>', 'click <object>' or 'quit'");
+                // what the game's server sends by itself: another player's personal message (`server message <userId> <text>`),
+                // its request for the client's logs (`server logs`: the user row's flag, read at the next login)
+                long from;
+                if (words[1] == "logs") GameServerStandIn.GameServer.AccountSyncClientLog = true;
+                else if (words[1] == "message" && words.Count > 3 && long.TryParse(words[2], out from))
+                    try { GameServerStandIn.GameServer.MessageFrom(from, string.Join(" ", words.GetRange(3, words.Count - 3))); }
+                    catch (GameServerStandIn.OperationError e) { output.WriteLine("Error: " + e.Message); }
+                else output.WriteLine("Error: expected 'server message <userId> <text>' or 'server logs'");
+                RunFrames(3);
                 return !QuitRequested;
             }
-            GameObject target = GameObject.Find(cmd);
+            if (words.Count < 2)
+            {
+                output.WriteLine("Error: expected '<object> <message> [argument]', 'wait <seconds>', 'screen', 'key <KeyCode>', 'click <object>', 'server ...' or 'quit'");
+                return !QuitRequested;
+            }
+            GameObject target = Named(cmd);
             if (target == null)
             {
                 output.WriteLine("Error: no active object named '" + cmd + "'");
@@ -1039,6 +1052,18 @@ namespace UnityEngine
             if (!SendMessageTo(target, message, value)) output.WriteLine("Error: '" + cmd + "' has no method '" + message + "'");
             RunFrames(3);
             return !QuitRequested;
+        }
+
+        // The object an input line names: the first active one of that name (or a path `Parent/Child`), as GameObject.Find;
+        // `name#N` is the N-th active one of several of that name, in the transform tree's order (a list's N-th row as shown).
+        static GameObject Named(string name)
+        {
+            int hash = name.LastIndexOf('#'), n;
+            if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out n) || n < 1) return GameObject.Find(name);
+            List<GameObject> all = new List<GameObject>();
+            foreach (GameObject g in SceneObjects()) if (g.transform.parent == null) CollectTree(g, all);
+            List<GameObject> found = all.FindAll(g => g.activeInHierarchy && g.name == name.Substring(0, hash));
+            return n <= found.Count ? found[n - 1] : null;
         }
 
         static List<string> SplitLine(string line)
@@ -1078,7 +1103,7 @@ namespace UnityEngine
                     // (e.g. `Trigger OnTriggerEnter AxeMan` is the hero's collider entering the trigger)
                     if (ps.Length == 1 && (ps[0].ParameterType == typeof(GameObject) || typeof(Component).IsAssignableFrom(ps[0].ParameterType)))
                     {
-                        GameObject named = GameObject.Find(arg);
+                        GameObject named = Named(arg);
                         if (named == null) continue;
                         if (ps[0].ParameterType == typeof(GameObject)) return named;
                         Component found = named.GetComponent(ps[0].ParameterType);

@@ -23,12 +23,6 @@ public class ShopTests : HostTest
 
     string Visit(string npc) { return Tap("click " + npc, "wait 10", "NPCScreen(Clone) EnterScreen", "wait 2", "screen"); }
 
-    static void TapSlot(string item)
-    {
-        Shop.activeShop.slots.Cast<ShopSlot>().First(s => s.gameObject.activeInHierarchy && s.SlotItem.name == item).SendMessage("OnClick");
-        Host.Wait(1);
-    }
-
     static int Owned(params int[] ids) { return GameServer.Items.Count(i => ids.Contains(i.TypeId)); }
 
     [Fact]
@@ -39,12 +33,11 @@ public class ShopTests : HostTest
         string shop = Visit("WeaponTrader");
         Assert.Contains("label: $200", shop);
         int swords = Owned(73);
-        TapSlot("Iron Sword");
-        Tap("confirmButton OnClick", "wait 2");
+        Tap("ShopSlot(Clone)#3 OnClick", "wait 1", "confirmButton OnClick", "wait 2");   // the third row (the second needs level 4)
         Assert.Equal(swords + 1, Owned(73));
         Assert.Equal(50, GameServer.AccountFunds.Gold);
         Assert.Equal(50, AccountState.UserInfo.Funds.Gold);
-        TapSlot("Iron Sword");
+        Tap("ShopSlot(Clone)#3 OnClick", "wait 1");
         Assert.Equal("Not enough resources", Alert.header.text);
         Tap("rejectButton OnClick", "wait 1");
         Assert.Equal(swords + 1, Owned(73));
@@ -118,10 +111,9 @@ public class ShopTests : HostTest
         Assert.Contains("centerName: Heroes1", Visit("TavernKeeper"));
         string second = Hero.party[1].heroView.AccountName;
         Tap("TavernButton0 OnClick", "wait 2", "topPlayaCheckbox OnClick", "wait 1");
-        Object.FindObjectsOfType(typeof(HeroListItem)).Cast<HeroListItem>().First(h => h.hero.AccountName == "Starfall").OnClick();
-        Tap("PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");
-        Assert.Equal(new[] { "Starfall", second }, Hero.party.Select(b => b.heroView.AccountName));
-        Assert.Contains(20043L, GameServer.HiredHeroes);
+        Tap("heroItemPrefab(Clone)#2 OnClick", "PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");   // the second row
+        Assert.Equal(new[] { "Ironhold", second }, Hero.party.Select(b => b.heroView.AccountName));
+        Assert.Contains(20011L, GameServer.HiredHeroes);
         Assert.True(GameServer.AccountFunds.Gold < 500);
         Assert.Equal(GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold);
     }
@@ -152,10 +144,10 @@ public class ShopTests : HostTest
         Assert.False(((AbilityDetailsScreen)Object.FindObjectOfType(typeof(AbilityDetailsScreen))).upgradeButton.activeSelf);
     }
 
-    void TapLocked(AbilityType type)
+    // the HUD's N-th ability button (1 Directional, 2 Escape, 3 Buff), locked
+    void TapLocked(int button)
     {
-        Object.FindObjectsOfType(typeof(SpecialAbilityButton)).Cast<SpecialAbilityButton>().Single(b => b.IsLocked && b.Special.type == type).SendMessage("OnClick");
-        Tap("wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3");
+        Tap("specialButtonPrefab(Clone)#" + button + " OnClick", "wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3");
     }
 
     // Job 28 from the HUD: a locked ability's button offers its unlock (UpgradeSkill) for crystals; one beyond them is refused
@@ -166,12 +158,12 @@ public class ShopTests : HostTest
         GameServer.AccountHero(HeroType.SwordsMan).Skills = 1;   // a new hero's: the first ability only
         AccountState.Progress.ForestTutorial = true;   // the HUD shows the abilities
         EnterVillageAt(1600);   // level 5
-        TapLocked(AbilityType.Escape);
+        TapLocked(2);   // Escape
         Assert.Equal(101, GameServer.AccountHero(HeroType.SwordsMan).Skills);
         Assert.Equal(5, AccountState.UserInfo.Funds.Crystal);
         Assert.Equal(1, Hero.Unit.specials.Single(s => s.type == AbilityType.Escape).level);
         Tap("confirmButton OnClick", "wait 1");
-        TapLocked(AbilityType.Buff);   // 100 crystals
+        TapLocked(3);   // Buff: 100 crystals
         Assert.Equal("Not enough resources", Alert.header.text);
         Assert.Equal(101, GameServer.AccountHero(HeroType.SwordsMan).Skills);
     }
