@@ -70,4 +70,18 @@ public class SettingsTests : HostTest
         Assert.Equal(LanguageCode.en, Language.CurrentLanguage());
         Assert.True(Language.IsLanguageBanned(LanguageCode.de));
     }
+
+    [Fact]
+    public void RussianTakesTheEnglishTextOfAKeyItLacks()
+    {
+        try
+        {
+            Language.SwitchLanguage(LanguageCode.ru);
+            Assert.Equal("Маг", Language.Get("NPC:NPC.1.Name"));
+            Assert.Equal("Weapon trader", Language.Get("NPC.5.Name", "NPC"));                // not in ru.txt
+            Assert.True(Language.Has("MainMenu.Login.DeviceButtonEnter"));
+            Assert.Equal("No.Such.Key", Language.Get("Screens:No.Such.Key"));
+        }
+        finally { Language.SwitchLanguage(LanguageCode.en); }
+    }
 }

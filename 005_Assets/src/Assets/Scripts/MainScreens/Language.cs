@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Common
 {
     // The game's text: one key=value file per language in Resources/Language/<code> (TextAsset).
-    // A key is "Sheet:Key" or a bare "Key" (the default sheet); a missing key shows the key itself.
+    // A key is "Sheet:Key" or a bare "Key" (the default sheet); a key the chosen language lacks takes the default
+    // language's text, and a key neither has shows the key itself.
     // The chosen language is kept in PlayerPrefs for the next start.
     public static class Language
     {
@@ -21,6 +22,7 @@ namespace Common
         private static LanguageCode currentLanguage;
         private static bool loaded;
         private static readonly Dictionary<string, Dictionary<string, string>> sheets = new Dictionary<string, Dictionary<string, string>>();
+        private static readonly Dictionary<string, Dictionary<string, string>> defaultSheets = new Dictionary<string, Dictionary<string, string>>();
         private static LanguageCode[] languageCodes;
 
         public static string Get(string key)
@@ -136,8 +138,14 @@ namespace Common
             value = null;
             if (key == null)
                 return false;
+            return TryGet(sheets, key, sheet, out value) || TryGet(defaultSheets, key, sheet, out value);
+        }
+
+        private static bool TryGet(Dictionary<string, Dictionary<string, string>> texts, string key, string sheet, out string value)
+        {
+            value = null;
             Dictionary<string, string> entries;
-            if (!sheets.TryGetValue(string.IsNullOrEmpty(sheet) ? DefaultSheet : sheet, out entries))
+            if (!texts.TryGetValue(string.IsNullOrEmpty(sheet) ? DefaultSheet : sheet, out entries))
                 return false;
             return entries.TryGetValue(key, out value);
         }
@@ -185,7 +193,15 @@ namespace Common
         {
             loaded = true;
             currentLanguage = language;
-            sheets.Clear();
+            Read(language, sheets);
+            defaultSheets.Clear();
+            if (language != DefaultLanguage)
+                Read(DefaultLanguage, defaultSheets);
+        }
+
+        private static void Read(LanguageCode language, Dictionary<string, Dictionary<string, string>> texts)
+        {
+            texts.Clear();
             TextAsset asset = UnityEngine.Resources.Load<TextAsset>(ResourcesFolder + CodeName(language));
             if (asset == null)
             {
@@ -204,10 +220,10 @@ namespace Common
                 string name;
                 SplitKey(line.Substring(0, eq).Trim(), out sheet, out name);
                 Dictionary<string, string> entries;
-                if (!sheets.TryGetValue(sheet, out entries))
+                if (!texts.TryGetValue(sheet, out entries))
                 {
                     entries = new Dictionary<string, string>();
-                    sheets[sheet] = entries;
+                    texts[sheet] = entries;
                 }
                 entries[name] = line.Substring(eq + 1).Replace("\\n", "\n");
             }
