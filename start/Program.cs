@@ -37,7 +37,8 @@ public static class Program
             typeof(StartMenuSectionUI), typeof(SocialConnectSection), typeof(ConnectSession), typeof(RegionSelectMenu), typeof(GameInfo), typeof(InvDatabase),
             typeof(ScreenController), typeof(ShopScreensLayout));   // A11: the screens over the menu (the starter pack's way to the resources shop)
         // the starter pack popup (a locked hero that can't be unlocked for free) and the popups' background texture
-        Host.RegisterPrefab("StarterPack", typeof(StarterPackPopup));
+        Host.RegisterPrefab("StarterPack", typeof(StarterPackPopup), new object[] { "titleLabel", typeof(UILabel) }, new object[] { "descriptionLabel", typeof(UILabel) },
+            new object[] { "buyLabel", typeof(UILabel) }, new object[] { "ButtonBack" });   // its texts: ShopScreensLayout
         // A11: a locked ability's unlock popup (the HUD's ability button); its four parameter labels: ShopScreensLayout
         Host.RegisterPrefab("AbilityUnlock", typeof(AbilityUnlockView), new object[] { "buyBlock" }, new object[] { "okBlock" }, new object[] { "titleLabel", typeof(UILabel) },
             new object[] { "abilityName", typeof(UILabel) }, new object[] { "abilityDescription", typeof(UILabel) }, new object[] { "unlockMessage", typeof(UILabel) },

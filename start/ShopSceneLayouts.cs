@@ -63,6 +63,12 @@ public class ShopScreensLayout : MonoBehaviour
         // the ability unlock popup's parameters: effect, duration, cooldown, mana (a popup is loaded by its bare name)
         GameObject unlock = (GameObject)Resources.Load("AbilityUnlock");
         unlock.GetComponent<AbilityUnlockView>().abilityParameters = new[] { Label(unlock, "effect"), Label(unlock, "duration"), Label(unlock, "cooldown"), Label(unlock, "manaCost") };
+        // the starter pack popup's texts (the Mage's pack), and its back button, shown only from the promotions
+        GameObject starter = (GameObject)Resources.Load("StarterPack");
+        Label(starter, "titleLabel").text = Common.Language.Get("Screens:Promotions.StarterPack.Title");
+        Label(starter, "descriptionLabel").text = Common.Language.Get("Screens:Promotions.StarterPack.Description");
+        Label(starter, "buyLabel").text = Common.Language.Get("General:General.Buy");
+        starter.transform.Find("ButtonBack").gameObject.SetActive(false);
         // the resources shop's two tabs: gold packs, crystal packs
         GameObject resources = Prefab("ResourcesShop");
         foreach (ResourceFilter tab in resources.GetComponentsInChildren<ResourceFilter>(true))

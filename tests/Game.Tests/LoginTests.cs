@@ -87,7 +87,7 @@ public class LoginTests : HostTest
 
         // the mage: the starter pack while the party is low, for free from level 20
         Tap("ChooseHeroMenu OnChangeClick", "SelectHeroSection OnPickHero Mage", "SelectHeroSection OnUnlockClick", "wait 1");
-        Assert.NotNull(Object.FindObjectOfType(typeof(StarterPackPopup)));
+        Assert.Contains("titleLabel: Starter Pack", Tap("screen"));
         Assert.True(AccountState.HeroIsLocked(HeroType.Mage));
         Tap("StarterPack OnClose", "wait 1");
 
