@@ -88,7 +88,7 @@ public class FightTests : HostTest
         Hero.Unit.Hp = 5;                                                 // near death
         Tap("wait 3");
         string screen = Tap("screen");
-        Assert.Contains("titleLabel: FightResult.ReviveTitle", screen);
+        Assert.Contains("titleLabel: Your party has fallen", screen);
         Assert.Contains("reviveCost: 3", screen);
         Tap("FightReviveUI(Clone) ReviveParty", "wait 1");
         Assert.False(Hero.Unit.IsDead);
