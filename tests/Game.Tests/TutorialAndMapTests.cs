@@ -12,7 +12,7 @@ public class TutorialAndMapTests : HostTest
         Host.Wait(120);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.True(AccountState.Progress.Tutorial);
-        Assert.Contains("[Dialog] 0: Tutorial.Mage2.Phrase0", Log.ToString());    // every step of the graph ran, the last dialog too
+        Assert.Contains("[Dialog] 0: Rise, heroes. Your journey has only begun.", Log.ToString());    // every step of the graph ran, the last dialog too
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
