@@ -19,6 +19,7 @@ public class SettingsTests : HostTest
             Assert.Equal("ru", PlayerPrefs.GetString("Language"));                   // for the next start
             string screen = Tap("screen");
             Assert.Contains("nameLabel: Маг", screen);                               // the village's signs and the party
+            Assert.Contains("nameLabel: Weapon trader", screen);                     // no Russian row: the English text
             Assert.Contains("[b5d617]Воин[-]", screen);
             Tap("infoButton OnClick", "wait 1");
             Assert.Contains("Elements: Epic Heroes, версия", Tap("screen"));
