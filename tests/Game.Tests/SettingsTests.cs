@@ -19,6 +19,7 @@ public class SettingsTests : HostTest
             Assert.Equal("ru", PlayerPrefs.GetString("Language"));                   // for the next start
             string screen = Tap("screen");
             Assert.Contains("nameLabel: Маг", screen);                               // the village's signs and the party
+            Assert.Contains("nameLabel: Weapon trader", screen);                     // no Russian row: the English text
             Assert.Contains("[b5d617]Воин[-]", screen);
             Tap("infoButton OnClick", "wait 1");
             Assert.Contains("Elements: Epic Heroes, версия", Tap("screen"));
@@ -69,5 +70,19 @@ public class SettingsTests : HostTest
         Language.SwitchLanguage("klingon");
         Assert.Equal(LanguageCode.en, Language.CurrentLanguage());
         Assert.True(Language.IsLanguageBanned(LanguageCode.de));
+    }
+
+    [Fact]
+    public void RussianTakesTheEnglishTextOfAKeyItLacks()
+    {
+        try
+        {
+            Language.SwitchLanguage(LanguageCode.ru);
+            Assert.Equal("Маг", Language.Get("NPC:NPC.1.Name"));
+            Assert.Equal("Weapon trader", Language.Get("NPC.5.Name", "NPC"));                // not in ru.txt
+            Assert.True(Language.Has("MainMenu.Login.DeviceButtonEnter"));
+            Assert.Equal("No.Such.Key", Language.Get("Screens:No.Such.Key"));
+        }
+        finally { Language.SwitchLanguage(LanguageCode.en); }
     }
 }
