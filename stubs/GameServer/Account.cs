@@ -5,11 +5,13 @@
 // GetClientData 154 / UpdateClientData 155, ChangeName 199, ChangeHero 200, UnlockHero 145,
 // GetRecommendedCastle 144, UpdateSocialFriends 151, ChangeLanguage 159, ConnectAuth 160, DisConnectAuth 158.
 // Requests are read and answers built with the game's own Request/Response classes (ServerOperationMapper).
-// A new account has no party name yet (the client asks for one), the three default heroes (AxeMan leads,
-// SwordsMan and Archer follow) and the Mage locked. GameServer.Reset (Resetting) starts a new account.
+// A new account has no party name yet (the client asks for one), 2500 gold, the three default heroes (AxeMan leads,
+// SwordsMan and Archer follow; each with its first ability only) and the Mage locked. GameServer.Reset (Resetting)
+// starts a new account, and the account kept in the data folder is loaded again (AccountFile.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Helpers;
 using Common.Operations;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
@@ -25,7 +27,8 @@ namespace GameServerStandIn
             public long Id;
             public HeroType Type;
             public int Exp;
-            public long Skills = 10101; // three skills at level 1 (HeroData reads two digits a skill)
+            // a new hero's abilities (HeroData reads two digits an ability): the first one only
+            public long Skills = AbilityHelper.DefaultSkills[0] + AbilityHelper.DefaultSkills[1] * 100L + AbilityHelper.DefaultSkills[2] * 10000L;
         }
 
         public const long AccountUserId = 1;
@@ -186,7 +189,7 @@ namespace GameServerStandIn
         static void NewAccount()
         {
             AccountPartyName = string.Empty;
-            AccountFunds = new Funds(500, 20, 0);
+            AccountFunds = new Funds(2500, 20, 0);   // the gold the village tutorial shows a new player (HomeTutorialScript.Awake)
             AccountReputation = 0;
             AccountHealthPotions = 3;
             AccountManaPotions = 3;

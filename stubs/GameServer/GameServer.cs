@@ -72,6 +72,7 @@ namespace GameServerStandIn
                 response.Parameters = new Dictionary<byte, object>();
                 return response;
             }
+            LoadAccount();   // the account kept from the last start (AccountFile.cs)
             try
             {
                 response.ReturnCode = Ok;
@@ -90,6 +91,7 @@ namespace GameServerStandIn
                 response.DebugMessage = ex.ToString();
                 response.Parameters = new Dictionary<byte, object>();
             }
+            SaveAccount();
             return response;
         }
 

@@ -1,6 +1,6 @@
 // Game server stand-in: the single-player missions. FinishLevel (188) takes the mission's loot: the gold and
 // crystals picked up (less the crystals of the revives), one item for each mystery bag, the finished mission
-// number (AccountLevelProgress), the potions drunk, the leader's experience, and a new finish-level code; SocialShare (152) pays the share bonus of the last
+// number (AccountLevelProgress), the potions drunk, the leader's experience and the party's share of it, and a new finish-level code; SocialShare (152) pays the share bonus of the last
 // finished mission; UseItem (189) uses up a potion (-10 health, -20 mana) or one of an item (a scroll); Cheat (173)
 // sets the finished mission and adds experience to the leader.
 using System;
@@ -56,8 +56,13 @@ namespace GameServerStandIn
                     Dictionary<MobTypeLevel, ushort> mobs = new Dictionary<MobTypeLevel, ushort>();
                     foreach (System.Collections.DictionaryEntry m in (System.Collections.IDictionary)p[158])
                         mobs[new MobTypeLevel(Convert.ToInt16(m.Key))] = Convert.ToUInt16(m.Value);
-                    leader.Exp += FinishLevelHelper.GetFullExp(mobs, (byte)ExpHelper.Calc(leader.Exp).level, levelId > AccountLevelProgress,
+                    int exp = FinishLevelHelper.GetFullExp(mobs, (byte)ExpHelper.Calc(leader.Exp).level, levelId > AccountLevelProgress,
                         (LevelProgressType)levelId, false, p.ContainsKey(74) && Convert.ToBoolean(p[74]));
+                    leader.Exp += exp;
+                    // the party's share, for each of the party's heroes that did not fall (KilledHeroIds)
+                    long[] killed = p.ContainsKey(180) && p[180] is long[] ? (long[])p[180] : new long[0];
+                    foreach (ServerHero buddy in AccountHeroes.Where(h => PartyOf(leader).Contains(h.Id) && !killed.Contains(h.Id)))
+                        buddy.Exp += FinishLevelHelper.GetPartyExp(exp);
                 }
                 if (completed && levelId > AccountLevelProgress) AccountLevelProgress = levelId;
                 pendingShareBonus = completed ? SocialShareBonusCrystals : 0;

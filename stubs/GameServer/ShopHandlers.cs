@@ -1,7 +1,7 @@
 // Stand-in for the game server's shop topic: real-money purchases StartBuyResources 141 and BuyResources 183
 // (a package is given only for a receipt the store really issued, see stubs/IAP; the store of the stand-in
 // charges nobody, so without a test's paid purchase the answer is "not paid"), the tavern HeroesForParty 170 and
-// BuyHeroForParty 167 (hire another player's hero for the price the tavern shows), UpgradeSkill 182 (unlock or
+// BuyHeroForParty 167 (hire another player's hero for the price the tavern shows, or one's own back for free), UpgradeSkill 182 (unlock or
 // upgrade an ability of the current hero at AbilityHelper's price) and FyberTransaction 143 (the reward of a
 // watched video: the ad stand-ins never show one, so there is no transaction to reward), and a chest's loot (BuyItem).
 // Prices are taken from the account's funds (AccountFunds) and the answer carries the change (ChangePropertiesDTO).
@@ -80,13 +80,16 @@ namespace GameServerStandIn
                 long oldHeroId = Convert.ToInt64(p[193]);
                 long newHeroId = Convert.ToInt64(p[134]);
                 var price = new Funds(Convert.ToInt32(p[192]), Convert.ToInt32(p[191]), 0);
-                if (OtherPlayers.All(o => o.HeroId != newHeroId))
+                // the party's own heroes (other than the leader) come back for free
+                bool own = newHeroId != AccountLeaderId && AccountHeroes.Exists(h => h.Id == newHeroId);
+                if (!own && OtherPlayers.All(o => o.HeroId != newHeroId))
                     throw new OperationError((short)CustomErrorCode.BuyHeroForPartyFailed, "no hero " + newHeroId + " in the tavern");
                 if (price.Gold < 0 || price.Crystal < 0)
                     throw new OperationError((short)CustomErrorCode.BuyHeroForPartyFailed, "wrong price");
+                if (own) price = new Funds(0, 0, 0);
                 Pay(price, (short)CustomErrorCode.BuyHeroForPartyFailed);
                 HiredHeroes.Remove(oldHeroId);
-                HiredHeroes.Add(newHeroId);
+                if (!own) HiredHeroes.Add(newHeroId);
                 return FundsChange(price, new Funds(0, 0, 0));
             });
 

@@ -10,6 +10,7 @@ public class FightTests : HostTest
     // a new player past the forest tutorial (the HUD shows the abilities) starts a mission from its flag
     void StartMission(string flag = "LevelForest1", string start = "OnStart")
     {
+        GameServerStandIn.GameServer.AccountHeroes.ForEach(h => h.Skills = 10101);   // a party with its three abilities unlocked
         LogInAsNewPlayer();
         AccountState.Progress.ForestTutorial = true;
         if (flag == "BossArena") { AccountState.UserInfo.FinishedLevel = 0; AccountState.UpdateExp(100); }   // the first one done, at level 2
@@ -73,10 +74,11 @@ public class FightTests : HostTest
         Assert.Contains("Victory", screen);
         Assert.Contains("killsLabel: 3", screen);
         Assert.Contains("FinishLevelResponse", Log.ToString());
-        Assert.Equal(505, AccountState.UserInfo.Funds.Gold);               // the looted gold, once
+        Assert.Equal(2505, AccountState.UserInfo.Funds.Gold);              // the looted gold, once
         Assert.Equal(0, (int)AccountState.UserInfo.FinishedLevel);
         Assert.True(AccountState.CurrentHero.Exp > 0);                   // the experience, on the account too
         Assert.Equal(AccountState.CurrentHero.Exp, GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Exp);
+        Assert.Equal(Common.Helpers.FinishLevelHelper.GetPartyExp(AccountState.CurrentHero.Exp), GameServerStandIn.GameServer.AccountHero(HeroType.Archer).Exp);   // the party's share
         Tap("FightResultUI(Clone) NextFight", "wait 3");
         Assert.Equal("BossArena", Application.loadedLevelName);
     }

@@ -51,9 +51,13 @@ public class UnitTests : HostTest
     [Fact]
     public void TheSwordsmansArmourBuffRaisesHisDefenceForItsDurationThenEnds()
     {
+        GameServerStandIn.GameServer.AccountFunds = new Funds(2500, 100, 0);
         StartMission();
         float def = Hero.Unit.FinalStats.def;
-        UIManager.TheMainUI.GetSpecialButton(SpecialID.increasearmor).SendMessage("OnClick");  // his third ability's button
+        UIManager.TheMainUI.GetSpecialButton(SpecialID.increasearmor).SendMessage("OnClick");  // his third ability's button: locked, its unlock for 100 crystals
+        Tap("wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3", "confirmButton OnClick");
+        Assert.Equal(10001, GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Skills);
+        UIManager.TheMainUI.GetSpecialButton(SpecialID.increasearmor).SendMessage("OnClick");
         Tap("wait 1");
         Assert.Equal(def * 1.5f, Hero.Unit.FinalStats.def);  // half as much again, for 5 s
         Tap("wait 3.5");
