@@ -63,7 +63,7 @@ public class ShopTests : HostTest
         EnterVillageAt(0);
         Assert.Contains("titleLabel: Angel Wings", Visit("Angel"));
         Tap("WingsSlot(Clone) OnActionClick", "wait 1", "confirmButton OnClick", "wait 3");
-        Assert.Equal(200, GameServer.AccountFunds.Gold);
+        Assert.Equal(2200, GameServer.AccountFunds.Gold);
         Assert.Equal(620, AccountState.CurrentHero.HeroInventory.GetEquipedItem(EquippedSlotType.Wings).baseItemID);
     }
 
@@ -122,8 +122,15 @@ public class ShopTests : HostTest
         Tap("PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");
         Assert.Equal(new[] { "Starfall", second }, Hero.party.Select(b => b.heroView.AccountName));
         Assert.Contains(20043L, GameServer.HiredHeroes);
-        Assert.True(GameServer.AccountFunds.Gold < 500);
-        Assert.Equal(GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold);
+        int gold = GameServer.AccountFunds.Gold;
+        Assert.True(gold < 2500);
+        Assert.Equal(gold, AccountState.UserInfo.Funds.Gold);
+        Tap("TavernButton0 OnClick", "wait 2", "myHeroesCheckbox OnClick", "wait 1");   // the party's own hero comes back for free
+        Object.FindObjectsOfType(typeof(HeroListItem)).Cast<HeroListItem>().Single(h => h.hero.AccountName == "Heroes1").OnClick();
+        Tap("PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");
+        Assert.Equal(new[] { "Heroes1", second }, Hero.party.Select(b => b.heroView.AccountName));
+        Assert.Empty(GameServer.HiredHeroes);
+        Assert.Equal(new[] { gold, gold }, new[] { GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold });
     }
 
     [Fact]
@@ -133,7 +140,7 @@ public class ShopTests : HostTest
         EnterVillageAt(6000);   // level 8: the trainer's level and the first ability's next
         Assert.Contains("progressLabel: 0/10", Visit("SkillTrainer"));
         Tap("Ability0 OnClick", "wait 2", "AbilityDetailsScreen(Clone) OnUpgrade", "wait 1", "confirmButton OnClick", "wait 5");
-        Assert.Equal(10102, GameServer.AccountHero(HeroType.SwordsMan).Skills);
+        Assert.Equal(2, GameServer.AccountHero(HeroType.SwordsMan).Skills);
         Assert.Equal(2, Hero.Unit.specials[0].level);
         Assert.Equal(4000, GameServer.AccountFunds.Gold);
     }
@@ -141,11 +148,13 @@ public class ShopTests : HostTest
     [Fact]
     public void TrainerRefusesWithoutGoldOrBeyondTheHerosLevel()
     {
+        GameServer.AccountFunds = new Funds(500, 20, 0);
+        GameServer.AccountHero(HeroType.SwordsMan).Skills = 101;   // the second ability unlocked
         EnterVillageAt(6000);
         Visit("SkillTrainer");
         Tap("Ability0 OnClick", "wait 2", "AbilityDetailsScreen(Clone) OnUpgrade", "wait 1", "confirmButton OnClick", "wait 2");
         Assert.Equal("Not enough resources", Alert.header.text);
-        Assert.Equal(10101, GameServer.AccountHero(HeroType.SwordsMan).Skills);
+        Assert.Equal(101, GameServer.AccountHero(HeroType.SwordsMan).Skills);
         Tap("rejectButton OnClick", "wait 1");
         ScreenController.Back();   // the header's back button
         Assert.Contains("needs level 9", Tap("Ability1 OnClick", "wait 2", "screen"));
@@ -163,7 +172,6 @@ public class ShopTests : HostTest
     public void ALockedAbilityIsUnlockedFromItsButton()
     {
         GameServer.AccountFunds = new Funds(500, 30, 0);
-        GameServer.AccountHero(HeroType.SwordsMan).Skills = 1;   // a new hero's: the first ability only
         AccountState.Progress.ForestTutorial = true;   // the HUD shows the abilities
         EnterVillageAt(1600);   // level 5
         TapLocked(AbilityType.Escape);
