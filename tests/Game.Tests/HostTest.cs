@@ -59,6 +59,17 @@ public abstract class HostTest : IDisposable
         Tap("ChooseHeroMenu OnPlayClick", "wait 5");
     }
 
+    // the next start of the game on this device: a new process (the server stand-in's too) with the same saved data
+    protected void Restart()
+    {
+        Host.Reset();
+        PhotonNetwork.ResetStandIn();
+        GameServer.Reset();
+        AccountState.ClearHeroes();
+        Host.LoadScene("Intro");
+        Host.Wait(10);
+    }
+
     public void Dispose()
     {
         Host.Reset();

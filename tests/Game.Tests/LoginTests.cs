@@ -40,11 +40,7 @@ public class LoginTests : HostTest
 
         Tap("heroNameInput OnInput Heroes1", "EnterNameSection OnCreateClick", "wait 3", "SelectHeroSection OnPickHero Archer", "SelectHeroSection OnConfirmClick", "wait 2");
 
-        // the next start of the game on this device: the same saved data; the server keeps its account
-        Host.Reset();
-        PhotonNetwork.ResetStandIn();
-        Host.LoadScene("Intro");
-        Host.Wait(10);
+        Restart();   // the server finds the account it kept
 
         Assert.Equal("MainMenu", Host.CurrentScene);
         Assert.True(PhotonNetwork.connected);

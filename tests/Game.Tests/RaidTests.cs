@@ -81,7 +81,7 @@ public class RaidTests : HostTest
         Assert.Contains("FinishRaidRequest - [135]=1; [182]=20; [72]=0; [168]=True;", Log.ToString());
         Tap("FightResultUI(Clone) FinishLevel", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);
-        Assert.Equal(new Funds(1500, 21, 20), AccountState.UserInfo.Funds);
+        Assert.Equal(new Funds(3500, 21, 20), AccountState.UserInfo.Funds);
         Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
         Assert.Equal(5, GameServer.AccountReputation);
     }

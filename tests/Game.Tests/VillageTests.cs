@@ -105,8 +105,12 @@ public class VillageTests : HostTest
     [Fact]
     public void AfterTimeOfflineTheGiftIsReceived()
     {
-        GameServer.LastSeen = CustomDate.Now - 2 * 86400;
         EnterVillage();
+        var saved = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(GameServer.AccountFile));
+        saved["LastSeen"] = (int)saved["LastSeen"] - 2 * 86400;   // the next start two days later: the server's last sight of the player is that far back
+        System.IO.File.WriteAllText(GameServer.AccountFile, saved.ToString());
+        Restart();
+        Tap("ChooseHeroMenu OnPlayClick", "wait 5");
         int gold = GameServer.AccountFunds.Gold;
         Assert.True(PromotionManager.IsFreeGiftAvailable());
         Tap("MainUI(Clone) ShowDailyBonusMenu", "wait 1", "DailyBonus(Clone) ClaimReward", "wait 2", "DailyBonus(Clone) ClaimReward", "wait 1");
