@@ -30,8 +30,9 @@ public class VillageTests : HostTest
     public void FirstVisitTheArrivalTalkPlaysPhraseByPhrase()
     {
         LogInAsNewPlayer();
-        AccountState.Progress.HomeTutorialArrivalDialog = false;   // the village tutorial is not done yet
+        AccountState.Progress.HomeTutorialArrivalDialog = AccountState.Progress.HomeTutorialPurchase = false;   // the village tutorial is not done yet
         Tap("ChooseHeroMenu OnPlayClick", "wait 35");
+        Assert.Equal(new[] { 2500, 2500 }, new[] { AccountState.UserInfo.Funds.Gold, GameServer.AccountFunds.Gold });   // the tutorial's gold is the account's
         MatchCollection said = Regex.Matches(Log.ToString(), @"\[Dialog\] (\d): (.*)");
         Assert.Equal(7, said.Count);
         Assert.Equal("0: So this is the village.", said[0].Groups[1].Value + ": " + said[0].Groups[2].Value.Trim());
