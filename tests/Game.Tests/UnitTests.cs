@@ -51,9 +51,12 @@ public class UnitTests : HostTest
     [Fact]
     public void TheSwordsmansArmourBuffRaisesHisDefenceForItsDurationThenEnds()
     {
+        GameServerStandIn.GameServer.AccountFunds = new Funds(2500, 100, 0);
         StartMission();
         float def = Hero.Unit.FinalStats.def;
-        Tap("specialButtonPrefab(Clone)#3 OnClick", "wait 1");  // his third ability's button
+        Tap("specialButtonPrefab(Clone)#3 OnClick", "wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3", "confirmButton OnClick");  // his third ability's button: locked, its unlock for 100 crystals
+        Assert.Equal(10001, GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Skills);
+        Tap("specialButtonPrefab(Clone)#3 OnClick", "wait 1");
         Assert.Equal(def * 1.5f, Hero.Unit.FinalStats.def);  // half as much again, for 5 s
         Tap("wait 3.5");
         Assert.Equal(def * 1.5f, Hero.Unit.FinalStats.def);

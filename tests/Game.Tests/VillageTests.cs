@@ -30,8 +30,9 @@ public class VillageTests : HostTest
     public void FirstVisitTheArrivalTalkPlaysPhraseByPhrase()
     {
         LogInAsNewPlayer();
-        AccountState.Progress.HomeTutorialArrivalDialog = false;   // the village tutorial is not done yet
+        AccountState.Progress.HomeTutorialArrivalDialog = AccountState.Progress.HomeTutorialPurchase = false;   // the village tutorial is not done yet
         Tap("ChooseHeroMenu OnPlayClick", "wait 35");
+        Assert.Equal(new[] { 2500, 2500 }, new[] { AccountState.UserInfo.Funds.Gold, GameServer.AccountFunds.Gold });   // the tutorial's gold is the account's
         MatchCollection said = Regex.Matches(Log.ToString(), @"\[Dialog\] (\d): (.*)");
         Assert.Equal(7, said.Count);
         Assert.Equal("0: So this is the village.", said[0].Groups[1].Value + ": " + said[0].Groups[2].Value.Trim());
@@ -105,8 +106,12 @@ public class VillageTests : HostTest
     [Fact]
     public void AfterTimeOfflineTheGiftIsReceived()
     {
-        GameServer.LastSeen = CustomDate.Now - 2 * 86400;
         EnterVillage();
+        var saved = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(GameServer.AccountFile));
+        saved["LastSeen"] = (int)saved["LastSeen"] - 2 * 86400;   // the next start two days later: the server's last sight of the player is that far back
+        System.IO.File.WriteAllText(GameServer.AccountFile, saved.ToString());
+        Restart();
+        Tap("ChooseHeroMenu OnPlayClick", "wait 5");
         int gold = GameServer.AccountFunds.Gold;
         Assert.True(PromotionManager.IsFreeGiftAvailable());
         Tap("MainUI(Clone) ShowDailyBonusMenu", "wait 1", "DailyBonus(Clone) ClaimReward", "wait 2", "DailyBonus(Clone) ClaimReward", "wait 1");
