@@ -50,7 +50,10 @@ public static class Program
             new[] { typeof(HomeTutorialScript), typeof(HomeTutorialGUI), typeof(PlayMakerFSM) }, new[] { typeof(NPC), typeof(MageController), typeof(BoxCollider), typeof(SoundEffects) },
             new[] { typeof(NPCWeaponSmith), typeof(BoxCollider) }, new[] { typeof(RescueScript), typeof(PlayMakerFSM) }, typeof(DialogTrigger), typeof(DialogInit), typeof(QuestRouter), new[] { typeof(HUDRoot), typeof(UIPanel) },
             new[] { typeof(Teleport), typeof(BoxCollider) });   // the village's way out to the world map
-        Host.RegisterPrefab("CommonHeader", typeof(Header), new object[] { "closeButton", typeof(UIButton), typeof(CloseButton) });
+        Host.RegisterPrefab("HomeTutorialGUI", typeof(HomeTutorialGUI), new object[] { "npcButtonArea", typeof(UILabel) }, new object[] { "inventoryFirstItemArea", typeof(UILabel) },
+            new object[] { "shopSecondItemArea", typeof(UILabel) }, new object[] { "shopThirdItemArea", typeof(UILabel) }, new object[] { "shopPotionsTabArea", typeof(UILabel) },
+            new object[] { "shopScrollsTabArea", typeof(UILabel) }, new object[] { "inventoryScrollsTabArea", typeof(UILabel) }, new object[] { "closeScreenArea", typeof(UILabel) });   // the village tutorial's guide: an area a hint
+        Host.RegisterPrefab("CommonHeader", typeof(Header), new object[] { "closeButton", typeof(UIButton), typeof(CloseButton) }, new object[] { "backButton", typeof(UIButton), typeof(BackButton) });
         Host.RegisterPrefab("NPCSignPanel", typeof(NPCSignPanel), new object[] { "panel", typeof(UIPanel) });   // the sign over an NPC: its panel fades while the NPC talks
         Host.RegisterPrefab("NPCScreen", typeof(NPCScreenUI), new object[] { "questList", typeof(UIQuestList) }, new object[] { "questDetails", typeof(UIQuestDetails) },
             new object[] { "questBlockPrefab", typeof(UIQuestBlock) }, new object[] { "rewardItemPrefab", typeof(UIQuestRewardItem) }, new object[] { "ItemDescPrefab", typeof(UIQuestDescItem) });

@@ -3,6 +3,8 @@
 // scripts' Awake, as the scene's data is there before any script wakes (see OnlineSceneLayouts.cs).
 using System.Collections.Generic;
 using Common.Types;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
 // HomeScene: the quest giver (the mage, tapped as "Mage", with its hello-trigger) and the weapon smith
@@ -50,12 +52,9 @@ public class HomeSceneLayout : MonoBehaviour
         UIQuestDetails details = npcScreen.GetComponentInChildren<UIQuestDetails>();
         details.target = npcScreen;
         details.functionName = "ShowQuestsList";
-        HomeTutorialScript tutorial = (HomeTutorialScript)FindObjectOfType(typeof(HomeTutorialScript));
+        tutorial = (HomeTutorialScript)FindObjectOfType(typeof(HomeTutorialScript));
         tutorial.gameObject.SetActive(false);
-        // its graph: the arrival talk with the mage, then its steps in turn (the shop and bag guidance of the lost scene graph is not kept)
-        tutorial.dialogLibrary = tutorial.gameObject.AddComponent<DialogLibrary>();
-        TutorialSceneLayout.TutorialStates(tutorial.GetComponent<PlayMakerFSM>().Fsm, "dialog:Tutorial.Arrival", "TutorialArrivalFinished",
-            "TutorialPurchaseFinished", "TutorialInventoryFinished", "TutorialTeleportFinished", "TutorialFinished");
+        tutorial.dialogLibrary = tutorial.gameObject.AddComponent<DialogLibrary>();   // its graph: Start, once the traders stand
         HomeGameManager manager = (HomeGameManager)FindObjectOfType(typeof(HomeGameManager));
         if (manager != null)
         {
@@ -76,6 +75,94 @@ public class HomeSceneLayout : MonoBehaviour
         manager.npcList = npcs.ToArray();
         Teleport exit = (Teleport)FindObjectOfType(typeof(Teleport));   // the way out the quest router points to
         if (exit != null) QuestRouter.Instance.teleport = exit.gameObject;
+        StartCoroutine(TutorialGraph(tutorial, GameObject.Find("ScrollTrader"), exit));
+    }
+
+    HomeTutorialScript tutorial;
+
+    // The village tutorial's graph (the scene's is lost): HomeTutorialScript's steps in turn, each waiting for the player: the
+    // arrival talk; a tap at the scroll trader opens his screen (NPCScreenOpen), whose close (OnScreenClose) ends the purchase
+    // once a potion and a scroll are bought (else back to the trader); the trader's thanks; the talk on the scroll, then the bag
+    // (InventoryOpen) until it closes; the walk to the teleport, whose collider is closed until TutorialFinished. A step whose
+    // progress is saved is passed by. (Built once the hero stands in the village.)
+    static System.Collections.IEnumerator TutorialGraph(HomeTutorialScript tutorial, GameObject trader, Teleport exit)
+    {
+        // its guide (HomeTutorialGUI): each area that it shows over a screen says what to tap
+        foreach (UILabel area in ((GameObject)Resources.Load("HomeTutorialGUI", typeof(GameObject))).GetComponentsInChildren<UILabel>(true))
+            area.text = Common.Language.Get("Tutorial:Home." + area.name);
+        while (Hero.instance == null) yield return null;
+        tutorial.teleport = exit;
+        GameObject near = new GameObject("TeleportArea");   // the teleport's surroundings, where the hero reaches it
+        near.transform.SetParent(exit.transform, false);
+        BoxCollider box = near.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4, 4, 4);
+        GameObject hero = Hero.instance.gameObject;
+        GameObject paths = PathShower.Instance.gameObject;
+        tutorial.GetComponent<PlayMakerFSM>().Fsm.States = new[]
+        {
+            State("Arrival?", Actions(new EnableCollider { collider = Owner(exit.gameObject), enable = false }, Done(tutorial, "ArrivalCompleted")), "Done", "Purchase?", "FINISHED", "Arrival"),
+            State("Arrival", Actions(new ShowDialog { libraryKey = "Tutorial.Arrival" }), "FINISHED", "ArrivalFinished"),
+            State("ArrivalFinished", Actions(Call("TutorialArrivalFinished", null)), "FINISHED", "Purchase?"),
+            State("Purchase?", Done(tutorial, "PurchaseCompleted"), "Done", "Inventory?", "FINISHED", "ToScrollTrader"),
+            State("ToScrollTrader", Actions(new ArrowTarget { pathShower = Owner(paths), target = new FsmGameObject { Value = trader } },
+                new ColliderTapTest { camera = new FsmObject { Value = Camera.main }, collider = new FsmObject { Value = trader.collider } }), "FINISHED", "ScrollTrader"),
+            State("ScrollTrader", Actions(Call("NPCScreenOpen", trader)), "OnScreenClose", "Bought?"),
+            State("Bought?", Done(tutorial, "HeroHasHealthPotions", "HeroHasScroll"), "Done", "MerchantThanks", "FINISHED", "ToScrollTrader"),
+            State("MerchantThanks", Actions(new ShowDialog { libraryKey = "Tutorial.MerchantThanks" }), "FINISHED", "PurchaseFinished"),
+            State("PurchaseFinished", Actions(Call("TutorialPurchaseFinished", null)), "FINISHED", "Inventory?"),
+            State("Inventory?", Done(tutorial, "InventoryCompleted"), "Done", "Teleport?", "FINISHED", "UsingScroll"),
+            State("UsingScroll", Actions(new ShowDialog { libraryKey = "Tutorial.UsingScroll" }), "FINISHED", "Bag"),
+            State("Bag", Actions(Call("InventoryOpen", null)), "OnScreenClose", "InventoryFinished"),
+            State("InventoryFinished", Actions(Call("TutorialInventoryFinished", null)), "FINISHED", "Teleport?"),
+            State("Teleport?", Done(tutorial, "TeleportCompleted"), "Done", "Finished", "FINISHED", "ToTeleport"),
+            State("ToTeleport", Actions(new ArrowTarget { pathShower = Owner(paths), target = new FsmGameObject { Value = exit.gameObject } },
+                new TriggerTest { triggerTester = Owner(near), target = new FsmGameObject { Value = hero } }), "FINISHED", "TeleportFinished"),
+            State("TeleportFinished", Actions(Call("TutorialTeleportFinished", null)), "FINISHED", "Finished"),
+            State("Finished", Actions(Call("TutorialFinished", null))),
+        };
+        tutorial.GetComponent<PlayMakerFSM>().Fsm.StartState = "Arrival?";
+    }
+
+    static FsmState State(string name, FsmStateAction[] actions, params string[] eventsAndStates)
+    {
+        FsmTransition[] transitions = new FsmTransition[eventsAndStates.Length / 2];
+        for (int i = 0; i < transitions.Length; i++) transitions[i] = new FsmTransition { EventName = eventsAndStates[2 * i], ToState = eventsAndStates[2 * i + 1] };
+        return new FsmState { Name = name, Actions = actions, Transitions = transitions };
+    }
+
+    static FsmStateAction[] Actions(params object[] actions)
+    {
+        List<FsmStateAction> all = new List<FsmStateAction>();
+        foreach (object a in actions)
+            if (a is FsmStateAction[]) all.AddRange((FsmStateAction[])a); else all.Add((FsmStateAction)a);
+        return all.ToArray();
+    }
+
+    static FsmOwnerDefault Owner(GameObject go)
+    {
+        return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } };
+    }
+
+    // a call of the script's method, with the object it takes
+    static SendMessage Call(string method, GameObject argument)
+    {
+        return new SendMessage { functionCall = new FunctionCall { FunctionName = method, ParameterType = argument != null ? "GameObject" : "None",
+            GameObjectParameter = new FsmGameObject { Value = argument } } };
+    }
+
+    // the script's bool properties read; "Done" when all are true
+    static FsmStateAction[] Done(HomeTutorialScript tutorial, params string[] properties)
+    {
+        List<FsmStateAction> actions = new List<FsmStateAction>();
+        FsmBool[] values = new FsmBool[properties.Length];
+        for (int i = 0; i < properties.Length; i++)
+        {
+            values[i] = new FsmBool();
+            actions.Add(new GetProperty { targetProperty = new FsmProperty { TargetObject = new FsmObject { Value = tutorial }, PropertyName = properties[i], BoolParameter = values[i] } });
+        }
+        actions.Add(new BoolAllTrue { boolVariables = values, sendEvent = new FsmEvent("Done") });
+        return actions.ToArray();
     }
 }
 

@@ -130,6 +130,7 @@ namespace GameServerStandIn
                 AddItem(hero, (int)BaseItemType.OnlyDamage1);        // Signet of Power ring
                 AddItem(hero, 129);                                  // Ring of Stoneskin
                 AddItem(hero, (int)BaseItemType.AntiMobOgreScroll);
+                AddItem(hero, (int)BaseItemType.DefenseX10);        // the village tutorial's scroll (the client hides it until the tutorial's purchase)
                 AddItem(hero, (int)firstGem[hero]);
                 AddItem(hero, (int)firstGem[hero]);
                 AddItem(hero, (int)BaseItemType.GemTutorial);

@@ -1,6 +1,8 @@
 // Stand-in for HutongGames PlayMaker (PlayMaker.dll): the built-in actions that scenes' graphs run besides the
 // game's own custom actions (PlayMaker/Custom): SendMessage calls a script's method on a GameObject, as the
-// tutorial's graph calls TutorialScript's steps.
+// tutorial's graph calls TutorialScript's steps (with a GameObject argument where the call names one); GetProperty reads a
+// script's bool property into a variable and BoolAllTrue sends its event when all its variables are true, as the village
+// tutorial's graph tests HomeTutorialScript's steps.
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -8,6 +10,16 @@ namespace HutongGames.PlayMaker
     public class FunctionCall
     {
         public string FunctionName = "";
+        public string ParameterType = "None";
+        public FsmGameObject GameObjectParameter = new FsmGameObject();
+    }
+
+    // A script's property that GetProperty reads (only the bool kind that graphs test here).
+    public class FsmProperty
+    {
+        public FsmObject TargetObject = new FsmObject();
+        public string PropertyName = "";
+        public FsmBool BoolParameter = new FsmBool();
     }
 }
 
@@ -22,8 +34,37 @@ namespace HutongGames.PlayMaker.Actions
         {
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
             if (go != null)
-                go.SendMessage(functionCall.FunctionName);
+            {
+                if (functionCall.ParameterType == "GameObject") go.SendMessage(functionCall.FunctionName, functionCall.GameObjectParameter.Value);
+                else go.SendMessage(functionCall.FunctionName);
+            }
             Finish();
+        }
+    }
+
+    public class GetProperty : FsmStateAction
+    {
+        public FsmProperty targetProperty;
+
+        public override void OnEnter()
+        {
+            object target = targetProperty.TargetObject.Value;
+            targetProperty.BoolParameter.Value = (bool)target.GetType().GetProperty(targetProperty.PropertyName).GetValue(target, null);
+            Finish();
+        }
+    }
+
+    public class BoolAllTrue : FsmStateAction
+    {
+        public FsmBool[] boolVariables;
+        public FsmEvent sendEvent;
+
+        public override void OnEnter()
+        {
+            Finish();
+            foreach (FsmBool b in boolVariables)
+                if (!b.Value) return;
+            Fsm.Event(sendEvent);
         }
     }
 }

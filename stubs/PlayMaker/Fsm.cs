@@ -19,6 +19,12 @@ namespace HutongGames.PlayMaker
         public void Finish() { Finished = true; }
     }
 
+    public class FsmEvent
+    {
+        public string Name { get; private set; }
+        public FsmEvent(string name) { Name = name; }
+    }
+
     public class FsmTransition
     {
         public string EventName { get; set; }
@@ -57,6 +63,8 @@ namespace HutongGames.PlayMaker
         }
 
         public void Start() { if (StartState != null) SwitchState(GetState(StartState)); }
+
+        public void Event(FsmEvent fsmEvent) { Event(fsmEvent.Name); }
 
         public void Event(string fsmEventName)
         {

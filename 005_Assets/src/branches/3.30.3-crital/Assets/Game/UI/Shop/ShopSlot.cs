@@ -183,7 +183,7 @@ public class ShopSlot : UIItemSlot
                 ownAmount++;
         }
 
-        bool isFatherStick = HomeTutorialScript.IsActive && ObservedItem.baseItemID == ( int ) BaseItemType.FatherStick;
+        bool isFatherStick = HomeTutorialScript.IsActive && ObservedItem.baseItemID == HomeTutorialScript.neededScrollID;
         bool showOwnedText = ownAmount > 0 && !isInactive && !isFatherStick;
         ownedBckg.gameObject.SetActive( showOwnedText );
         ownedLabel.gameObject.SetActive( showOwnedText );
@@ -211,11 +211,11 @@ public class ShopSlot : UIItemSlot
             AccountState.UserInfo.Funds -= slotItem.baseItem.BuyPrice;
 
             List<InvGameItem> newItem = new List<InvGameItem>();
-            if (slotItem.baseItemID == (int)BaseItemType.FatherStick)
+            if (slotItem.baseItemID == HomeTutorialScript.neededScrollID)
             {
                 //NOTE: don't use Inventory.BuyItem because HomeTutorialScript is added to Inventory.OnBuySuccess event
                 //That's why barbarian stick exists in game but doesn't stick to Manu and disappears when inventory loaded.
-                newItem.Add(AccountState.CurrentHero.HeroInventory.GetAnyItemByBaseId((int)BaseItemType.FatherStick));
+                newItem.Add(AccountState.CurrentHero.HeroInventory.GetAnyItemByBaseId(HomeTutorialScript.neededScrollID));
             }
             else //potion
             {
