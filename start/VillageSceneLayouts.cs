@@ -60,6 +60,7 @@ public class HomeSceneLayout : MonoBehaviour
         {
             manager.family = new[] { new GameObject("Father"), new GameObject("Wife"), new GameObject("Kid") };
         }
+        OnlineSceneLayout.Ground(Vector3.zero, 60);   // the village's floor, where the hero walks at a tap
         Camera.main.gameObject.AddComponent<Animation>();   // the arrival's cinematic camera (CinematicCameraAction)
         Camera.main.transform.position = new Vector3(0, 10, -10);
         Camera.main.transform.LookAt(new Vector3(0, 0, 5));
@@ -74,6 +75,7 @@ public class HomeSceneLayout : MonoBehaviour
         foreach (NPC npc in FindObjectsOfType(typeof(NPC))) npcs.Add(npc);
         manager.npcList = npcs.ToArray();
         Teleport exit = (Teleport)FindObjectOfType(typeof(Teleport));   // the way out the quest router points to
+        exit.transform.position = new Vector3(0, 0, -5);   // behind the hero's start
         if (exit != null) QuestRouter.Instance.teleport = exit.gameObject;
         StartCoroutine(TutorialGraph(tutorial, GameObject.Find("ScrollTrader"), exit));
     }

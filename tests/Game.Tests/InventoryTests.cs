@@ -47,7 +47,7 @@ public class InventoryTests : HostTest
     [Fact]
     public void AFullBackpackShowsItsAlert()
     {
-        for (int i = 0; i < 48; i++)
+        for (int i = 0; i < 47; i++)
             GameServer.AddItem(HeroType.SwordsMan, (int)AntiMobOgreScroll);
         EnterVillage();
         OpenInventory();

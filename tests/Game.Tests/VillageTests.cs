@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Common.Types;
 using Epic.Data.Common.QuestModel;
@@ -25,20 +26,38 @@ public class VillageTests : HostTest
         Assert.Contains("text: The smith works for heroes of level 7 and up", smith);
     }
 
-    // Job 6: a new player's first visit: the village tutorial's arrival talk plays phrase by phrase (hero, mage, buddy in turn)
+    // Job 6: a new player's first visit: the village tutorial's arrival talk plays phrase by phrase (hero, mage, buddy in turn); then its
+    // steps, each with its hint and its progress kept: the scroll trader's screen, a potion and the scroll bought, the scroll put on, the teleport
     [Fact]
     public void FirstVisitTheArrivalTalkPlaysPhraseByPhrase()
     {
         LogInAsNewPlayer();
-        AccountState.Progress.HomeTutorialArrivalDialog = false;   // the village tutorial is not done yet
+        GameServer.AccountHealthPotions = 6;   // a new account's potions (HomeTutorialScript.Awake), read at the next login
+        Tap("ChooseHeroMenu OnLogoutClick", "wait 2", "LoginSection OnLoginDeviceClick", "wait 3");
+        var p = AccountState.Progress;
+        p.HomeTutorialArrivalDialog = p.HomeTutorialPurchase = p.HomeTutorialInventory = p.HomeTutorialTeleport = false;   // the village tutorial is not done yet
         Tap("ChooseHeroMenu OnPlayClick", "wait 35");
         MatchCollection said = Regex.Matches(Log.ToString(), @"\[Dialog\] (\d): (.*)");
         Assert.Equal(7, said.Count);
         Assert.Equal("0: So this is the village.", said[0].Groups[1].Value + ": " + said[0].Groups[2].Value.Trim());
         Assert.Equal("1: Welcome, heroes. You came just in time.", said[1].Groups[1].Value + ": " + said[1].Groups[2].Value.Trim());
         Assert.Equal("2: Then we will take them back!", said[4].Groups[1].Value + ": " + said[4].Groups[2].Value.Trim());
-        Assert.True(AccountState.Progress.HomeTutorialArrivalDialog);
+        Assert.True(p.HomeTutorialArrivalDialog);
+        Assert.Contains("npcButtonArea: Tap the button to open the shop", Tap("click ScrollTrader", "wait 3", "screen"));
+        Assert.Contains("shopSecondItemArea: Buy this potion", Tap("NPCScreen(Clone) EnterScreen", "wait 2", "screen"));
+        Assert.Contains("shopThirdItemArea: Buy this scroll", Tap("ShopSlot(Clone) OnClick", "wait 2", "okButton OnClick", "ScrollTab OnClick", "wait 1", "screen"));
+        Tap("ShopSlot(Clone) OnClick", "wait 2", "okButton OnClick", "closeButton OnClick", "wait 20");
+        Assert.True(p.HomeTutorialPurchase);
+        Assert.Equal(6, (int)AccountState.UserInfo.HealthPotions);
+        Assert.Contains("Thank you, heroes!", Log.ToString());
+        Assert.Contains("inventoryScrollsTabArea: Open your scrolls", Tap("screen"));
+        Tap("InvItem6 OnClick", "wait 1", "closeButton OnClick", "wait 2");
+        Assert.True(p.HomeTutorialInventory);
+        Assert.Equal((byte)EquippedSlotType.Scroll1, GameServer.Items.Single(i => i.Hero == HeroType.SwordsMan && i.TypeId == HomeTutorialScript.neededScrollID).Slot);
+        Tap("click Teleport", "wait 10");
+        Assert.True(p.HomeTutorialTeleport);
         Assert.False(HomeTutorialScript.IsActive);
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     // Job 7: the mage's talk quest: route, accept, refuse (confirmed), accept again; the smith it sends the hero to gives the reward
