@@ -75,8 +75,8 @@ public class HomeSceneLayout : MonoBehaviour
         foreach (NPC npc in FindObjectsOfType(typeof(NPC))) npcs.Add(npc);
         manager.npcList = npcs.ToArray();
         Teleport exit = (Teleport)FindObjectOfType(typeof(Teleport));   // the way out the quest router points to
-        exit.transform.position = new Vector3(0, 0, -5);   // behind the hero's start
         if (exit != null) QuestRouter.Instance.teleport = exit.gameObject;
+        exit.transform.position = new Vector3(0, 0, -5);   // behind the hero's start
         StartCoroutine(TutorialGraph(tutorial, GameObject.Find("ScrollTrader"), exit));
     }
 
