@@ -191,7 +191,7 @@ namespace GameServerStandIn
             AccountPartyName = string.Empty;
             AccountFunds = new Funds(2500, 20, 0);   // the gold the village tutorial shows a new player (HomeTutorialScript.Awake)
             AccountReputation = 0;
-            AccountHealthPotions = 3;
+            AccountHealthPotions = 6;   // ... and its potions (the tutorial shows 1 of them until its purchase)
             AccountManaPotions = 3;
             AccountLevelProgress = -1;   // no mission finished yet (Forest1 is level 0)
             AccountPromotions = 0;

@@ -1,7 +1,9 @@
 // Stand-in for HutongGames PlayMaker (PlayMaker.dll): the built-in actions that scenes' graphs run besides the
 // game's own custom actions (PlayMaker/Custom): SendMessage calls a script's method on a GameObject (with a
 // GameObject argument where its call's parameter type says so), as the tutorial's graph calls TutorialScript's
-// steps; ActivateGameObject activates or deactivates a GameObject.
+// steps; ActivateGameObject activates or deactivates a GameObject; GetProperty reads a script's bool property into a
+// variable and BoolAllTrue sends its event when all its variables are true, as the village tutorial's graph tests
+// HomeTutorialScript's steps.
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -11,6 +13,14 @@ namespace HutongGames.PlayMaker
         public string FunctionName = "";
         public string ParameterType = "None";
         public FsmGameObject GameObjectParameter = new FsmGameObject();
+    }
+
+    // A script's property that GetProperty reads (only the bool kind that graphs test here).
+    public class FsmProperty
+    {
+        public FsmObject TargetObject = new FsmObject();
+        public string PropertyName = "";
+        public FsmBool BoolParameter = new FsmBool();
     }
 }
 
@@ -43,6 +53,32 @@ namespace HutongGames.PlayMaker.Actions
             if (go != null)
                 go.SetActive(activate.Value);
             Finish();
+        }
+    }
+
+    public class GetProperty : FsmStateAction
+    {
+        public FsmProperty targetProperty;
+
+        public override void OnEnter()
+        {
+            object target = targetProperty.TargetObject.Value;
+            targetProperty.BoolParameter.Value = (bool)target.GetType().GetProperty(targetProperty.PropertyName).GetValue(target, null);
+            Finish();
+        }
+    }
+
+    public class BoolAllTrue : FsmStateAction
+    {
+        public FsmBool[] boolVariables;
+        public FsmEvent sendEvent;
+
+        public override void OnEnter()
+        {
+            Finish();
+            foreach (FsmBool b in boolVariables)
+                if (!b.Value) return;
+            Fsm.Event(sendEvent);
         }
     }
 }

@@ -38,7 +38,7 @@ public class FightTests : HostTest
         Assert.Contains(Hero.Characters, c => !c.unit.IsFullHP);
         Tap("heathButtonCooldown OnClick");                               // a health potion heals the party
         Assert.True(Hero.Characters.All(c => c.unit.IsFullHP));
-        Assert.Equal(2, (int)AccountState.UserInfo.HealthPotions);
+        Assert.Equal(5, (int)AccountState.UserInfo.HealthPotions);
         int seen = Log.ToString().Length;
         Tap("click Ground", "click Ground", "wait 1");                    // a double tap: the party dodges, its marker shows
         Assert.DoesNotContain("Exception", Log.ToString().Substring(seen));

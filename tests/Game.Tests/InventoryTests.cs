@@ -47,7 +47,7 @@ public class InventoryTests : HostTest
     [Fact]
     public void AFullBackpackShowsItsAlert()
     {
-        for (int i = 0; i < 48; i++)
+        for (int i = 0; i < 47; i++)
             GameServer.AddItem(HeroType.SwordsMan, (int)AntiMobOgreScroll);
         EnterVillage();
         OpenInventory();
@@ -63,9 +63,9 @@ public class InventoryTests : HostTest
         Tap("Teleport OnClick", "wait 3", "LevelForest1 OnClick", "wait 1", "MissionDetails(Clone) OnStart", "wait 5");
         Hero.Unit.Hp = 100;
 
-        Assert.Contains("_countItem: 2", Tap("heathButtonCooldown OnClick", "wait 1", "screen"));
+        Assert.Contains("_countItem: 5", Tap("heathButtonCooldown OnClick", "wait 1", "screen"));
         Assert.Equal(Hero.Unit.FinalStats.hp, Hero.Unit.Hp);
-        Assert.Equal(2, (int)AccountState.UserInfo.HealthPotions);
+        Assert.Equal(5, (int)AccountState.UserInfo.HealthPotions);
     }
 
     // the weapon smith's screens: a level 7 party, this gold, a sure gem (Swordsman Gem VI: +15%)
