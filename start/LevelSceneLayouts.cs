@@ -39,7 +39,7 @@ public static class LevelLayout
         return g.transform;
     }
 
-    // The hero prefabs' inspector values: the unit type, and each class's three abilities (in the order of the
+    // The hero prefabs' inspector values: the unit type, the layers, and each class's three abilities (in the order of the
     // hero's skill levels), their type, cost, cooldown and the parameters the class reads.
     public static void HeroSpecials()
     {
@@ -75,6 +75,8 @@ public static class LevelLayout
     {
         BaseUnit unit = ((GameObject)Resources.Load(hero, typeof(GameObject))).GetComponent<BaseUnit>();
         unit.type = UnitType.Hero;
+        unit.gameObject.layer = 10;   // the hero layer that a tap finds; his profile icon's on layer 20
+        unit.GetComponent<ProfileIcon>().profileIconPrefab.layer = 20;
         if (unit.specials.Count == 0) unit.specials.AddRange(specials);
     }
 

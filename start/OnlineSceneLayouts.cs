@@ -97,6 +97,7 @@ public class CastleLayout : MonoBehaviour
     void Awake()
     {
         OnlineSceneLayout.Hero();
+        OnlineSceneLayout.Ground(new Vector3(0, 0, 5), 60);   // the floor to the elevator and the lobbies, and the tap markers
         RaidEntrancesDarkTower gate = (RaidEntrancesDarkTower)FindObjectOfType(typeof(RaidEntrancesDarkTower));
         if (gate == null) return;
         HutongGames.PlayMaker.Fsm fsm = gate.GetComponent<PlayMakerFSM>().Fsm;

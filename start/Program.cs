@@ -167,7 +167,7 @@ public static class Program
         Host.RegisterPrefab("ChooseDefendParty", typeof(DefendPartyScreen), new object[] { "heroItemPrefab", typeof(HeroListItem) }, new object[] { "attr", typeof(TavernHeroAttributes) });
         // A4/A5: the units of the single-player levels: the four hero classes and the enemies the spawners make (a hero carries a Rigidbody: it sets off the triggers it walks into)
         foreach (Type hero in new[] { typeof(AxeMan), typeof(SwordsMan), typeof(Archer), typeof(Wizard) })
-            Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Rigidbody), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero) },
+            Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Rigidbody), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero), typeof(ProfileIcon) },
                 new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "OnlyLight", typeof(Light), typeof(MainHeroLight) }, new object[] { "nickNamePrefab", typeof(NickNamePanel) },
                 new object[] { "hudDamageShowPrefab", typeof(HUDText) }, new object[] { "groundCrackPrefab", typeof(GroundCrackEffect) }, new object[] { "axeEffect", typeof(MeshRenderer) },
                 new object[] { "thirdAttackPrefab", typeof(AxeMan3AttackEffect) }, new object[] { "crackEffectPrefab", typeof(GroundCrackEffect) }, new object[] { "escapeAbilityPrefab", typeof(AxeManEscapeAbilityEffect) }, new object[] { "fastAttackEffectPrefab", typeof(AxeManFastAttackEffect), typeof(BoxCollider) },
@@ -237,7 +237,8 @@ public static class Program
         Host.RegisterPrefab("HUDText", typeof(HUDText));
         Host.RegisterPrefab("hudAlertView", typeof(HUDText));
         Host.RegisterPrefab("friendItemPrefab", typeof(FriendItem), new object[] { "avatarIcon", typeof(WebTexture) });
-        Host.RegisterPrefab("profileIconPrefab", typeof(ProfileIcon));
+        Host.RegisterPrefab("personalMessagesPrefab", typeof(PersonalMessagesUI));   // the profile's chat with its player (the PersonalMessages window)
+        Host.RegisterPrefab("profileIconPrefab", typeof(BoxCollider));   // the icon over a tapped hero in town (ProfileIcon): a tap on it opens his profile
     }
 
     static void RegisterNetworkUnit(string name, params Type[] scripts)

@@ -15,6 +15,7 @@ public class HomeSceneLayout : MonoBehaviour
     void Awake()
     {
         LevelLayout.HeroSpecials();
+        OnlineSceneLayout.Ground(new Vector3(0, 0, 6), 40);   // the village's floor that a tap finds, and the tap markers
         GameObject signPanel = Resources.Load("NPCSignPanel") as GameObject;
         foreach (NPC npc in FindObjectsOfType(typeof(NPC)))
         {
@@ -97,6 +98,7 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
+        OnlineSceneLayout.Ground(Vector3.zero, 260);   // the floor of the rooms and roads, and the tap markers
         DungeonLevelGenerator generator = (DungeonLevelGenerator)FindObjectOfType(typeof(DungeonLevelGenerator));
         generator.levelWidth = 3;
         generator.levelHeight = 3;
@@ -148,6 +150,7 @@ public class TowerSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
+        OnlineSceneLayout.Ground(Vector3.zero, 40);   // the floor, and the tap markers
         InfinityWaveSpawner spawner = (InfinityWaveSpawner)FindObjectOfType(typeof(InfinityWaveSpawner));
         manager.enemySpawner = spawner;
         // two spawn points; floor n (of the three presets, in turn) brings one wave of n + 1 skeletons at the floor's level n
