@@ -73,7 +73,12 @@ public class HomeSceneLayout : MonoBehaviour
     {
         HomeGameManager manager = (HomeGameManager)FindObjectOfType(typeof(HomeGameManager));
         List<NPC> npcs = new List<NPC>();
-        foreach (NPC npc in FindObjectsOfType(typeof(NPC))) npcs.Add(npc);
+        foreach (NPC npc in FindObjectsOfType(typeof(NPC)))
+        {
+            npcs.Add(npc);
+            BoxCollider body = npc.GetComponent<BoxCollider>();   // the figure a tap finds stands on the floor
+            if (body != null) { body.center = Vector3.up; body.size = new Vector3(1, 2, 1); }
+        }
         manager.npcList = npcs.ToArray();
         Teleport exit = (Teleport)FindObjectOfType(typeof(Teleport));   // the way out the quest router points to
         if (exit != null) QuestRouter.Instance.teleport = exit.gameObject;

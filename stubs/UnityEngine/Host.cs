@@ -1016,10 +1016,10 @@ namespace UnityEngine
             }
             if (cmd == "click" && words.Count == 2)
             {
-                // a tap on an object of the world: the mouse goes down where the main camera shows it
+                // a tap on an object of the world: the mouse goes down where the main camera shows it (the middle of its collider, if it has one)
                 GameObject clicked = GameObject.Find(words[1]);
                 if (clicked == null || Camera.main == null) output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera");
-                else { Input.Click(Camera.main.WorldToScreenPoint(clicked.transform.position)); RunFrames(3); }
+                else { Collider body = clicked.GetComponent<Collider>(); Input.Click(Camera.main.WorldToScreenPoint(body != null ? body.bounds.center : clicked.transform.position)); RunFrames(3); }
                 return !QuitRequested;
             }
             if (words.Count < 2)
