@@ -39,6 +39,9 @@ public class HomeSceneLayout : MonoBehaviour
                 hello.npcType = NpcType.Mage;
                 hello.gameObject.name = "MageDialogTrigger";
                 hello.transform.SetParent(npc.transform, false);
+                SphereCollider near = hello.gameObject.AddComponent<SphereCollider>();   // the hero walking up to the mage steps into it
+                near.isTrigger = true;
+                near.radius = 3;
                 npc.GetComponent<MageController>().dialogTrigger = hello.gameObject;
             }
         }
@@ -46,11 +49,12 @@ public class HomeSceneLayout : MonoBehaviour
         screens.commonHeaderPrefab = (GameObject)Resources.Load("CommonHeader", typeof(GameObject));
         AlertManager alerts = (AlertManager)FindObjectOfType(typeof(AlertManager));
         alerts.itemsView = (GameObject)Resources.Load("UIItemsAlert", typeof(GameObject));
-        // the NPC screen's quest details go back to the quest list
+        // the NPC screen's quest details (hidden until a quest is picked) go back to the quest list
         GameObject npcScreen = (GameObject)Resources.Load("NPCScreen", typeof(GameObject));
         UIQuestDetails details = npcScreen.GetComponentInChildren<UIQuestDetails>();
         details.target = npcScreen;
         details.functionName = "ShowQuestsList";
+        details.gameObject.SetActive(false);   // shown when a quest is picked (NPCScreenUI.ShowQuestDetails)
         HomeTutorialScript tutorial = (HomeTutorialScript)FindObjectOfType(typeof(HomeTutorialScript));
         tutorial.gameObject.SetActive(false);
         // its graph: the arrival talk with the mage, then its steps in turn (the shop and bag guidance of the lost scene graph is not kept)
