@@ -107,7 +107,7 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
-        OnlineSceneLayout.Ground(Vector3.zero, 260);   // the floor of the rooms and roads, and the tap markers
+        OnlineSceneLayout.Ground(Vector3.zero, 280);   // the floor of the rooms and roads, and the tap markers
         DungeonLevelGenerator generator = (DungeonLevelGenerator)FindObjectOfType(typeof(DungeonLevelGenerator));
         generator.levelWidth = 3;
         generator.levelHeight = 3;

@@ -68,6 +68,19 @@ public class ArenaAndProfileTests : HostTest
         Assert.Equal("540", Text("gloryLabel"));
         Assert.Equal("1200", Text("mobLabel"));
         Assert.Equal("2", Text("rankLabel"));   // Ironhold is second in the arena
+        Tap("ProfileRoot(Clone) MessageButtonClicked", "wait 1");
+        Assert.Equal("Ironhold", GameObject.Find("personalMessagesPrefab(Clone)").GetComponent<PersonalMessagesUI>().titleLabel.text);
+    }
+
+    // a tap on a party hero in the village shows his profile icon; a tap on the icon opens his profile
+    [Fact]
+    public void ATapOnAHeroInTheVillageAndOnHisIconOpensHisProfile()
+    {
+        EnterVillage();
+        Tap("click \"AxeMan 1\"", "wait 1", "click \"profileIconPrefab(Clone)\"", "wait 2");
+        Assert.Contains("HeroProfileRequest - [225]=1;", Log.ToString());
+        Assert.Equal("Heroes1", Text("titleLabel"));
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     [Fact]

@@ -12,17 +12,20 @@ public class VillageTests : HostTest
 {
     string Quest(QuestType type) { foreach (var row in GameServer.QuestRows) if ((byte)row[164] == (byte)type) return "status " + row[167]; return "gone"; }
 
-    // Job 6: the mage greets the hero walking by; the smith's screen opens on a tap and refuses the craft to a level-1 hero
+    // Job 6: the hero walks where the floor is tapped; the mage greets the hero walking by; the smith's screen opens on a tap and refuses the craft to a level-1 hero
     [Fact]
     public void NpcsGreetOpenTheirScreenAndRefuseWhatTheHeroHasNotReached()
     {
         EnterVillage();
         Assert.Equal("HomeScene", Host.CurrentScene);
+        Tap("click Ground", "wait 3");   // the hero walks where the floor is tapped
+        Assert.True(Vector3.Distance(GameObject.Find("Ground").transform.position, Hero.instance.transform.position) < 0.5f);
         Tap("MageDialogTrigger OnTriggerEnter \"" + Hero.instance.name + "\"", "wait 4");
         Assert.Contains("phraseLabel: Welcome back, hero!", Tap("screen"));
         string smith = Tap("click WeaponSmith", "wait 4", "NPCScreen(Clone) EnterScreen", "wait 1", "screen");
         Assert.Contains("phraseLabel: Bring me your weapons.", smith);
         Assert.Contains("text: The smith works for heroes of level 7 and up", smith);
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     // Job 6: a new player's first visit: the village tutorial's arrival talk plays phrase by phrase (hero, mage, buddy in turn)
