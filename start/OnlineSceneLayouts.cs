@@ -98,6 +98,11 @@ public class CastleLayout : MonoBehaviour
     {
         OnlineSceneLayout.Hero();
         OnlineSceneLayout.Ground(new Vector3(0, 0, 5), 60);   // the floor to the elevator and the lobbies, and the tap markers
+        ((GameObject)Resources.Load("Block - Chat Root")).GetComponent<ChatUI>().chatWindow.SetActive(false);   // the chat's window, closed until opened (ChatUI.OpenChat)
+        ElevatorTrigger elevator = (ElevatorTrigger)FindObjectOfType(typeof(ElevatorTrigger));   // the elevator's door: a trigger the hero walks into, off his start
+        elevator.transform.position = new Vector3(-6, 0, 8);
+        elevator.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        elevator.GetComponent<BoxCollider>().size = new Vector3(3, 4, 3);
         RaidEntrancesDarkTower gate = (RaidEntrancesDarkTower)FindObjectOfType(typeof(RaidEntrancesDarkTower));
         if (gate == null) return;
         HutongGames.PlayMaker.Fsm fsm = gate.GetComponent<PlayMakerFSM>().Fsm;

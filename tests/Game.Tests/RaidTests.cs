@@ -31,7 +31,7 @@ public class RaidTests : HostTest
         Assert.Equal("Castle", Host.CurrentScene);
         Assert.Equal("CastleFloor1", PhotonNetwork.room.name); // the recommended floor
 
-        Tap("ElevatorTrigger OnTriggerEnter " + HeroName, "wait 2", "levelInput OnInput 3", "ChooseLevel(Clone) OnSubmit", "wait 8");
+        Tap("click ElevatorTrigger", "wait 4", "levelInput OnInput 3", "ChooseLevel(Clone) OnSubmit", "wait 8");   // the hero walks into the elevator
 
         Assert.Equal(3, Elevator.CurrentFloor);
         Assert.Equal("CastleFloor3", PhotonNetwork.room.name);
