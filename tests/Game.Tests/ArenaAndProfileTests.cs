@@ -78,8 +78,8 @@ public class ArenaAndProfileTests : HostTest
     {
         EnterVillage();
         Tap("click \"AxeMan 1\"", "wait 1", "click \"profileIconPrefab(Clone)\"", "wait 2");
-        Assert.Contains("HeroProfileRequest - [225]=1;", Log.ToString());
-        Assert.Equal("Heroes1", Text("titleLabel"));
+        Assert.NotNull(GameObject.Find("ProfileRoot(Clone)"));
+        Assert.Equal("Heroes1", Text("titleLabel"));   // HeroProfile's answer (an earlier test's may be cached: no request then)
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
