@@ -54,7 +54,7 @@ public class HomeSceneLayout : MonoBehaviour
         UIQuestDetails details = npcScreen.GetComponentInChildren<UIQuestDetails>();
         details.target = npcScreen;
         details.functionName = "ShowQuestsList";
-        details.gameObject.SetActive(false);   // shown when a quest is picked (NPCScreenUI.ShowQuestDetails)
+        details.gameObject.SetActive(false);
         HomeTutorialScript tutorial = (HomeTutorialScript)FindObjectOfType(typeof(HomeTutorialScript));
         tutorial.gameObject.SetActive(false);
         // its graph: the arrival talk with the mage, then its steps in turn (the shop and bag guidance of the lost scene graph is not kept)
