@@ -17,6 +17,7 @@ public class HomeSceneLayout : MonoBehaviour
     void Awake()
     {
         LevelLayout.HeroSpecials();
+        OnlineSceneLayout.Ground(new Vector3(0, 0, 6), 60);   // the village's floor that a tap finds, and the tap markers
         GameObject signPanel = Resources.Load("NPCSignPanel") as GameObject;
         foreach (NPC npc in FindObjectsOfType(typeof(NPC)))
         {
@@ -40,6 +41,9 @@ public class HomeSceneLayout : MonoBehaviour
                 hello.npcType = NpcType.Mage;
                 hello.gameObject.name = "MageDialogTrigger";
                 hello.transform.SetParent(npc.transform, false);
+                SphereCollider near = hello.gameObject.AddComponent<SphereCollider>();   // the hero walking up to the mage steps into it
+                near.isTrigger = true;
+                near.radius = 3;
                 npc.GetComponent<MageController>().dialogTrigger = hello.gameObject;
             }
         }
@@ -47,11 +51,12 @@ public class HomeSceneLayout : MonoBehaviour
         screens.commonHeaderPrefab = (GameObject)Resources.Load("CommonHeader", typeof(GameObject));
         AlertManager alerts = (AlertManager)FindObjectOfType(typeof(AlertManager));
         alerts.itemsView = (GameObject)Resources.Load("UIItemsAlert", typeof(GameObject));
-        // the NPC screen's quest details go back to the quest list
+        // the NPC screen's quest details (hidden until a quest is picked) go back to the quest list
         GameObject npcScreen = (GameObject)Resources.Load("NPCScreen", typeof(GameObject));
         UIQuestDetails details = npcScreen.GetComponentInChildren<UIQuestDetails>();
         details.target = npcScreen;
         details.functionName = "ShowQuestsList";
+        details.gameObject.SetActive(false);
         tutorial = (HomeTutorialScript)FindObjectOfType(typeof(HomeTutorialScript));
         tutorial.gameObject.SetActive(false);
         tutorial.dialogLibrary = tutorial.gameObject.AddComponent<DialogLibrary>();   // its graph: Start, once the traders stand
@@ -60,7 +65,6 @@ public class HomeSceneLayout : MonoBehaviour
         {
             manager.family = new[] { new GameObject("Father"), new GameObject("Wife"), new GameObject("Kid") };
         }
-        OnlineSceneLayout.Ground(Vector3.zero, 60);   // the village's floor, where the hero walks at a tap
         Camera.main.gameObject.AddComponent<Animation>();   // the arrival's cinematic camera (CinematicCameraAction)
         Camera.main.transform.position = new Vector3(0, 10, -10);
         Camera.main.transform.LookAt(new Vector3(0, 0, 5));
@@ -72,7 +76,12 @@ public class HomeSceneLayout : MonoBehaviour
     {
         HomeGameManager manager = (HomeGameManager)FindObjectOfType(typeof(HomeGameManager));
         List<NPC> npcs = new List<NPC>();
-        foreach (NPC npc in FindObjectsOfType(typeof(NPC))) npcs.Add(npc);
+        foreach (NPC npc in FindObjectsOfType(typeof(NPC)))
+        {
+            npcs.Add(npc);
+            BoxCollider body = npc.GetComponent<BoxCollider>();   // the figure a tap finds stands on the floor
+            if (body != null) { body.center = Vector3.up; body.size = new Vector3(1, 2, 1); }
+        }
         manager.npcList = npcs.ToArray();
         Teleport exit = (Teleport)FindObjectOfType(typeof(Teleport));   // the way out the quest router points to
         if (exit != null) QuestRouter.Instance.teleport = exit.gameObject;
@@ -186,6 +195,7 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
+        OnlineSceneLayout.Ground(Vector3.zero, 280);   // the floor of the rooms and roads, and the tap markers
         DungeonLevelGenerator generator = (DungeonLevelGenerator)FindObjectOfType(typeof(DungeonLevelGenerator));
         generator.levelWidth = 3;
         generator.levelHeight = 3;
@@ -237,6 +247,7 @@ public class TowerSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
+        OnlineSceneLayout.Ground(Vector3.zero, 40);   // the floor, and the tap markers
         InfinityWaveSpawner spawner = (InfinityWaveSpawner)FindObjectOfType(typeof(InfinityWaveSpawner));
         manager.enemySpawner = spawner;
         // two spawn points; floor n (of the three presets, in turn) brings one wave of n + 1 skeletons at the floor's level n
