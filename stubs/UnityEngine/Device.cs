@@ -94,17 +94,18 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "Hero" };
         int mask;
         public int value { get { return mask; } set { mask = value; } }
 
-        // Unity's built-in layers keep their numbers; other names get the next free number (8 and up) on first use.
+        // Unity's built-in layers keep their numbers, and so does the heroes' (10, which the game's taps test); other names get
+        // the next free number above those the game's code and the layouts set (8 floor, 10, 13, 17 NPCs, 20 icons) on first use.
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
             int i = names.IndexOf(layerName);
             if (i >= 0) return i;
-            while (names.Count < 8) names.Add("");
+            while (names.Count < 21) names.Add("");
             if (names.Count >= 32) return -1;
             names.Add(layerName);
             return names.Count - 1;
