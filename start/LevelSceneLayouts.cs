@@ -232,6 +232,7 @@ public class MapSceneLayout : MonoBehaviour
     void Awake()
     {
         new GameObject("MapDrag").AddComponent<FollowFinger>();
+        new GameObject("ResourcesBlockRoot").AddComponent<ResourceBlockLoader>();   // the party's gold and crystals
         for (LevelProgressType t = LevelProgressType.Forest1; t < LevelProgressType.InFuture; t++)
         {
             LevelFlag flag = new GameObject(SpecialLocations.LevelNameByProgressType(t)).AddComponent<LevelFlag>();

@@ -84,7 +84,13 @@ public static class Program
         Host.RegisterPrefab("MainUI", typeof(MainUI), new object[] { "bagButton", typeof(BagButton) }, new object[] { "pauseButton", typeof(PauseButton), typeof(MainUIElement) }, new object[] { "messageButton", typeof(MessageButton) }, new object[] { "avatarPrefab", typeof(HeroUIStats) },
             new object[] { "specialButtonPrefab", typeof(SpecialAbilityButton), typeof(UIButton) }, new object[] { "arenaButton", typeof(BlinkButton), typeof(UIButtonOpenArenaDefender) },
             new object[] { "heathButtonCooldown", typeof(HealthButton), typeof(UIButton), typeof(BoxCollider), typeof(PlayAllTweens) },
-            new object[] { "toggleUIButton", typeof(UIToggle) }, new object[] { "levelProgressBar", typeof(UIProgressBar) }, new object[] { "promotionButton", typeof(BlinkButton) });
+            new object[] { "toggleUIButton", typeof(UIToggle) }, new object[] { "levelProgressBar", typeof(UIProgressBar) }, new object[] { "promotionButton", typeof(BlinkButton) },
+            new object[] { "promotionButton/PromotionButton", typeof(PromotionButton) }, new object[] { "levelUpEffects", typeof(LevelUpEffectManager) },   // the promotions button inside its blinking frame; the level-up effect
+            new object[] { "elementsActivator", typeof(UIElementsActivator) });   // the village's and castle's buttons and resources block
+        // the resources block (the HUD's in the village and castle, the map's, the resource shop's): the party's gold, crystals and teeth, the leader's level bar
+        Host.RegisterPrefab("ResourcesBlock", typeof(ResourceSync), new object[] { "goldLabel", typeof(UILabel) }, new object[] { "crystalLabel", typeof(UILabel) }, new object[] { "teethLabel", typeof(UILabel) },
+            new object[] { "addResourcesButton", typeof(UIImageButton), typeof(UISprite) }, new object[] { "levelBar", typeof(CurrentHeroLevel) }, new object[] { "levelLabel", typeof(UILabel) },
+            new object[] { "xpLabel", typeof(UILabel) }, new object[] { "xpBar", typeof(UISlider) }, new object[] { "maxLevel", typeof(UILabel) });
         Host.RegisterPrefab("MissionDetailsDungeon", typeof(MissionDetailsDungeon), new object[] { "dungeonBlock", typeof(UIDungeon) }, new object[] { "costLabel", typeof(UILabel), typeof(EmoticonsLabel) });
         Host.RegisterPrefab("InfinityTowerStatus", typeof(InfinityTowerBlock));
         Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart), new object[] { "priceLabel", typeof(UILabel), typeof(EmoticonsLabel) });
@@ -232,7 +238,7 @@ public static class Program
         Host.RegisterPrefab("bagItemPrefab", typeof(BagItem));
         Host.RegisterPrefab("birthEffectPrefab", typeof(SpawnEnemyEffect), new object[] { "_groundEffect", typeof(MeshRenderer) });   // EnemySpawner's
         Host.RegisterPrefab("resurrectEffectPrefab", typeof(ResurrectEffect));
-        Host.RegisterPrefab("levelUpEffectPrefab", typeof(LevelUpEffect));
+        Host.RegisterPrefab("levelUpEffectPrefab", typeof(LevelUpEffect), new object[] { "groundEffect", typeof(Animation), typeof(MeshRenderer) });
         Host.RegisterPrefab("arrowPrefab", typeof(UISprite));
         Host.RegisterPrefab("HUDText", typeof(HUDText));
         Host.RegisterPrefab("hudAlertView", typeof(HUDText));

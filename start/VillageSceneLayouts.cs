@@ -62,6 +62,7 @@ public class HomeSceneLayout : MonoBehaviour
             manager.family = new[] { new GameObject("Father"), new GameObject("Wife"), new GameObject("Kid") };
         }
         Camera.main.gameObject.AddComponent<Animation>();   // the arrival's cinematic camera (CinematicCameraAction)
+        Camera.main.gameObject.AddComponent<CameraFollowTargets>().offFollowing = true;   // it stays where it is; the level-up effect's zoom
         Camera.main.transform.position = new Vector3(0, 10, -10);
         Camera.main.transform.LookAt(new Vector3(0, 0, 5));
     }

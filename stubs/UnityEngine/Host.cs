@@ -815,7 +815,8 @@ namespace UnityEngine
         // type or a Type[] (one object carrying all of them, named after the first). Fields of the game's script
         // types are wired to the prefab's own objects.
         // A part may also be an object[] { "childName", typeof(A), ... }: a child object of that name (the name a
-        // GameObject field of the prefab's scripts is wired by); a name ending in "Prefab" is a prefab asset of its own.
+        // GameObject field of the prefab's scripts is wired by); a name ending in "Prefab" is a prefab asset of its own;
+        // "parent/childName" puts the child under the part of that path.
         static readonly Dictionary<string, object[]> prefabs = new Dictionary<string, object[]>();
         public static void RegisterPrefab(string name, params object[] parts)
         {
@@ -847,7 +848,14 @@ namespace UnityEngine
                             o = new GameObject(named != null && named.Length > 0 && named[0] is string ? (string)named[0] : types[0].Name);
                             // a part named "...Prefab" is the prefab asset that field refers to, not a child: instances don't clone it
                             if (o.name.EndsWith("Prefab", StringComparison.Ordinal)) { o.isAsset = true; own.Add(o); }
-                            else o.transform.SetParent(g.transform, false);
+                            else
+                            {
+                                // "parent/child": a child of the prefab's child object at that path
+                                int slash = o.name.LastIndexOf('/');
+                                Transform parent = slash > 0 ? g.transform.Find(o.name.Substring(0, slash)) : null;
+                                if (slash > 0) o.name = o.name.Substring(slash + 1);
+                                o.transform.SetParent(parent ?? g.transform, false);
+                            }
                         }
                         foreach (Type t in types) AddComponent(o, t);
                     }

@@ -9,7 +9,10 @@ public class TutorialAndMapTests : HostTest
     public void FirstStartPlaysTheTutorialAndReachesMainMenu()
     {
         Host.LoadScene("Intro");
-        Host.Wait(120);
+        Tap("wait 46", "heathButtonCooldown OnClick", "wait 1");          // the wounded hero drinks the tutorial's potion, offline
+        Assert.Equal(0, (int)AccountState.UserInfo.HealthPotions);
+        Assert.True(Hero.Unit.IsFullHP);
+        Host.Wait(74);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.True(AccountState.Progress.Tutorial);
         Assert.Contains("[Dialog] 0: Tutorial.Mage2.Phrase0", Log.ToString());    // every step of the graph ran, the last dialog too

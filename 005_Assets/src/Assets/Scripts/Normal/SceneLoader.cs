@@ -23,8 +23,9 @@ public static class SceneLoader
         AccountState.isDragonArena = sceneName == SpecialLocations.SCENE_DRAGON;
         AccountState.isNazgulArena = sceneName == SpecialLocations.SCENE_NAZGUL;
         AccountState.isDarkTower = sceneName == SpecialLocations.SCENE_DARK_TOWER_RAID;
-        // (A6: a mission of the world map is the single-player fight)
-        AccountState.isSinglePlayer = false;
+        // (A6: a mission of the world map is the single-player fight, and so is the first-run tutorial, offline)
+        AccountState.isTutorial = sceneName == "Tutorial";
+        AccountState.isSinglePlayer = AccountState.isTutorial;
         for (Common.Types.LevelProgressType t = Common.Types.LevelProgressType.Forest1; t < Common.Types.LevelProgressType.InFuture; t++)
             AccountState.isSinglePlayer |= SpecialLocations.LevelNameByProgressType(t) == sceneName;
         if (showLoader)
