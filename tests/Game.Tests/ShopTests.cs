@@ -38,12 +38,14 @@ public class ShopTests : HostTest
         EnterVillageAt(0);
         string shop = Visit("WeaponTrader");
         Assert.Contains("label: $200", shop);
+        Assert.Contains("goldLabel: 250", shop);                          // the HUD's resources block
         int swords = Owned(73);
         TapSlot("Iron Sword");
         Tap("confirmButton OnClick", "wait 2");
         Assert.Equal(swords + 1, Owned(73));
         Assert.Equal(50, GameServer.AccountFunds.Gold);
         Assert.Equal(50, AccountState.UserInfo.Funds.Gold);
+        Assert.Contains("goldLabel: 50", Tap("screen"));
         TapSlot("Iron Sword");
         Assert.Equal("Not enough resources", Alert.header.text);
         Tap("rejectButton OnClick", "wait 1");
@@ -54,6 +56,7 @@ public class ShopTests : HostTest
         Assert.Equal(5, GameServer.AccountFunds.Crystal);
         Assert.Equal(loot + 1, Owned(74, 129));
         string shown = Tap("screen");
+        Assert.Contains("crystalLabel: 5", shown);
         Assert.True(shown.Contains("itemsLabel: Knight Sword") || shown.Contains("itemsLabel: Ring of Stoneskin"));
     }
 
@@ -98,6 +101,8 @@ public class ShopTests : HostTest
     public void PromotionOfTheHerosLevelIsOfferedAndStarterPackLeadsToTheShop()
     {
         EnterVillageAt(9000);   // level 9: the knight's one-time pack
+        Assert.Contains("headerLabel: Knight's Ascension", Tap("screen"));
+        Tap("closePopupButton OnClick", "wait 1", "PromotionButton OnClick", "wait 1", "000.promoItemPrefab(Clone) OnDetailButtonClick", "wait 1");   // again from the HUD's button
         Assert.Contains("headerLabel: Knight's Ascension", Tap("screen"));
         Assert.Single(Object.FindObjectsOfType(typeof(ActionItem)));
         Tap("detailBlock OnBuy", "wait 2");
