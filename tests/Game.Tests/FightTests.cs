@@ -63,8 +63,9 @@ public class FightTests : HostTest
     [Fact]
     public void VictoryCountsTheLootSendsFinishLevelAndGoesOnToTheNextMission()
     {
+        GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Exp = 90;   // near level 2
         StartMission();
-        Tap("wait 10");
+        Tap("wait 14");                                                   // the fight, the experience and its level-up
         Assert.Contains(LootGenerator.all, l => l.name == "coinsGO(Clone)");
         Tap("click coinsGO(Clone)", "wait 2");                           // the hero walks into the coins
         Assert.Equal(5, (int)InfoGameManager.current.LevelProgress.LootedGold);
@@ -75,7 +76,8 @@ public class FightTests : HostTest
         Assert.Contains("FinishLevelResponse", Log.ToString());
         Assert.Equal(505, AccountState.UserInfo.Funds.Gold);               // the looted gold, once
         Assert.Equal(0, (int)AccountState.UserInfo.FinishedLevel);
-        Assert.True(AccountState.CurrentHero.Exp > 0);                   // the experience, on the account too
+        Assert.True(AccountState.CurrentHero.Exp > 90);                  // the experience, on the account too
+        Assert.Contains("heroLevel: 2", screen);                          // the HUD's level, after its level-up effect
         Assert.Equal(AccountState.CurrentHero.Exp, GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Exp);
         Tap("FightResultUI(Clone) NextFight", "wait 3");
         Assert.Equal("BossArena", Application.loadedLevelName);
