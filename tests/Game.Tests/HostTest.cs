@@ -22,7 +22,7 @@ public abstract class HostTest : IDisposable
         GameServer.Reset();
         AccountState.ClearHeroes();   // a new process starts with none
         AccountState.CountKillMob = AccountState.CountKillBoss = 0;   // ... and has killed nothing (the kill achievements)
-        PromotionManager.ClearAllPromotions();   // ... and without generated promotions
+        PromotionManager.ClearAllPromotions(); AccountState.NeedShowActivePromotions = false;   // ... and without generated promotions
         AccountState.newLevelFinish = AccountState.singlePlayerFinished = false;   // ... and has finished no mission
         AccountState.LastMissionFightResult = FightResult.None;
         PopUpController.ClosePopUp(true);   // ... and with no popup open (a test may end on one, e.g. the fight result)
