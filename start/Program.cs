@@ -87,7 +87,7 @@ public static class Program
             new object[] { "toggleUIButton", typeof(UIToggle) }, new object[] { "levelProgressBar", typeof(UIProgressBar) }, new object[] { "promotionButton", typeof(BlinkButton) },
             new object[] { "promotionButton/PromotionButton", typeof(PromotionButton) }, new object[] { "levelUpEffects", typeof(LevelUpEffectManager) },   // the promotions button inside its blinking frame; the level-up effect
             new object[] { "elementsActivator", typeof(UIElementsActivator) });   // the village's and castle's buttons and resources block
-        // the resources block (the HUD's in the village and castle, the map's, the resource shop's): the party's gold, crystals and teeth, the leader's level bar
+        // the resources block (the HUD's in the village and castle, the map's): the party's gold, crystals and teeth, the leader's level bar
         Host.RegisterPrefab("ResourcesBlock", typeof(ResourceSync), new object[] { "goldLabel", typeof(UILabel) }, new object[] { "crystalLabel", typeof(UILabel) }, new object[] { "teethLabel", typeof(UILabel) },
             new object[] { "addResourcesButton", typeof(UIImageButton), typeof(UISprite) }, new object[] { "levelBar", typeof(CurrentHeroLevel) }, new object[] { "levelLabel", typeof(UILabel) },
             new object[] { "xpLabel", typeof(UILabel) }, new object[] { "xpBar", typeof(UISlider) }, new object[] { "maxLevel", typeof(UILabel) });
