@@ -14,7 +14,7 @@ public class BootTests : HostTest
         Assert.Contains("Autobanning loaded", log);
         Assert.Contains("FacebookHelper: initialized, logged in False", log);
         Assert.Contains("SceneLoader: load Tutorial", log);
-        Assert.Contains("[Dialog] 0: Tutorial.Mage2.Phrase0", log);
+        Assert.Contains("[Dialog] 0: Rise, heroes. Your journey has only begun.", log);
         Assert.Equal("MainMenu", Host.CurrentScene);
         Assert.True(AccountState.Progress.Tutorial);
     }

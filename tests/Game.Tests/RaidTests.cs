@@ -202,10 +202,10 @@ public class RaidTests : HostTest
     {
         GameServer.AccountFunds = new Funds(2000, 0, 0);
         EnterCastle();
-        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1", "confirmButton OnClick", "pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 2");
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1", "confirmButton OnClick", "pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 5", "closePopupButton OnClick", "wait 1");   // the level-up's promotion (level 9) closed
         Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1");
         Assert.Contains("header: The Dark Tower", Tap("screen"));
-        Tap("confirmButton OnClick", "wait 5");
+        Tap("confirmButton OnClick", "wait 10");
         Assert.Equal("Open", Gate.ActiveStateName);
 
         Tap("DarkTowerRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");

@@ -9,7 +9,11 @@ public class TutorialAndMapTests : HostTest
     public void FirstStartPlaysTheTutorialAndReachesMainMenu()
     {
         Host.LoadScene("Intro");
-        Host.Wait(120);
+        for (int i = 0; i < 60 && GameObject.Find("heathButtonCooldown") == null; i++) Tap("wait 1");   // until the potion's button shows
+        Tap("heathButtonCooldown OnClick", "wait 1");                    // the wounded hero drinks the tutorial's potion, offline
+        Assert.Equal(0, (int)AccountState.UserInfo.HealthPotions);
+        Assert.True(Hero.Unit.IsFullHP);
+        Host.Wait(74);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.True(AccountState.Progress.Tutorial);
         Assert.Contains("[Dialog] 0: Rise, heroes. Your journey has only begun.", Log.ToString());    // every step of the graph ran, the last dialog too
