@@ -52,6 +52,14 @@ public class BaseUnitCharacter : BaseUnit
         }
     }
 
+    // BaseUnit's run-to-attack check (its own answer is no), as BaseEnemy answers it: the target, alive, within attack range.
+    // The leader's walk to a tapped point (a key given) goes on to the point.
+    protected override bool SetClosestUnitInRange(FiniteStateMachineList.StateDataID key)
+    {
+        return key == FiniteStateMachineList.StateDataID.None && HasTarget()
+            && Vector3.Distance(transform.position, TargetEnemy.transform.position) < attackRange;
+    }
+
     protected override void OnDamage()
     {
         base.OnDamage();

@@ -10,7 +10,6 @@ public class FightTests : HostTest
     // a new player past the forest tutorial (the HUD shows the abilities) starts a mission from its flag
     void StartMission(string flag = "LevelForest1", string start = "OnStart")
     {
-        GameServerStandIn.GameServer.AccountHeroes.ForEach(h => h.Skills = 10101);   // a party with its three abilities unlocked
         LogInAsNewPlayer();
         AccountState.Progress.ForestTutorial = true;
         if (flag == "BossArena") { AccountState.UserInfo.FinishedLevel = 0; AccountState.UpdateExp(100); }   // the first one done, at level 2
@@ -54,11 +53,10 @@ public class FightTests : HostTest
         Tap("wait 10");
         Assert.Equal(4, bots.Spawned);                                    // two waves of two
         boss.ApplyDamage(boss.Hp, Vector3.zero, 0, Hero.Unit);
-        Tap("wait 10");
-        Assert.Equal(4, bots.Spawned);                                    // no wave after the boss fell
-        Assert.False(InfoGameManager.current.LevelProgress.IsMisionEnded);
-        foreach (BaseUnit bot in UnitCollection.GeEnemies().Where(e => !e.IsDead).ToList()) bot.ApplyDamage(bot.Hp, Vector3.zero, 0, Hero.Unit);
         Tap("wait 2");
+        Assert.False(InfoGameManager.current.LevelProgress.IsMisionEnded);   // the bots left fight on
+        Tap("wait 10");                                                   // the party beats them; no wave after the boss fell
+        Assert.Equal(5, InfoGameManager.current.LevelProgress.killedMobs.Values.Sum(n => n));
         Assert.NotNull(GameObject.Find("BaseTeleport(Clone)"));
     }
 
@@ -66,7 +64,7 @@ public class FightTests : HostTest
     public void VictoryCountsTheLootSendsFinishLevelAndGoesOnToTheNextMission()
     {
         StartMission();
-        Tap("wait 10");
+        Tap("wait 10");                                                   // the party, with a new hero's abilities, beats the three
         Assert.Contains(LootGenerator.all, l => l.name == "coinsGO(Clone)");
         Tap("click coinsGO(Clone)", "wait 2");                           // the hero walks into the coins
         Assert.Equal(5, (int)InfoGameManager.current.LevelProgress.LootedGold);
