@@ -247,12 +247,12 @@ namespace GameServerStandIn
             return user.Serialize();
         }
 
-        // A hero's party: the account's other heroes, the default ones first, two of them.
+        // A hero's party: the account's other heroes, the default ones first, two of them; in the leader's, a hired hero in the place it took.
         static long[] PartyOf(ServerHero hero)
         {
             return AccountHeroes.Where(h => h.Id != hero.Id)
                 .OrderBy(h => Array.IndexOf(DefaultHeroes, h.Type) < 0 ? 99 : Array.IndexOf(DefaultHeroes, h.Type))
-                .Take(2).Select(h => h.Id).ToArray();
+                .Take(2).Select(h => hero.Id == AccountLeaderId && HiredInPlaceOf.ContainsValue(h.Id) ? HiredInPlaceOf.First(p => p.Value == h.Id).Key : h.Id).ToArray();
         }
 
         // The heroes as HeroResponseData reads them, each with its items.
@@ -273,6 +273,7 @@ namespace GameServerStandIn
                     { (byte)ParameterCode.HeroItemsList, HeroItemRows(hero.Type).ToArray() },
                 });
             }
+            rows.AddRange(HiredHeroes.Select(id => HeroRow(OtherPlayers.Find(o => o.HeroId == id))));   // the hired heroes of the party
             return rows;
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the game server's database: the account (party name, funds, potions, level progress, heroes with their
 // experience and skills, the leader, the client data, the items, the quests with their times, the local quests, the
-// time the player was last seen, the hired heroes) is kept in server-account.json in the game's data folder
+// time the player was last seen, the hired heroes and the places they took) is kept in server-account.json in the game's data folder
 // (Application.persistentDataPath: .gamedata/ or $GAME_DATA_DIR). The first operation after a start (or Reset) loads
 // it when it is there; each operation saves it.
 using System;
@@ -31,6 +31,7 @@ namespace GameServerStandIn
             public long NextQuestId, NextItemUid, LocalQuestMask;
             public int LastSeen;
             public List<long> HiredHeroes;
+            public Dictionary<long, long> HiredInPlaceOf = new Dictionary<long, long>();
         }
 
         static bool accountLoaded;
@@ -86,6 +87,8 @@ namespace GameServerStandIn
             LastSeen = a.LastSeen;
             HiredHeroes.Clear();
             HiredHeroes.AddRange(a.HiredHeroes);
+            HiredInPlaceOf.Clear();
+            foreach (KeyValuePair<long, long> hire in a.HiredInPlaceOf) HiredInPlaceOf[hire.Key] = hire.Value;
         }
 
         static void SaveAccount()
@@ -98,7 +101,7 @@ namespace GameServerStandIn
                 LevelProgress = AccountLevelProgress, Promotions = AccountPromotions, DailyPromotions = AccountDailyPromotions,
                 IsPurchase = AccountIsPurchase, Heroes = AccountHeroes, LeaderId = AccountLeaderId, ClientData = AccountClientData,
                 ClientDataHash = AccountClientDataHash, Items = Items, LastItemId = lastItemId, NextQuestId = nextQuestId,
-                NextItemUid = nextItemUid, LocalQuestMask = LocalQuestMask, LastSeen = LastSeen, HiredHeroes = HiredHeroes,
+                NextItemUid = nextItemUid, LocalQuestMask = LocalQuestMask, LastSeen = LastSeen, HiredHeroes = HiredHeroes, HiredInPlaceOf = HiredInPlaceOf,
             };
             foreach (Dictionary<byte, object> row in QuestRows)
             {

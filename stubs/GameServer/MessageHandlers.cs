@@ -1,7 +1,7 @@
 // Stand-in for the game server's messages and support topic: a personal message that another player of the
 // server writes to this account arrives as event 100 (MessageEvents.ChatMessageEvent.SendMessage) with the
 // text, the sender and the time; UploadClientLog 149 keeps the client's uploaded logs (the server asks for
-// them with the user's IsSyncClientLog flag, AccountSyncClientLog).
+// them with the user's IsSyncClientLog flag, AccountSyncClientLog, cleared once they came).
 using System;
 using System.Collections.Generic;
 using Common.Operations;
@@ -26,6 +26,7 @@ namespace GameServerStandIn
             {
                 byte[] logs = (byte[])p[108];
                 UploadedLogs.Add(new KeyValuePair<string, byte[]>(p.ContainsKey(157) ? (string)p[157] : null, logs));
+                AccountSyncClientLog = false;   // the logs came: the request is done
                 return new Dictionary<byte, object>();
             });
             return true;

@@ -1,7 +1,7 @@
 // Stand-in for the game server's shop topic: real-money purchases StartBuyResources 141 and BuyResources 183
 // (a package is given only for a receipt the store really issued, see stubs/IAP; the store of the stand-in
 // charges nobody, so without a test's paid purchase the answer is "not paid"), the tavern HeroesForParty 170 and
-// BuyHeroForParty 167 (hire another player's hero for the price the tavern shows, or one's own back for free), UpgradeSkill 182 (unlock or
+// BuyHeroForParty 167 (hire another player's hero for the price the tavern shows, into the leader's party in the place it took, or one's own back for free), UpgradeSkill 182 (unlock or
 // upgrade an ability of the current hero at AbilityHelper's price) and FyberTransaction 143 (the reward of a
 // watched video: the ad stand-ins never show one, so there is no transaction to reward), and a chest's loot (BuyItem).
 // Prices are taken from the account's funds (AccountFunds) and the answer carries the change (ChangePropertiesDTO).
@@ -22,6 +22,8 @@ namespace GameServerStandIn
         public static readonly HashSet<ResourcesShopItemType> PendingPurchases = new HashSet<ResourcesShopItemType>();
         // Heroes of other players hired into the account's party.
         public static readonly List<long> HiredHeroes = new List<long>();
+        // ... and the own hero whose place in the leader's party each took.
+        public static readonly Dictionary<long, long> HiredInPlaceOf = new Dictionary<long, long>();
 
         static Dictionary<byte, object> FundsChange(Funds paid, Funds got)
         {
@@ -35,7 +37,7 @@ namespace GameServerStandIn
 
         static bool RegisterShopHandlers()
         {
-            Resetting += () => { PendingPurchases.Clear(); HiredHeroes.Clear(); };
+            Resetting += () => { PendingPurchases.Clear(); HiredHeroes.Clear(); HiredInPlaceOf.Clear(); };
             Register((byte)CustomOperationCode.StartBuyResources, p =>
             {
                 PendingPurchases.Add((ResourcesShopItemType)Convert.ToByte(p[162]));
@@ -88,8 +90,11 @@ namespace GameServerStandIn
                     throw new OperationError((short)CustomErrorCode.BuyHeroForPartyFailed, "wrong price");
                 if (own) price = new Funds(0, 0, 0);
                 Pay(price, (short)CustomErrorCode.BuyHeroForPartyFailed);
+                long place;
+                if (!HiredInPlaceOf.TryGetValue(oldHeroId, out place)) place = oldHeroId;
                 HiredHeroes.Remove(oldHeroId);
-                if (!own) HiredHeroes.Add(newHeroId);
+                HiredInPlaceOf.Remove(oldHeroId);
+                if (!own) { HiredHeroes.Add(newHeroId); HiredInPlaceOf[newHeroId] = place; }
                 return FundsChange(price, new Funds(0, 0, 0));
             });
 

@@ -117,6 +117,10 @@ public class ShopTests : HostTest
         int gold = GameServer.AccountFunds.Gold;
         Assert.True(gold < 2500);
         Assert.Equal(gold, AccountState.UserInfo.Funds.Gold);
+        Restart();                                                        // the hire outlives a restart, in the place it took
+        Tap("ChooseHeroMenu OnPlayClick", "wait 5", "confirmButton OnClick", "wait 1");   // the village's news: the tavern is open
+        Assert.Equal(new[] { "Ironhold", second }, Hero.party.Select(b => b.heroView.AccountName));
+        Visit("TavernKeeper");
         Tap("TavernButton0 OnClick", "wait 2", "myHeroesCheckbox OnClick", "wait 1");   // the party's own hero comes back for free
         Tap("heroItemPrefab(Clone)#1 OnClick", "PartyHolder(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 3");
         Assert.Equal(new[] { "Heroes1", second }, Hero.party.Select(b => b.heroView.AccountName));

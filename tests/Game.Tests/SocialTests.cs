@@ -111,6 +111,8 @@ public class SocialTests : HostTest
         Tap("server logs", "ChooseHeroMenu OnLogoutClick", "wait 2", "LoginSection OnLoginDeviceClick", "wait 3");
         Assert.Equal("Automatic report send", GameServer.UploadedLogs.Single().Key);
         Assert.NotEmpty(GameServer.UploadedLogs.Single().Value);
+        Tap("ChooseHeroMenu OnLogoutClick", "wait 2", "LoginSection OnLoginDeviceClick", "wait 3");
+        Assert.Single(GameServer.UploadedLogs);                           // asked once, sent once
     }
 
     // Job 41: signed in to Xbox Live (as on the console), the village's level check unlocks the Xbox achievement
