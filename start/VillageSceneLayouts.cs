@@ -87,6 +87,7 @@ public class HomeSceneLayout : MonoBehaviour
         Teleport exit = (Teleport)FindObjectOfType(typeof(Teleport));   // the way out the quest router points to
         if (exit != null) QuestRouter.Instance.teleport = exit.gameObject;
         exit.transform.position = new Vector3(0, 0, -5);   // behind the hero's start
+        exit.GetComponent<BoxCollider>().isTrigger = true;   // the hero walks into it
         StartCoroutine(TutorialGraph(tutorial, GameObject.Find("ScrollTrader"), exit));
     }
 

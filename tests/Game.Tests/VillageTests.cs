@@ -58,6 +58,7 @@ public class VillageTests : HostTest
         Assert.Equal((byte)EquippedSlotType.Scroll1, GameServer.Items.Single(i => i.Hero == HeroType.SwordsMan && i.TypeId == HomeTutorialScript.neededScrollID).Slot);
         Tap("click Teleport", "wait 10");
         Assert.True(p.HomeTutorialTeleport);
+        Assert.Equal("MapScene", Host.CurrentScene);   // the hero walked into the teleport, open once the tutorial is done
         Assert.False(HomeTutorialScript.IsActive);
         Assert.DoesNotContain("Exception", Log.ToString());
     }
