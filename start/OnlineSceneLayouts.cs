@@ -166,6 +166,30 @@ public class BossRaidLayout : MonoBehaviour
         manager.bossSpawnPositions = OnlineSceneLayout.Points("BossSpawn", 0, Vector3.zero, Vector3.zero);
         manager.bossSpawnPositions.position = new Vector3(0, 0, 4);
         manager.mobSpawnParent = OnlineSceneLayout.Points("MobSpawn", 6, new Vector3(-6, 0, 8), new Vector3(2.5f, 0, 0));
+        OnlineSceneLayout.Ground(new Vector3(0, 0, 0), 40);
+        new GameObject("BossPosition").transform.position = manager.bossSpawnPositions.position;   // where the rhinos stomp from
+        // the units' attacks (their prefabs' specials): the rhino's and the mammoth's stomp (a wave, their bullet), blows and charge
+        foreach (string rhino in new[] { "RhinoBoss", "MammothBoss", "RhinoEnemy" })
+        {
+            OnlineSceneLayout.Specials(rhino, OnlineSceneLayout.Attack("MeleeSpecial", 0, "rate", 0.7f, "knockback", 1, "damageMultiplier", 1),
+                OnlineSceneLayout.Attack("StrongSpecial", 0, "rate", 0.3f, "knockback", 2, "damageMultiplier", 1.5f),
+                OnlineSceneLayout.Attack("RunSpecial", 0, "range", 2, "speed", 8, "time", 1, "knockback", 2, "damageMultiplier", 1),
+                OnlineSceneLayout.Attack("StompSpecial", rhino == "RhinoEnemy" ? float.MaxValue : 12, "knockback", 2, "damageMultiplier", 1.5f));
+            BaseUnit unit = ((GameObject)Resources.Load(rhino, typeof(GameObject))).GetComponent<BaseUnit>();
+            Bullet wave = ((GameObject)Resources.Load(rhino == "MammothBoss" ? "MammothBossBullet" : "RhinoBossBullet", typeof(GameObject))).GetComponent<Bullet>();
+            wave.bulletCollider = wave.collider;
+            wave.collider.isTrigger = true;
+            wave.speed = 3;
+            unit.newBulletPrefab = wave.gameObject;
+        }
+        // the mobs' blows: by rates (their specialNumber names the animation), the wolves' leap
+        foreach (string mob in new[] { "Worgen", "TreeWalker", "BearWinter", "Golem", "GolemWinter", "Ogre" })
+            OnlineSceneLayout.Specials(mob, OnlineSceneLayout.Attack("Attack1", 0, "rate", 0.6f, "specialNumber", 1, "knockback", 1, "damageMultiplier", 1),
+                OnlineSceneLayout.Attack("Attack2", 0, "rate", 0.4f, "specialNumber", 2, "knockback", 2, "damageMultiplier", 1.2f));
+        foreach (string wolf in new[] { "Wolf", "WolfWinter" })
+            OnlineSceneLayout.Specials(wolf, OnlineSceneLayout.Attack("runAttack", 0, "jumpTime", 0.5f, "maxRange", 4));
+        OnlineSceneLayout.Specials("Killflower", OnlineSceneLayout.Attack("ShootSpecial", 0, "knockback", 0, "damageMultiplier", 1),
+            OnlineSceneLayout.Attack("HitSpecial", 0, "knockback", 1, "damageMultiplier", 1));
     }
 }
 

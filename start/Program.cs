@@ -202,6 +202,8 @@ public static class Program
         foreach (string nazgul in new[] { "FatNazgulBoss", "MageNazgulBoss", "SlimNazgulBoss" })
             RegisterNetworkUnit(nazgul, Type.GetType(nazgul), typeof(NetworkBossLootGenerator));
         Host.RegisterPrefab("NazgulBullet", (object)new[] { typeof(BoxCollider), typeof(NazgulBullet) });   // the mage Nazgul's shot
+        foreach (Type wave in new[] { typeof(RhinoBossBullet), typeof(MammothBossBullet) })
+            Host.RegisterPrefab(wave.Name, (object)new[] { typeof(BoxCollider), wave });   // the rhinos' stomp
         RegisterNetworkUnit("Wolf", typeof(NetworkWolfEnemy));
         RegisterNetworkUnit("WolfWinter", typeof(NetworkWolfEnemy));
         RegisterNetworkUnit("Worgen", typeof(NetworkWorgenEnemy));
@@ -246,7 +248,8 @@ public static class Program
         root.AddRange(scripts);
         root.Add(typeof(PhotonView));
         Host.RegisterPrefab(name, root.ToArray(), new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "hudDamageShowPrefab", typeof(HUDText) },
-            new object[] { "nickNamePrefab", typeof(NickNamePanel) }, new object[] { "hudHealthBarPrefab", typeof(UISlider) });
+            new object[] { "nickNamePrefab", typeof(NickNamePanel) }, new object[] { "hudHealthBarPrefab", typeof(UISlider) },
+            new object[] { "crackedPrefab", typeof(GroundCrackEffect) }, new object[] { "spitEffectPrefab", typeof(ParticleSystem) }, new object[] { "axeEffect", typeof(MeshRenderer) });   // the ogres' and bears' ground crack, the bat's spit
     }
 
     public static void Main(string[] args)

@@ -39,19 +39,35 @@ public class RaidTests : HostTest
         Assert.False(Elevator.changingLevel);
     }
 
-    [Fact]
-    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaid()
+    // Job 17: the lobby's teleport takes the player into the raid of the boss for his level (level 4: the rhino, in the swamp);
+    // the rhino and its mobs, fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who
+    // only waits falls, and the raid ends lost; each goes back to the Castle
+    [Theory]
+    [InlineData(20, true)]
+    [InlineData(0, false)]
+    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won)
     {
+        GameServer.AccountHealthPotions = potions;
         EnterCastle();
-
-        Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");
-
-        // level 4: the rhino is the only boss for the level; it lives in the swamp
+        Funds funds = AccountState.UserInfo.Funds;
+        Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
         Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
         Assert.Equal("BossRaid.Swamp", Host.CurrentScene);
         Assert.StartsWith("BossArena" + Elevator.CurrentFloor + "_", PhotonNetwork.room.name); // the lead player makes the raid's room
-        Assert.NotNull(Hero.instance);
         Assert.DoesNotContain("Mob mask can't be empty", Log.ToString());
+
+        UnityEngine.Random.InitState(5);
+        BaseUnit boss = GameObject.Find("RhinoBoss(Clone)").GetComponent<BaseUnit>();
+        if (won) Fight(boss, 300);
+        for (int i = 0; i < 200 && !boss.IsDead && !Hero.Unit.IsDead; i++) Host.Wait(1);
+        Assert.Equal(won, boss.IsDead);
+        Tap("wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");
+        Assert.Contains("FinishRaidRequest - [135]=2; [182]=4; [72]=2; [168]=" + won + ";", Log.ToString());
+        Assert.DoesNotContain("Exception", Log.ToString());
+        Tap(won ? "FightResultUI(Clone) FinishLevel" : "FightDefeatUI(Clone) FinishLevel", "wait 1", "exitButton OnClick", "wait 8");
+        Assert.Equal("Castle", Host.CurrentScene);
+        Assert.Equal(won, AccountState.UserInfo.Funds != funds);                         // the won raid's reward
+        Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
     }
 
     [Theory]
