@@ -2,7 +2,7 @@
 // item, equipped slot and level-or-count, owned by one hero) and the operations UpdateInventory 190 (what is
 // equipped where), ExtendItem 196 (craft: a gem raises an item's craft level, at the game's price and success
 // chance), SellItem 197 (the item goes, its sell price is paid) and BuyItem 198 (the price is taken, the item is the
-// current hero's); each answer carries the change of the account's funds (ChangePropertiesDTO). Prices come from the game's item table (Resources/InvDatabase) and its price rules (ItemHelper,
+// current hero's; a potion adds to the account's potions); each answer carries the change of the account's funds (ChangePropertiesDTO). Prices come from the game's item table (Resources/InvDatabase) and its price rules (ItemHelper,
 // CraftHelper). The account (Account.cs) sends HeroItemRows(hero) with each hero.
 using System;
 using System.Collections;
@@ -190,6 +190,11 @@ namespace GameServerStandIn
                 Funds price = ItemHelper.BuyPrice(baseItem.Price, baseItem.DefaultItemOrCount, baseItem.Id, baseItem.Slot, baseItem.Quality);
                 Pay(price, (short)CustomErrorCode.BuyItemFailed);
                 ServerItem item = AddItem(AccountHeroType, ChestLoot(baseItem) ?? baseItem.Id);
+                if (item.TypeId == 22 || item.TypeId == 23)   // potions are the account's count, not items (the client's AccountState.AddGeneratedItems)
+                {
+                    Items.Remove(item);
+                    if (item.TypeId == 22) AccountHealthPotions += item.Level; else AccountManaPotions += item.Level;
+                }
                 Dictionary<byte, object> answer = FundsChange(price, NoFunds);
                 answer[175] = new List<Dictionary<byte, object>> { item.ToRow() };
                 return answer;

@@ -13,11 +13,16 @@ using Xunit;
 // A9: the online castle (floors and the elevator), its raid lobbies and the raids.
 public class RaidTests : HostTest
 {
-    // a returning player whose leader (the swordsman) has that experience; 1000 is level 4: enough for a boss raid (average level above 2)
-    void EnterCastle(int exp = 1000)
+    // a returning player whose leader (the swordsman) has that experience; 1000 is level 4: enough for a boss raid (average level above 2);
+    // with potions, he first buys them at the village's alchemist (after the daily bonus: one potion more)
+    void EnterCastle(int exp = 1000, int potions = 0)
     {
         GameServer.AccountHero(HeroType.SwordsMan).Exp = exp;
         LogInAsNewPlayer();
+        if (potions > 0)
+            Tap("ChooseHeroMenu OnPlayClick", "wait 5", "DailyBonus(Clone) ClaimReward", "wait 3", "DailyBonus(Clone) ClaimReward", "wait 1",
+                "click ScrollTrader", "wait 10", "NPCScreen(Clone) EnterScreen", "wait 2");
+        for (int i = 0; i < potions; i++) Tap("ShopSlot(Clone) OnClick", "wait 1", "confirmButton OnClick", "wait 2");
         SceneLoader.LoadScene("Castle");
         Host.Wait(6);
     }
@@ -43,12 +48,11 @@ public class RaidTests : HostTest
     // the rhino and its mobs, fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who
     // only waits falls, and the raid ends lost; each goes back to the Castle
     [Theory]
-    [InlineData(20, true)]
+    [InlineData(9, true)]
     [InlineData(0, false)]
     public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won)
     {
-        GameServer.AccountHealthPotions = potions;
-        EnterCastle();
+        EnterCastle(1000, potions);
         Funds funds = AccountState.UserInfo.Funds;
         Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
         Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
@@ -88,16 +92,17 @@ public class RaidTests : HostTest
     [Fact]
     public void ThePartyKillsTheDragonAndItsRaidEndsWithFinishRaidAndItsReward()
     {
-        GameServer.AccountHealthPotions = 20;
-        BaseUnit dragon = EnterDragonLair();
+        BaseUnit dragon = EnterDragonLair(9);                                           // 3 + the daily bonus's 1 + 9 bought
+        Assert.Equal(13, GameServer.AccountHealthPotions);
         Fight(dragon, 300);
         Assert.True(dragon.IsDead);
-        Assert.True(AccountState.UserInfo.HealthPotions < 20);                          // its attacks reached the hero
+        Assert.True(AccountState.UserInfo.HealthPotions < 13);                          // its attacks reached the hero
+        Assert.Equal((int)AccountState.UserInfo.HealthPotions, GameServer.AccountHealthPotions);
         Tap("wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");
         Assert.Contains("FinishRaidRequest - [135]=1; [182]=20; [72]=0; [168]=True;", Log.ToString());
         Tap("FightResultUI(Clone) FinishLevel", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);
-        Assert.Equal(new Funds(1500, 21, 20), AccountState.UserInfo.Funds);
+        Assert.Equal(new Funds(1050, 21, 20), AccountState.UserInfo.Funds);            // 500 - 9 potions + 1000
         Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
         Assert.Equal(5, GameServer.AccountReputation);
     }
@@ -119,9 +124,9 @@ public class RaidTests : HostTest
         Assert.Equal(0, GameServer.AccountReputation);
     }
 
-    BaseUnit EnterDragonLair()
+    BaseUnit EnterDragonLair(int potions = 0)
     {
-        EnterCastle(80000);
+        EnterCastle(80000, potions);
         Tap("DragonRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10", "NetworkAreaTrigger OnTriggerEnter " + HeroName, "wait 5");
         UnityEngine.Random.InitState(5);
         return GameObject.Find("network_boss_dragon(Clone)").GetComponent<BaseUnit>();
@@ -135,7 +140,7 @@ public class RaidTests : HostTest
             float depth = Camera.main.WorldToViewportPoint(enemy.transform.position).z;
             if (depth > 0 && depth < 60 && (!Hero.Unit.HasTarget() || Vector3.Distance(enemy.transform.position, Hero.Position) > 3))
                 Tap("click " + enemy.name);
-            if (Hero.Unit.Hp < 300) Tap("heathButtonCooldown OnClick");
+            if (Hero.Unit.HpPercent < 0.4f) Tap("heathButtonCooldown OnClick");
             Host.Wait(1);
         }
     }
