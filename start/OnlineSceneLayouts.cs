@@ -209,7 +209,8 @@ public class DragonArenaLayout : MonoBehaviour
         area.GetComponent<BoxCollider>().isTrigger = true;
         manager.doorObject = new GameObject("Door");
         manager.doorObject.AddComponent<BoxCollider>();
-        OnlineSceneLayout.Ground(new Vector3(0, 0, -55), 2100);            // out to where the dragon flies (1000 ahead of its place)
+        OnlineSceneLayout.Ground(new Vector3(0, 0, -55), 60);
+        Camera.main.farClipPlane = 300;                                     // the lair's camera shows the lair, not the dragon flown 1000 away
         // the dragon's lair before its place (0.3, 0, -51): each attack's area (AttackColliders, named as its specials read
         // them) and the highlights that show a coming attack; the whole lair for the roar and the rage's debuff
         Transform areas = new GameObject("AttackColliders").AddComponent<DragonAttackTrigger>().transform;

@@ -1018,7 +1018,10 @@ namespace UnityEngine
             {
                 // a tap on an object of the world: the mouse goes down where the main camera shows it
                 GameObject clicked = GameObject.Find(words[1]);
+                Vector3 seen = clicked == null || Camera.main == null ? Vector3.zero : Camera.main.WorldToViewportPoint(clicked.transform.position);
                 if (clicked == null || Camera.main == null) output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera");
+                else if (seen.z < Camera.main.nearClipPlane || seen.z > Camera.main.farClipPlane)
+                    output.WriteLine("Error: '" + words[1] + "' is not on the screen");   // the player cannot tap what the camera does not show
                 else { Input.Click(Camera.main.WorldToScreenPoint(clicked.transform.position)); RunFrames(3); }
                 return !QuitRequested;
             }

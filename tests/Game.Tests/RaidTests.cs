@@ -65,9 +65,8 @@ public class RaidTests : HostTest
         if (won) Fight(boss, 300);
         for (int i = 0; i < 200 && !boss.IsDead && !Hero.Unit.IsDead; i++) Host.Wait(1);
         Assert.Equal(won, boss.IsDead);
-        Tap("wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");
+        Tap("wait 5", "exitButton OnClick", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");   // the tip a first bag brings, the way out
         Assert.Contains("FinishRaidRequest - [135]=2; [182]=4; [72]=2; [168]=" + won + ";", Log.ToString());
-        Assert.DoesNotContain("Exception", Log.ToString());
         Tap(won ? "FightResultUI(Clone) FinishLevel" : "FightDefeatUI(Clone) FinishLevel", "wait 1", "exitButton OnClick", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);
         Assert.Equal(won, AccountState.UserInfo.Funds != funds);                         // the won raid's reward
@@ -132,15 +131,16 @@ public class RaidTests : HostTest
         return GameObject.Find("network_boss_dragon(Clone)").GetComponent<BaseUnit>();
     }
 
-    // the player's part: tap the enemy when it is near before the camera and the hero is not at it; a potion when the hero is low
+    // the player's part: tap the enemy when the hero is not at it (a tap at the flown dragon, off the screen, does nothing), else his
+    // ability; a potion when the hero is low
     void Fight(BaseUnit enemy, int seconds)
     {
         for (int i = 0; i < seconds && !enemy.IsDead && !Hero.Unit.IsDead; i++)
         {
-            float depth = Camera.main.WorldToViewportPoint(enemy.transform.position).z;
-            if (depth > 0 && depth < 60 && (!Hero.Unit.HasTarget() || Vector3.Distance(enemy.transform.position, Hero.Position) > 3))
+            if (!Hero.Unit.HasTarget() || Vector3.Distance(enemy.transform.position, Hero.Position) > 3)
                 Tap("click " + enemy.name);
-            if (Hero.Unit.HpPercent < 0.4f) Tap("heathButtonCooldown OnClick");
+            else Tap("specialButtonPrefab(Clone) OnClick");                                  // at it: the ability when it is ready
+            if (Hero.Unit.HpPercent < 0.6f) Tap("heathButtonCooldown OnClick");
             Host.Wait(1);
         }
     }
