@@ -13,11 +13,16 @@ using Xunit;
 // A9: the online castle (floors and the elevator), its raid lobbies and the raids.
 public class RaidTests : HostTest
 {
-    // a returning player whose leader (the swordsman) has that experience; 1000 is level 4: enough for a boss raid (average level above 2)
-    void EnterCastle(int exp = 1000)
+    // a returning player whose leader (the swordsman) has that experience; 1000 is level 4: enough for a boss raid (average level above 2);
+    // with potions, he first buys them at the village's alchemist (after the daily bonus: one potion more)
+    void EnterCastle(int exp = 1000, int potions = 0)
     {
         GameServer.AccountHero(HeroType.SwordsMan).Exp = exp;
         LogInAsNewPlayer();
+        if (potions > 0)
+            Tap("ChooseHeroMenu OnPlayClick", "wait 5", "DailyBonus(Clone) ClaimReward", "wait 3", "DailyBonus(Clone) ClaimReward", "wait 1",
+                "click ScrollTrader", "wait 10", "NPCScreen(Clone) EnterScreen", "wait 2");
+        for (int i = 0; i < potions; i++) Tap("ShopSlot(Clone) OnClick", "wait 1", "confirmButton OnClick", "wait 2");
         SceneLoader.LoadScene("Castle");
         Host.Wait(6);
     }
@@ -39,19 +44,33 @@ public class RaidTests : HostTest
         Assert.False(Elevator.changingLevel);
     }
 
-    [Fact]
-    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaid()
+    // Job 17: the lobby's teleport takes the player into the raid of the boss for his level (level 4: the rhino, in the swamp);
+    // the rhino and its mobs, fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who
+    // only waits falls, and the raid ends lost; each goes back to the Castle
+    [Theory]
+    [InlineData(9, true)]
+    [InlineData(0, false)]
+    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won)
     {
-        EnterCastle();
-
-        Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10");
-
-        // level 4: the rhino is the only boss for the level; it lives in the swamp
+        EnterCastle(won ? 5000 : 1000, potions);   // a hero of level 7 beats the rhino, one of level 4 who only waits falls
+        Funds funds = AccountState.UserInfo.Funds;
+        Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
         Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
         Assert.Equal("BossRaid.Swamp", Host.CurrentScene);
         Assert.StartsWith("BossArena" + Elevator.CurrentFloor + "_", PhotonNetwork.room.name); // the lead player makes the raid's room
-        Assert.NotNull(Hero.instance);
         Assert.DoesNotContain("Mob mask can't be empty", Log.ToString());
+
+        UnityEngine.Random.InitState(5);
+        BaseUnit boss = GameObject.Find("RhinoBoss(Clone)").GetComponent<BaseUnit>();
+        if (won) Fight(boss, 300);
+        for (int i = 0; i < 200 && !boss.IsDead && !Hero.Unit.IsDead; i++) Host.Wait(1);
+        Assert.Equal(won, boss.IsDead);
+        Tap("wait 5", "exitButton OnClick", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");   // the tip a first bag brings, the way out
+        Assert.Matches(@"FinishRaidRequest - \[135\]=2; \[182\]=" + (won ? 7 : 4) + @"; \[72\]=\d+; \[168\]=" + won + ";", Log.ToString());   // the raid of the hero's level, its mobs killed as they came
+        Tap(won ? "FightResultUI(Clone) FinishLevel" : "FightDefeatUI(Clone) FinishLevel", "wait 1", "exitButton OnClick", "wait 8");
+        Assert.Equal("Castle", Host.CurrentScene);
+        Assert.Equal(won, AccountState.UserInfo.Funds != funds);                         // the won raid's reward
+        Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
     }
 
     [Theory]
@@ -72,16 +91,17 @@ public class RaidTests : HostTest
     [Fact]
     public void ThePartyKillsTheDragonAndItsRaidEndsWithFinishRaidAndItsReward()
     {
-        GameServer.AccountHealthPotions = 20;
-        BaseUnit dragon = EnterDragonLair();
+        BaseUnit dragon = EnterDragonLair(9);                                           // 6 + the daily bonus's 1 + 9 bought
+        Assert.Equal(16, GameServer.AccountHealthPotions);
         Fight(dragon, 300);
         Assert.True(dragon.IsDead);
-        Assert.True(AccountState.UserInfo.HealthPotions < 20);                          // its attacks reached the hero
+        Assert.True(AccountState.UserInfo.HealthPotions < 16);                          // its attacks reached the hero
+        Assert.Equal((int)AccountState.UserInfo.HealthPotions, GameServer.AccountHealthPotions);
         Tap("wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");
         Assert.Contains("FinishRaidRequest - [135]=1; [182]=20; [72]=0; [168]=True;", Log.ToString());
         Tap("FightResultUI(Clone) FinishLevel", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);
-        Assert.Equal(new Funds(3500, 21, 20), AccountState.UserInfo.Funds);
+        Assert.Equal(new Funds(3050, 21, 20), AccountState.UserInfo.Funds);            // 2500 - 9 potions + 1000
         Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
         Assert.Equal(5, GameServer.AccountReputation);
     }
@@ -103,23 +123,24 @@ public class RaidTests : HostTest
         Assert.Equal(0, GameServer.AccountReputation);
     }
 
-    BaseUnit EnterDragonLair()
+    BaseUnit EnterDragonLair(int potions = 0)
     {
-        EnterCastle(80000);
+        EnterCastle(80000, potions);
         Tap("DragonRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10", "NetworkAreaTrigger OnTriggerEnter " + HeroName, "wait 5");
         UnityEngine.Random.InitState(5);
         return GameObject.Find("network_boss_dragon(Clone)").GetComponent<BaseUnit>();
     }
 
-    // the player's part: tap the enemy when it is near before the camera and the hero is not at it; a potion when the hero is low
+    // the player's part: tap the enemy when the hero is not at it (a tap at the flown dragon, off the screen, does nothing), else his
+    // ability; a potion when the hero is low
     void Fight(BaseUnit enemy, int seconds)
     {
         for (int i = 0; i < seconds && !enemy.IsDead && !Hero.Unit.IsDead; i++)
         {
-            float depth = Camera.main.WorldToViewportPoint(enemy.transform.position).z;
-            if (depth > 0 && depth < 60 && (!Hero.Unit.HasTarget() || Vector3.Distance(enemy.transform.position, Hero.Position) > 3))
+            if (!Hero.Unit.HasTarget() || Vector3.Distance(enemy.transform.position, Hero.Position) > 3)
                 Tap("click " + enemy.name);
-            if (Hero.Unit.Hp < 300) Tap("heathButtonCooldown OnClick");
+            else Tap("specialButtonPrefab(Clone) OnClick");                                  // at it: the ability when it is ready
+            if (Hero.Unit.HpPercent < 0.6f) Tap("heathButtonCooldown OnClick");
             Host.Wait(1);
         }
     }
