@@ -61,9 +61,12 @@ public static class Program
         // the daily bonus popup with its day icon, and the promotions popup with a pack's details (a gift's Receive)
         Host.RegisterPrefab("DailyBonus", typeof(DailyBonus), new object[] { "dailyItemPrefab", typeof(DailyBonusIcon) });
         Host.RegisterPrefab("ActivePromotions", typeof(UIActivePromotions), new object[] { "detailBlock", typeof(PremiumPackage) }, new object[] { "actionsBlock" },
-            new object[] { "promoItemPrefab", typeof(ActionItem) }, new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) },
+            new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) },
             new object[] { "description", typeof(UILabel), typeof(EmoticonsLabel) },
             new object[] { "headerLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) });
+        // the promotions list's row: a pack's title, time left, its "new" mark and the recommended icon (its own labels, not the popup's)
+        Host.RegisterPrefab("promoItemPrefab", typeof(ActionItem), new object[] { "titleLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) },
+            new object[] { "newLabel", typeof(UILabel) }, new object[] { "recomIcon" });
         // A8: the generated dungeons (desert, swamp) and the infinity tower
         Host.RegisterScene("LevelDungeon1", typeof(DesertDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator), typeof(DungeonSpawnerGenerator) },
             typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
