@@ -98,6 +98,8 @@ public class ShopTests : HostTest
         Tap("closePopupButton OnClick", "wait 1", "PromotionButton OnClick", "wait 1", "000.promoItemPrefab(Clone) OnDetailButtonClick", "wait 1");   // again from the HUD's button
         Assert.Contains("headerLabel: Knight's Ascension", Tap("screen"));
         Assert.Single(Object.FindObjectsOfType(typeof(ActionItem)));
+        Assert.Contains("titleLabel: Knight's Ascension", Tap("closePopupButton OnClick", "wait 1", "PromotionButton OnClick", "wait 1", "screen"));   // a third time: the row's own title
+        Assert.Contains("priceLabel: Only", Tap("000.promoItemPrefab(Clone) OnDetailButtonClick", "wait 1", "screen"));
         Tap("detailBlock OnBuy", "wait 2");
         Assert.Equal("The purchase was not completed.", Alert.text.text);
 
