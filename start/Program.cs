@@ -63,7 +63,8 @@ public static class Program
         Host.RegisterPrefab("ActivePromotions", typeof(UIActivePromotions), new object[] { "detailBlock", typeof(PremiumPackage) }, new object[] { "actionsBlock" },
             new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) },
             new object[] { "description", typeof(UILabel), typeof(EmoticonsLabel) },
-            new object[] { "headerLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) });
+            new object[] { "headerLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) },
+            new object[] { "descriptionLabel", typeof(UILabel) }, new object[] { "includeLabel", typeof(UILabel) });   // the pack's details: its description, "Includes"
         // the promotions list's row: a pack's title, time left, its "new" mark and the recommended icon (its own labels, not the popup's)
         Host.RegisterPrefab("promoItemPrefab", typeof(ActionItem), new object[] { "titleLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) },
             new object[] { "newLabel", typeof(UILabel) }, new object[] { "recomIcon" });
