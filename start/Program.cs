@@ -62,7 +62,8 @@ public static class Program
         Host.RegisterPrefab("DailyBonus", typeof(DailyBonus), new object[] { "dailyItemPrefab", typeof(DailyBonusIcon) });
         Host.RegisterPrefab("ActivePromotions", typeof(UIActivePromotions), new object[] { "detailBlock", typeof(PremiumPackage) }, new object[] { "actionsBlock" },
             new object[] { "itemPrefab", typeof(PackageItem) }, new object[] { "buyButton", typeof(UILabel) },
-            new object[] { "description", typeof(UILabel), typeof(EmoticonsLabel) },
+            new object[] { "itemPrefab/description", typeof(UILabel), typeof(EmoticonsLabel) }, new object[] { "itemPrefab/nameLbl", typeof(UILabel) },
+            new object[] { "itemPrefab/countLabel", typeof(UILabel) }, new object[] { "itemPrefab/maxCraftLabel", typeof(UILabel) },   // a pack's item: its own labels
             new object[] { "headerLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) },
             new object[] { "descriptionLabel", typeof(UILabel) }, new object[] { "includeLabel", typeof(UILabel) });   // the pack's details: its description, "Includes"
         // the promotions list's row: a pack's title, time left, its "new" mark and the recommended icon (its own labels, not the popup's)

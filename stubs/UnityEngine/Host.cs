@@ -853,6 +853,8 @@ namespace UnityEngine
                                 // "parent/child": a child of the prefab's child object at that path
                                 int slash = o.name.LastIndexOf('/');
                                 Transform parent = slash > 0 ? g.transform.Find(o.name.Substring(0, slash)) : null;
+                                // or under one of the prefab's own "...Prefab" parts (a list row's labels)
+                                if (slash > 0 && parent == null) parent = own.Find(x => x.name == o.name.Substring(0, slash))?.transform;
                                 if (slash > 0) o.name = o.name.Substring(slash + 1);
                                 o.transform.SetParent(parent ?? g.transform, false);
                             }
