@@ -68,7 +68,10 @@ public class VillageTests : HostTest
     {
         EnterVillage();
         int gold = GameServer.AccountFunds.Gold;
-        Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRouteQuestClick", "wait 1");
+        string next = Tap("click Mage", "wait 3", "questBlockPrefab(Clone)#2 ButtonClicked", "wait 1", "screen");   // the mage's other quest: the next level
+        Assert.Contains("descriptionLabel: Win battles", next);
+        Assert.Contains("objectiveLabel: Bring the Warrior to level", next);
+        Tap("questDetails GoBack", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRouteQuestClick", "wait 1");   // back to the list
         Assert.Equal("Mage", PathShower.Target.name);   // an available quest leads to its giver
         Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
         Assert.Equal("status -2", Quest(QuestType.OnceNpcTalk));
