@@ -53,7 +53,7 @@ public class HomeSceneLayout : MonoBehaviour
         alerts.itemsView = (GameObject)Resources.Load("UIItemsAlert", typeof(GameObject));
         // the NPC screen's quest details (hidden until a quest is picked) go back to the quest list
         GameObject npcScreen = (GameObject)Resources.Load("NPCScreen", typeof(GameObject));
-        UIQuestDetails details = npcScreen.GetComponentInChildren<UIQuestDetails>();
+        UIQuestDetails details = npcScreen.GetComponentsInChildren<UIQuestDetails>(true)[0];   // hidden since the first visit
         details.target = npcScreen;
         details.functionName = "ShowQuestsList";
         details.gameObject.SetActive(false);

@@ -72,6 +72,7 @@ public class SocialTests : HostTest
         SceneLoader.LoadScene("HomeScene");
         Host.Wait(3);
         Assert.Null(GameObject.Find("CrystalCoffer(Clone)"));
+        Assert.DoesNotContain("Exception", Log.ToString());   // the village's second load finds its layout's parts again
     }
 
     // Job 37: the reward of a video of an earlier session, asked in the village: the server has no transaction for
