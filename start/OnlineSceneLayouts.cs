@@ -208,6 +208,7 @@ public class BossRaidLayout : MonoBehaviour
             OnlineSceneLayout.Specials(wolf, OnlineSceneLayout.Attack("runAttack", 0, "jumpTime", 0.5f, "maxRange", 4));
         OnlineSceneLayout.Specials("Killflower", OnlineSceneLayout.Attack("ShootSpecial", 0, "knockback", 0, "damageMultiplier", 1),
             OnlineSceneLayout.Attack("HitSpecial", 0, "knockback", 1, "damageMultiplier", 1));
+        ((GameObject)Resources.Load("Killflower", typeof(GameObject))).GetComponent<BaseUnit>().attacksCount = 1;   // its attack: the shot (attack2 is its HitSpecial's)
     }
 }
 

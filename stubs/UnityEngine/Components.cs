@@ -65,9 +65,10 @@ namespace UnityEngine
 
         // The art's clips are not shipped: a clip made for an unknown name takes its length and events from the
         // data file Resources/AnimationClips.txt, one clip a line: "<name> <length> [<time>:<function>[:<string>]]..."
-        // (a name ending in '*' stands for every name it begins). Names not listed get a one-second clip with no events.
+        // (a name ending in '*' stands for every name it begins; "<unit>/<name>" is the clip of that unit's prefab only).
+        // Names not listed get a one-second clip with no events.
         static Dictionary<string, string[]> table;
-        internal static AnimationClip Create(string name)
+        internal static AnimationClip Create(string name, string unit = null)
         {
             AnimationClip clip = new AnimationClip { name = name };
             if (table == null)
@@ -84,7 +85,7 @@ namespace UnityEngine
                     }
             }
             string[] row;
-            if (!table.TryGetValue(name, out row))
+            if ((unit == null || !table.TryGetValue(unit.Replace("(Clone)", "") + "/" + name, out row)) && !table.TryGetValue(name, out row))
             {
                 row = null;
                 foreach (KeyValuePair<string, string[]> kv in table)
@@ -287,7 +288,7 @@ namespace UnityEngine
             AnimationState s;
             if (name == null) return null;
             if (States.TryGetValue(name, out s) || !create) return s;
-            AddClip(AnimationClip.Create(name), name);
+            AddClip(AnimationClip.Create(name, transform.root.name), name);
             return states[name];
         }
         public AnimationState this[string name] { get { return State(name, true); } }
