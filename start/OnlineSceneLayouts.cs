@@ -200,6 +200,31 @@ public class BossRaidLayout : MonoBehaviour
             wave.speed = 3;
             unit.newBulletPrefab = wave.gameObject;
         }
+        // the ogres' (the boss, the mongol) mace blows and charge by rates, the mongol's blow; the scorpion's stings and poison shot
+        foreach (string ogre in new[] { "OgreBoss", "OgreMongolBoss" })
+            OnlineSceneLayout.Specials(ogre, OnlineSceneLayout.Attack("knockback", 0, "rate", 0.3f, "knockback", 2, "damageMultiplier", 1.2f),
+                OnlineSceneLayout.Attack("mace", 0, "rate", 0.3f, "knockback", 1, "damageMultiplier", 1.5f),
+                OnlineSceneLayout.Attack("RunSpecial", 0, "rate", ogre == "OgreBoss" ? 0.4f : 0.2f, "range", 2, "speed", 8, "time", 1, "knockback", 2, "damageMultiplier", 1),
+                OnlineSceneLayout.Attack("MeleeSpecial", 0, "rate", 0.2f, "knockback", 1, "damageMultiplier", 1));   // the mongol's only
+        OnlineSceneLayout.Specials("ScorpionBoss", OnlineSceneLayout.Attack("Attack1", 0, "knockback", 1, "damageMultiplier", 1),
+            OnlineSceneLayout.Attack("Attack2", 0, "knockback", 2, "damageMultiplier", 1.2f), OnlineSceneLayout.Attack("ToxicShoot", 0, "knockback", 0, "damageMultiplier", 1));
+        // the archmage's heal (priests at the minion places), aimed shots, teleports (to the archmage place's children), blow and shots
+        OnlineSceneLayout.Points("ArchmagePosition", 3, new Vector3(-5, 0, 6), new Vector3(5, 0, 0)).position = new Vector3(0, 0, 8);
+        OnlineSceneLayout.Points("MinionPositions", 2, new Vector3(-4, 0, 9), new Vector3(8, 0, 0));
+        OnlineSceneLayout.Specials("ArchmageBoss", OnlineSceneLayout.Attack("HealingSpecial", 30, "duration", 10),
+            OnlineSceneLayout.Attack("TargetShootSpecial", 15, "knockback", 1, "damageMultiplier", 1.2f), OnlineSceneLayout.Attack("TeleportSpecial", 12),
+            OnlineSceneLayout.Attack("MeleeSpecial", 0, "knockback", 2, "damageMultiplier", 1), OnlineSceneLayout.Attack("ShootSpecial", 0, "knockback", 1, "damageMultiplier", 1));
+        foreach (string shot in new[] { "ScorpionBullet", "ArchmageBullet", "ArchmageTargetBullet" })   // triggers that hit whom they meet
+        {
+            Bullet bullet = ((GameObject)Resources.Load(shot, typeof(GameObject))).GetComponent<Bullet>();
+            bullet.bulletCollider = bullet.collider;
+            bullet.collider.isTrigger = true;
+            bullet.speed = 3;
+        }
+        ((GameObject)Resources.Load("ScorpionBoss", typeof(GameObject))).GetComponent<BaseUnit>().newBulletPrefab = (GameObject)Resources.Load("ScorpionBullet", typeof(GameObject));
+        ArchmageNetworkBoss archmage = ((GameObject)Resources.Load("ArchmageBoss", typeof(GameObject))).GetComponent<ArchmageNetworkBoss>();
+        archmage.newBulletPrefab = (GameObject)Resources.Load("ArchmageBullet", typeof(GameObject));
+        archmage.targetBulletPrefab = (GameObject)Resources.Load("ArchmageTargetBullet", typeof(GameObject));
         // the mobs' blows: by rates (their specialNumber names the animation), the wolves' leap
         foreach (string mob in new[] { "Worgen", "TreeWalker", "BearWinter", "Golem", "GolemWinter", "Ogre" })
             OnlineSceneLayout.Specials(mob, OnlineSceneLayout.Attack("Attack1", 0, "rate", 0.6f, "specialNumber", 1, "knockback", 1, "damageMultiplier", 1),

@@ -217,6 +217,8 @@ public static class Program
         foreach (string nazgul in new[] { "FatNazgulBoss", "MageNazgulBoss", "SlimNazgulBoss" })
             RegisterNetworkUnit(nazgul, Type.GetType(nazgul), typeof(NetworkBossLootGenerator));
         Host.RegisterPrefab("NazgulBullet", (object)new[] { typeof(BoxCollider), typeof(NazgulBullet) });   // the mage Nazgul's shot
+        foreach (Type shot in new[] { typeof(ScorpionBullet), typeof(ArchmageBullet), typeof(ArchmageTargetBullet) })
+            Host.RegisterPrefab(shot.Name, (object)new[] { typeof(BoxCollider), shot });   // the scorpion's and the archmage's shots
         foreach (Type wave in new[] { typeof(RhinoBossBullet), typeof(MammothBossBullet) })
             Host.RegisterPrefab(wave.Name, (object)new[] { typeof(BoxCollider), wave });   // the rhinos' stomp
         RegisterNetworkUnit("Wolf", typeof(NetworkWolfEnemy));

@@ -48,25 +48,26 @@ public class RaidTests : HostTest
     // the rhino and its mobs, fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who
     // only waits falls, and the raid ends lost; each goes back to the Castle
     [Theory]
-    [InlineData(9, true)]
-    [InlineData(0, false)]
-    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won)
+    [InlineData(9, true, 5000, 7)]
+    [InlineData(0, false, 1000, 4)]
+    [InlineData(0, false, 7800, 9)]   // level 9: the rhino or the ogre (in the forest)
+    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level)
     {
-        EnterCastle(won ? 5000 : 1000, potions);   // a hero of level 7 beats the rhino, one of level 4 who only waits falls
+        EnterCastle(exp, potions);   // a hero of level 7 beats the rhino, one of level 4 who only waits falls
         Funds funds = AccountState.UserInfo.Funds;
         Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
-        Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
-        Assert.Equal("BossRaid.Swamp", Host.CurrentScene);
+        Assert.Contains(BossRaidGameManager.BossType, level < 9 ? new[] { RaidMobType.RhinoBoss } : new[] { RaidMobType.RhinoBoss, RaidMobType.OgreBoss });
+        Assert.Equal(EnumExtention.GetBossSeceneName(BossRaidGameManager.BossType), Host.CurrentScene);
         Assert.StartsWith("BossArena" + Elevator.CurrentFloor + "_", PhotonNetwork.room.name); // the lead player makes the raid's room
         Assert.DoesNotContain("Mob mask can't be empty", Log.ToString());
 
         UnityEngine.Random.InitState(5);
-        BaseUnit boss = GameObject.Find("RhinoBoss(Clone)").GetComponent<BaseUnit>();
+        BaseUnit boss = GameObject.Find(BossRaidGameManager.BossType + "(Clone)").GetComponent<BaseUnit>();
         if (won) Fight(boss, 300);
         for (int i = 0; i < 200 && !boss.IsDead && !Hero.Unit.IsDead; i++) Host.Wait(1);
         Assert.Equal(won, boss.IsDead);
         Tap("wait 5", "exitButton OnClick", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");   // the tip a first bag brings, the way out
-        Assert.Matches(@"FinishRaidRequest - \[135\]=2; \[182\]=" + (won ? 7 : 4) + @"; \[72\]=\d+; \[168\]=" + won + ";", Log.ToString());   // the raid of the hero's level, its mobs killed as they came
+        Assert.Matches(@"FinishRaidRequest - \[135\]=2; \[182\]=" + level + @"; \[72\]=\d+; \[168\]=" + won + ";", Log.ToString());   // the raid of the hero's level, its mobs killed as they came
         Tap(won ? "FightResultUI(Clone) FinishLevel" : "FightDefeatUI(Clone) FinishLevel", "wait 1", "exitButton OnClick", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);
         Assert.Equal(won, AccountState.UserInfo.Funds != funds);                         // the won raid's reward
