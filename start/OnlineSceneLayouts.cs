@@ -214,6 +214,7 @@ public class BossRaidLayout : MonoBehaviour
         OnlineSceneLayout.Specials("ArchmageBoss", OnlineSceneLayout.Attack("HealingSpecial", 30, "duration", 10),
             OnlineSceneLayout.Attack("TargetShootSpecial", 15, "knockback", 1, "damageMultiplier", 1.2f), OnlineSceneLayout.Attack("TeleportSpecial", 12),
             OnlineSceneLayout.Attack("MeleeSpecial", 0, "knockback", 2, "damageMultiplier", 1), OnlineSceneLayout.Attack("ShootSpecial", 0, "knockback", 1, "damageMultiplier", 1));
+        OnlineSceneLayout.Specials("AcultistPriest", OnlineSceneLayout.Attack("HealSpecial", 0, "regen", 0.01f));   // its priests heal it each second
         foreach (string shot in new[] { "ScorpionBullet", "ArchmageBullet", "ArchmageTargetBullet" })   // triggers that hit whom they meet
         {
             Bullet bullet = ((GameObject)Resources.Load(shot, typeof(GameObject))).GetComponent<Bullet>();
