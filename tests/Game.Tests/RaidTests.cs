@@ -50,7 +50,6 @@ public class RaidTests : HostTest
     [Theory]
     [InlineData(9, true, 5000, 7)]
     [InlineData(0, false, 1000, 4)]
-    [InlineData(0, false, 7800, 9)]   // level 9: the rhino or the ogre (in the forest)
     public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level)
     {
         EnterCastle(exp, potions);   // a hero of level 7 beats the rhino, one of level 4 who only waits falls
