@@ -52,10 +52,10 @@ public class RaidTests : HostTest
     [InlineData(0, false, 1000, 4)]
     public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level)
     {
-        EnterCastle(exp, potions);   // a hero of level 7 beats the rhino, one of level 4 who only waits falls
+        EnterCastle(exp, potions);   // a hero of a level-7 raid beats the rhino, one of a level-4 raid who only waits falls
         Funds funds = AccountState.UserInfo.Funds;
         Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
-        Assert.Contains(BossRaidGameManager.BossType, level < 9 ? new[] { RaidMobType.RhinoBoss } : new[] { RaidMobType.RhinoBoss, RaidMobType.OgreBoss });
+        Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
         Assert.Equal(EnumExtention.GetBossSeceneName(BossRaidGameManager.BossType), Host.CurrentScene);
         Assert.StartsWith("BossArena" + Elevator.CurrentFloor + "_", PhotonNetwork.room.name); // the lead player makes the raid's room
         Assert.DoesNotContain("Mob mask can't be empty", Log.ToString());
