@@ -193,12 +193,8 @@ public class BossRaidLayout : MonoBehaviour
                 OnlineSceneLayout.Attack("StrongSpecial", 0, "rate", 0.3f, "knockback", 2, "damageMultiplier", 1.5f),
                 OnlineSceneLayout.Attack("RunSpecial", 0, "range", 2, "speed", 8, "time", 1, "knockback", 2, "damageMultiplier", 1),
                 OnlineSceneLayout.Attack("StompSpecial", rhino == "RhinoEnemy" ? float.MaxValue : 12, "knockback", 2, "damageMultiplier", 1.5f));
-            BaseUnit unit = ((GameObject)Resources.Load(rhino, typeof(GameObject))).GetComponent<BaseUnit>();
-            Bullet wave = ((GameObject)Resources.Load(rhino == "MammothBoss" ? "MammothBossBullet" : "RhinoBossBullet", typeof(GameObject))).GetComponent<Bullet>();
-            wave.bulletCollider = wave.collider;
-            wave.collider.isTrigger = true;
-            wave.speed = 3;
-            unit.newBulletPrefab = wave.gameObject;
+            ((GameObject)Resources.Load(rhino, typeof(GameObject))).GetComponent<BaseUnit>().newBulletPrefab =
+                (GameObject)Resources.Load(rhino == "MammothBoss" ? "MammothBossBullet" : "RhinoBossBullet", typeof(GameObject));
         }
         // the ogres' (the boss, the mongol) mace blows and charge by rates, the mongol's blow; the scorpion's stings and poison shot
         foreach (string ogre in new[] { "OgreBoss", "OgreMongolBoss" })
@@ -215,7 +211,7 @@ public class BossRaidLayout : MonoBehaviour
             OnlineSceneLayout.Attack("TargetShootSpecial", 15, "knockback", 1, "damageMultiplier", 1.2f), OnlineSceneLayout.Attack("TeleportSpecial", 12),
             OnlineSceneLayout.Attack("MeleeSpecial", 0, "knockback", 2, "damageMultiplier", 1), OnlineSceneLayout.Attack("ShootSpecial", 0, "knockback", 1, "damageMultiplier", 1));
         OnlineSceneLayout.Specials("AcultistPriest", OnlineSceneLayout.Attack("HealSpecial", 0, "regen", 0.01f));   // its priests heal it each second
-        foreach (string shot in new[] { "ScorpionBullet", "ArchmageBullet", "ArchmageTargetBullet" })   // triggers that hit whom they meet
+        foreach (string shot in new[] { "RhinoBossBullet", "MammothBossBullet", "ScorpionBullet", "ArchmageBullet", "ArchmageTargetBullet" })   // waves and shots: triggers that hit whom they meet
         {
             Bullet bullet = ((GameObject)Resources.Load(shot, typeof(GameObject))).GetComponent<Bullet>();
             bullet.bulletCollider = bullet.collider;

@@ -1028,11 +1028,11 @@ namespace UnityEngine
             {
                 // a tap on an object of the world: the mouse goes down where the main camera shows it (the middle of its collider, if it has one)
                 GameObject clicked = Named(words[1]);
-                Collider body = clicked == null ? null : clicked.GetComponent<Collider>();
-                Vector3 point = body != null ? body.bounds.center : clicked == null ? Vector3.zero : clicked.transform.position;
-                Vector3 seen = clicked == null || Camera.main == null ? Vector3.zero : Camera.main.WorldToViewportPoint(point);
-                if (clicked == null || Camera.main == null) output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera");
-                else if (seen.z < Camera.main.nearClipPlane || seen.z > Camera.main.farClipPlane)
+                if (clicked == null || Camera.main == null) { output.WriteLine("Error: no active object named '" + words[1] + "' or no main camera"); return !QuitRequested; }
+                Collider body = clicked.GetComponent<Collider>();
+                Vector3 point = body != null ? body.bounds.center : clicked.transform.position;
+                Vector3 seen = Camera.main.WorldToViewportPoint(point);
+                if (seen.z < Camera.main.nearClipPlane || seen.z > Camera.main.farClipPlane)
                     output.WriteLine("Error: '" + words[1] + "' is not on the screen");   // the player cannot tap what the camera does not show
                 else { Input.Click(Camera.main.WorldToScreenPoint(point)); RunFrames(3); }
                 return !QuitRequested;
