@@ -84,9 +84,23 @@ public class BaseUnitCharacter : BaseUnit
         if (newLevel > level)
         {
             SetLevel(newLevel);
+            UnlockAbilityOfLevel();
             return true;
         }
         return false;
+    }
+
+    /// <summary>The leader's ability that his new level opens (AbilityHelper, as the server opens it on the account), if still
+    /// locked: unlocked on the unit and the account's hero, and told to the level-up effect, which shows its unlock menu.</summary>
+    private void UnlockAbilityOfLevel()
+    {
+        AbilityType? type = AbilityHelper.GetAbilityTypeForUnlockByLevel(level);
+        Special special = type.HasValue && Hero.Is(this) ? AbilityWithType(type.Value) : null;
+        if (special == null || special.level != AbilityHelper.LockAbilityValue)
+            return;
+        special.level = AbilityHelper.UnLockAbilityValue;
+        AccountState.UpdateSkillForHero((byte)type.Value);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(this, DelegateNotificationCenter.NotificationID.OnAbilityUnlock, "specialIndex", specials.IndexOf(special));
     }
     #endregion
 

@@ -2,7 +2,8 @@
 // potions, heroes with their experience, skills and party, the leader, the level progress, the client data
 // blob that mirrors the client's LocalData, the language, the social friends and connections) and the
 // operations of logging in and choosing a hero: SyncStorage 148 (the game data, GameData.cs), UserInfo 201,
-// GetClientData 154 / UpdateClientData 155, ChangeName 199, ChangeHero 200, UnlockHero 145,
+// GetClientData 154 / UpdateClientData 155, ChangeName 199, ChangeHero 200 (the new leader takes the open next-level
+// quest over), UnlockHero 145,
 // GetRecommendedCastle 144, UpdateSocialFriends 151, ChangeLanguage 159, ConnectAuth 160, DisConnectAuth 158.
 // Requests are read and answers built with the game's own Request/Response classes (ServerOperationMapper).
 // A new account has no party name yet (the client asks for one), 2500 gold, the three default heroes (AxeMan leads,
@@ -132,7 +133,7 @@ namespace GameServerStandIn
                 if (!AccountHeroes.Exists(h => h.Id == request.HeroId))
                     throw new OperationError((short)CustomErrorCode.OperationInvalid, "no such hero: " + request.HeroId);
                 AccountLeaderId = request.HeroId;
-                return Answer(new ChangeHeroResponse(HeroRows(), new List<Dictionary<byte, object>>()));
+                return NextLevelForLeader(Answer(new ChangeHeroResponse(HeroRows(), new List<Dictionary<byte, object>>())));
             });
 
             Register((byte)CustomOperationCode.UnlockHero, p =>

@@ -2,7 +2,8 @@
 // crystals picked up (less the crystals of the revives), one item for each mystery bag, the finished mission
 // number (AccountLevelProgress), the potions drunk, the leader's experience and the party's share of it, and a new finish-level code; SocialShare (152) pays the share bonus of the last
 // finished mission; UseItem (189) uses up a potion (-10 health, -20 mana) or one of an item (a scroll); Cheat (173)
-// sets the finished mission and adds experience to the leader.
+// sets the finished mission and adds experience to the leader. A hero's new level opens the ability the game's helper
+// names (AbilityHelper), and the next-level quests reached are done (both answers send them as UpdatedQuests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,11 +59,11 @@ namespace GameServerStandIn
                         mobs[new MobTypeLevel(Convert.ToInt16(m.Key))] = Convert.ToUInt16(m.Value);
                     int exp = FinishLevelHelper.GetFullExp(mobs, (byte)ExpHelper.Calc(leader.Exp).level, levelId > AccountLevelProgress,
                         (LevelProgressType)levelId, false, p.ContainsKey(74) && Convert.ToBoolean(p[74]));
-                    leader.Exp += exp;
+                    AddExp(leader, exp);
                     // the party's share, for each of the party's heroes that did not fall (KilledHeroIds)
                     long[] killed = p.ContainsKey(180) && p[180] is long[] ? (long[])p[180] : new long[0];
                     foreach (ServerHero buddy in AccountHeroes.Where(h => PartyOf(leader).Contains(h.Id) && !killed.Contains(h.Id)))
-                        buddy.Exp += FinishLevelHelper.GetPartyExp(exp);
+                        AddExp(buddy, FinishLevelHelper.GetPartyExp(exp));
                 }
                 if (completed && levelId > AccountLevelProgress) AccountLevelProgress = levelId;
                 pendingShareBonus = completed ? SocialShareBonusCrystals : 0;
@@ -76,7 +77,7 @@ namespace GameServerStandIn
                 // the client adds the looted funds itself (ReadFinishLevelResponce -> OnMissionFinished): the change it is
                 // told is only the revives' price, which it kept apart until now (LevelProgress.GetLocalCrystal)
                 if (reviveCrystals != 0) response[99] = -reviveCrystals;
-                return response;
+                return NextLevelReached(response);
             });
 
             Register((byte)CustomOperationCode.SocialShare, p =>
@@ -117,11 +118,24 @@ namespace GameServerStandIn
                 if (p.ContainsKey(187) && p[187] != null)
                 {
                     ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
-                    if (leader != null) leader.Exp += Convert.ToInt32(p[187]);
+                    if (leader != null) AddExp(leader, Convert.ToInt32(p[187]));
                 }
-                return new Dictionary<byte, object>();
+                return NextLevelReached(new Dictionary<byte, object>());
             });
             return true;
+        }
+
+        // A hero's experience grows; a new level opens the ability the game's helper names for it, if still locked
+        // (two digits an ability in Skills, HeroData).
+        static void AddExp(ServerHero hero, int exp)
+        {
+            int level = ExpHelper.Calc(hero.Exp).level;
+            hero.Exp += exp;
+            if (ExpHelper.Calc(hero.Exp).level == level) return;
+            AbilityType? ability = AbilityHelper.GetAbilityTypeForUnlockByLevel(ExpHelper.Calc(hero.Exp).level);
+            long digit = ability == AbilityType.Escape ? 100 : 10000;
+            if (ability.HasValue && hero.Skills / digit % 100 == AbilityHelper.LockAbilityValue)
+                hero.Skills += digit;
         }
 
         // What a mystery bag holds: one item of the game's item table, for the account's hero.

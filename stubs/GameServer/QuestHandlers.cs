@@ -4,10 +4,13 @@
 // A quest's status travels in its Available field (BaseQuest: -2 accepted, -1 completed, 1 available, a later
 // time = not available yet); changed quests go back as UpdatedQuests (119), removed ones as DeletedQuests (118).
 // Rewards go back as Items (175), the way the client turns a quest's reward into items (BaseQuest.GetRewardItems).
+// The mage's next-level quest names the leader and the level after his (a new leader takes an open one over, ChangeHero);
+// it is done when that hero reaches the level (FinishLevel, Cheat) and, rewarded, is followed by the one of the next level.
 // The UserInfo handler (Account) sends QuestRows as the account's Quests and LocalQuestMask as its LocalQuests,
 // after ComeBack has given the offline bonus of a player back after a day or more.
 using System;
 using System.Collections.Generic;
+using Common.Helpers;
 using Common.Operations;
 using Common.Types;
 using Epic.Data.Common.QuestModel;
@@ -104,7 +107,7 @@ namespace GameServerStandIn
         }
 
         // The quests a fresh account has: the daily bonus (day 1, open now), the mage's quest to talk to the weapon smith,
-        // a hunting quest of the mage and the gift of the game's start.
+        // the mage's next-level quest (the leader to level 2) and the gift of the game's start.
         static void SeedQuests()
         {
             QuestRows.Clear();
@@ -112,7 +115,7 @@ namespace GameServerStandIn
             LastSeen = 0;
             QuestRows.Add(NewQuestRow(QuestType.DailyBonus, NpcType.None, BaseQuest.AvailableTimeAvailable, 1, new byte[] { 0, 0, 0, 0, 0 }));
             QuestRows.Add(NewQuestRow(QuestType.OnceNpcTalk, NpcType.Mage, BaseQuest.AvailableTimeAvailable, (int)QuestRewardType.Gold, new byte[] { (byte)NpcType.WeaponUpgrade }));
-            QuestRows.Add(NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, new byte[0]));
+            QuestRows.Add(NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, NextLevelData(AccountHeroType, 2)));
             QuestRows.Add(NewQuestRow(QuestType.OffLineBonus, NpcType.None, BaseQuest.AvailableTimeAccepted, 1,
                 BitConverter.GetBytes((int)PushNotificationType.StartGift)));
         }
@@ -126,6 +129,47 @@ namespace GameServerStandIn
                     if (Convert.ToByte(row[(byte)CustomParameterCode.QuestType]) == (byte)QuestType.OffLineBonus && QuestStatusOf(row) == QuestStatus.Accepted)
                         row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeCompleted;
             LastSeen = CustomDate.Now;
+        }
+
+        // A next-level quest's data (NextLevelQuestModel): the hero and the level to reach.
+        static byte[] NextLevelData(HeroType hero, int level)
+        {
+            var data = new List<byte> { (byte)hero };
+            data.AddRange(BitConverter.GetBytes(level));
+            return data.ToArray();
+        }
+
+        // The next-level quests open to the heroes: those whose hero has reached their level are done; the answer sends
+        // them as UpdatedQuests.
+        static Dictionary<byte, object> NextLevelReached(Dictionary<byte, object> answer)
+        {
+            var done = new List<Dictionary<byte, object>>();
+            foreach (Dictionary<byte, object> row in QuestRows)
+            {
+                NextLevelQuestModel quest = ToQuest(row) as NextLevelQuestModel;
+                ServerHero hero = quest != null && quest.IsAccepted ? AccountHero(quest.HeroType) : null;
+                if (hero == null || ExpHelper.Calc(hero.Exp).level < quest.HeroLevel) continue;
+                row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeCompleted;
+                done.Add(new Dictionary<byte, object>(row));
+            }
+            if (done.Count > 0) answer[119] = done;
+            return answer;
+        }
+
+        // A new leader takes the open next-level quest over: it names him and the level after his.
+        static Dictionary<byte, object> NextLevelForLeader(Dictionary<byte, object> answer)
+        {
+            var aimed = new List<Dictionary<byte, object>>();
+            ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
+            foreach (Dictionary<byte, object> row in QuestRows)
+            {
+                NextLevelQuestModel quest = ToQuest(row) as NextLevelQuestModel;
+                if (quest == null || !quest.IsAccepted || leader == null) continue;
+                row[(byte)CustomParameterCode.Data] = NextLevelData(leader.Type, ExpHelper.Calc(leader.Exp).level + 1);
+                aimed.Add(new Dictionary<byte, object>(row));
+            }
+            if (aimed.Count > 0) answer[119] = aimed;
+            return answer;
         }
 
         public static Dictionary<byte, object> NewQuestRow(QuestType type, NpcType npc, int available, int rewardLevel, byte[] data)
@@ -187,6 +231,7 @@ namespace GameServerStandIn
             var items = new List<Dictionary<byte, object>>();
             foreach (QuestRewardItem reward in quest.GetReward())
             {
+                if (reward.type == QuestRewardType.Attribute || reward.type == QuestRewardType.Skill) continue;   // a point the game keeps nowhere, not an item
                 items.Add(RewardItem(reward));
                 // the account gets the reward's funds and potions (items go with the answer)
                 if (reward.type == QuestRewardType.Gold) AccountFunds = new Funds(AccountFunds.Gold + reward.data, AccountFunds.Crystal, AccountFunds.Teeth);
@@ -214,6 +259,14 @@ namespace GameServerStandIn
             {
                 QuestRows.Remove(row);
                 answer[118] = new long[] { quest.Id };
+                NextLevelQuestModel done = quest as NextLevelQuestModel;
+                if (done != null)
+                {
+                    Dictionary<byte, object> next = NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, NextLevelData(done.HeroType, done.HeroLevel + 1));
+                    QuestRows.Add(next);
+                    NextLevelReached(new Dictionary<byte, object>());   // done at once if the hero is there already
+                    answer[120] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(next) };
+                }
             }
             return answer;
         }

@@ -84,6 +84,23 @@ public class FightTests : HostTest
         Assert.Equal("BossArena", Application.loadedLevelName);
     }
 
+    // Job 28 by level: the victory that takes the hero to level 5 opens his second ability, on the server (FinishLevel) as the
+    // game's helper says and on the HUD, whose level-up shows its menu
+    [Fact]
+    public void TheLevelOfAnAbilityUnlocksItAndShowsItsMenu()
+    {
+        GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Exp = 1480;   // near level 5
+        StartMission();
+        string screen = Tap("wait 14", "screen");                         // the three beaten; the experience and its level-up
+        Assert.Contains("heroLevel: 5", screen);
+        Assert.Contains("titleLabel: New ability", screen);
+        Assert.Contains("abilityName: Shield Bash", screen);
+        Assert.Equal(1, Hero.Unit.specials.Single(s => s.type == AbilityType.Escape).level);
+        Assert.Equal(1, AccountState.CurrentHero.GetSkillLevel((int)AbilityType.Escape));
+        Tap("AbilityUnlock(Clone) OnCloseClick", "click BaseTeleport(Clone)", "wait 6");
+        Assert.Equal(101, GameServerStandIn.GameServer.AccountHero(HeroType.SwordsMan).Skills);
+    }
+
     // the fifth mission (LevelSurvival3, Survival3GameManager's arena) is won when its spawners have lost all: the teleport, FinishLevel, home
     [Fact]
     public void TheFifthMissionEndsWhenItsArenaIsClear()

@@ -71,7 +71,7 @@ public class VillageTests : HostTest
         int gold = GameServer.AccountFunds.Gold;
         string next = Tap("click Mage", "wait 3", "questBlockPrefab(Clone)#2 ButtonClicked", "wait 1", "screen");   // the mage's other quest: the next level
         Assert.Contains("descriptionLabel: Win battles", next);
-        Assert.Contains("objectiveLabel: Bring the Warrior to level", next);
+        Assert.Contains("objectiveLabel: Bring the Knight to level 2", next);   // the leader, to the level after his
         Tap("questDetails GoBack", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRouteQuestClick", "wait 1");   // back to the list
         Assert.Equal("Mage", PathShower.Target.name);   // an available quest leads to its giver
         Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
@@ -83,6 +83,22 @@ public class VillageTests : HostTest
         Assert.Equal("gone", Quest(QuestType.OnceNpcTalk));
         Assert.Equal(gold + 250, GameServer.AccountFunds.Gold);
         Assert.Equal(gold + 250, AccountState.UserInfo.Funds.Gold);
+    }
+
+    // Job 7: the mage's next-level quest is done by the server when the leader reaches its level (the pause menu's cheat);
+    // the mage pays its gold (30 a level in the forest band, times the level plus one) and gives the next level's
+    [Fact]
+    public void NextLevelQuestIsDoneAtItsLevelAndRewardedWithTheNext()
+    {
+        EnterVillage();
+        int gold = GameServer.AccountFunds.Gold;
+        Tap("pauseButton OnClick", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 6", "AbilityUnlock(Clone) OnCloseClick");
+        Assert.Equal("status -1", Quest(QuestType.NextLevel));
+        Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnRewardClick", "wait 2");
+        Assert.Equal(new[] { gold + 90, gold + 90 }, new[] { GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold });
+        string next = Tap("questBlockPrefab(Clone) ButtonClicked", "wait 1", "screen");
+        Assert.Contains("objectiveLabel: Bring the Knight to level 3", next);
+        Assert.Equal("status -1", Quest(QuestType.NextLevel));   // level 6 has it already
     }
 
     // Job 7: the weapon trader's local quest for a level-13 swordsman: accepted, refused, accepted again through
