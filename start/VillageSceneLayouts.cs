@@ -97,7 +97,8 @@ public class HomeSceneLayout : MonoBehaviour
     // arrival talk; a tap at the scroll trader opens his screen (NPCScreenOpen), whose close (OnScreenClose) ends the purchase
     // once a potion and a scroll are bought (else back to the trader); the trader's thanks; the talk on the scroll, then the bag
     // (InventoryOpen) until it closes; the walk to the teleport, whose collider is closed until TutorialFinished. A step whose
-    // progress is saved is passed by. (Built once the hero stands in the village.)
+    // progress is saved is passed by. The NPCs take no tap until the end but the scroll trader in his step (a screen opened
+    // off the steps would keep the hero in place and its purchase would be the tutorial's). (Built once the hero stands in the village.)
     static System.Collections.IEnumerator TutorialGraph(HomeTutorialScript tutorial, GameObject trader, Teleport exit)
     {
         // its guide (HomeTutorialGUI): each area that it shows over a screen says what to tap
@@ -114,11 +115,11 @@ public class HomeSceneLayout : MonoBehaviour
         GameObject paths = PathShower.Instance.gameObject;
         tutorial.GetComponent<PlayMakerFSM>().Fsm.States = new[]
         {
-            State("Arrival?", Actions(new EnableCollider { collider = Owner(exit.gameObject), enable = false }, Done(tutorial, "ArrivalCompleted")), "Done", "Purchase?", "FINISHED", "Arrival"),
+            State("Arrival?", Actions(new EnableCollider { collider = Owner(exit.gameObject), enable = false }, Npcs(false), Done(tutorial, "ArrivalCompleted")), "Done", "Purchase?", "FINISHED", "Arrival"),
             State("Arrival", Actions(new ShowDialog { libraryKey = "Tutorial.Arrival" }), "FINISHED", "ArrivalFinished"),
             State("ArrivalFinished", Actions(Call("TutorialArrivalFinished", null)), "FINISHED", "Purchase?"),
             State("Purchase?", Done(tutorial, "PurchaseCompleted"), "Done", "Inventory?", "FINISHED", "ToScrollTrader"),
-            State("ToScrollTrader", Actions(new ArrowTarget { pathShower = Owner(paths), target = new FsmGameObject { Value = trader } },
+            State("ToScrollTrader", Actions(new ArrowTarget { pathShower = Owner(paths), target = new FsmGameObject { Value = trader } }, new EnableCollider { collider = Owner(trader), enable = true, resetOnExit = true },
                 new ColliderTapTest { camera = new FsmObject { Value = Camera.main }, collider = new FsmObject { Value = trader.collider } }), "FINISHED", "ScrollTrader"),
             State("ScrollTrader", Actions(Call("NPCScreenOpen", trader)), "OnScreenClose", "Bought?"),
             State("Bought?", Done(tutorial, "HeroHasHealthPotions", "HeroHasScroll"), "Done", "MerchantThanks", "FINISHED", "ToScrollTrader"),
@@ -132,7 +133,7 @@ public class HomeSceneLayout : MonoBehaviour
             State("ToTeleport", Actions(new ArrowTarget { pathShower = Owner(paths), target = new FsmGameObject { Value = exit.gameObject } },
                 new TriggerTest { triggerTester = Owner(near), target = new FsmGameObject { Value = hero } }), "FINISHED", "TeleportFinished"),
             State("TeleportFinished", Actions(Call("TutorialTeleportFinished", null)), "FINISHED", "Finished"),
-            State("Finished", Actions(Call("TutorialFinished", null))),
+            State("Finished", Actions(Npcs(true), Call("TutorialFinished", null))),
         };
         tutorial.GetComponent<PlayMakerFSM>().Fsm.StartState = "Arrival?";
     }
@@ -155,6 +156,14 @@ public class HomeSceneLayout : MonoBehaviour
     static FsmOwnerDefault Owner(GameObject go)
     {
         return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } };
+    }
+
+    // the village's NPCs taken by a tap or not
+    static FsmStateAction[] Npcs(bool enable)
+    {
+        List<FsmStateAction> actions = new List<FsmStateAction>();
+        foreach (NPC npc in InfoGameManager.current.npcList) actions.Add(new EnableCollider { collider = Owner(npc.gameObject), enable = enable });
+        return actions.ToArray();
     }
 
     // a call of the script's method, with the object it takes

@@ -63,6 +63,18 @@ public class VillageTests : HostTest
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
+    // Job 6: while the village tutorial waits for the walk to the teleport, a tap at another trader opens nothing (a screen's close
+    // would not free the hero before the tutorial's end): the hero walks on into the teleport
+    [Fact]
+    public void DuringTheTutorialAnotherTraderTakesNoTapAndTheHeroWalksOn()
+    {
+        LogInAsNewPlayer();
+        AccountState.Progress.HomeTutorialTeleport = false;   // the tutorial's last step is left
+        Tap("ChooseHeroMenu OnPlayClick", "wait 5", "click WeaponTrader", "wait 5", "closeButton OnClick", "wait 1", "click Teleport", "wait 6");
+        Assert.Equal("MapScene", Host.CurrentScene);
+        Assert.DoesNotContain("OpenScreen:NPCScreen", Log.ToString());
+    }
+
     // Job 7: the mage's talk quest: route, accept, refuse (confirmed), accept again; the smith it sends the hero to gives the reward
     [Fact]
     public void TalkQuestIsAcceptedRefusedAndRewardedAtTheSmith()
