@@ -110,6 +110,7 @@ public class ArenaAndProfileTests : HostTest
 
         Tap("itemPrefab(Clone)#2 OnButtonClick", "wait 2", "EventDetails(Clone) GetReward", "wait 2");   // the second row's button
         Assert.Equal(gold + 200, AccountState.UserInfo.Funds.Gold);   // fifth of the arena: 2 gold a point
+        Assert.Equal("200 Gold\n10 Glory", Text("itemsLabel"));          // the alert names the funds and glory given
         Assert.False(GameObject.Find("EventDetails(Clone)").GetComponent<EventDetails>().rewardButton.activeSelf);
         Assert.Contains(MessageService.Instance.News, n => n.subject == "Welcome, heroes");
     }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Common;
+using Common.Types;
 
 // The reward alert (AlertManager.itemsView): a header, a message, the items received and up to two buttons.
 public class UIItemsAlert : MonoBehaviour
@@ -41,8 +43,8 @@ public class UIItemsAlert : MonoBehaviour
 		if (itemsLabel != null)
 		{
 			List<string> names = new List<string>();
-			foreach (InvGameItem item in items)
-				names.Add(item.name);
+			foreach (InvGameItem item in items)   // funds, experience and reputation by the game's own names (ItemUISetter, as PackageItem)
+				names.Add(item.baseItemID < 0 ? item.Count + " " + Language.Get("Screens:Promotions.Details." + ItemUISetter.GetLangKey((BaseItemType)item.baseItemID)) : item.name);
 			itemsLabel.text = string.Join("\n", names.ToArray());
 		}
 	}
