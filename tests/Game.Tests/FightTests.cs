@@ -73,6 +73,7 @@ public class FightTests : HostTest
         string screen = Tap("screen");
         Assert.Contains("Victory", screen);
         Assert.Contains("killsLabel: 3", screen);
+        Assert.Contains("shareLabel: Share €1", screen);                    // the share bonus the server pays, in crystals
         Assert.Contains("FinishLevelResponse", Log.ToString());
         Assert.Equal(2505, AccountState.UserInfo.Funds.Gold);              // the looted gold, once
         Assert.Equal(0, (int)AccountState.UserInfo.FinishedLevel);

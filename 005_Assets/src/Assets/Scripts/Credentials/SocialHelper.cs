@@ -11,9 +11,9 @@ public static class SocialHelper
         return new Funds(0, ConnectBonusCrystals, 0);
     }
 
-    /// <summary>The share bonus the server reports after a fight, in gold.</summary>
+    /// <summary>The share bonus the server reports after a fight, in crystals as the social bonuses (the server adds it as ChangeCrystal).</summary>
     public static Funds GetShareFundsByValue(int value)
     {
-        return new Funds(value, 0, 0);
+        return new Funds(0, value, 0);
     }
 }
