@@ -252,8 +252,9 @@ public static class AccountState
             UpdateLocalQuests(true);
         }
         DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
-        // the hero's unit takes the experience and levels up with its effect (LevelUpEffectManager), the HUD's level with it
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnAddExp, "amount", delta, "waitForScreenClosed", false);
+        // the hero's unit takes the experience and levels up with its effect (LevelUpEffectManager), the HUD's level with it;
+        // a scene without a hero (the map) has no unit to take it
+        if (Hero.Unit != null) DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnAddExp, "amount", delta, "waitForScreenClosed", false);
     }
 
     /// <summary>Drops the experience shown during a level but not confirmed by the server.</summary>
