@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine navigation (Unity 4 to 5.4 names, namespace UnityEngine): the whole world is
-// walkable in straight lines. NavMeshAgent moves its transform toward its destination at its speed each frame.
+// walkable in straight lines. NavMeshAgent moves its transform toward its destination at its speed each frame, on the
+// floor its unit stands on (a destination above or below is taken on that floor, as an agent keeps to its nav mesh).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -72,7 +73,7 @@ namespace UnityEngine
             set { SetDestination(value); }
         }
         // As in Unity 4 (Stop() drops the path): a new destination moves a stopped agent again.
-        public bool SetDestination(Vector3 target) { dest = target; pathSet = true; stopped = false; return true; }
+        public bool SetDestination(Vector3 target) { dest = new Vector3(target.x, transform.position.y, target.z); pathSet = true; stopped = false; return true; }
         public float remainingDistance { get { return pathSet ? Vector3.Distance(transform.position, dest) : 0f; } }
         public NavMeshPath path
         {

@@ -106,14 +106,15 @@ public class RaidTests : HostTest
         Assert.Equal(5, GameServer.AccountReputation);
     }
 
-    // the loss path: a hero alone without potions falls to the dragon; the defeat reports the lost raid and leads back to the Castle
+    // the loss path: a hero alone without potions falls to the dragon, tapped on and on (a tap at it while he stands at it lands on
+    // his own body: he stays on the floor); the defeat reports the lost raid and leads back to the Castle
     [Fact]
     public void ARaidLostToTheDragonEndsWithFinishRaidAndGoesBackToTheCastle()
     {
         BaseUnit dragon = EnterDragonLair();
         Funds funds = AccountState.UserInfo.Funds;
-        Tap("click network_boss_dragon(Clone)");
-        for (int i = 0; i < 120 && !Hero.Unit.IsDead; i++) Host.Wait(1);
+        for (int i = 0; i < 120 && !Hero.Unit.IsDead; i++) Tap("click network_boss_dragon(Clone)", "wait 1");
+        Assert.Equal(0f, Hero.Position.y, 3);
         Tap("wait 3");
         Assert.False(dragon.IsDead);
         Assert.Contains("FinishRaidRequest - [135]=1; [182]=20; [72]=0; [168]=False;", Log.ToString());
