@@ -107,6 +107,8 @@ public class CastleLayout : MonoBehaviour
         RaidEntrancesDarkTower gate = (RaidEntrancesDarkTower)FindObjectOfType(typeof(RaidEntrancesDarkTower));
         if (gate == null) return;
         gate.transform.position = new Vector3(15, 0, 14);                   // before the dark tower's lobby, out of reach until the gate opens
+        gate.gameObject.AddComponent<BoxCollider>().isTrigger = true;        // the gate: a trigger the hero walks into, clear of the gate master's place
+        gate.GetComponent<BoxCollider>().size = new Vector3(2, 4, 2);
         GameObject lobby = GameObject.Find("DarkTowerRaidLobby");
         lobby.SetActive(false);
         GameObject master = new GameObject("GateMaster");
