@@ -100,7 +100,10 @@ public static class Program
         Host.RegisterPrefab("ResourcesBlock", typeof(ResourceSync), new object[] { "goldLabel", typeof(UILabel) }, new object[] { "crystalLabel", typeof(UILabel) }, new object[] { "teethLabel", typeof(UILabel) },
             new object[] { "addResourcesButton", typeof(UIImageButton), typeof(UISprite) }, new object[] { "levelBar", typeof(CurrentHeroLevel) }, new object[] { "levelLabel", typeof(UILabel) },
             new object[] { "xpLabel", typeof(UILabel) }, new object[] { "xpBar", typeof(UISlider) }, new object[] { "maxLevel", typeof(UILabel) });
-        Host.RegisterPrefab("MissionDetailsDungeon", typeof(MissionDetailsDungeon), new object[] { "dungeonBlock", typeof(UIDungeon) }, new object[] { "costLabel", typeof(UILabel), typeof(EmoticonsLabel) });
+        // the dungeon's popup: its title and enter button, the dungeon's level; while it is closed, the countdown and the price of opening it
+        Host.RegisterPrefab("MissionDetailsDungeon", typeof(MissionDetailsDungeon), new object[] { "dungeonBlock", typeof(UIDungeon) }, new object[] { "titleLabel", typeof(UILabel) },
+            new object[] { "actionButtonLabel", typeof(UILabel) }, new object[] { "dungeonLevel", typeof(UILabel) }, new object[] { "unlockBlock" },
+            new object[] { "unlockBlock/progressLabel", typeof(UILabel) }, new object[] { "unlockBlock/costLabel", typeof(UILabel), typeof(EmoticonsLabel) });
         Host.RegisterPrefab("InfinityTowerStatus", typeof(InfinityTowerBlock));
         Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart), new object[] { "priceLabel", typeof(UILabel), typeof(EmoticonsLabel) });
         Host.RegisterPrefab("InfiniteTowerFloorClear", typeof(UIInfinityTowerFloorCleared), new object[] { "resItemPrefab", typeof(ResultItem) });

@@ -192,7 +192,7 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         LevelDungeonGameManager manager = (LevelDungeonGameManager)FindObjectOfType(typeof(LevelDungeonGameManager));
         LevelProgressType level = Dungeon == DungeonType.Swamp ? LevelProgressType.DungeonSwamp : LevelProgressType.DungeonDesert;
         manager.details = new MissionDetails { levelNumber = (int)level, stringId = level.ToString() };
-        manager.teleportPrefab = (GameObject)Resources.Load("BaseTeleport", typeof(GameObject));
+        manager.teleportPrefab = LevelLayout.TeleportPrefab();
         manager.groundTeleportObject = null;
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
@@ -204,6 +204,10 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         GameObject crossroad = Prefab("DungeonCrossroad");
         crossroad.GetComponent<DungeonCrossroad>().spawnPointPrefab = Prefab("EnemySpawnPointSingle");
         crossroad.GetComponent<DungeonSpawner>().spawnPoints = new EnemySpawnPointSingle[0];
+        BoxCollider room = crossroad.GetComponent<BoxCollider>();   // the room's floor the hero walks into, on once the room has its enemies (EnemiesInfo)
+        room.isTrigger = true;
+        room.size = new Vector3(20, 4, 20);
+        room.enabled = false;
         generator.crossroadPrefab = crossroad;
         GameObject road = Prefab("DungeonRoad");
         DungeonRoad r = road.GetComponent<DungeonRoad>();

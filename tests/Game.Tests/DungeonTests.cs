@@ -45,11 +45,31 @@ public class DungeonTests : HostTest
     }
 
     [Fact]
+    public void TheDungeonIsWalkedRoomByRoomFoughtAndLeftByItsTeleport()
+    {
+        GameServer.AccountHero(HeroType.SwordsMan).Exp = 2500;                      // level 6, the dungeon's
+        LogInAsNewPlayer();
+        Host.LoadScene("MapScene");
+        Tap("wait 2", "Flag.LevelDungeon1 OnClick", "wait 1", "MissionDetailsDungeon(Clone) OnStart", "wait 5", "TutorialScroll(Clone) CloseScroll");
+        for (int i = 0; i < 60 && GameObject.Find("FightResultUI(Clone)") == null; i++)   // towards the centre, and at the enemies of each room entered
+        {
+            bool enemies = System.Array.Exists(Object.FindObjectsOfType(typeof(BaseEnemy)), e => !((BaseEnemy)e).IsDead);
+            Tap(enemies ? "click SkeletonEnemy(Clone)" : "click Ground", "wait 2");
+        }
+
+        DungeonCrossroad[] rooms = System.Array.FindAll(DungeonLevelGenerator.Active.crossroads, c => c != null);
+        Assert.True(System.Array.FindAll(rooms, c => !c.collider.enabled && c.GetComponent<DungeonSpawner>().EnemiesInfo != null).Length >= 2);   // a room on the way and the centre
+        Assert.Contains("FinishTheDungeonRequest - [76]=0;", Log.ToString());
+        Assert.Contains("[168]=True;", Log.ToString());                              // won
+        Assert.DoesNotContain("Exception", Log.ToString());                          // the entrance and the first room (no enemies) throw nothing
+    }
+
+    [Fact]
     public void TheTowerIsClimbedFloorByFloorAndItsRewardTakenAtTheTop()
     {
         LogInToTheMap();
         Tap("Flag.LevelInfiniteTower OnClick", "wait 1", "MissionDetailsCity(Clone) OnStart", "wait 5",
-            "InfiniteTowerStart(Clone) OnStartClick", "wait 1", "confirmButton OnClick");
+            "InfiniteTowerStart(Clone) OnStartClick", "wait 1");                        // the Dark Tower event is on: no question
         Assert.Equal(950, AccountState.UserInfo.Funds.Gold);                        // floor 1's entrance
         WaitFor("InfiniteTowerFloorClear(Clone)");
         Tap("InfiniteTowerFloorClear(Clone) OnContinueClick", "wait 4");
