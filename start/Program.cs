@@ -69,7 +69,7 @@ public static class Program
         // the promotions list's row: a pack's title, time left, its "new" mark and the recommended icon (its own labels, not the popup's)
         Host.RegisterPrefab("promoItemPrefab", typeof(ActionItem), new object[] { "titleLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) },
             new object[] { "newLabel", typeof(UILabel) }, new object[] { "recomIcon" });
-        // A8: the generated dungeons (desert, swamp) and the infinity tower
+        // A8: the generated dungeons (desert, swamp) and the infinity tower (its start popup opens the Dark Tower event's details: ArenaScreensLayout)
         Host.RegisterScene("LevelDungeon1", typeof(DesertDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator), typeof(DungeonSpawnerGenerator) },
             typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
             typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
@@ -77,7 +77,7 @@ public static class Program
             typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
             typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
         Host.RegisterScene("LevelInfiniteTower", typeof(TowerSceneLayout), typeof(InfinityTowerGameManager), typeof(InfinityWaveSpawner),
-            typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
+            typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
         Host.RegisterPrefab("FightResultUI", typeof(UIFightResult), new object[] { "resItemPrefab", typeof(ResultItem) }, new object[] { "victoryParticlesRoot" },
             new object[] { "resultLabel", typeof(UILabel) }, new object[] { "itemsLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) }, new object[] { "killsLabel", typeof(UILabel) },
             new object[] { "hpLabel", typeof(UILabel) }, new object[] { "manaLabel", typeof(UILabel) }, new object[] { "reviveLabel", typeof(UILabel) },
@@ -105,7 +105,9 @@ public static class Program
             new object[] { "actionButtonLabel", typeof(UILabel) }, new object[] { "dungeonLevel", typeof(UILabel) }, new object[] { "unlockBlock" },
             new object[] { "unlockBlock/progressLabel", typeof(UILabel) }, new object[] { "unlockBlock/costLabel", typeof(UILabel), typeof(EmoticonsLabel) });
         Host.RegisterPrefab("InfinityTowerStatus", typeof(InfinityTowerBlock));
-        Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart), new object[] { "priceLabel", typeof(UILabel), typeof(EmoticonsLabel) });
+        // the tower's start popup: the Dark Tower event's line, the best floor, the score, the entrance price and the start button
+        Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart), new object[] { "availableLabel", typeof(UILabel) }, new object[] { "floorClearedLabel", typeof(UILabel) },
+            new object[] { "scoreLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel), typeof(EmoticonsLabel) }, new object[] { "startButtonLabel", typeof(UILabel) });
         Host.RegisterPrefab("InfiniteTowerFloorClear", typeof(UIInfinityTowerFloorCleared), new object[] { "resItemPrefab", typeof(ResultItem) });
         // online (A9): the Castle hub with its raid lobbies, and the raid arenas (layouts: OnlineSceneLayouts.cs)
         Host.RegisterScene("Castle", typeof(CastleLayout), typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot),
@@ -169,7 +171,7 @@ public static class Program
         Host.RegisterPrefab("RatingList", new[] { typeof(RatingListUIScreen), typeof(RatingController) }, new object[] { "itemPrefab", typeof(RatingItem) },
             new object[] { "DailyFilter", typeof(UICheckbox), typeof(RatingFilter) }, new object[] { "AllTimeFilter", typeof(UICheckbox), typeof(RatingFilter) });
         Host.RegisterPrefab("EventsList", typeof(EventsListController), new object[] { "itemPrefab", typeof(EventListItem) });
-        Host.RegisterPrefab("EventDetails", typeof(EventDetails), new object[] { "infoBlock", typeof(EventDetailsInfoBlock) }, new object[] { "prizesBlock", typeof(EventDetailsPrizesBlock) },
+        Host.RegisterPrefab("EventDetails", new[] { typeof(EventDetails), typeof(UIAnchor) }, new object[] { "infoBlock", typeof(EventDetailsInfoBlock) }, new object[] { "prizesBlock", typeof(EventDetailsPrizesBlock) },
             new object[] { "standingTable", typeof(EventStandingTable) });
         Host.RegisterPrefab("Achievements", typeof(AchievementsControll), new object[] { "itemPrefab", typeof(AchievementItem) });
         Host.RegisterPrefab("PersonalMessages", typeof(PersonalMessagesUI));

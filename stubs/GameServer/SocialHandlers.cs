@@ -129,6 +129,7 @@ namespace GameServerStandIn
             NewsRows.Add(string.Join("__@/_\\@__", new[] { "1", "Welcome, heroes", "The castle gates are open for the season.", (now - 3600).ToString() }));
             var mobEvent = new ServerGameEvent { Id = 501, Type = GameEventType.Mob, Created = now - 86400, Finished = now + 86400 };
             var arenaEvent = new ServerGameEvent { Id = 502, Type = GameEventType.SingleArena, Created = now - 3 * 86400, Finished = now - 3600 };
+            var towerEvent = new ServerGameEvent { Id = 503, Type = GameEventType.Tower, Created = now - 86400, Finished = now + 86400 };
             foreach (OtherPlayer p in OtherPlayers)
             {
                 mobEvent.Values[p.UserId] = p.MobsKill / 10;
@@ -137,6 +138,7 @@ namespace GameServerStandIn
             arenaEvent.Values[AccountUserId] = StartArenaPoints;
             GameEvents.Add(mobEvent);
             GameEvents.Add(arenaEvent);
+            GameEvents.Add(towerEvent);
         }
 
         static ServerGameEvent FindEvent(Dictionary<byte, object> p)

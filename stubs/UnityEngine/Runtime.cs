@@ -225,7 +225,7 @@ namespace UnityEngine
         {
             if (path == null) return null;
             Type type = systemTypeInstance;
-            string key = path + "|" + (type == null ? "" : type.FullName);
+            string key = path + "|" + (type == null || type == typeof(GameObject) ? "" : type.FullName);   // a prefab is one asset, asked for as a GameObject or not
             Object cached;
             if (cache.TryGetValue(key, out cached) && cached) return cached;
             Object result = LoadNew(path, type);

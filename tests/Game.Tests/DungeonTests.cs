@@ -87,7 +87,7 @@ public class DungeonTests : HostTest
     {
         LogInToTheMap();
         SceneLoader.LoadScene(SpecialLocations.SCENE_TOWER);
-        Tap("wait 3", "InfiniteTowerStart(Clone) OnStartClick", "wait 1", "confirmButton OnClick", "wait 3.5");
+        Tap("wait 3", "InfiniteTowerStart(Clone) OnStartClick", "wait 1", "wait 3.5");
         InfinityTowerGameManager.timePassed = 59;
         Tap("wait 4");
         Assert.True(Hero.Unit.IsDead);
