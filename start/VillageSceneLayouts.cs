@@ -197,6 +197,8 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
+        Camera.main.GetComponent<CameraFollowTargets>().direction = Vector3.up;   // the rooms seen from above: the way from any entrance lies before the camera
+        Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
         OnlineSceneLayout.Ground(Vector3.zero, 280);   // the floor of the rooms and roads, and the tap markers
         DungeonLevelGenerator generator = (DungeonLevelGenerator)FindObjectOfType(typeof(DungeonLevelGenerator));
         generator.levelWidth = 3;
