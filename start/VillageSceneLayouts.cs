@@ -201,11 +201,13 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         LevelDungeonGameManager manager = (LevelDungeonGameManager)FindObjectOfType(typeof(LevelDungeonGameManager));
         LevelProgressType level = Dungeon == DungeonType.Swamp ? LevelProgressType.DungeonSwamp : LevelProgressType.DungeonDesert;
         manager.details = new MissionDetails { levelNumber = (int)level, stringId = level.ToString() };
-        manager.teleportPrefab = (GameObject)Resources.Load("BaseTeleport", typeof(GameObject));
+        manager.teleportPrefab = LevelLayout.TeleportPrefab();
         manager.groundTeleportObject = null;
         LevelLayout.HeroSpecials();
         LevelLayout.LootPrefabs();
         LevelLayout.FollowCamera();
+        Camera.main.GetComponent<CameraFollowTargets>().direction = Vector3.up;   // the rooms seen from above: the way from any entrance lies before the camera
+        Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
         OnlineSceneLayout.Ground(Vector3.zero, 280);   // the floor of the rooms and roads, and the tap markers
         DungeonLevelGenerator generator = (DungeonLevelGenerator)FindObjectOfType(typeof(DungeonLevelGenerator));
         generator.levelWidth = 3;
@@ -213,6 +215,10 @@ public abstract class DungeonSceneLayout : MonoBehaviour
         GameObject crossroad = Prefab("DungeonCrossroad");
         crossroad.GetComponent<DungeonCrossroad>().spawnPointPrefab = Prefab("EnemySpawnPointSingle");
         crossroad.GetComponent<DungeonSpawner>().spawnPoints = new EnemySpawnPointSingle[0];
+        BoxCollider room = crossroad.GetComponent<BoxCollider>();   // the room's floor the hero walks into, on once the room has its enemies (EnemiesInfo)
+        room.isTrigger = true;
+        room.size = new Vector3(20, 4, 20);
+        room.enabled = false;
         generator.crossroadPrefab = crossroad;
         GameObject road = Prefab("DungeonRoad");
         DungeonRoad r = road.GetComponent<DungeonRoad>();
