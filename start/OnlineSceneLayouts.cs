@@ -231,6 +231,42 @@ public class BossRaidLayout : MonoBehaviour
         OnlineSceneLayout.Specials("Killflower", OnlineSceneLayout.Attack("ShootSpecial", 0, "knockback", 0, "damageMultiplier", 1),
             OnlineSceneLayout.Attack("HitSpecial", 0, "knockback", 1, "damageMultiplier", 1));
         ((GameObject)Resources.Load("Killflower", typeof(GameObject))).GetComponent<BaseUnit>().attacksCount = 1;   // its attack: the shot (attack2 is its HitSpecial's)
+        // the demon's blades' fling (its weapons: triggers at its sides, on while it flings), its explosion (a blow around it and the
+        // spawner of tornadoes that run along the spawner's points) and its spike (a blow and the ground's crack before it): its
+        // cracks and spawner are its hidden children, copied where they are when it strikes
+        OnlineSceneLayout.Specials("DemonBoss", OnlineSceneLayout.Attack("Fling", 0, "rate", 0.2f, "knockback", 2, "damageMultiplier", 1.2f),
+            OnlineSceneLayout.Attack("ExplosionSpecial", 0, "rate", 0.15f, "range", 4, "knockback", 2, "damageMultiplier", 1.5f),
+            OnlineSceneLayout.Attack("Spike", 0, "rate", 0.25f, "knockback", 1, "damageMultiplier", 1.3f));
+        DemonNetworkBoss demon = ((GameObject)Resources.Load("DemonBoss", typeof(GameObject))).GetComponent<DemonNetworkBoss>();
+        if (demon.Weapons.Count > 0) return;
+        foreach (float side in new[] { -1f, 1f })
+        {
+            BoxCollider blade = Child(demon.transform, "Blade", new Vector3(side, 0, 1.5f)).AddComponent<BoxCollider>();
+            blade.isTrigger = true;
+            blade.size = new Vector3(1.5f, 2, 3);
+            blade.enabled = false;
+            demon.Weapons.Add(blade.gameObject.AddComponent<DemonBossWeapon>());
+        }
+        foreach (GameObject crack in new[] { demon.CrackEffectPrefab, demon.CrackJumpEffectPrefab })
+        {
+            crack.transform.localPosition = new Vector3(0, 0, 2);
+            crack.AddComponent<GroundCrackEffect>().axeEffect = crack.AddComponent<MeshRenderer>().gameObject;
+            crack.SetActive(false);
+        }
+        DynamicTrapSpawner spawner = demon.TrapSpawnerPrefab.AddComponent<DynamicTrapSpawner>();
+        spawner.trapPreset = new DynamicTrapPreset { delayTime = 1, spawnProbability = 1, prefab = (GameObject)Resources.Load("DynamicTrap", typeof(GameObject)),
+            pointPresets = new[] { new DynamicTrapPreset.SpawnPoints { points = new[] { "1", "2", "3" } } } };
+        spawner.trapPreset.prefab.AddComponent<SphereCollider>().isTrigger = true;   // a tornado: a trigger that hurts whom it meets
+        for (int i = 1; i <= 3; i++) Child(spawner.transform, i.ToString(), new Vector3(4 * i - 8, 0, -3));
+        spawner.gameObject.SetActive(false);
+    }
+
+    static GameObject Child(Transform parent, string name, Vector3 position)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent, false);
+        child.transform.localPosition = position;
+        return child;
     }
 }
 

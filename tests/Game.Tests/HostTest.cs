@@ -28,10 +28,15 @@ public abstract class HostTest : IDisposable
         PopUpController.ClosePopUp(true);   // ... and with no popup open (a test may end on one, e.g. the fight result)
         typeof(Hero).GetNestedType("DoubleClickRecognission", System.Reflection.BindingFlags.NonPublic).GetMethod("Reset").Invoke(null, null);   // ... and no tap yet (the host's clock restarts at 0: a last tap kept would make the next test's taps double taps)
         UnityEngine.Random.seed = 1;   // the same chances on every run
-        var impl = typeof(System.Random).GetField("_impl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);   // ... the game's own too (CustomRandom: a raid's mobs)
-        impl.SetValue(typeof(Obravel.Common.CustomRandom).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null), impl.GetValue(new System.Random(3)));
+        SeedGameRandom(3);   // ... the game's own too (CustomRandom: a raid's boss and mobs)
         Host.PersistentDataPathOverride = dataDir;
         Program.RegisterScenes();
+    }
+
+    protected static void SeedGameRandom(int seed)
+    {
+        var impl = typeof(System.Random).GetField("_impl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        impl.SetValue(typeof(Obravel.Common.CustomRandom).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null), impl.GetValue(new System.Random(seed)));
     }
 
     // the player's taps, as `dotnet run` reads them; returns what the commands printed

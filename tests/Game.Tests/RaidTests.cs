@@ -44,18 +44,21 @@ public class RaidTests : HostTest
         Assert.False(Elevator.changingLevel);
     }
 
-    // Job 17: the lobby's teleport takes the player into the raid of the boss for his level (level 4: the rhino, in the swamp);
-    // the rhino and its mobs, fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who
-    // only waits falls, and the raid ends lost; each goes back to the Castle
+    // Job 17: the lobby's teleport takes the player into the raid of a boss for his level, the one the game's seeded chances pick
+    // (level 4 or 7: the rhino, in the swamp; level 40, the top of the level table: the demon, in the winter); the boss and its mobs,
+    // fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who only waits falls, and the raid
+    // ends lost; each goes back to the Castle
     [Theory]
-    [InlineData(9, true, 5000, 7)]
-    [InlineData(0, false, 1000, 4)]
-    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level)
+    [InlineData(9, true, 5000, 7, RaidMobType.RhinoBoss, 3)]
+    [InlineData(0, false, 1000, 4, RaidMobType.RhinoBoss, 3)]
+    [InlineData(0, false, 572000, 40, RaidMobType.DemonBoss, 6)]
+    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level, RaidMobType bossType, int seed)
     {
         EnterCastle(exp, potions);   // a hero of a level-7 raid beats the rhino, one of a level-4 raid who only waits falls
         Funds funds = AccountState.UserInfo.Funds;
+        SeedGameRandom(seed);
         Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
-        Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
+        Assert.Equal(bossType, BossRaidGameManager.BossType);
         Assert.Equal(EnumExtention.GetBossSeceneName(BossRaidGameManager.BossType), Host.CurrentScene);
         Assert.StartsWith("BossArena" + Elevator.CurrentFloor + "_", PhotonNetwork.room.name); // the lead player makes the raid's room
         Assert.DoesNotContain("Mob mask can't be empty", Log.ToString());
