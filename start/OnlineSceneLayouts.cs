@@ -166,7 +166,12 @@ public abstract class RaidLobbyLayout : MonoBehaviour
     }
 }
 
-public class BossRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Boss; } } }
+// the boss raid's spot is there for a party some boss is for (the rhino, the first, above level 2: RaidBossHelper); the lost castle kept a lower one off it
+public class BossRaidLobby : RaidLobbyLayout
+{
+    protected override RaidType Raid { get { return RaidType.Boss; } }
+    void Update() { transform.Find("1").gameObject.SetActive(AccountState.CurrentHeroLevel > 2); }
+}
 public class DragonRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Dragon; } } }
 public class NazgulRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Nazgul; } } }
 public class DarkTowerRaidLobby : RaidLobbyLayout { protected override RaidType Raid { get { return RaidType.Dark; } } }

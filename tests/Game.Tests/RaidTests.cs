@@ -76,6 +76,18 @@ public class RaidTests : HostTest
         Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
     }
 
+    // a party no boss is for (below level 3) finds no spot at the boss raid's lobby; at a boss's level (the cheat's 7) it steps on it into the raid
+    [Fact]
+    public void TheBossRaidLobbyKeepsAPartyNoBossIsForOffItsSpot()
+    {
+        EnterCastle(100);
+        Assert.Contains("no active object named 'BossRaidLobby/1'", Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10"));
+        Assert.Equal("Castle", Host.CurrentScene);
+        Tap("pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 5", "closePopupButton OnClick", "wait 1", "BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
+        Assert.Equal("BossRaid.Swamp", Host.CurrentScene);
+        Assert.DoesNotContain("Exception", Log.ToString());
+    }
+
     [Theory]
     [InlineData("DragonRaidLobby", "SyncArena", "Dragon")]
     [InlineData("NazgulRaidLobby", "BrokenCastle", "Nazgul")]
