@@ -44,18 +44,21 @@ public class RaidTests : HostTest
         Assert.False(Elevator.changingLevel);
     }
 
-    // Job 17: the lobby's teleport takes the player into the raid of the boss for his level (level 4: the rhino, in the swamp);
-    // the rhino and its mobs, fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who
-    // only waits falls, and the raid ends lost; each goes back to the Castle
+    // Job 17: the lobby's teleport takes the player into the raid of a boss for his level, the one the game's seeded chances pick
+    // (level 4 or 7: the rhino, in the swamp; level 40, the top of the level table: the demon, in the winter); the boss and its mobs,
+    // fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who only waits falls, and the raid
+    // ends lost; each goes back to the Castle
     [Theory]
-    [InlineData(9, true, 5000, 7)]
-    [InlineData(0, false, 1000, 4)]
-    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level)
+    [InlineData(9, true, 5000, 7, RaidMobType.RhinoBoss, 3)]
+    [InlineData(0, false, 1000, 4, RaidMobType.RhinoBoss, 3)]
+    [InlineData(0, false, 572000, 40, RaidMobType.DemonBoss, 6)]
+    public void StepingOnTheBossRaidTeleportTakesThePlayerIntoTheBossRaidFoughtToItsEnd(int potions, bool won, int exp, int level, RaidMobType bossType, int seed)
     {
         EnterCastle(exp, potions);   // a hero of a level-7 raid beats the rhino, one of a level-4 raid who only waits falls
         Funds funds = AccountState.UserInfo.Funds;
+        SeedGameRandom(seed);
         Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
-        Assert.Equal(RaidMobType.RhinoBoss, BossRaidGameManager.BossType);
+        Assert.Equal(bossType, BossRaidGameManager.BossType);
         Assert.Equal(EnumExtention.GetBossSeceneName(BossRaidGameManager.BossType), Host.CurrentScene);
         Assert.StartsWith("BossArena" + Elevator.CurrentFloor + "_", PhotonNetwork.room.name); // the lead player makes the raid's room
         Assert.DoesNotContain("Mob mask can't be empty", Log.ToString());
@@ -71,6 +74,18 @@ public class RaidTests : HostTest
         Assert.Equal("Castle", Host.CurrentScene);
         Assert.Equal(won, AccountState.UserInfo.Funds != funds);                         // the won raid's reward
         Assert.Equal(AccountState.UserInfo.Funds, GameServer.AccountFunds);
+    }
+
+    // a party no boss is for (below level 3) finds no spot at the boss raid's lobby; at a boss's level (the cheat's 7) it steps on it into the raid
+    [Fact]
+    public void TheBossRaidLobbyKeepsAPartyNoBossIsForOffItsSpot()
+    {
+        EnterCastle(100);
+        Assert.Contains("no active object named 'BossRaidLobby/1'", Tap("BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 10"));
+        Assert.Equal("Castle", Host.CurrentScene);
+        Tap("pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 5", "closePopupButton OnClick", "wait 1", "BossRaidLobby/1 OnTriggerEnter " + HeroName, "wait 20");
+        Assert.Equal("BossRaid.Swamp", Host.CurrentScene);
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     [Theory]
