@@ -87,7 +87,6 @@ public static class Program
         Host.RegisterPrefab("FightDefeatUI", typeof(UIFightDefeat), new object[] { "resItemPrefab", typeof(ResultItem) }, new object[] { "bloodGenerator", typeof(BloodGenerator) },
             new object[] { "resultLabel", typeof(UILabel) }, new object[] { "itemsLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) }, new object[] { "killsLabel", typeof(UILabel) },
             new object[] { "hpLabel", typeof(UILabel) }, new object[] { "manaLabel", typeof(UILabel) }, new object[] { "reviveLabel", typeof(UILabel) });
-        Host.RegisterPrefab("BaseTeleport", new[] { typeof(Teleport), typeof(BoxCollider) });
         Host.RegisterPrefab("DungeonCrossroad", new[] { typeof(DungeonCrossroad), typeof(DungeonSpawner), typeof(BoxCollider) }, new object[] { "spawnPointsContainer" });
         Host.RegisterPrefab("DungeonRoad", typeof(DungeonRoad), new object[] { "wallParent" }, new object[] { "trapParent" });
         Host.RegisterPrefab("MainUI", typeof(MainUI), new object[] { "bagButton", typeof(BagButton) }, new object[] { "pauseButton", typeof(PauseButton), typeof(MainUIElement) }, new object[] { "messageButton", typeof(MessageButton) }, new object[] { "avatarPrefab", typeof(HeroUIStats) },
