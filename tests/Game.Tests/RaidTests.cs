@@ -68,7 +68,8 @@ public class RaidTests : HostTest
         if (won) Fight(boss, 300);
         for (int i = 0; i < 200 && !boss.IsDead && !Hero.Unit.IsDead; i++) Host.Wait(1);
         Assert.Equal(won, boss.IsDead);
-        Tap("wait 5", "exitButton OnClick", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");   // the tip a first bag brings, the way out
+        Assert.Matches(bossType + @"\(Clone\), animation start: attack[A-Z]", Log.ToString());   // at the hero too, its specials go before its plain attack (attack1..3)
+        Tap("wait 5", "exitButton OnClick", "wait 2", "BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3");   // the tip a second bag brings (it pauses the game), the way out once risen
         Assert.Matches(@"FinishRaidRequest - \[135\]=2; \[182\]=" + level + @"; \[72\]=\d+; \[168\]=" + won + ";", Log.ToString());   // the raid of the hero's level, its mobs killed as they came
         Tap(won ? "FightResultUI(Clone) FinishLevel" : "FightDefeatUI(Clone) FinishLevel", "wait 1", "exitButton OnClick", "wait 8");
         Assert.Equal("Castle", Host.CurrentScene);

@@ -57,9 +57,11 @@ namespace FiniteStateMachineList
 			return AddCurrentActions(actions);
 		}
 
+		/// <summary>Transitions checked before the frame's actions, ahead of those the state has already (a boss's special
+		/// goes before its plain attack of the same range).</summary>
 		public State AddTransitionsBefore(params Transition[] transitions)
 		{
-			Add(_transitionsBefore, transitions);
+			if (transitions != null) _transitionsBefore.InsertRange(0, transitions);
 			return this;
 		}
 
