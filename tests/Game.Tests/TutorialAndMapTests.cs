@@ -53,6 +53,18 @@ public class TutorialAndMapTests : HostTest
         Assert.False(PopUpController.IsAnyPopupActive());
     }
 
+    // the pause menu's debug cheat on the map, where no hero stands: the HUD's level rises and nothing throws
+    [Fact]
+    public void TheCheatOnTheMapRaisesTheLevel()
+    {
+        LogInAsNewPlayer();
+        Host.LoadScene("MapScene");
+        Host.Wait(2);
+        Tap("pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat1", "confirmButton OnClick", "wait 3");
+        Assert.Contains("levelLabel: 2", Tap("screen"));
+        Assert.DoesNotContain("Exception", Log.ToString());
+    }
+
     [Fact]
     public void SpecialLocationsNameTheScenesAndPlaces()
     {
