@@ -131,8 +131,9 @@ namespace GameServerStandIn
         {
             int level = ExpHelper.Calc(hero.Exp).level;
             hero.Exp += exp;
-            if (ExpHelper.Calc(hero.Exp).level == level) return;
-            AbilityType? ability = AbilityHelper.GetAbilityTypeForUnlockByLevel(ExpHelper.Calc(hero.Exp).level);
+            int newLevel = ExpHelper.Calc(hero.Exp).level;
+            if (newLevel == level) return;
+            AbilityType? ability = AbilityHelper.GetAbilityTypeForUnlockByLevel(newLevel);
             long digit = ability == AbilityType.Escape ? 100 : 10000;
             if (ability.HasValue && hero.Skills / digit % 100 == AbilityHelper.LockAbilityValue)
                 hero.Skills += digit;
