@@ -156,8 +156,8 @@ public class ArenaAndProfileTests : HostTest
         Assert.Equal(20, reputation);
         GameEventHelper.Reward(10, GameEventType.SingleArena, 100, out funds, out reputation);
         Assert.Equal(new Funds(200, 0, 0), funds);
-        GameEventHelper.Reward(11, GameEventType.SingleArena, 100, out funds, out reputation);
-        Assert.Equal(new Funds(0, 0, 0), funds);    // no reward for that place
+        GameEventHelper.Reward(11, GameEventType.Dragon, 100, out funds, out reputation);
+        Assert.Equal(new Funds(0, 0, 0), funds);    // no reward row for that event
         Assert.Equal(0, reputation);
 
         byte[] rating = RatingHelper.UpdateRating(new List<KeyValuePair<long, int>> { new KeyValuePair<long, int>(1, 100), new KeyValuePair<long, int>(2, 50), new KeyValuePair<long, int>(3, 10) }, new byte[0]);
