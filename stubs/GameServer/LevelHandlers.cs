@@ -125,8 +125,7 @@ namespace GameServerStandIn
             return true;
         }
 
-        // A hero's experience grows; a new level opens the ability the game's helper names for it, if still locked
-        // (two digits an ability in Skills, HeroData).
+        // A hero's experience grows; a new level opens the ability the game's helper names for it, if still locked.
         static void AddExp(ServerHero hero, int exp)
         {
             int level = ExpHelper.Calc(hero.Exp).level;
@@ -134,9 +133,16 @@ namespace GameServerStandIn
             int newLevel = ExpHelper.Calc(hero.Exp).level;
             if (newLevel == level) return;
             AbilityType? ability = AbilityHelper.GetAbilityTypeForUnlockByLevel(newLevel);
-            long digit = ability == AbilityType.Escape ? 100 : 10000;
-            if (ability.HasValue && hero.Skills / digit % 100 == AbilityHelper.LockAbilityValue)
+            if (!ability.HasValue) return;
+            long digit = SkillDigit((byte)ability.Value);
+            if (hero.Skills / digit % 100 == AbilityHelper.LockAbilityValue)
                 hero.Skills += digit;
+        }
+
+        // The place of an ability's two digits in a hero's Skills (HeroData: the first ability the lowest).
+        static long SkillDigit(byte skill)
+        {
+            return skill == 0 ? 1 : skill == 1 ? 100 : 10000;
         }
 
         // What a mystery bag holds: one item of the game's item table, for the account's hero.

@@ -103,9 +103,8 @@ namespace GameServerStandIn
                 byte skill = Convert.ToByte(p[161]);
                 if (skill > 2)
                     throw new OperationError((short)CustomErrorCode.OperationInvalid, "no ability " + skill);
-                // the hero's Skills hold two digits an ability (HeroData)
                 ServerHero hero = AccountHero(AccountHeroType);
-                long digit = skill == 0 ? 1 : skill == 1 ? 100 : 10000;
+                long digit = SkillDigit(skill);
                 byte level = (byte)(hero.Skills / digit % 100);
                 if (level >= 99)
                     throw new OperationError((short)CustomErrorCode.OperationDenied, "the ability is at its last level");
