@@ -143,32 +143,37 @@ namespace GameServerStandIn
         // them as UpdatedQuests.
         static Dictionary<byte, object> NextLevelReached(Dictionary<byte, object> answer)
         {
-            var done = new List<Dictionary<byte, object>>();
-            foreach (Dictionary<byte, object> row in QuestRows)
+            return ChangeOpenNextLevelQuests(answer, (quest, row) =>
             {
-                NextLevelQuestModel quest = ToQuest(row) as NextLevelQuestModel;
-                ServerHero hero = quest != null && quest.IsAccepted ? AccountHero(quest.HeroType) : null;
-                if (hero == null || ExpHelper.Calc(hero.Exp).level < quest.HeroLevel) continue;
+                ServerHero hero = AccountHero(quest.HeroType);
+                if (hero == null || ExpHelper.Calc(hero.Exp).level < quest.HeroLevel) return false;
                 row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeCompleted;
-                done.Add(new Dictionary<byte, object>(row));
-            }
-            if (done.Count > 0) answer[119] = done;
-            return answer;
+                return true;
+            });
         }
 
         // A new leader takes the open next-level quest over: it names him and the level after his.
         static Dictionary<byte, object> NextLevelForLeader(Dictionary<byte, object> answer)
         {
-            var aimed = new List<Dictionary<byte, object>>();
             ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
+            return leader == null ? answer : ChangeOpenNextLevelQuests(answer, (quest, row) =>
+            {
+                row[(byte)CustomParameterCode.Data] = NextLevelData(leader.Type, ExpHelper.Calc(leader.Exp).level + 1);
+                return true;
+            });
+        }
+
+        // Each accepted next-level quest that the change alters goes with the answer as UpdatedQuests.
+        static Dictionary<byte, object> ChangeOpenNextLevelQuests(Dictionary<byte, object> answer, Func<NextLevelQuestModel, Dictionary<byte, object>, bool> change)
+        {
+            var changed = new List<Dictionary<byte, object>>();
             foreach (Dictionary<byte, object> row in QuestRows)
             {
                 NextLevelQuestModel quest = ToQuest(row) as NextLevelQuestModel;
-                if (quest == null || !quest.IsAccepted || leader == null) continue;
-                row[(byte)CustomParameterCode.Data] = NextLevelData(leader.Type, ExpHelper.Calc(leader.Exp).level + 1);
-                aimed.Add(new Dictionary<byte, object>(row));
+                if (quest != null && quest.IsAccepted && change(quest, row))
+                    changed.Add(new Dictionary<byte, object>(row));
             }
-            if (aimed.Count > 0) answer[119] = aimed;
+            if (changed.Count > 0) answer[119] = changed;
             return answer;
         }
 
