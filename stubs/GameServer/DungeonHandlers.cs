@@ -2,7 +2,7 @@
 // reached and the time it opens again, encoded as DungeonLevelHelper reads it) and its tower info (the highest
 // floor cleared), and the operations: UnlockTheDungeon 147 (takes the restart price in crystals and opens the
 // dungeon now), FinishTheDungeon 146 (a won dungeon goes one level up and closes for a while; the client adds the
-// looted gold itself), EnterTheTower 156, FinishTowerLevel 157 and Revive 181.
+// looted gold itself), EnterTheTower 156, FinishTowerLevel 157 and Revive 181 (its price is charged when the dungeon or tower run ends).
 // The UserInfo handler (Account) may send DungeonInfoBytes() and TowerInfo with the user.
 using System;
 using System.Collections.Generic;
@@ -23,6 +23,8 @@ namespace GameServerStandIn
         public static int TowerInfo;
         public static int TowerCurrentFloor;
         public static int ReviveCount;
+        // the crystals of the revives taken in the running dungeon or tower, charged when it ends (as FinishLevel charges a mission's)
+        static int reviveCrystals;
 
         public static byte[] DungeonInfoBytes()
         {
@@ -58,6 +60,7 @@ namespace GameServerStandIn
                 TowerInfo = 0;
                 TowerCurrentFloor = 0;
                 ReviveCount = 0;
+                reviveCrystals = 0;
             };
             Register((byte)CustomOperationCode.UnlockTheDungeon, p =>
             {
@@ -103,7 +106,8 @@ namespace GameServerStandIn
                     dungeon.LevelNumber++;
                 }
                 answer[80] = DungeonInfoBytes();
-                return answer;
+                CountIntoEvents(GameEventType.Mob, Kills(p), false);
+                return ChargeRevives(answer);
             });
             Register((byte)CustomOperationCode.EnterTheTower, p =>
             {
@@ -132,16 +136,32 @@ namespace GameServerStandIn
                     FinishTowerLevelHelper.GetReward((short)(maxFloor + 1), floor, out reward, out runScore, true);
                     AccountFunds = AccountFunds + reward;
                     TowerInfo = runScore * 1000 + floor;
+                    CountIntoEvents(GameEventType.Tower, runScore, true);
                 }
                 if (cleared) TowerCurrentFloor = floor + 1;
-                return new Dictionary<byte, object> { { 111, TowerInfo }, { 91, 0 } };
+                return ChargeRevives(new Dictionary<byte, object> { { 111, TowerInfo }, { 91, 0 } });
             });
             Register((byte)CustomOperationCode.Revive, p =>
             {
+                // the revive's price by its number in the run (the revive popup's price)
+                int price = ReviveHelper.GetFunds(Convert.ToByte(p[160])).Crystal;
+                if (AccountFunds.Crystal < reviveCrystals + price)
+                    throw new OperationError((short)CustomErrorCode.ReviveFailed, "not enough crystals");
                 ReviveCount++;
+                reviveCrystals += price;
                 return new Dictionary<byte, object>();
             });
             return true;
+        }
+
+        // The run's revives are paid: the account's crystals and the client's (ChangeCrystal) lower by their price.
+        static Dictionary<byte, object> ChargeRevives(Dictionary<byte, object> answer)
+        {
+            if (reviveCrystals == 0) return answer;
+            AccountFunds = AccountFunds - new Funds(0, reviveCrystals, 0);
+            answer[99] = -reviveCrystals;
+            reviveCrystals = 0;
+            return answer;
         }
     }
 }

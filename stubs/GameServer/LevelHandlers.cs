@@ -2,7 +2,7 @@
 // crystals picked up (less the crystals of the revives), one item for each mystery bag, the finished mission
 // number (AccountLevelProgress), the potions drunk, the leader's experience and the party's share of it, and a new finish-level code; SocialShare (152) pays the share bonus of the last
 // finished mission; UseItem (189) uses up a potion (-10 health, -20 mana) or one of an item (a scroll); Cheat (173)
-// sets the finished mission and adds experience to the leader. A hero's new level opens the ability the game's helper
+// sets the finished mission (unless -1) and adds experience to the leader. A hero's new level opens the ability the game's helper
 // names (AbilityHelper), and the next-level quests reached are done (both answers send them as UpdatedQuests).
 using System;
 using System.Collections.Generic;
@@ -66,6 +66,7 @@ namespace GameServerStandIn
                         AddExp(buddy, FinishLevelHelper.GetPartyExp(exp));
                 }
                 if (completed && levelId > AccountLevelProgress) AccountLevelProgress = levelId;
+                CountIntoEvents(GameEventType.Mob, Kills(p), false);
                 pendingShareBonus = completed ? SocialShareBonusCrystals : 0;
 
                 Dictionary<byte, object> response = new Dictionary<byte, object>
@@ -114,7 +115,8 @@ namespace GameServerStandIn
 
             Register((byte)CustomOperationCode.Cheat, p =>
             {
-                if (p.ContainsKey(177) && p[177] != null) AccountLevelProgress = Convert.ToInt32(p[177]);
+                // the pause menu's cheat sends -1 for the finished mission it leaves as it is
+                if (p.ContainsKey(177) && p[177] != null && Convert.ToInt32(p[177]) >= 0) AccountLevelProgress = Convert.ToInt32(p[177]);
                 if (p.ContainsKey(187) && p[187] != null)
                 {
                     ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);

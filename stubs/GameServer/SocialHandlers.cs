@@ -1,7 +1,7 @@
 // Stand-in for the game server's social topic: the other players of the server (a few, with one hero each and
 // their rating values; those online played today), and the operations HeroProfile 174, RatingList 177 (a page of
 // the players by the rating's value: today's rating holds those who played today), GameEventList 165 (news and game
-// events), GameEventInfoList 164 (an event's standings), GameEventReward 162, Achievements 150,
+// events; a running event counts the account's kills or tower score), GameEventInfoList 164 (an event's standings), GameEventReward 162, Achievements 150,
 // ChangeRelation 178 (the friends list of QuestHandlers' RelationRows) and SendMessage 180 (a personal message;
 // the other players are not online, so nothing answers back).
 // Rows are in the forms the client reads: RatingResponseData, GameEventResponseData (with its GameEventInfoData),
@@ -173,12 +173,31 @@ namespace GameServerStandIn
             return info.ToString();
         }
 
+        // What the account does while an event of that type runs counts into it: kills add up, a score stands when it is its best.
+        static void CountIntoEvents(GameEventType type, int value, bool best)
+        {
+            foreach (ServerGameEvent ev in GameEvents.Where(e => e.Type == type && e.Created <= CustomDate.Now && CustomDate.Now < e.Finished))
+            {
+                int old;
+                ev.Values.TryGetValue(AccountUserId, out old);
+                ev.Values[AccountUserId] = best ? Math.Max(old, value) : old + value;
+            }
+        }
+
+        // The mobs a finished mission or dungeon killed (MobsKill: mob type and level -> count).
+        static int Kills(Dictionary<byte, object> p)
+        {
+            var mobs = p.ContainsKey(158) ? p[158] as System.Collections.IDictionary : null;
+            return mobs == null ? 0 : mobs.Values.Cast<object>().Sum(count => Convert.ToInt32(count));
+        }
+
         static bool RegisterSocialHandlers()
         {
             SeedSocial();
             Resetting += () =>
             {
                 foreach (ServerGameEvent ev in GameEvents) ev.Rewarded.Clear();
+                foreach (ServerGameEvent ev in GameEvents.Where(e => e.Type != GameEventType.SingleArena)) ev.Values.Remove(AccountUserId);
                 EarnedAchievements.Clear();
             };
 

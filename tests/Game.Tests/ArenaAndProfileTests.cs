@@ -115,6 +115,23 @@ public class ArenaAndProfileTests : HostTest
         Assert.Contains(MessageService.Instance.News, n => n.subject == "Welcome, heroes");
     }
 
+    // the running Monster hunt counts the kills of the player's missions: his own row in its standings
+    [Fact]
+    public void TheRunningMonsterHuntCountsTheKillsOfAWonMission()
+    {
+        GameServer.AccountHero(HeroType.SwordsMan).Exp = 1000;
+        LogInAsNewPlayer();
+        AccountState.Progress.ForestTutorial = true;
+        Host.LoadScene("MapScene");
+        Tap("wait 2", "LevelForest1 OnClick", "wait 1", "MissionDetails(Clone) OnStart", "wait 14", "click BaseTeleport(Clone)", "wait 6",
+            "FightResultUI(Clone) FinishLevel", "wait 5");
+        Tap("arenaButton OnClick", "wait 3", "_item_001 ProfileButtonClick", "wait 2", "ProfileRoot(Clone) ShowEvents", "wait 2",
+            "itemPrefab(Clone)#1 OnButtonClick", "wait 3");
+        string screen = Tap("screen");
+        Assert.Contains("userLabel: 13. Heroes1 (you)", screen);
+        Assert.Contains("valueLabel: killed [FBBC47]3[-]", screen);
+    }
+
     [Fact]
     public void TheAchievementsScreenUnlocksWhatTheServerCountsEarned()
     {

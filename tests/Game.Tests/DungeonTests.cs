@@ -45,6 +45,22 @@ public class DungeonTests : HostTest
     }
 
     [Fact]
+    public void ADungeonsReviveIsPaidWhenTheDungeonEnds()
+    {
+        LogInToTheMap();
+        Tap("Flag.LevelDungeon1 OnClick", "wait 1", "MissionDetailsDungeon(Clone) OnStart", "wait 5", "TutorialScroll(Clone) CloseScroll");
+        Tap("\"Crossroad 0x0\" OnTriggerEnter " + HeroName, "wait 1");             // the centre's enemies
+        Hero.Unit.Hp = 5;
+        WaitFor("FightReviveUI(Clone)");
+        Assert.Contains("reviveCost: 3", Tap("screen"));
+        Tap("FightReviveUI(Clone) ReviveParty", "wait 1");
+        Assert.Equal(100, AccountState.UserInfo.Funds.Crystal);                     // kept apart until the end, as a mission's
+        WaitFor("BaseTeleport(Clone)");
+        Tap("BaseTeleport(Clone) OnTriggerEnter " + HeroName, "wait 3", "FightResultUI(Clone) FinishLevel", "wait 3");
+        Assert.Equal(new[] { 97, 97 }, new[] { AccountState.UserInfo.Funds.Crystal, GameServer.AccountFunds.Crystal });
+    }
+
+    [Fact]
     public void TheDungeonIsWalkedRoomByRoomFoughtAndLeftByItsTeleport()
     {
         GameServer.AccountHero(HeroType.SwordsMan).Exp = 2500;                      // level 6, the dungeon's

@@ -60,8 +60,10 @@ public class TutorialAndMapTests : HostTest
         LogInAsNewPlayer();
         Host.LoadScene("MapScene");
         Host.Wait(2);
+        GameServerStandIn.GameServer.AccountLevelProgress = 3;              // four missions done
         Tap("pauseButton OnClick", "wait 1", "MainUI(Clone) Cheat1", "confirmButton OnClick", "wait 3");
         Assert.Contains("levelLabel: 2", Tap("screen"));
+        Assert.Equal(3, GameServerStandIn.GameServer.AccountLevelProgress);   // kept: the cheat sends -1 for them
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
