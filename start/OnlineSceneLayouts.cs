@@ -111,10 +111,12 @@ public class CastleLayout : MonoBehaviour
         gate.GetComponent<BoxCollider>().size = new Vector3(2, 4, 2);
         GameObject lobby = GameObject.Find("DarkTowerRaidLobby");
         lobby.SetActive(false);
+        // the gate master stands on the hero's side of the gate (south-west of it, as the rest of the castle): the hero
+        // he sent back walks off in a straight line to the lobbies and the elevator without crossing the gate again
         GameObject master = new GameObject("GateMaster");
-        master.transform.position = new Vector3(18, 0, 14);
+        master.transform.position = new Vector3(11, 0, 12);
         NGUITools.AddChild(master, (GameObject)Resources.Load("DialogBlock", typeof(GameObject)));
-        GameObject masterPosition = LevelLayout.Point("GateMasterPosition", new Vector3(17, 0, 13)).gameObject;
+        GameObject masterPosition = LevelLayout.Point("GateMasterPosition", new Vector3(12, 0, 11)).gameObject;
         HutongGames.PlayMaker.Fsm fsm = gate.GetComponent<PlayMakerFSM>().Fsm;
         fsm.States = new[] { State("Idle", null, null, "OnTriggerEnter", "Check"),
             State("Check", "CheckGoToRaid", null, "Finish", "GoodLuck", "ShowInfo", "Info", "Stop", "LevelRequired", "NoGold", "BuyGold"),

@@ -275,6 +275,19 @@ public class RaidTests : HostTest
         Assert.Null(GameObject.Find("DarkTowerRaidLobby"));
     }
 
+    // the hero the gate sent to its master walks from there to the elevator: the gate, behind him, does not stop him again
+    [Theory]
+    [InlineData(1000, 2000, "confirmButton")]
+    [InlineData(20000, 500, "rejectButton")]
+    public void AHeroTheGateSentToItsMasterWalksOffWithoutCrossingTheGate(int exp, int gold, string button)
+    {
+        GameServer.AccountFunds = new Funds(gold, 0, 0);
+        EnterCastle(exp);
+        Tap("click RaidEntrancesDarkTower", "wait 8", button + " OnClick", "wait 1", "click ElevatorTrigger", "wait 8");
+        Assert.Equal("Idle", Gate.ActiveStateName);
+        Assert.NotNull(GameObject.Find("ChooseLevel(Clone)"));   // the elevator's floors
+    }
+
     [Fact]
     public void TheBossForARaidFollowsTheAverageLevelAndTheMobsTheConstants()
     {
