@@ -810,6 +810,7 @@ public class BaseUnitAnimationRunner : MonoBehaviour
 	private List<BaseAnimationEffect> animationEffects = new List<BaseAnimationEffect>();
 	private Animation cachedAnimation;
 	private BaseAnimationEffect currentEffect;
+	private List<BaseAnimationEffect> currentEffects = new List<BaseAnimationEffect>();
 	
 	[HideInInspector]
 	public SubAnimationController subAnimationController; //special script required to animate sub dynamic objects (e.g. weapon, shield...)
@@ -917,11 +918,12 @@ public class BaseUnitAnimationRunner : MonoBehaviour
 			subAnimationController.PlayAnimation(animationName);
 		}
 		
-		if(currentEffect != null)
+		foreach(BaseAnimationEffect startedEffect in currentEffects)
 		{
-			currentEffect.StopAnimation(currentAnimationName);
-			currentEffect = null;
+			if(startedEffect != null) startedEffect.StopAnimation(currentAnimationName);
 		}
+		currentEffects.Clear();
+		currentEffect = null;
 		
 		foreach(BaseAnimationEffect effect in animationEffects)
 		{
@@ -931,6 +933,7 @@ public class BaseUnitAnimationRunner : MonoBehaviour
 				if(name.Equals(animationName))
 				{
 					currentEffect = effect;
+					currentEffects.Add(effect);
 					currentEffect.StartAnimation(currentAnimationName);
 					break;
 				}
