@@ -211,7 +211,7 @@ public class EnemyBuddy : MonoBehaviour
             {
                 if (distance < unit.attackRange * .6f)
                 {
-                    destination = transform.position - destination;
+                    destination = transform.position + (transform.position - destination);
                 }
             }
             else if (distance < unit.attackRange)
