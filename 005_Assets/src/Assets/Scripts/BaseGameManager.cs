@@ -217,7 +217,8 @@ public class BaseGameManager : InfoGameManager
     protected void OnDestroy()
     {
         Log.i("OnDestroy");
-        current = null;
+        if (current == this)
+            current = null;
     }
 
     protected virtual void OnApplicationPause(bool sleep)
