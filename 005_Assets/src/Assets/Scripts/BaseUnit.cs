@@ -286,7 +286,7 @@ public class BaseUnit : MonoBehaviour
         })).AddExitActions(new StateAction[] { StopUnitAction() });
 
         bool attacked = false;
-        var holdState = State.WithName(StateId.Hold, EventID.OnGotHit, EventID.OnDeath).AddEntryActions(new StateAction[] { PlayRunAnimationAction(), MoveToAction(StateDataID.HoldPosition) }).AddCurrentActions(new DelegateAction(() =>
+        var holdState = State.WithName(StateId.Hold, EventID.OnGotHit, EventID.OnDeath).AddEntryActions(new StateAction[] { new DelegateAction(() => { attacked = false; }), PlayRunAnimationAction(), MoveToAction(StateDataID.HoldPosition) }).AddCurrentActions(new DelegateAction(() =>
         {
             if (!attacked && Arrived().Test())
             {
@@ -443,7 +443,7 @@ public class BaseUnit : MonoBehaviour
         if (IsDead)
             return false;
 
-        Hp = Mathf.Min(GetCurrentStats.Health, Hp + heal);
+        Hp = Mathf.Min(BaseStats.hp, Hp + heal);
         return true;
     }
 
