@@ -21,15 +21,15 @@ public abstract class Buff
             return;
 
         // one buff of a kind: a new one replaces the running one
+        unit.AddBuff(buff);
         foreach (var b in unit.ActiveBuffs.ToArray())
         {
-            if (b.GetType() == buff.GetType() && !(b is InventoryBuff))
+            if (b != buff && b.GetType() == buff.GetType() && !(b is InventoryBuff))
             {
                 b.ClearBuff(unit);
                 unit.RemoveBuff(b);
             }
         }
-        unit.AddBuff(buff);
     }
 
     public static void CheckBuffs(BaseUnit unit)
@@ -254,7 +254,13 @@ public class SpeedBuff : DurationBuff
     public override void ClearBuff(BaseUnit unit)
     {
         base.ClearBuff(unit);
+        float multiplier = 1f;
+        foreach (var b in unit.ActiveBuffs)
+        {
+            if (b != this && b is SpeedBuff)
+                multiplier = ((SpeedBuff)b).speedMultiplier;
+        }
         if (unit.navMeshAgent != null)
-            unit.navMeshAgent.speed = unit.defaultUnitSpeed;
+            unit.navMeshAgent.speed = unit.defaultUnitSpeed * multiplier;
     }
 }
