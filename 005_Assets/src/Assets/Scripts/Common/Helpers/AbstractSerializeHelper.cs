@@ -17,7 +17,7 @@ namespace Common.Helpers
 
         public static string[] DeSerializeMessage(string message)
         {
-            var split = message.Split(new[] {Separator}, StringSplitOptions.RemoveEmptyEntries);
+            var split = message.Split(new[] {Separator}, StringSplitOptions.None);
             return split;
         }
     }
