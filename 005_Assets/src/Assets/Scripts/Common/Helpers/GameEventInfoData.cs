@@ -28,7 +28,7 @@ namespace Common.Helpers {
 
         public GameEventInfoData(string data) {
             string[] datas = DeSerializeMessage(data);
-            if (datas.Length > 2) {
+            if (datas.Length >= 2) {
                 LeaderUserName = datas[0];
                 LeaderEventValue = Int32.Parse(datas[1]);
                 if (datas.Length == 6) {
