@@ -65,8 +65,7 @@ public static class ArchmageBossHelper
 			}
 		}
 		Transform transform2 = GameObject.Find("MinionPositions").transform;
-		boss.HealingTransform = transform2;
-		foreach (Transform transform3 in boss.HealingTransform)
+		foreach (Transform transform3 in transform2)
 		{
 			if (!transform3.name.Equals("MinionPositions"))
 			{
