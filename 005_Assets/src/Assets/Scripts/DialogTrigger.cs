@@ -41,7 +41,7 @@ public class DialogTrigger : MonoBehaviour
                 signDialogObject = sign.DialogPanel.gameObject;
             }
 
-            if (!Language.Has(id)) return;
+            if (!Language.Has(id)) { dialogShowing = false; return; }
 
             Dialog2.Create(this, false).AddTalker(signDialogObject, 1.5f).AddPhrase(0,id, 3).OnFinish(DialogFinished).Start();
             SoundEffects s = GetComponent<SoundEffects>();
