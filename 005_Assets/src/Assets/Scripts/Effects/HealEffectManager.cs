@@ -56,7 +56,7 @@ public class HealEffectManager : MonoBehaviour
         GameObject effect = null;
         GameObject resurrectEffect = null;
         
-        var isResurrect = (notification.data != null && notification.data["resurect"] != null);
+        var isResurrect = (notification != null && notification.data != null && notification.data["resurect"] != null);
         if (! isResurrect)
         {
             effect = (GameObject)Instantiate(healEffectPrefab, Hero.Position, Quaternion.identity);
@@ -76,6 +76,9 @@ public class HealEffectManager : MonoBehaviour
         
         foreach (var buddy in Hero.party)
         {
+            if (buddy == null)
+                continue;
+
             if (isResurrect)
             {
                 resurrectEffect = (GameObject)Instantiate(resurrectEffectPrefab, buddy.transform.position, Quaternion.identity);
