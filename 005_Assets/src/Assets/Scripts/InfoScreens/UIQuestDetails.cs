@@ -248,7 +248,7 @@ public class UIQuestDetails : MonoBehaviour
     {
         AlertManager.HideAlert();
         Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE,
-            "Refuse quest failed. Code {0}, message {1}.", returnCode);
+            "Refuse quest failed. Code {0}.", returnCode);
 
         AlertManager.ShowAlertLang("Screens:Quests.CancelFailed");
     }
