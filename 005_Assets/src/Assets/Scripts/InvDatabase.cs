@@ -127,6 +127,8 @@ public partial class InvDatabase : MonoBehaviour
                 break;
         }
 
+        if (tmp == null) return;
+
         item.iconName = tmp.iconName;
         item.prefabName = tmp.prefabName;
         item.iconAtlas = tmp.iconAtlas;
