@@ -276,7 +276,7 @@ public class InvGameItem : IComparable
         CommonInit(bi.id16);
     }
 
-    public InvGameItem(InvGameItem otherItem) : this(otherItem.mBaseItem)
+    public InvGameItem(InvGameItem otherItem) : this(otherItem.baseItem)
     {
         itemLevelOrCount = otherItem.itemLevelOrCount;
         slot = otherItem.slot;
