@@ -68,7 +68,7 @@ public class InvBaseItem
                 {
                     if (Type != HeroType.Any)
                     {
-                        return UnityEngine.Resources.Load(GetFolderBySlotHero(slot, Type) + GetDefaultPrefab(slot, type)) as UnityEngine.GameObject;
+                        return UnityEngine.Resources.Load(GetFolderBySlotHero(slot, Type) + GetDefaultPrefab(slot, Type)) as UnityEngine.GameObject;
                     }
                 }
             }
