@@ -137,8 +137,12 @@ public class PathShower : MonoBehaviour
 			if(instance == null)
 			{
 				var pathShowerPrefab = Resources.Load("PathShower") as GameObject;
-				instance = pathShowerPrefab.GetComponent<PathShower>();
-				instance.Initialize();
+				var pathShowerObject = Instantiate(pathShowerPrefab) as GameObject;
+				if(instance == null)
+				{
+					instance = pathShowerObject.GetComponent<PathShower>();
+					instance.Initialize();
+				}
 			}
 			
 			return instance;
