@@ -56,8 +56,11 @@ public class DungeonSpawner : TriggerSpawner
             var mobs = enemiesInfo.mobsPrefabs;
             var bigMobs = enemiesInfo.bigMobsPrefabs;
             
-            if (mobs == null || bigMobs == null || mobs.Length < 1 || bigMobs.Length < 1)
+            if (mobs == null || mobs.Length < 1)
                 continue;
+            
+            if (bigMobs == null || bigMobs.Length < 1)
+                bigBossCount = 0;
 
             for (var j = 0; j < spawnPoints.Length; ++j)
             {
