@@ -13,7 +13,7 @@ public class EnemySpawnHero : EnemyTimeSpawner
 
         for (int i = 0; i < enemyCount; ++i)
         {
-            InstantiateEnemy(prefabs[Random.Range(0, enemyCount)], direction, null);
+            InstantiateEnemy(prefabs[Random.Range(0, prefabs.Length)], direction, null);
             direction = Quaternion.AngleAxis(rotationStep, Vector3.up) * direction;
         }
     }
