@@ -17,7 +17,7 @@ public class HeroSpawner : TriggerSpawner
         
         for (int i = 0; i < enemyCount; ++i)
         {
-            InstantiateEnemy(prefabs[Random.Range(0, enemyCount)], direction, null);
+            InstantiateEnemy(prefabs[Random.Range(0, prefabs.Length)], direction, null);
             direction = rot * direction;
         }
     }
