@@ -46,7 +46,10 @@ public class TriggerSpawner : EnemySpawner
         base.SpawnAllEnemies();
 
         if (repeatPeriod > 0f)
+        {
+            CancelInvoke("SpawnAllEnemies");
             InvokeRepeating("SpawnAllEnemies", delay, repeatPeriod);
+        }
         else
             Invoke("SpawnAllEnemies", delay);        
     }
