@@ -87,7 +87,7 @@ public static class TaranBossHelper
 
             if (baseEnemy.HasTarget())
             {
-            baseEnemy.transform.rotation.SetLookRotation(baseEnemy.TargetEnemy.transform.position - baseEnemy.transform.position);
+            baseEnemy.transform.rotation = Quaternion.LookRotation(baseEnemy.TargetEnemy.transform.position - baseEnemy.transform.position);
             }
 
             baseEnemy.PlayAnimation("attack_taran");
