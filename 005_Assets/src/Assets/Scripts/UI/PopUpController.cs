@@ -53,7 +53,11 @@ public class PopUpController : MonoBehaviour
         {
             UICamera guiUiCamera = UICamera.FindCameraForLayer(LayerMask.NameToLayer(layerName));
             if (guiUiCamera == null)
+            {
+                TimeScaleManager.Pause(false);
+                Input.multiTouchEnabled = true;
                 return null;
+            }
             currLayer = UICamera.FindCameraForLayer(LayerMask.NameToLayer(layerName)).gameObject;
         }
         currPopUp = CurrentPopUp;
@@ -67,6 +71,7 @@ public class PopUpController : MonoBehaviour
         if (instance != null && instance.darkShroud != null)
         {
             instance.darkShroud.SetActive(true);
+            background = null;
         }
         else
         {
@@ -76,7 +81,7 @@ public class PopUpController : MonoBehaviour
             else
                 background.transform.localPosition += new Vector3(0, 0, -39);
         }
-        if (fade)
+        if (fade && background != null)
         {
             background.GetComponent<UITexture>().alpha = .1f;
             TweenAlpha alpha = TweenAlpha.Begin(background, .5f, 1);
@@ -129,7 +134,10 @@ public class PopUpController : MonoBehaviour
         //Disabling popup stuffs:
         currPopUp = Popups.None;
         Destroy(popUp);
-        Destroy(background.gameObject);
+        if (background != null)
+            Destroy(background.gameObject);
+        if (instance != null && instance.darkShroud != null)
+            instance.darkShroud.SetActive(false);
         InputManager.PopupAllowEscape = true;
     }
 
@@ -138,7 +146,8 @@ public class PopUpController : MonoBehaviour
         if (currPopUp != Popups.None)
         {
             popUp.SetActive(false);
-            background.gameObject.SetActive(false);
+            if (background != null)
+                background.gameObject.SetActive(false);
         }
         AlertManager.HideHUDText();
     }
@@ -148,7 +157,8 @@ public class PopUpController : MonoBehaviour
         if (currPopUp != Popups.None)
         {
             popUp.SetActive(true);
-            background.gameObject.SetActive(true);
+            if (background != null)
+                background.gameObject.SetActive(true);
             AlertManager.HideHUDText();
         }
     }
