@@ -310,12 +310,12 @@ public class PartyScreen : UIScreen
         isHireFriend = friends != null && friends.Contains(data);
 
         attr.SetUnitStats(currUnit, isHireFriend, data);
-        hireButton.SetActive(currItem.hero != (HeroData)Hero.party[index].heroView);
+        hireButton.SetActive(index < Hero.party.Count && currItem.hero != (HeroData)Hero.party[index].heroView);
     }
 
     public void Hire()
     {
-        if (currUnit == null ||
+        if (currUnit == null || index >= Hero.party.Count ||
             currItem.hero == (HeroData)Hero.party[index].heroView)
             return;
 
