@@ -16,12 +16,12 @@ public class BossArenaGameManager : BaseGameManager
 	
 	protected override void OnAllEnemiesDied()
 	{
-		if(enemySpawner.AreAllDead())
+		if(enemySpawner.AreAllDead() && botsSpawner != null)
 		{
 			botsSpawner.StopSpawn();
 		}
 
-		if(enemySpawner.AreAllDead() && botsSpawner.AreAllDead())
+		if(enemySpawner.AreAllDead() && (botsSpawner == null || botsSpawner.AreAllDead()))
 		{
 			base.OnAllEnemiesDied();
 		}
