@@ -14,6 +14,6 @@ public class InfinityWaveSpawner : WaveEnemySpawner
     { 
         InfinityTowerGameManager gameManager = (InfinityTowerGameManager)InfinityTowerGameManager.current;
         
-        return gameManager.enemyLevelPerWave[InfinityTowerGameManager.currentFloor - 1];
+        return gameManager.enemyLevelPerWave[Mathf.Min(InfinityTowerGameManager.currentFloor, gameManager.enemyLevelPerWave.Count) - 1];
     }
 }
