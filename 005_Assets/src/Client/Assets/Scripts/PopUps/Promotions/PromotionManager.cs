@@ -183,7 +183,12 @@ public class PromotionManager
 
 		while(true)
 		{
+			bool excluded = dailyPromoOff.Add(oldPromotionState.Type);
 			PromotionState state = GetRandomDailyPromotion(packType);
+			if(excluded)
+			{
+				dailyPromoOff.Remove(oldPromotionState.Type);
+			}
 			if(state == null)
 			{
 				return null;
