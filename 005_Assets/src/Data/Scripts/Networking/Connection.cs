@@ -640,6 +640,8 @@ public class Connection : Photon.MonoBehaviour
         else
         {
             HomeGameManager.ClearRoomName();
+            if (_type == RoomType.Offline)
+                RoomName = HomeGameManager.HomeRoomName;
             JoinOrCreateRoom();
         }
     }
