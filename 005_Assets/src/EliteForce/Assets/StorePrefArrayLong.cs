@@ -9,7 +9,7 @@ public class StorePrefArrayLong
 		{
 			return new List<long>();
 		}
-		string[] sIdList = PlayerPrefs.GetString(key, "0").Split(new char[]{','});
+		string[] sIdList = PlayerPrefs.GetString(key, "0").Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
 		List<long> idList = new List<long>(sIdList.Length);
 		foreach(string s in sIdList)
 		{
