@@ -100,7 +100,7 @@ public class NazgulArenaGameManager : NetworkGameManager
 			StopIntro();
 
 		long killed = CustomNetwork.GetRoom("KilledNazgul", (long)0);
-		if (killed >= 3 && !lootGenerated)
+		if (killed >= 3 && !lootGenerated && lastNazgul != null)
 		{
 			lootGenerated = true;
 			LevelProgress.SetLoot(
@@ -237,6 +237,10 @@ public class NazgulArenaGameManager : NetworkGameManager
 			long killed = CustomNetwork.GetRoom("KilledNazgul", (long)0);
 			killed++;
 			CustomNetwork.SetRoom("KilledNazgul", killed);
+		}
+		else
+		{
+			OnPhotonCustomRoomPropertiesChanged();
 		}
 	}
 }
