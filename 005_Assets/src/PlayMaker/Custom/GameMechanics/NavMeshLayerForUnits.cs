@@ -25,6 +25,7 @@ public class NavMeshLayerForUnits : FsmStateAction {
         int indx = layer.Value;
 
         if (indx < 0 || indx > 31) {
+            Finish();
             return;
         }
 
