@@ -33,7 +33,7 @@ namespace Common.Helpers
             return s
                 .Split(new[] {PairDelimiter}, StringSplitOptions.RemoveEmptyEntries)
                 .Select(part => part.Split(KeyValueDelimiter))
-                .ToDictionary(split => To<T>(split[0]), split => To<TR>(split[1]));
+                .ToDictionary(split => typeof(T).IsEnum ? (T) Enum.Parse(typeof(T), split[0]) : To<T>(split[0]), split => To<TR>(split[1]));
         }
 
         public static T To<T>(object obj)
