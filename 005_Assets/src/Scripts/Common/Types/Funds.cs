@@ -84,7 +84,7 @@ namespace Common.Types
             {
                 if (Gold < 0 || Crystal < 0 || Teeth < 0)
                 {
-                    throw new Exception($"Funds validation failed, Gold {Gold} && Crystal {Crystal} && Teeth {Teeth} must more 0");
+                    return false;
                 }
                 return true;
             }
