@@ -29,6 +29,7 @@ namespace Common.Types
             }
             StringBuilder digits = new StringBuilder();
             int decimals = -1;
+            char prev = '\0';
             foreach (char c in s)
             {
                 if (char.IsDigit(c))
@@ -36,10 +37,11 @@ namespace Common.Types
                     digits.Append(c);
                     if (decimals >= 0) decimals++;
                 }
-                else if ((c == '.' || c == ',') && digits.Length > 0)
+                else if ((c == '.' || c == ',') && digits.Length > 0 && char.IsDigit(prev))
                 {
                     decimals = 0;
                 }
+                prev = c;
             }
             if (digits.Length == 0)
             {
