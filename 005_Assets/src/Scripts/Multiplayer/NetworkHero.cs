@@ -220,7 +220,7 @@ public class NetworkHero : BaseCharacter {
                 unit.Suicide();
 
             }
-            if(!unit.InState(FiniteStateMachineList.StateId.SyncPos) && Vector3.Distance(transform.position, networkPosition) > 0.6f) {
+            if(!unit.InState(FiniteStateMachineList.StateId.Sync) && Vector3.Distance(transform.position, networkPosition) > 0.6f) {
                 stateMachine.ClearEvent(FiniteStateMachineList.EventID.OnSync);
                 stateMachine.PushEvent(FiniteStateMachineList.EventID.OnSync);
             }
