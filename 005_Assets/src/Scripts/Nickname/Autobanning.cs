@@ -47,6 +47,8 @@ public static class Autobanning {
             using(StringReader sr = new StringReader(bannedWordsText)) {
                 string item;
                 while((item = sr.ReadLine()) != null) {
+                    if(item.Length == 0)
+                        continue;
                     if(item.Length > maxBannedLength)
                         maxBannedLength = item.Length;
                     if(item.Length < minBannedLength)
