@@ -78,6 +78,7 @@ public class CreepController : MonoBehaviour
         if (isHeroNear)
         {
             Move();
+            return;
         }
 
         creepAnimation.CrossFade("idle");
