@@ -7,7 +7,7 @@ public class SpawnPointsEnemySpawner : EnemySpawner
 	public Transform parent;
 	public bool immediately = true;
 
-	private void Start()
+	protected void Start()
 	{
 
 		if (_spawnPoints == null || _spawnPoints.Length == 0)

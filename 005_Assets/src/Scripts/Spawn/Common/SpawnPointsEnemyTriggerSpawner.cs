@@ -9,6 +9,7 @@ public class SpawnPointsEnemyTriggerSpawner : SpawnPointsEnemySpawner
 
     public void Start()
     {
+        base.Start();
         _showed = false;
     }
 
