@@ -131,7 +131,7 @@ public class ScreenController : MonoBehaviour
 			case ScreenNames.WeaponShop:
 				obj = (GameObject)Resources.Load("WeaponShop", typeof(GameObject));
 				if (param.Length > 0) {
-					if((int)(param [1]) == 1) {
+					if(param.Length > 1 && (int)(param [1]) == 1) {
 						GearChestSlot.crystalChestShows = false;
 					} else
 					{
