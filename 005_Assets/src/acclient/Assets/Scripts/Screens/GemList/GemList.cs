@@ -69,7 +69,7 @@ public class GemList : UIScreen
         {
             foreach (GemFilterButton filterButton in filterButtons)
             {
-                filterButton.SetChecked(filterButton.type != AccountState.CurrentHero.Type.GetElement());
+                filterButton.SetChecked(filterButton.type == AccountState.CurrentHero.Type.GetElement());
             }
         }
     }
