@@ -146,7 +146,7 @@ public class DefendPartyScreen : UIScreen
 
     public void OnBuyConfirm()
     {
-        Operations.SetHeroForDefenderArenaOp.SendRequest(OnHeroForDefenderArena, new SetHeroForDefenderArenaRequest(Hero.party[index].heroView.Id, currItem.hero.Id), OnHeroForDefenderArenaFail);
+        Operations.SetHeroForDefenderArenaOp.SendRequest(OnHeroForDefenderArena, new SetHeroForDefenderArenaRequest(AccountState.GetMyDefendParty()[index].Id, currItem.hero.Id), OnHeroForDefenderArenaFail);
         AlertManager.ShowLoadingAlert(null, 30);
     }
 
