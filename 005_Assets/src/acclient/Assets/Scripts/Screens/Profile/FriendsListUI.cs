@@ -50,7 +50,7 @@ public class FriendsListUI : MonoBehaviour {
                 {
                     if(friend.HasField("id"))
                     {
-                        ids.Add(friend.GetField("id").ToString());
+                        ids.Add(friend.GetField("id").str);
                     }
                 }
                 if (ids.Count > 0)
