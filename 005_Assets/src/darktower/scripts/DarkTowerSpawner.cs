@@ -93,7 +93,7 @@ public class DarkTowerSpawner : Photon.MonoBehaviour
                 InitFloorValue(floor);
                 _isNetworkPause = false;
 				StopCoroutine ("SpawnWave");
-                StartCoroutine(SpawnWave(floor));
+                StartCoroutine("SpawnWave", floor);
                 break;
 
             case StateSpawnID.Finish:
@@ -117,7 +117,8 @@ public class DarkTowerSpawner : Photon.MonoBehaviour
                 DelegateNotificationCenter.DefaultCenter.RemoveObserver(DelegateNotificationCenter.NotificationID.OnEnemyDeath, OnEnemyDeath);
                 foreach (var item in UnitCollection.GetUnitByType(UnitType.Enemy))
                 {
-                    Destroy(item);
+                    if (PhotonNetwork.isMasterClient)
+                        PhotonNetwork.Destroy(item.gameObject);
                 }
 
                 InfoGameManager.current.gameObject.SendMessage("OnFailFloor");
