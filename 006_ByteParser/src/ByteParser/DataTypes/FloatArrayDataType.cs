@@ -32,15 +32,15 @@ namespace Obravel.ByteParser.DataTypes {
 
 		protected override string ToViewString (float[] data) {
 			if (data == null || data.Length <= 0) return "0";
-			var sb = new StringBuilder (data[0].ToString ());
-			for (var i = 1; i < data.Length; i++) sb.AppendFormat (", {0}", data[i]);
+			var sb = new StringBuilder (data[0].ToString (System.Globalization.CultureInfo.InvariantCulture));
+			for (var i = 1; i < data.Length; i++) sb.AppendFormat (System.Globalization.CultureInfo.InvariantCulture, ", {0}", data[i]);
 			return sb.ToString ();
 		}
 
 		protected override float[] CustomParse (string value) {
 			var arr = value.Split (new[] { ',', ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
 			var data = new float[arr.Length];
-			for (var i = 0; i < arr.Length; i++) data[i] = float.Parse (arr[i]);
+			for (var i = 0; i < arr.Length; i++) data[i] = float.Parse (arr[i], System.Globalization.CultureInfo.InvariantCulture);
 			return data;
 		}
 	}
