@@ -57,6 +57,7 @@ namespace Obravel.Storage
         {
             if ((bytes == null || bytes.Length == 0) && BaseDataTypes.Count != 0) return false;
             Bytes = bytes;
+            Data = null;
             return true;
         }
 
@@ -89,7 +90,7 @@ namespace Obravel.Storage
             }
             if (!BaseDataTypes[index].Validate(Data[index]))
             {
-                Log.e("Incorrect storage type for key {0}, at index {1}, requested type {2}, desired type {3}.", 0, index, Data[index].GetType().Name, BaseDataTypes[index].Type);
+                Log.e("Incorrect storage type for key {0}, at index {1}, requested type {2}, desired type {3}.", 0, index, Data[index] == null ? "null" : Data[index].GetType().Name, BaseDataTypes[index].Type);
                 return null;
             }
             return Data != null && Data.Length > index ? Data[index] : null;
