@@ -7,6 +7,6 @@ namespace Obravel.ByteParser.DataTypes {
 
 		protected override float ReadData (BinaryReader reader) { return reader.ReadSingle (); }
 		protected override void WriteData (BinaryWriter writer, float data) { writer.Write (data); }
-		protected override float CustomParse (string value) { return float.Parse (value); }
+		protected override float CustomParse (string value) { return float.Parse (value, System.Globalization.CultureInfo.InvariantCulture); }
 	}
 }
