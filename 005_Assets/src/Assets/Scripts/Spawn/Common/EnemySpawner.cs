@@ -162,7 +162,7 @@ public class EnemySpawner : MonoBehaviour
         enemy.navMeshAgent.updateRotation = false;
         enemy.enabled = false;
 
-        enemy.transform.rotation.SetLookRotation(destPos - spawnPosition);
+        enemy.transform.rotation = Quaternion.LookRotation(destPos - spawnPosition);
         var distance = (spawnPosition - destPos).magnitude;
         var time = distance / jump_velocity;
                                         
