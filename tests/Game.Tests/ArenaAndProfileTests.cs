@@ -49,6 +49,8 @@ public class ArenaAndProfileTests : HostTest
     public void TheGuardScreenPutsAnotherOwnHeroAmongTheArenaDefenders()
     {
         GameServer.AccountHeroes.Add(new GameServer.ServerHero { Id = 113, Type = HeroType.Mage });
+        GameServer.HiredHeroes.Add(20011); GameServer.HiredInPlaceOf[20011] = 112;   // the party's second place: another player's hero, the archer guards
+        GameServer.DefenderHeroes.AddRange(new long[] { 110, 112, 111 });
         EnterVillage();
         UIManager.Instance.ShowScreen(NPC.ScreenNames.GuardAreanaHolder);
         Tap("wait 1", "changeHeroButton1 OnClick", "wait 1");
@@ -57,7 +59,7 @@ public class ArenaAndProfileTests : HostTest
         Assert.Equal(new[] { HeroType.Archer, HeroType.Mage }, rows.Select(r => r.hero.Type));
         Host.Call(rows[1], "OnClick");
         Tap("ChooseDefendParty(Clone) Hire", "wait 1", "confirmButton OnClick", "wait 2");
-        Assert.Equal(new long[] { 113 }, GameServer.DefenderHeroes);
+        Assert.Equal(new long[] { 110, 113, 111 }, GameServer.DefenderHeroes);   // in the archer's place
     }
 
     [Fact]
