@@ -118,7 +118,8 @@ public class InventoryTests : HostTest
     public void TheGemListFiltersAndSellsAGem()
     {
         OpenTheSmith(500);
-        Tap("gemFooterPrefab(Clone) OnClickView", "wait 2");
+        Assert.Contains("Success 100%, stats +15% | quantityLabel: 1", Tap("gemFooterPrefab(Clone) OnClickView", "wait 2", "screen").Replace("\n", " | "));   // the leader's (fire) tab
+        Assert.True(GameObject.Find("FireTab").GetComponent<UICheckbox>().isChecked);
         Assert.DoesNotContain("Swordsman Gem", Tap("EarthTab OnClick", "wait 1", "screen"));
         Assert.Contains("Success 100%, stats +15% | quantityLabel: 1", Tap("FireTab OnClick", "wait 1", "screen").Replace("\n", " | "));
 
