@@ -97,6 +97,18 @@ public class VillageTests : HostTest
         Assert.Equal(gold + 250, AccountState.UserInfo.Funds.Gold);
     }
 
+    // Job 7: a cancel the server refuses (the quest no longer accepted there) shows the failure alert
+    [Fact]
+    public void ARefusedCancelShowsTheFailureAlert()
+    {
+        EnterVillage();
+        Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
+        GameServer.QuestRows.Single(r => (byte)r[164] == (byte)QuestType.OnceNpcTalk)[167] = BaseQuest.AvailableTimeAvailable;
+        string shown = Tap("questBlockPrefab(Clone)#2 ButtonClicked", "questDetails OnCancelClick", "confirmButton OnClick", "wait 2", "screen");
+        Assert.Contains("Quests.CancelFailed.Title", shown);
+        Assert.DoesNotContain("Exception", Log.ToString());
+    }
+
     // Job 7: the mage's next-level quest is done by the server when the leader reaches its level (the pause menu's cheat);
     // the mage pays its gold (30 a level in the forest band, times the level plus one) and gives the next level's
     [Fact]
