@@ -90,6 +90,22 @@ public class UnitTests : HostTest
     }
 
     [Fact]
+    public void ABuffRenewedWhileItRunsKeepsItsEffect()
+    {
+        StartMission();
+        BaseUnit hero = Hero.Unit;
+        Buff.AddBuff(hero, new GodModeBuff(hero, 1));
+        Buff.AddBuff(hero, new GodModeBuff(hero, 3));  // as a special chains them
+        Buff.AddBuff(hero, new SpeedBuff(hero, 3, 2, null));
+        Buff.AddBuff(hero, new SpeedBuff(hero, 3, 2, null));
+        Assert.Equal(hero.defaultUnitSpeed * 2, hero.navMeshAgent.speed);
+        Tap("wait 1.5");  // the first god mode's time is over
+        float hp = hero.Hp;
+        UnitCollection.GeEnemies()[0].ApplyDamageOnUnit(hero, 20, 0, Vector3.zero);
+        Assert.Equal(hp, hero.Hp);
+    }
+
+    [Fact]
     public void TheStateMachineTakesEventsItsStateLetsThroughAndTransitionsWhoseConditionsHold()
     {
         string trace = "";
