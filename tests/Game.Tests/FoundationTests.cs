@@ -23,6 +23,10 @@ public class FoundationTests
         // text form parses to the same values
         var parsed = Methods.ToObjects(types, Methods.ToByteArray(types, new[] { "1", "200", "-5", "-300", "60000", "123456789", "1.5", "Hello, мир", "1, 2, 3", "-1 2", "7,-8", "0.25, -2" }, out _));
         Assert.Equal(data, parsed);
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");   // a decimal comma: the game data's text reads the same
+        try { Methods.ToByteArray(new List<BaseDataType> { BaseLibrary.Float, BaseLibrary.FloatArray }, new[] { "0.5", "0.25, -2" }, out object[] read); Assert.Equal(new object[] { 0.5f, new[] { 0.25f, -2f } }, read); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         // a truncated stream gives the defaults for the missing values
         Assert.Equal(new object[] { (byte)7, 0 }, Methods.ToObjects(new List<BaseDataType> { BaseLibrary.Byte, BaseLibrary.Int }, new byte[] { 7 }));
     }
