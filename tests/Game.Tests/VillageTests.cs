@@ -105,7 +105,7 @@ public class VillageTests : HostTest
         Tap("click Mage", "wait 3", "questBlockPrefab(Clone) ButtonClicked", "questDetails OnAcceptClick", "wait 2", "confirmButton OnClick");
         GameServer.QuestRows.Single(r => (byte)r[164] == (byte)QuestType.OnceNpcTalk)[167] = BaseQuest.AvailableTimeAvailable;
         string shown = Tap("questBlockPrefab(Clone)#2 ButtonClicked", "questDetails OnCancelClick", "confirmButton OnClick", "wait 2", "screen");
-        Assert.Contains("Quests.CancelFailed.Title", shown);
+        Assert.Contains("The quest could not be refused.", shown);
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
