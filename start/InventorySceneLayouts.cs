@@ -1,4 +1,4 @@
-// Unity's part of the inventory, craft and gem screens (A10): the values their prefab files hold that the prefab
+// Unity's part of the inventory, craft and gem screens: the values their prefab files hold that the prefab
 // table cannot say. It is in the HomeScene's table (the weapon smith's screens open there).
 using UnityEngine;
 

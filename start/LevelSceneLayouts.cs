@@ -1,4 +1,4 @@
-// Unity's part of the single-player scenes (A6): the tutorial, the world map and the missions. What a scene
+// Unity's part of the single-player scenes: the tutorial, the world map and the missions. What a scene
 // file holds and the scene table cannot say: the mission's details, the enemy spawners with their spawn points
 // and enemy prefabs, the end-of-mission teleport, the map's flags. Each layout is the first script of its scene,
 // so its Awake runs before the game scripts' Awake (see OnlineSceneLayouts.cs).

@@ -1,4 +1,4 @@
-// Unity's part of scene MainMenu (A3): what the scene file holds besides its root scripts: the menu's section
+// Unity's part of scene MainMenu: what the scene file holds besides its root scripts: the menu's section
 // objects, the four hero models
 // the menu turns to (found by name, each with its model, collider, HeroRotate and SelectHeroAnimator) and the emoticon labels and
 // attribute block of the login and hero sections. It is the first game script of the scene, so its Awake

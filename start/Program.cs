@@ -9,7 +9,7 @@ public static class Program
     public static void RegisterScenes()
     {
         Host.RegisterScene("Intro", typeof(IntroSceneLayout), typeof(ApplicationInitializer), new[] { typeof(IntroScript), typeof(SoundEffects) }, typeof(UIManager), new[] { typeof(EffectsManager), typeof(TimeoutEffect) }, typeof(InvDatabase), typeof(FlurryAnalyticsListener));
-        // A6: the first-run tutorial, the world map and the missions (layouts: LevelSceneLayouts.cs)
+        // The first-run tutorial, the world map and the missions (layouts: LevelSceneLayouts.cs)
         Host.RegisterScene("Tutorial", typeof(TutorialSceneLayout), typeof(UISceneLayout), new[] { typeof(TutorialGameManager), typeof(TutorialScript), typeof(DialogLibrary), typeof(PlayMakerFSM) },
             new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
         Host.RegisterScene("MapScene", typeof(MapSceneLayout), typeof(UISceneLayout), typeof(MapGameManager),
@@ -32,20 +32,20 @@ public static class Program
                 scene == "LevelForest1" ? new[] { typeof(TutorialTrigger), typeof(BoxCollider) } : new Type[0]);
         }
         Host.RegisterScene("MainMenu", typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController),
-            // A3: the login, name and leader menu (ChooseHeroMenu and its sections)
+            // The login, name and leader menu (ChooseHeroMenu and its sections)
             typeof(MainMenuSceneLayout), typeof(ChooseHeroMenu), typeof(LoginSection), typeof(EnterNameSection), typeof(SelectHeroSection), typeof(UIHeroDetails), typeof(UIHeroUnlockDetails),
             typeof(StartMenuSectionUI), typeof(SocialConnectSection), typeof(ConnectSession), typeof(RegionSelectMenu), typeof(GameInfo), typeof(InvDatabase),
-            typeof(ScreenController), typeof(ShopScreensLayout));   // A11: the screens over the menu (the starter pack's way to the resources shop)
+            typeof(ScreenController), typeof(ShopScreensLayout));   // The screens over the menu (the starter pack's way to the resources shop)
         // the starter pack popup (a locked hero that can't be unlocked for free) and the popups' background texture
         Host.RegisterPrefab("StarterPack", typeof(StarterPackPopup), new object[] { "titleLabel", typeof(UILabel) }, new object[] { "descriptionLabel", typeof(UILabel) },
             new object[] { "buyLabel", typeof(UILabel) }, new object[] { "ButtonBack" });   // its texts: ShopScreensLayout
-        // A11: a locked ability's unlock popup (the HUD's ability button); its four parameter labels: ShopScreensLayout
+        // A locked ability's unlock popup (the HUD's ability button); its four parameter labels: ShopScreensLayout
         Host.RegisterPrefab("AbilityUnlock", typeof(AbilityUnlockView), new object[] { "buyBlock" }, new object[] { "okBlock" }, new object[] { "titleLabel", typeof(UILabel) },
             new object[] { "abilityName", typeof(UILabel) }, new object[] { "abilityDescription", typeof(UILabel) }, new object[] { "unlockMessage", typeof(UILabel) },
             new object[] { "price", typeof(UILabel), typeof(EmoticonsLabel) }, new object[] { "effect", typeof(UILabel) }, new object[] { "duration", typeof(UILabel) },
             new object[] { "cooldown", typeof(UILabel) }, new object[] { "manaCost", typeof(UILabel) });
         Host.RegisterPrefab("PopupBackground", typeof(UITexture));
-        // A7: the village (HomeGameManager and the village's NPCs, dialogs and quest routing)
+        // The village (HomeGameManager and the village's NPCs, dialogs and quest routing)
         Host.RegisterScene("HomeScene", typeof(HomeSceneLayout), typeof(VillageShopsLayout), typeof(ShopScreensLayout), typeof(InventoryScreensLayout), typeof(VillageCofferLayout), typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) },
             typeof(PopUpController), typeof(ScreenController), new[] { typeof(HomeGameManager), typeof(HomeTeleportArrive) },
             new[] { typeof(HomeTutorialScript), typeof(HomeTutorialGUI), typeof(PlayMakerFSM) }, new[] { typeof(NPC), typeof(MageController), typeof(BoxCollider), typeof(SoundEffects) },
@@ -69,7 +69,7 @@ public static class Program
         // the promotions list's row: a pack's title, time left, its "new" mark and the recommended icon (its own labels, not the popup's)
         Host.RegisterPrefab("promoItemPrefab", typeof(ActionItem), new object[] { "titleLabel", typeof(UILabel) }, new object[] { "timeLabel", typeof(UILabel) },
             new object[] { "newLabel", typeof(UILabel) }, new object[] { "recomIcon" });
-        // A8: the generated dungeons (desert, swamp) and the infinity tower (its start popup opens the Dark Tower event's details: ArenaScreensLayout)
+        // The generated dungeons (desert, swamp) and the infinity tower (its start popup opens the Dark Tower event's details: ArenaScreensLayout)
         Host.RegisterScene("LevelDungeon1", typeof(DesertDungeonLayout), typeof(LevelDungeonGameManager), new[] { typeof(DungeonLevelGenerator), typeof(DungeonBarrelsGenerator), typeof(DungeonSpawnerGenerator) },
             typeof(DoorController), typeof(DungeonPathController), typeof(PathShower),
             typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
@@ -108,7 +108,7 @@ public static class Program
         Host.RegisterPrefab("InfiniteTowerStart", typeof(UIInfinityTowerStart), new object[] { "availableLabel", typeof(UILabel) }, new object[] { "floorClearedLabel", typeof(UILabel) },
             new object[] { "scoreLabel", typeof(UILabel) }, new object[] { "priceLabel", typeof(UILabel), typeof(EmoticonsLabel) }, new object[] { "startButtonLabel", typeof(UILabel) });
         Host.RegisterPrefab("InfiniteTowerFloorClear", typeof(UIInfinityTowerFloorCleared), new object[] { "resItemPrefab", typeof(ResultItem) });
-        // online (A9): the Castle hub with its raid lobbies, and the raid arenas (layouts: OnlineSceneLayouts.cs)
+        // online: the Castle hub with its raid lobbies, and the raid arenas (layouts: OnlineSceneLayouts.cs)
         Host.RegisterScene("Castle", typeof(CastleLayout), typeof(UISceneLayout), typeof(ArenaScreensLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot),
             new[] { typeof(CastleGameManager), typeof(PhotonView) }, new[] { typeof(Elevator), typeof(SoundEffects) }, typeof(ElevatorTrigger),
             new[] { typeof(BossRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) }, new[] { typeof(DragonRaidLobby), typeof(RaidTeleportManager), typeof(PhotonView) },
@@ -120,7 +120,7 @@ public static class Program
         Host.RegisterScene("BrokenCastle", typeof(NazgulArenaLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(NazgulArenaGameManager), typeof(PhotonView) }, new[] { typeof(NetworkAreaTrigger), typeof(PhotonView), typeof(BoxCollider) });
         foreach (string location in new[] { "Forest", "Desert", "Swamp", "Winter" })
             Host.RegisterScene("BossRaid." + location, typeof(BossRaidLayout), typeof(UISceneLayout), new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot), new[] { typeof(BossRaidGameManager), typeof(PhotonView) });
-        // A10: the inventory and craft screens (ScreenController loads them by these names)
+        // The inventory and craft screens (ScreenController loads them by these names)
         Host.RegisterPrefab("InventoryHolder", new[] { typeof(UIInventoryScreen), typeof(UIInventory) });
         Host.RegisterPrefab("CraftSelectMenu", typeof(CraftSelectScreen), new object[] { "itemPrefab", typeof(CraftItem) },
             new object[] { "WeaponTab", typeof(UICheckbox), typeof(CraftFilter) }, new object[] { "ArmorTab", typeof(UICheckbox), typeof(CraftFilter) });
@@ -133,7 +133,7 @@ public static class Program
         // the full backpack / too many gems popups (PopUpController loads them by the popup's name), with their close button
         Host.RegisterPrefab("InventoryFull", typeof(FullInventory), new object[] { "closeButton", typeof(CloseFullInventory) });
         Host.RegisterPrefab("GemsFull", typeof(FullGems), new object[] { "closeButton", typeof(CloseFullInventory) });
-        // A11/A12: the single arena fight (layout: ArenaSceneLayout.cs) and the screens of the shops, tavern,
+        // The single arena fight (layout: ArenaSceneLayout.cs) and the screens of the shops, tavern,
         // abilities, profile, ratings, events, achievements, messages and arena (ScreenController/PopUpController load them by these names)
         Host.RegisterScene("SingleArena", typeof(SingleArenaSceneLayout), typeof(UISceneLayout), typeof(SingleArenaGameManager),
             new[] { typeof(AlertManager), typeof(UICamera), typeof(Camera), typeof(UIRootAlert) }, typeof(PopUpController), typeof(HUDRoot));
@@ -156,7 +156,7 @@ public static class Program
         Host.RegisterPrefab("shopItemPrefab", typeof(ResourcesShopItem), new object[] { "description", typeof(EmoticonsLabel) });
         Host.RegisterPrefab("CastleShop", (object)new[] { typeof(ShopScreen), typeof(Shop) });
         Host.RegisterPrefab("WingsScreen", (object)new[] { typeof(ShopScreen), typeof(WingsShop) });
-        // A11: the village's weapon shop (its tabs: the gear chests, weapons, armors, rings; the chest that breaks open) and a shop's row
+        // The village's weapon shop (its tabs: the gear chests, weapons, armors, rings; the chest that breaks open) and a shop's row
         Host.RegisterPrefab("WeaponShop", new[] { typeof(ShopScreen), typeof(Shop), typeof(SoundEffects) }, new object[] { "GearChestTab", typeof(UICheckbox), typeof(ShopTab) },
             new object[] { "WeaponTab", typeof(UICheckbox), typeof(ShopTab) }, new object[] { "ArmorTab", typeof(UICheckbox), typeof(ShopTab) }, new object[] { "RingTab", typeof(UICheckbox), typeof(ShopTab) },
             new object[] { "gearChestsTab", typeof(GearChestSlot) }, new object[] { "priceLabel", typeof(EmoticonsLabel) },
@@ -174,7 +174,7 @@ public static class Program
             new object[] { "standingTable", typeof(EventStandingTable) });
         Host.RegisterPrefab("Achievements", typeof(AchievementsControll), new object[] { "itemPrefab", typeof(AchievementItem) });
         Host.RegisterPrefab("PersonalMessages", typeof(PersonalMessagesUI));
-        // A12: the village's bonus crystal coffer and its diamond
+        // The village's bonus crystal coffer and its diamond
         Host.RegisterPrefab("CrystalCoffer", new[] { typeof(CrystalCoffer), typeof(BoxCollider) }, new object[] { "model", typeof(Animation) });
         Host.RegisterPrefab("diamondPrefab", (object)new[] { typeof(SphereCollider), typeof(Animation), typeof(SoundEffects), typeof(DiamondController) });
         Host.RegisterPrefab("Block - Chat Root", typeof(ChatUI), new[] { typeof(ChatFullScreen), typeof(UIPanel), typeof(UIDraggablePanel) });
@@ -184,7 +184,7 @@ public static class Program
             new object[] { "standingTable", typeof(EventStandingTable) });
         Host.RegisterPrefab("GuardAreanaHolder", typeof(GuardArenaScreen));
         Host.RegisterPrefab("ChooseDefendParty", typeof(DefendPartyScreen), new object[] { "heroItemPrefab", typeof(HeroListItem) }, new object[] { "attr", typeof(TavernHeroAttributes) });
-        // A4/A5: the units of the single-player levels: the four hero classes and the enemies the spawners make (a hero carries a Rigidbody: it sets off the triggers it walks into)
+        // The units of the single-player levels: the four hero classes and the enemies the spawners make (a hero carries a Rigidbody: it sets off the triggers it walks into)
         foreach (Type hero in new[] { typeof(AxeMan), typeof(SwordsMan), typeof(Archer), typeof(Wizard) })
             Host.RegisterPrefab(hero == typeof(Wizard) ? HeroType.Mage.ToString() : hero.Name, new[] { typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Rigidbody), typeof(BaseUnitAnimationRunner), typeof(SoundEffects), hero, typeof(PhotonView), typeof(NetworkHero), typeof(ProfileIcon) },
                 new object[] { "model", typeof(Animation), typeof(AnimationDelegate) }, new object[] { "OnlyLight", typeof(Light), typeof(MainHeroLight) }, new object[] { "nickNamePrefab", typeof(NickNamePanel) },

@@ -1,4 +1,4 @@
-// Unity's part of the shops, the tavern and the abilities (A11): the village's traders (the shop NPCs the HomeScene
+// Unity's part of the shops, the tavern and the abilities: the village's traders (the shop NPCs the HomeScene
 // file holds, each with the screen it opens, on the NPC layer (17) that the hero's tap finds, with its sign panel),
 // and the values the screens' prefabs hold: their tabs, rows and blocks.
 using Common.Types;

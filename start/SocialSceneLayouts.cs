@@ -1,4 +1,4 @@
-// Unity's part of the village's daily crystal and rewarded video (A12): the video service object of the scene
+// Unity's part of the village's daily crystal and rewarded video: the video service object of the scene
 // (UnityAdsInitializer keeps no object across scenes, so each scene that offers a video holds one) and the
 // bonus crystal's coffer point that the HomeScene file holds (BonusCrystalController with its coffer prefab,
 // on the NPC layer (17) that the hero's tap finds, without a sign panel, with the diamond it throws (its throw

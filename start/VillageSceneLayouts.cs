@@ -1,4 +1,4 @@
-// Unity's part of the village, dungeon and tower scenes (A7/A8): the scene content a Unity scene file holds and
+// Unity's part of the village, dungeon and tower scenes: the scene content a Unity scene file holds and
 // the scene table cannot say. Each layout is the first script of its scene, so its Awake runs before the game
 // scripts' Awake, as the scene's data is there before any script wakes (see OnlineSceneLayouts.cs).
 using System.Collections.Generic;

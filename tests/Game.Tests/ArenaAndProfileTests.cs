@@ -7,7 +7,7 @@ using PelviMex.Xbox;
 using UnityEngine;
 using Xunit;
 
-// A12 (jobs 20, 21, 29-32): the single arena and its guards, profiles, ratings, events and achievements.
+// The single arena and its guards, profiles, ratings, events and achievements.
 public class ArenaAndProfileTests : HostTest
 {
     // a player whose leader (the swordsman) is at level 4: the arena asks for level 3

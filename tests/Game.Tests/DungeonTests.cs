@@ -6,7 +6,7 @@ using Obravel.Common;
 using UnityEngine;
 using Xunit;
 
-// A8 (jobs 13, 14): the generated dungeons and the infinity tower.
+// The generated dungeons and the infinity tower.
 public class DungeonTests : HostTest
 {
     string HeroName { get { return "\"" + Hero.instance.name + "\""; } }

@@ -3,7 +3,7 @@ using Common.Types;
 using UnityEngine;
 using Xunit;
 
-// A6 (jobs 9-12): a mission opened from the world map: the fight of the hero, the party and the abilities; the
+// A mission opened from the world map: the fight of the hero, the party and the abilities; the
 // spawners and the boss arena's waves; the victory, its loot and FinishLevel; defeat and revive.
 public class FightTests : HostTest
 {
@@ -85,7 +85,7 @@ public class FightTests : HostTest
         Assert.Equal("BossArena", Application.loadedLevelName);
     }
 
-    // Job 28 by level: the victory that takes the hero to level 5 opens his second ability, on the server (FinishLevel) as the
+    // Abilities by level: the victory that takes the hero to level 5 opens his second ability, on the server (FinishLevel) as the
     // game's helper says and on the HUD, whose level-up shows its menu
     [Fact]
     public void TheLevelOfAnAbilityUnlocksItAndShowsItsMenu()

@@ -7,7 +7,7 @@ using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-// A10: the hero's inventory and equipment (job 22), crafting and gems (job 23)
+// The hero's inventory and equipment, crafting and gems
 public class InventoryTests : HostTest
 {
     static Inventory Bag { get { return AccountState.CurrentHero.HeroInventory; } }
@@ -16,7 +16,7 @@ public class InventoryTests : HostTest
     // the village's way to the inventory: the leader's avatar, its profile, its inventory button
     string OpenInventory() { return Tap("0avatarPrefab(Clone) ShowProfile", "wait 2", "ProfileRoot(Clone) ShowInventory", "wait 2", "screen"); }
 
-    // Job 22: a ring put on adds its stats (to the hero once closed), taken off removes them; a sold item is paid, gone
+    // A ring put on adds its stats (to the hero once closed), taken off removes them; a sold item is paid, gone
     [Fact]
     public void InventoryEquipsUnequipsAndSellsFromTheVillage()
     {
@@ -43,7 +43,7 @@ public class InventoryTests : HostTest
         Assert.DoesNotContain(GameServer.Items, i => i.Id == ring.uid);
     }
 
-    // Job 22: a backpack of more than 50 items shows its alert
+    // A backpack of more than 50 items shows its alert
     [Fact]
     public void AFullBackpackShowsItsAlert()
     {
@@ -55,7 +55,7 @@ public class InventoryTests : HostTest
         Assert.Equal("Your bag holds more than 50 items. Sell 1 of them.", ((FullInventory)Object.FindObjectOfType(typeof(FullInventory))).itemsConunLabel.text);
     }
 
-    // Job 22: in a mission the health button's potion heals the hurt hero
+    // In a mission the health button's potion heals the hurt hero
     [Fact]
     public void APotionHealsTheHeroInAMission()
     {
@@ -82,7 +82,7 @@ public class InventoryTests : HostTest
 
     string CraftTheSword() { return Tap("itemPrefab(Clone) OnItemClick", "wait 2", "CraftGemController OnButtonClick", "wait 2", "000 OnClickSelect", "wait 2", "CraftDetails(Clone) OnCraft", "wait 12", "screen"); }
 
-    // Job 23: the smith's sword, its gem, craft: ExtendItem goes, the sword rises by the answer
+    // The smith's sword, its gem, craft: ExtendItem goes, the sword rises by the answer
     [Fact]
     public void CraftingWithAGemRaisesTheItemsLevelAndStats()
     {
@@ -100,7 +100,7 @@ public class InventoryTests : HostTest
         Assert.Null(Bag.GetAnyItemByBaseId((int)GemSwordsMan6));
     }
 
-    // Job 23: without the gold, the craft is refused with its message, nothing is sent
+    // Without the gold, the craft is refused with its message, nothing is sent
     [Fact]
     public void CraftingWithoutTheGoldIsRefused()
     {
@@ -113,7 +113,7 @@ public class InventoryTests : HostTest
         Assert.Contains("text: You need $20 more.", screen);
     }
 
-    // Job 23: the gem list's tabs filter by element; a gem is sold from it
+    // The gem list's tabs filter by element; a gem is sold from it
     [Fact]
     public void TheGemListFiltersAndSellsAGem()
     {

@@ -11,7 +11,7 @@ using Obravel.Operations.CustomOperations;
 using UnityEngine;
 using Xunit;
 
-// A3: log in, talk to the game server, name the party, choose the leader (scene MainMenu)
+// Log in, talk to the game server, name the party, choose the leader (scene MainMenu)
 public class LoginTests : HostTest
 {
     static ChooseHeroMenu Menu { get { return (ChooseHeroMenu)Object.FindObjectOfType(typeof(ChooseHeroMenu)); } }

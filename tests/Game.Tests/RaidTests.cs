@@ -10,7 +10,7 @@ using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-// A9: the online castle (floors and the elevator), its raid lobbies and the raids.
+// The online castle (floors and the elevator), its raid lobbies and the raids.
 public class RaidTests : HostTest
 {
     // a returning player whose leader (the swordsman) has that experience; 1000 is level 4: enough for a boss raid (average level above 2);
@@ -44,7 +44,7 @@ public class RaidTests : HostTest
         Assert.False(Elevator.changingLevel);
     }
 
-    // Job 17: the lobby's teleport takes the player into the raid of a boss for his level, the one the game's seeded chances pick
+    // The lobby's teleport takes the player into the raid of a boss for his level, the one the game's seeded chances pick
     // (level 4 or 7: the rhino, in the swamp; level 40, the top of the level table: the demon, in the winter); the boss and its mobs,
     // fought with taps and potions, fall and the way out ends the raid won with its loot; a hero who only waits falls, and the raid
     // ends lost; each goes back to the Castle
@@ -102,7 +102,7 @@ public class RaidTests : HostTest
         Assert.StartsWith(room + Elevator.CurrentFloor + "_", PhotonNetwork.room.name);
     }
 
-    // Job 18: the party in its lair wakes the dragon, whose attacks hit by their areas; the hero, tapping it and drinking
+    // The party in its lair wakes the dragon, whose attacks hit by their areas; the hero, tapping it and drinking
     // potions, kills it; the way out ends the raid with FinishRaid; a level 20 raid pays once
     [Fact]
     public void ThePartyKillsTheDragonAndItsRaidEndsWithFinishRaidAndItsReward()
@@ -162,7 +162,7 @@ public class RaidTests : HostTest
         }
     }
 
-    // Job 18: in the broken castle Diablo speaks, then sends the three Nazguls, whose attacks are their own (an explosion,
+    // In the broken castle Diablo speaks, then sends the three Nazguls, whose attacks are their own (an explosion,
     // a blow around, shots and teleports); the hero kills them, and the way out ends the raid with FinishRaid and its reward
     [Fact]
     public void ThePartyKillsTheThreeNazgulsAndTheirRaidEndsWithFinishRaid()
@@ -233,7 +233,7 @@ public class RaidTests : HostTest
         return picks;
     }
 
-    // Job 19: a level 4 leader with the gold is stopped at the gate until the cheat makes him level 9 in the same scene; then the
+    // A level 4 leader with the gold is stopped at the gate until the cheat makes him level 9 in the same scene; then the
     // gate opens (its info alert, the gate master's good luck) onto the lobby; the tower's two floors are fought to FinishRaid
     [Fact]
     public void TheDarkTowerGateLetsAHeroInWhoseFloorsEndWithFinishRaid()

@@ -3,7 +3,7 @@ using Common.Types;
 using UnityEngine;
 using Xunit;
 
-// Job 38: the language list, the pause menu, the escape key (InputManager), the game info and the tips scroll.
+// The language list, the pause menu, the escape key (InputManager), the game info and the tips scroll.
 public class SettingsTests : HostTest
 {
     [Fact]

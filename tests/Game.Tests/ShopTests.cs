@@ -5,7 +5,7 @@ using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-// A11: the village's traders (shops, chests, wings, resources, promotions), the tavern, the abilities.
+// The village's traders (shops, chests, wings, resources, promotions), the tavern, the abilities.
 public class ShopTests : HostTest
 {
     static AlertView Alert { get { return (AlertView)Object.FindObjectOfType(typeof(AlertView)); } }
@@ -169,7 +169,7 @@ public class ShopTests : HostTest
         Tap("specialButtonPrefab(Clone)#" + button + " OnClick", "wait 1", "AbilityUnlock(Clone) UnlockAbility", "wait 1", "confirmButton OnClick", "wait 3");
     }
 
-    // Job 28 from the HUD: a locked ability's button offers its unlock (UpgradeSkill) for crystals; one beyond them is refused
+    // Abilities from the HUD: a locked ability's button offers its unlock (UpgradeSkill) for crystals; one beyond them is refused
     [Fact]
     public void ALockedAbilityIsUnlockedFromItsButton()
     {

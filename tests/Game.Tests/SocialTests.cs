@@ -7,7 +7,7 @@ using PelviMex.Xbox;
 using UnityEngine;
 using Xunit;
 
-// A12: friends, chat and messages, rewarded video, ads, bug reports, the Xbox interface, cheats.
+// Friends, chat and messages, rewarded video, ads, bug reports, the Xbox interface, cheats.
 public class SocialTests : HostTest
 {
     static string Label(string obj, string label) { return GameObject.Find(obj).transform.Find(label).GetComponent<UILabel>().text; }
@@ -15,7 +15,7 @@ public class SocialTests : HostTest
     // the friends window: nothing in the tree opens it, so it is put on the screen as its prefab
     static void OpenFriendsList() { UIManager.AddUIObjectScaled((GameObject)Resources.Load("FriendsListUI")); Host.Wait(1); }
 
-    // Job 33: a profile (from the arena list) -> add friend (SendMessage, ChangeRelation); the friends list shows the
+    // A profile (from the arena list) -> add friend (SendMessage, ChangeRelation); the friends list shows the
     // friend; its remove button, confirmed, sends ChangeRelation and the row goes
     [Fact]
     public void AFriendAddedFromAProfileIsListedAndRemovedFromTheFriendsList()
@@ -35,7 +35,7 @@ public class SocialTests : HostTest
         Tap("FriendsListUI(Clone) CloseClick");
     }
 
-    // Job 34: a castle chat line shows in the chat, a blank one is not sent; a player's message comes as the server's
+    // A castle chat line shows in the chat, a blank one is not sent; a player's message comes as the server's
     // event, counts as unread and shows in the messages window; the reply (not an empty one) goes out
     [Fact]
     public void CastleChatAndPersonalMessages()
@@ -60,7 +60,7 @@ public class SocialTests : HostTest
         Assert.EndsWith("Heroes1: Thanks", Label("PersonalMessages(Clone)", "messagesLabel").TrimEnd());
     }
 
-    // Job 37: the crystal coffer with no video ready offers none: it breaks, throws the day's diamond, is gone for the day
+    // The crystal coffer with no video ready offers none: it breaks, throws the day's diamond, is gone for the day
     [Fact]
     public void TheCrystalCofferWithoutAVideoBreaksAndComesOnceADay()
     {
@@ -75,7 +75,7 @@ public class SocialTests : HostTest
         Assert.DoesNotContain("Exception", Log.ToString());   // the village's second load finds its layout's parts again
     }
 
-    // Job 37: the reward of a video of an earlier session, asked in the village: the server has no transaction for
+    // The reward of a video of an earlier session, asked in the village: the server has no transaction for
     // it (no ad is ever shown), so nothing is given and the player is told to wait
     [Fact]
     public void AVideoRewardWithoutATransactionGivesNothing()
@@ -90,7 +90,7 @@ public class SocialTests : HostTest
         Assert.Equal(1, PlayerPrefs.GetInt("StateRequestNewChest"));
     }
 
-    // Job 39: the banner interstitial with no banner (no ad comes) calls back at once, opens no popup, comes once
+    // The banner interstitial with no banner (no ad comes) calls back at once, opens no popup, comes once
     [Fact]
     public void TheBannerInterstitialWithoutABannerClosesAtOnceAndOnlyOnce()
     {
@@ -104,7 +104,7 @@ public class SocialTests : HostTest
         Assert.Equal(2, closed);
     }
 
-    // Job 40: a server asking for the logs (IsSyncClientLog) gets the log files at the next login (UploadClientLogs)
+    // A server asking for the logs (IsSyncClientLog) gets the log files at the next login (UploadClientLogs)
     [Fact]
     public void TheServerAskingForLogsGetsTheLogFiles()
     {
@@ -116,7 +116,7 @@ public class SocialTests : HostTest
         Assert.Single(GameServer.UploadedLogs);                           // asked once, sent once
     }
 
-    // Job 41: signed in to Xbox Live (as on the console), the village's level check unlocks the Xbox achievement
+    // Signed in to Xbox Live (as on the console), the village's level check unlocks the Xbox achievement
     [Fact]
     public void XboxAchievementsFollowTheHeroLevel()
     {
@@ -133,7 +133,7 @@ public class SocialTests : HostTest
         finally { XboxManager.SignedOut(null, new XboxManager.SignedOutArgs()); }
     }
 
-    // Job 42: the pause menu's cheat "+1 level" (the day's bonus popup closed first), confirmed, sends Cheat
+    // The pause menu's cheat "+1 level" (the day's bonus popup closed first), confirmed, sends Cheat
     [Fact]
     public void TheCheatAddsOneLevelToTheLeader()
     {

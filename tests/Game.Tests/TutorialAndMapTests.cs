@@ -2,7 +2,7 @@ using Common.Types;
 using UnityEngine;
 using Xunit;
 
-// A6: the first-run tutorial (Intro -> Tutorial -> MainMenu) and the world map's mission choice (a flag, its popup, the mission).
+// The first-run tutorial (Intro -> Tutorial -> MainMenu) and the world map's mission choice (a flag, its popup, the mission).
 public class TutorialAndMapTests : HostTest
 {
     [Fact]

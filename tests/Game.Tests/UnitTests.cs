@@ -5,7 +5,7 @@ using FiniteStateMachineList;
 using UnityEngine;
 using Xunit;
 
-// Issue 5 (the units of jobs 9-10): a trap, an enemy's state machine and a hero's buff in a mission, then the rules
+// A trap, an enemy's state machine and a hero's buff in a mission, then the rules
 // under them: the state machine, damage against defence, buffs replacing and expiring, wave order, buddies following.
 public class UnitTests : HostTest
 {

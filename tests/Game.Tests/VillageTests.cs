@@ -8,12 +8,12 @@ using Obravel.Common;
 using UnityEngine;
 using Xunit;
 
-// A7: the village (HomeScene), its NPCs and dialogs, quests, the daily bonus and gifts.
+// The village (HomeScene), its NPCs and dialogs, quests, the daily bonus and gifts.
 public class VillageTests : HostTest
 {
     string Quest(QuestType type) { foreach (var row in GameServer.QuestRows) if ((byte)row[164] == (byte)type) return "status " + row[167]; return "gone"; }
 
-    // Job 6: the hero walks where the floor is tapped; the mage greets the hero walking by; the smith's screen opens on a tap and refuses the craft to a level-1 hero
+    // The hero walks where the floor is tapped; the mage greets the hero walking by; the smith's screen opens on a tap and refuses the craft to a level-1 hero
     [Fact]
     public void NpcsGreetOpenTheirScreenAndRefuseWhatTheHeroHasNotReached()
     {
@@ -29,7 +29,7 @@ public class VillageTests : HostTest
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
-    // Job 6: a new player's first visit: the village tutorial's arrival talk plays phrase by phrase (hero, mage, buddy in turn); then its
+    // A new player's first visit: the village tutorial's arrival talk plays phrase by phrase (hero, mage, buddy in turn); then its
     // steps, each with its hint and its progress kept: the scroll trader's screen, a potion and the scroll bought, the scroll put on, the teleport
     [Fact]
     public void FirstVisitTheArrivalTalkPlaysPhraseByPhrase()
@@ -63,7 +63,7 @@ public class VillageTests : HostTest
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
-    // Job 6: while the village tutorial waits for the walk to the teleport, a tap at another trader opens nothing (a screen's close
+    // While the village tutorial waits for the walk to the teleport, a tap at another trader opens nothing (a screen's close
     // would not free the hero before the tutorial's end): the hero walks on into the teleport
     [Fact]
     public void DuringTheTutorialAnotherTraderTakesNoTapAndTheHeroWalksOn()
@@ -75,7 +75,7 @@ public class VillageTests : HostTest
         Assert.DoesNotContain("OpenScreen:NPCScreen", Log.ToString());
     }
 
-    // Job 7: the mage's talk quest: route, accept, refuse (confirmed), accept again; the smith it sends the hero to gives the reward
+    // The mage's talk quest: route, accept, refuse (confirmed), accept again; the smith it sends the hero to gives the reward
     [Fact]
     public void TalkQuestIsAcceptedRefusedAndRewardedAtTheSmith()
     {
@@ -97,7 +97,7 @@ public class VillageTests : HostTest
         Assert.Equal(gold + 250, AccountState.UserInfo.Funds.Gold);
     }
 
-    // Job 7: a cancel the server refuses (the quest no longer accepted there) shows the failure alert
+    // A cancel the server refuses (the quest no longer accepted there) shows the failure alert
     [Fact]
     public void ARefusedCancelShowsTheFailureAlert()
     {
@@ -109,7 +109,7 @@ public class VillageTests : HostTest
         Assert.DoesNotContain("Exception", Log.ToString());
     }
 
-    // Job 7: the mage's next-level quest is done by the server when the leader reaches its level (the pause menu's cheat);
+    // The mage's next-level quest is done by the server when the leader reaches its level (the pause menu's cheat);
     // the mage pays its gold (30 a level in the forest band, times the level plus one) and gives the next level's
     [Fact]
     public void NextLevelQuestIsDoneAtItsLevelAndRewardedWithTheNext()
@@ -125,7 +125,7 @@ public class VillageTests : HostTest
         Assert.Equal("status -1", Quest(QuestType.NextLevel));   // level 6 has it already
     }
 
-    // Job 7: the weapon trader's local quest for a level-13 swordsman: accepted, refused, accepted again through
+    // The weapon trader's local quest for a level-13 swordsman: accepted, refused, accepted again through
     // ChangeLocalQuest; it leads to the smith, whose craft completes it; the trader gives its gold
     [Fact]
     public void LocalQuestIsAcceptedCompletedByACraftAndRewarded()
@@ -149,7 +149,7 @@ public class VillageTests : HostTest
         Assert.Equal(new[] { gold + 500, gold + 500 }, new[] { GameServer.AccountFunds.Gold, AccountState.UserInfo.Funds.Gold });
     }
 
-    // Job 35: a level-2 hero arriving in the village gets the popup with today's reward; claiming sends CompleteQuest once,
+    // A level-2 hero arriving in the village gets the popup with today's reward; claiming sends CompleteQuest once,
     // a second claim the same day sends nothing
     [Fact]
     public void DailyBonusIsClaimedOnceADay()
@@ -166,7 +166,7 @@ public class VillageTests : HostTest
         Assert.Null(GameObject.Find("DailyBonus(Clone)"));
     }
 
-    // Job 36: a player back after two days finds the start gift among the promotions; Receive sends CompleteQuest
+    // A player back after two days finds the start gift among the promotions; Receive sends CompleteQuest
     [Fact]
     public void AfterTimeOfflineTheGiftIsReceived()
     {
