@@ -257,6 +257,23 @@ public class RaidTests : HostTest
         Assert.Equal(2300, GameServer.AccountFunds.Gold);
     }
 
+    // a floor's minute runs out with its skeletons alive: they are gone, and no wave nor floor follows
+    [Fact]
+    public void ADarkTowerFloorThatTimesOutSpawnsNoMore()
+    {
+        GameServer.AccountFunds = new Funds(2000, 0, 0);
+        EnterCastle(7800);                                                     // level 9
+        Tap("RaidEntrancesDarkTower OnTriggerEnter " + HeroName, "wait 1", "confirmButton OnClick", "wait 10", "DarkTowerRaidLobby/1 OnTriggerEnter " + HeroName, "wait 16");
+        Assert.Equal(2, UnitCollection.GeEnemies().Count);
+        DarkTowerSpawner spawner = InfoGameManager.current.GetComponent<DarkTowerSpawner>();
+        typeof(DarkTowerSpawner).GetField("fullTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spawner, 59f);
+        Tap("wait 2");
+        Assert.Null(GameObject.Find("Skeleton(Clone)"));
+        Tap("wait 10");
+        Assert.Null(GameObject.Find("Skeleton(Clone)"));
+        Assert.Equal(1, DarkTowerRaidGameManager.CurrentFloor);
+    }
+
     HutongGames.PlayMaker.Fsm Gate { get { return GameObject.Find("RaidEntrancesDarkTower").GetComponent<PlayMakerFSM>().Fsm; } }
 
     // the gate master's alert, once the hero is led to him; its button lets the hero step in again; the lobby stays out of reach
