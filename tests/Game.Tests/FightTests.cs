@@ -148,6 +148,17 @@ public class FightTests : HostTest
         Assert.Equal(-1, (int)(short)AccountState.UserInfo.FinishedLevel);
     }
 
+    // the village's guide arrow is its own: the mission after it keeps the scene's, live
+    [Fact]
+    public void AMissionAfterTheVillageHasItsGuideArrow()
+    {
+        EnterVillage();
+        AccountState.Progress.ForestTutorial = true;
+        Tap("click Teleport", "wait 6", "LevelForest1 OnClick", "wait 1", "MissionDetails(Clone) OnStart", "wait 0.3");
+        Assert.Equal("LevelForest1", Host.CurrentScene);
+        Assert.True(PathShower.Instance.gameObject.activeInHierarchy);
+    }
+
     [Fact]
     public void UnitsFindTheirEnemiesOnTheOtherSideOnly()
     {
