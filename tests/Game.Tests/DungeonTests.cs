@@ -99,6 +99,18 @@ public class DungeonTests : HostTest
     }
 
     [Fact]
+    public void TheTowerPastItsHundredthFloorSpawnsItsEnemies()
+    {
+        GameServer.TowerInfo = 100;                                                  // floors 1-100 cleared, no score
+        LogInToTheMap();
+        Tap("Flag.LevelInfiniteTower OnClick", "wait 1", "MissionDetailsCity(Clone) OnStart", "wait 5", "InfiniteTowerStart(Clone) OnStartClick", "wait 4");
+        Assert.Equal(101, InfinityTowerGameManager.currentFloor);
+        Assert.Equal(2, InfoGameManager.current.enemySpawner.Spawned);             // the second preset's first two, at the last level
+        Assert.All(UnitCollection.GeEnemies(), e => Assert.Equal(100, e.level));
+        Assert.DoesNotContain("Exception", Log.ToString());
+    }
+
+    [Fact]
     public void AFloorsMinuteRunningOutFellsTheHeroAndARevivePaysBackHalfOfIt()
     {
         LogInToTheMap();
