@@ -111,8 +111,8 @@ public class DoorController : MonoBehaviour
         }
         foreach (var doorEffect in doorEffects)
         {
-            bool flag = AccountState.isDungeon && Hero.Unit != null && Vector3.Distance(Hero.Unit.transform.position, doorEffect.transform.position) > 45;
-            doorEffect.enableEmission =  !open && !flag;
+            bool farFromHero = AccountState.isDungeon && Hero.Unit != null && Vector3.Distance(Hero.Unit.transform.position, doorEffect.transform.position) > 45;
+            doorEffect.enableEmission =  !open && !farFromHero;
         }
         if(Hero.instance != null) Hero.instance.isOutOfCombat = open;
         Hero.AllowLayer("Door", open);

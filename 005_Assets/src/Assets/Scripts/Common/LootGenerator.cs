@@ -59,7 +59,7 @@ public abstract class LootGenerator : MonoBehaviour {
     }
 
     public static GameObject ThrowItem(GameObject prefab, Vector3 startPosition) {
-        bool flag = false;
+        bool thrown = false;
         GameObject item = null;
         for (int i = 0; i < 4; i++) {
             float angle = (Random.Range(0f, 360f) * 0.01745329f);
@@ -69,11 +69,11 @@ public abstract class LootGenerator : MonoBehaviour {
             NavMeshHit nmhit;
             if (!NavMesh.Raycast(startPosition, endPosition, out nmhit, Hero.Unit.navMeshAgent.walkableMask)) {
                 item = DoThrowItem(prefab, startPosition, endPosition, distance);
-                flag = true;
+                thrown = true;
                 break;
             }
         }
-        if (!flag) {
+        if (!thrown) {
             item = DoThrowItem(prefab, startPosition, startPosition, 0f);
         }
         if(item.GetComponent<CrystalController>() == null)
@@ -83,8 +83,7 @@ public abstract class LootGenerator : MonoBehaviour {
 
     public static GameObject ThrowItem(GameObject prefab, Vector3 startPosition, Vector3 endPosition) {
         float distance = Mathf.Abs(Vector3.Distance(endPosition, startPosition));
-        GameObject lootItemObject = DoThrowItem(prefab, startPosition, endPosition, distance);
-        return lootItemObject;
+        return DoThrowItem(prefab, startPosition, endPosition, distance);
     }
 
     private static GameObject DoThrowItem(GameObject prefab, Vector3 startPosition, Vector3 endPosition, float distance) {

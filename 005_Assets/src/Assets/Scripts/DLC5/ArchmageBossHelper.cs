@@ -57,19 +57,19 @@ public static class ArchmageBossHelper
 		boss.LastTargetShootTime = Time.time;
 		boss.LastTeleportTime = Time.time;
 		boss.HealingTransform = GameObject.Find("ArchmagePosition").transform;
-		foreach (Transform transform in boss.HealingTransform.transform)
+		foreach (Transform teleportPosition in boss.HealingTransform.transform)
 		{
-			if (!transform.name.Equals("ArchmagePosition"))
+			if (!teleportPosition.name.Equals("ArchmagePosition"))
 			{
-				boss.TeleportPositions.Add(transform);
+				boss.TeleportPositions.Add(teleportPosition);
 			}
 		}
-		Transform transform2 = GameObject.Find("MinionPositions").transform;
-		foreach (Transform transform3 in transform2)
+		Transform minionPositions = GameObject.Find("MinionPositions").transform;
+		foreach (Transform minionPosition in minionPositions)
 		{
-			if (!transform3.name.Equals("MinionPositions"))
+			if (!minionPosition.name.Equals("MinionPositions"))
 			{
-				boss.MinionPosition.Add(transform3);
+				boss.MinionPosition.Add(minionPosition);
 			}
 		}
 	}
@@ -177,8 +177,8 @@ public static class ArchmageBossHelper
 								baseEnemy._bulletObject.transform.parent = baseEnemy.arrowSpawnPosition.transform;
 								baseEnemy._bulletObject.transform.localPosition = Vector3.zero;
 							}
-							ArchmageTargetBullet component = baseEnemy._bulletObject.GetComponent<ArchmageTargetBullet>();
-							component.Shoot(baseEnemy, false, baseUnit, new Bullet.OnArrowHit(baseEnemy.OnArrowHit));
+							ArchmageTargetBullet targetBullet = baseEnemy._bulletObject.GetComponent<ArchmageTargetBullet>();
+							targetBullet.Shoot(baseEnemy, false, baseUnit, new Bullet.OnArrowHit(baseEnemy.OnArrowHit));
 							baseEnemy._bulletObject = null;
 						}
 					}
@@ -199,13 +199,13 @@ public static class ArchmageBossHelper
 			{
 				if (text == "StartEffect")
 				{
-					GameObject gameObject = boss.InstantiateStartEffect() as GameObject;
-					if (gameObject != null)
+					GameObject startEffect = boss.InstantiateStartEffect() as GameObject;
+					if (startEffect != null)
 					{
-						gameObject.transform.parent = baseEnemy.arrowSpawnPosition.transform;
-						gameObject.transform.localPosition = new Vector3(-5f, 35f, 0f);
-						gameObject.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-						UnityEngine.Object.Destroy(gameObject, 0.8f);
+						startEffect.transform.parent = baseEnemy.arrowSpawnPosition.transform;
+						startEffect.transform.localPosition = new Vector3(-5f, 35f, 0f);
+						startEffect.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+						UnityEngine.Object.Destroy(startEffect, 0.8f);
 					}
 					return true;
 				}
@@ -236,8 +236,8 @@ public static class ArchmageBossHelper
 				break;
 			case "ShootArrow":
 			{
-				Bullet component2 = baseEnemy._bulletObject.GetComponent<Bullet>();
-				component2.Shoot(baseEnemy, false, baseEnemy.TargetEnemy, new Bullet.OnArrowHit(baseEnemy.OnArrowHit));
+				Bullet bullet = baseEnemy._bulletObject.GetComponent<Bullet>();
+				bullet.Shoot(baseEnemy, false, baseEnemy.TargetEnemy, new Bullet.OnArrowHit(baseEnemy.OnArrowHit));
 				baseEnemy._bulletObject = null;
 				break;
 			}
@@ -352,22 +352,22 @@ public static class ArchmageBossHelper
 		{
 			foreach (Transform tran2 in boss.MinionPosition)
 			{
-				GameObject gameObject = boss.InstantiateMinionObject(tran2.position, tran2.rotation) as GameObject;
-				if (!(gameObject == null))
+				GameObject minion = boss.InstantiateMinionObject(tran2.position, tran2.rotation) as GameObject;
+				if (!(minion == null))
 				{
-					Transform tran = gameObject.transform;
+					Transform tran = minion.transform;
 					tran.parent = tran2;
 					IAcultistPriestEnemy priest;
 					BaseEnemy priestEnemy;
 					if (boss.IsNetwork)
 					{
-						AcultistPriestNetworkEnemy component = gameObject.GetComponent<AcultistPriestNetworkEnemy>();
-						priest = component;
-						priestEnemy = component;
+						AcultistPriestNetworkEnemy networkPriest = minion.GetComponent<AcultistPriestNetworkEnemy>();
+						priest = networkPriest;
+						priestEnemy = networkPriest;
 					}
 					else
 					{
-						priest = gameObject.GetComponent<AcultistPriestEnemy>();
+						priest = minion.GetComponent<AcultistPriestEnemy>();
 						priestEnemy = (priest as AcultistPriestEnemy);
 					}
 					priest.HealTarget = baseEnemy;

@@ -59,10 +59,10 @@ public static class BearBossHelper
 		{
 			baseEnemy.ChangeTargetOn(list.RandomElement<BaseUnit>());
 			baseEnemy.RotateToTargetAction().Perform();
-			int num = BearBossHelper.ChooseAttack(baseEnemy, bearBoss);
+			int attack = BearBossHelper.ChooseAttack(baseEnemy, bearBoss);
 			baseEnemy.lastAttackTime = Time.time;
 			Log.w("ChooseSpecial", new object[0]);
-			return baseEnemy.GetSpecialById((num != 1) ? SpecialID.Attack2 : SpecialID.Attack1);
+			return baseEnemy.GetSpecialById((attack != 1) ? SpecialID.Attack2 : SpecialID.Attack1);
 		}
 		return null;
 	}
@@ -70,42 +70,42 @@ public static class BearBossHelper
 	private static int ChooseAttack(BaseEnemy baseEnemy, IBearBoss boss)
 	{
 		float hpPercent = baseEnemy.HpPercent;
-		float num;
+		float firstAttackChance;
 		float attackDelay = 0f;
-		float num2 = 0f;
+		float knockBackPower = 0f;
 		if (hpPercent > 0.75f)
 		{
-			num2 = 1f;
-			num = 0.9f;
+			knockBackPower = 1f;
+			firstAttackChance = 0.9f;
 			attackDelay = 0f;
 		}
 		else if (hpPercent > 0.5f)
 		{
-			num2 = 5f;
-			num = 0.8f;
+			knockBackPower = 5f;
+			firstAttackChance = 0.8f;
 			attackDelay = 3f;
 		}
 		else if (hpPercent > 0.25f)
 		{
-			num2 = 10f;
-			num = 0.6f;
+			knockBackPower = 10f;
+			firstAttackChance = 0.6f;
 			attackDelay = 2f;
 		}
 		else
 		{
-			num2 = 30f;
-			num = 0.5f;
+			knockBackPower = 30f;
+			firstAttackChance = 0.5f;
 			attackDelay = 1f;
 		}
 		if (boss.IsNetwork)
 		{
-			baseEnemy.knockBackPower = num2;
+			baseEnemy.knockBackPower = knockBackPower;
 		}
 		else
 		{
 			boss.AttackDelay = attackDelay;
 		}
-		return (!(CustomRandom.RandomRange() < num)) ? 2 : 1;
+		return (!(CustomRandom.RandomRange() < firstAttackChance)) ? 2 : 1;
 	}
 
 	public static bool OnAnimationEvent(BaseEnemy baseEnemy, IBearBoss boss, string eventName)

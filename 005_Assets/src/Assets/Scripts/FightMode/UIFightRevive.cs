@@ -128,8 +128,8 @@ public class UIFightRevive : MonoBehaviour
 	private static bool IsWatchVideo()
 	{
 		bool ad = (ResourcesHelper.StorageItem.Status & ResourcesHelper.StorageItemStatus.Ad) == ResourcesHelper.StorageItemStatus.Ad;
-		bool v1 = Chartboost.hasRewardedVideo(CBLocation.Default);
-		return  v1 && ad && InfoGameManager.current.LevelProgress.HaveFreeRevive > 0 && AccountState.isSinglePlayer ;
+		bool videoReady = Chartboost.hasRewardedVideo(CBLocation.Default);
+		return  videoReady && ad && InfoGameManager.current.LevelProgress.HaveFreeRevive > 0 && AccountState.isSinglePlayer ;
 	}
 
 	private ResultItem BaseAddItem(UIDraggablePanel panel, UIGrid items, string spriteName)

@@ -125,8 +125,8 @@ public class BossRaidGameManager : NetworkGameManager
 			}
 			else
 			{
-				GameObject gameObject = new GameObject();
-				lootGenerator = gameObject.AddComponent<NetworkBossLootGenerator>();
+				GameObject lootObject = new GameObject();
+				lootGenerator = lootObject.AddComponent<NetworkBossLootGenerator>();
 			}
 			if (lootGenerator != null)
 			{

@@ -108,8 +108,8 @@ public class DragonArenaGameManager : NetworkGameManager
 		
 		if (lootGenerator == null)
 		{
-			GameObject gameObject = new GameObject();
-			lootGenerator = gameObject.AddComponent<NetworkBossLootGenerator>();
+			GameObject lootObject = new GameObject();
+			lootGenerator = lootObject.AddComponent<NetworkBossLootGenerator>();
 		}
 		
 		if (lootGenerator != null)

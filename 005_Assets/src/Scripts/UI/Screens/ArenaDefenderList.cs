@@ -119,9 +119,9 @@ public class ArenaDefenderList : UIScreen
         int index = 0;
         foreach (SingleArenaUserDTO arg in list)
         {
-            UnityEngine.GameObject gameObject = NGUITools.AddChild(this.listContents.gameObject, this.itemPrefab);
-            gameObject.GetComponentInChildren<ArenaDefItem>().SetData(arg);
-            gameObject.name = "_item_" + string.Format("{0:000}", (object)index);
+            UnityEngine.GameObject row = NGUITools.AddChild(this.listContents.gameObject, this.itemPrefab);
+            row.GetComponentInChildren<ArenaDefItem>().SetData(arg);
+            row.name = "_item_" + string.Format("{0:000}", index);
             ++index;
         }
         this.dragPanel.ResetPosition();

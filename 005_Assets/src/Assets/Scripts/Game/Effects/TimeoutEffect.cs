@@ -10,10 +10,10 @@ public class TimeoutEffect : MonoBehaviour {
     {
         effectObject = UIManager.AddUIObjectScaled(effectPrefab, UIManager.TheMainUI.gameObject);
         
-        Transform transform = effectObject.transform;
-        Vector3 pos = transform.localPosition;
-        transform.localPosition = new Vector3(pos.x, pos.y, -3);
-        transform.localScale = new Vector3(3000, 3000, 1);
+        Transform effectTransform = effectObject.transform;
+        Vector3 pos = effectTransform.localPosition;
+        effectTransform.localPosition = new Vector3(pos.x, pos.y, -3);
+        effectTransform.localScale = new Vector3(3000, 3000, 1);
 
         iTween.ScaleTo(effectObject, iTween.Hash("scale", new Vector3(30,30,1), "time", effectTime, "oncompletetarget", gameObject, "oncomplete", "FinishEffect")); 
 

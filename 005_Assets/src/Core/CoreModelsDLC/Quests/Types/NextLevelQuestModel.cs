@@ -76,9 +76,9 @@ namespace Epic.Data.Common.QuestModel
         {
             get
             {
-                int num = HeroLevel % 10;
-                if (num == 0) num = 10;
-                return string.Format(base.Name, num == 1 ? string.Empty : num.ToRoman()).Trim();
+                int rank = HeroLevel % 10;
+                if (rank == 0) rank = 10;
+                return string.Format(base.Name, rank == 1 ? string.Empty : rank.ToRoman()).Trim();
             }
         }
 

@@ -77,13 +77,13 @@ public class Special {
 	}
 
     public string ValueToString(Param param){
-        float num = param.value;
+        float leveledValue = param.value;
         foreach(var increase in this.levelIncrease){
             if(increase.Id == param.Id){
-                num *= Mathf.Pow(increase.value, this.level);
+                leveledValue *= Mathf.Pow(increase.value, this.level);
             }
         }
-        return Mathf.RoundToInt(num).ToString(CultureInfo.InvariantCulture);
+        return Mathf.RoundToInt(leveledValue).ToString(CultureInfo.InvariantCulture);
     }
 
 	public static SpecialID ToEnum(string s){
@@ -120,13 +120,13 @@ public class Special {
         get{
             var param = this.parameters.Find(p => p.Id == key);
             if(param != null){
-                var num = param.value;
+                var leveledValue = param.value;
                 foreach(var increase in this.levelIncrease){
                     if(increase.Id == key){
-                        num *= Mathf.Pow(increase.value, this.level);
+                        leveledValue *= Mathf.Pow(increase.value, this.level);
                     }
                 }
-                return num;
+                return leveledValue;
             }
             Log.w("Special {0} param {1} not found", this, key);
             return 0;
