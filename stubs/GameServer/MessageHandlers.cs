@@ -38,7 +38,7 @@ namespace GameServerStandIn
             OtherPlayer sender = FindPlayer(userId);
             PushEvent(new EventData
             {
-                Code = 100,
+                Code = (byte)MessageEvents.ChatMessageEvent.SendMessage,
                 Parameters = new Dictionary<byte, object>
                 {
                     { (byte)CustomParameterCode.Message, text },

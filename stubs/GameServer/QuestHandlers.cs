@@ -124,7 +124,7 @@ namespace GameServerStandIn
         // for the player); then the player is seen now.
         static void ComeBack()
         {
-            if (LastSeen != 0 && CustomDate.Now - LastSeen >= 86400)
+            if (LastSeen != 0 && CustomDate.Now - LastSeen >= Obravel.Extentions.IntExt.SecondsInDay)
                 foreach (Dictionary<byte, object> row in QuestRows)
                     if (Convert.ToByte(row[(byte)CustomParameterCode.QuestType]) == (byte)QuestType.OffLineBonus && QuestStatusOf(row) == QuestStatus.Accepted)
                         row[(byte)CustomParameterCode.Available] = BaseQuest.AvailableTimeCompleted;
@@ -256,7 +256,7 @@ namespace GameServerStandIn
                 next[0] = (byte)((day + 1) % DailyBonusQuestModel.MaxDays);
                 BitConverter.GetBytes(CustomDate.Now).CopyTo(next, 1);
                 row[(byte)CustomParameterCode.Data] = next;
-                int secondsToTomorrow = 86400 - (CustomDate.Now % 86400);
+                int secondsToTomorrow = Obravel.Extentions.IntExt.SecondsInDay - (CustomDate.Now % Obravel.Extentions.IntExt.SecondsInDay);
                 row[(byte)CustomParameterCode.Available] = CustomDate.Now + secondsToTomorrow;
                 answer[119] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) };
             }

@@ -1016,7 +1016,7 @@ public class BaseGameManager : InfoGameManager
         if (returnCode != 0)
         {
             Logger.WriteInfo(LevelType.ACTION, LogOperation.RESPONSE, "Finish level failed {0}.", (CustomErrorCode)returnCode);
-            if (returnCode == 32608)
+            if (returnCode == (short)CustomErrorCode.UserWrongFinishCode)
             {
                 AlertManager.ShowConnectErrorMessage((CustomErrorCode)returnCode);
             }

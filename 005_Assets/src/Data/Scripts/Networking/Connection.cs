@@ -371,7 +371,7 @@ public class Connection : Photon.MonoBehaviour
 
     void OnGetCastleRoomFail(short returnCode)
     {
-        if (returnCode == 32579)
+        if (returnCode == (short)CustomErrorCode.GetRecommendedCastleFailed)
         {
             RoomName = HomeGameManager.HomeRoomName;
             PhotonNetwork.JoinOrCreateRoom(RoomName, GetRoomOptions(), TypedLobby.Default);
@@ -621,7 +621,7 @@ public class Connection : Photon.MonoBehaviour
 
         var code = (short)int.Parse(codeAndMsg[0].ToString());
 
-        if (code == 32765)
+        if (code == (short)CustomErrorCode.GameFull)
         {
             if (Elevator.CurrentFloor == -1)
             {
@@ -632,7 +632,7 @@ public class Connection : Photon.MonoBehaviour
                 AlertManager.ShowReconnectAlert(CustomErrorCode.GameFull, GoHome, JoinOrCreateRoom);
             }
         }
-        else if (code == 32619)
+        else if (code == (short)CustomErrorCode.CastleIsOff)
         {
             AlertManager.ShowAlert(Language.Get("Errors:CastleOffGeneral.Title"), Language.Get("Errors:CastleOffGeneral.Message"),
                 new DelegateButton.ButtonAction[] { JoinOrCreateRoom, GoVillage }, new string[] { Language.Get("General.OK"), Language.Get("General.Cancel") }, OnClickSound.SoundType.Click);

@@ -21,7 +21,7 @@ public class QuestResponseData
         return new QuestResponseData
         {
             Id = (long) dict[(byte) ParameterCode.QuestId],
-            QuestType = (byte) dict[(byte) 164],
+            QuestType = (byte) dict[(byte) Common.Operations.CustomParameterCode.QuestType],
             Available = (int) dict[(byte) ParameterCode.Available],
             TextId = (int) dict[(byte) ParameterCode.TextId],
             RewardLevel = (int) dict[(byte) ParameterCode.RewardLevel],

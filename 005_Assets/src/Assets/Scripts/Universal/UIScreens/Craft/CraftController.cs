@@ -172,7 +172,7 @@ public class CraftController : UIScreen
         {
             AccountState.CurrentHero.HeroInventory.RemoveItem(selectedGemItem.uid);
         }
-        else if (returnCode == 32651)
+        else if (returnCode == (short)Common.Operations.CustomErrorCode.ItemExtendFailed)
         {
             AccountState.CurrentHero.HeroInventory.RemoveItem(selectedGemItem.uid);
         }
@@ -303,7 +303,7 @@ public class CraftController : UIScreen
                 delegate
                 {
                     upgradeParticles.Play();
-                    SoundEffects soundEffects = GetComponent<SoundEffects>() as SoundEffects;
+                    SoundEffects soundEffects = GetComponent<SoundEffects>();
                     if (soundEffects != null)
                         soundEffects.PlaySFX("CraftSuccessSFX");
 
