@@ -12,18 +12,18 @@ public static class SceneLoader
     {
         Log.i("SceneLoader: load {0}", sceneName);
         IsSceneLoading = true;
-        // the level flags of the scene to come (A8: the dungeons and the tower)
+        // the level flags of the scene to come (the dungeons and the tower)
         AccountState.isDungeon = sceneName == SpecialLocations.SCENE_DUNGEON_DESERT || sceneName == SpecialLocations.SCENE_DUNGEON_SWAMP;
         AccountState.isInfinityTower = sceneName == SpecialLocations.SCENE_TOWER;
         AccountState.isHome = sceneName == SpecialLocations.SCENE_HOME;
-        // (A9: the castle and the raids)
+        // (the castle and the raids)
         AccountState.isCastle = sceneName == SpecialLocations.SCENE_CASTLE;
         AccountState.isRaid = SpecialLocations.IsRaid(sceneName);
         AccountState.isBossArena = sceneName.StartsWith("BossRaid.");
         AccountState.isDragonArena = sceneName == SpecialLocations.SCENE_DRAGON;
         AccountState.isNazgulArena = sceneName == SpecialLocations.SCENE_NAZGUL;
         AccountState.isDarkTower = sceneName == SpecialLocations.SCENE_DARK_TOWER_RAID;
-        // (A6: a mission of the world map is the single-player fight, and so is the first-run tutorial, offline)
+        // (a mission of the world map is the single-player fight, and so is the first-run tutorial, offline)
         AccountState.isTutorial = sceneName == "Tutorial";
         AccountState.isSinglePlayer = AccountState.isTutorial;
         for (Common.Types.LevelProgressType t = Common.Types.LevelProgressType.Forest1; t < Common.Types.LevelProgressType.InFuture; t++)
