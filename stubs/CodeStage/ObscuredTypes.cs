@@ -13,7 +13,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.value; }
-        public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt((int)(input.value - 1)); }
+        public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt(input.value - 1); }
 
         public bool Equals(ObscuredInt other) { return value.Equals(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }

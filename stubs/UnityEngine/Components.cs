@@ -341,7 +341,7 @@ namespace UnityEngine
                     foreach (AnimationEvent e in s.clip.events)
                         if (e.time > before && e.time <= s.time || (before == 0f && e.time == 0f))
                         {
-                            gameObject.SendMessage(e.functionName, (object)e.stringParameter, SendMessageOptions.DontRequireReceiver);
+                            gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
                             if (!s.playing) break;
                         }
                 if (!s.playing) continue;

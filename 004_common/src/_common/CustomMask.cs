@@ -68,10 +68,10 @@ namespace Obravel.Common
 
         public static void LongToShortShortShortShort(Int64 value, out Int16 b, out Int16 b1, out Int16 b2, out Int16 b3)
         {
-            b3 = (Int16)((Int64)value & 0xFFFF);
-            b2 = (Int16)((Int64)(value >> 16) & 0xFFFF);
-            b1 = (Int16)((Int64)(value >> 32) & 0xFFFF);
-            b = (Int16)((Int64)(value >> 48) & 0xFFFF);
+            b3 = (Int16)(value & 0xFFFF);
+            b2 = (Int16)((value >> 16) & 0xFFFF);
+            b1 = (Int16)((value >> 32) & 0xFFFF);
+            b = (Int16)((value >> 48) & 0xFFFF);
         }
 
         public static Int64 ShortShortShortShortToLong(Int16 s, Int16 s1, Int16 s2, Int16 s3)

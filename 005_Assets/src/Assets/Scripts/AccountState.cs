@@ -197,7 +197,7 @@ public static class AccountState
             heroes[index] = hero;
         else
             heroes.Add(hero);
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
     }
 
     public static void UpdateReceivedHeroes(List<Dictionary<byte, object>> heroesData, List<Dictionary<byte, object>> inventory)
@@ -224,7 +224,7 @@ public static class AccountState
     public static void SetLeader(long heroId)
     {
         UserInfo.HeroId = heroId;
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
         UpdateLocalQuests();   // the local quests open to the new leader
     }
 
@@ -237,7 +237,7 @@ public static class AccountState
     {
         if (CurrentHero == null) return;
         CurrentHero.UpgradeSkill(skillId);
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
     }
 
     public static void UpdateExp(int delta, ExperienceType type = ExperienceType.None)
@@ -251,10 +251,10 @@ public static class AccountState
         {
             UpdateLocalQuests(true);
         }
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnUpdateHeroView);
         // the hero's unit takes the experience and levels up with its effect (LevelUpEffectManager), the HUD's level with it;
         // a scene without a hero (the map) has no unit to take it
-        if (Hero.Unit != null) DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnAddExp, "amount", delta, "waitForScreenClosed", false);
+        if (Hero.Unit != null) DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnAddExp, "amount", delta, "waitForScreenClosed", false);
     }
 
     /// <summary>Drops the experience shown during a level but not confirmed by the server.</summary>
@@ -270,7 +270,7 @@ public static class AccountState
     public static void AddHealPotion(int count)
     {
         UserInfo.HealthPotions = UserInfo.HealthPotions + count;
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnChangeHealPotion);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnChangeHealPotion);
     }
 
     /// <summary>Adds items given by the server: funds, experience, reputation and potions go to the account, the rest to the leader's bag.</summary>
@@ -375,7 +375,7 @@ public static class AccountState
         quest.MarkCompleted();
         if (!quest.IsLocal) serverQuests.Remove(quest);
         Log.i("[AccountState] OnQuestComplete {0}, reward items {1}", quest.Id, rewardItems == null ? 0 : rewardItems.Count);
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnQuestUpdate);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnQuestUpdate);
     }
 
     /// <summary>Rebuilds the local quests from the templates open to the account.</summary>
@@ -395,7 +395,7 @@ public static class AccountState
         {
             Log.i("[AccountState] Local quests updated on level up: {0}", localQuests.Count);
         }
-        DelegateNotificationCenter.DefaultCenter.PostNotification((Component)null, DelegateNotificationCenter.NotificationID.OnQuestUpdate);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(null, DelegateNotificationCenter.NotificationID.OnQuestUpdate);
     }
 
     #endregion

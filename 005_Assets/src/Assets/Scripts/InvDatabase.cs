@@ -189,8 +189,8 @@ public partial class InvDatabase : MonoBehaviour
         {
             var statString = statsString[i].Split(',');
             InvStat stat = new InvStat();
-            stat.id = (InvStat.Identifier)((Byte)Byte.Parse(statString[0]));
-            stat.modifier = (InvStat.Modifier)((Byte)Byte.Parse(statString[1]));
+            stat.id = (InvStat.Identifier)Byte.Parse(statString[0]);
+            stat.modifier = (InvStat.Modifier)Byte.Parse(statString[1]);
             stat.amount = float.Parse(statString[2]);
             list.Add(stat);
         }

@@ -172,7 +172,7 @@ public class LevelProgress
             KilledHeroIds = KilledHeroIds.ToArray(),
             BronzeBags = LootedBronzeBags,
             IsSolo = SoloMid,
-            FinishLevelCode = (byte)AccountState.RandomSeed,
+            FinishLevelCode = AccountState.RandomSeed,
             LevelTime = TimePlay
         };
         AccountState.LocalSettings.FinishResult = JsonConvert.SerializeObject(data);
@@ -181,7 +181,7 @@ public class LevelProgress
     /// <summary>Sends the FinishLevel kept on the device by a mission whose answer never came.</summary>
     public void MakeSerializedRequest()
     {
-        string json = AccountState.LocalSettings.FinishResult as string;
+        string json = AccountState.LocalSettings.FinishResult;
         SerializedFinishLevel data = null;
         try
         {

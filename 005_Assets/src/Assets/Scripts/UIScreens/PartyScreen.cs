@@ -87,7 +87,7 @@ public class PartyScreen : UIScreen
             foreach (var heroDictionary in topData)
             {
                 var hero = new HeroData(HeroResponseData.Deserialize(heroDictionary));
-                if (hero != (HeroData)otherHeroData && hero != (HeroData)currentHero)
+                if (hero != otherHeroData && hero != currentHero)
                 {
                     topPlayers.Add(hero);
                 }
@@ -109,7 +109,7 @@ public class PartyScreen : UIScreen
             foreach (var heroDictionary in friendsData)
             {
                 var hero = new HeroData(HeroResponseData.Deserialize(heroDictionary));
-                if (hero != (HeroData)otherHeroData && hero != (HeroData)currentHero)
+                if (hero != otherHeroData && hero != currentHero)
                 {
                     friends.Add(hero);
                 }
@@ -148,7 +148,7 @@ public class PartyScreen : UIScreen
         slotIndex = -1;
         int otherPartyIndex = Mathf.Clamp(1 - index, 0, Hero.party.Count - 1);
         var otherHeroData = (HeroData)Hero.party[otherPartyIndex].heroView;
-        var currentHero = (HeroData)AccountState.CurrentHero;
+        var currentHero = AccountState.CurrentHero;
         slots = new List<HeroListItem>();
         InitTop(topData, currentHero, otherHeroData);
         InitFriends(friendsData, currentHero, otherHeroData);
@@ -380,7 +380,7 @@ public class PartyScreen : UIScreen
 
         HeroData heroData = currItem.hero;
         AccountState.UpdateHero(heroData);
-        ((HeroData)AccountState.CurrentHero).ChangeParty(index, heroData.Id);
+        AccountState.CurrentHero.ChangeParty(index, heroData.Id);
 
         Statistics.AddTavernEvent("Gold Purchase", heroData.Level, attr.gold);
         Statistics.AddFlurryEvent("Tavern", "HireHeroLevel", heroData.Level, "HireHeroType", heroData.Type, "IsFriend", isHireFriend, "GoldPrice", attr.gold);

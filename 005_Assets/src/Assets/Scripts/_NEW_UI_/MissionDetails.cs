@@ -60,9 +60,9 @@ public class MissionDetails
         LocationsMobsGRSI mob;
         if (!mobs.TryGetValue(mobType, out mob) || mob == null)
         {
-            return Mathf.Max(1, (int)AccountState.CurrentHeroLevel);
+            return Mathf.Max(1, AccountState.CurrentHeroLevel);
         }
-        int level = (int)AccountState.CurrentHeroLevel + mob.Delta;
+        int level = AccountState.CurrentHeroLevel + mob.Delta;
         return Mathf.Clamp(level, mob.MinLevel, Mathf.Max(mob.MinLevel, mob.MaxLevel));
     }
 }

@@ -118,8 +118,7 @@ namespace Common.Helpers
 
             if (shopItemType <= ResourcesShopItemType.ZeppelinOfCrystals)
             {
-                int cpc = funds;
-                return new Funds(0, cpc, 0);
+                return new Funds(0, funds, 0);
             }
 
             else

@@ -28,7 +28,7 @@ namespace Epic.Data.Common.QuestModel
 
         protected override RoutingDestination GetDestinationInternal()
         {
-            return new RoutingDestination((NpcType)(Raid == RaidType.Dragon ? NpcType.Boss : NpcType.Boss2));
+            return new RoutingDestination(Raid == RaidType.Dragon ? NpcType.Boss : NpcType.Boss2);
         }
     }
 }

@@ -29,8 +29,8 @@ public class CreepCrowController : CreepController
     {
         isFlying = true;
 
-        float flyUpLength = (creepAnimation["flyUp"] as AnimationState).length;
-        float flyDownLength =(creepAnimation["landing"] as AnimationState).length;
+        float flyUpLength = creepAnimation["flyUp"].length;
+        float flyDownLength =creepAnimation["landing"].length;
 
         creepAnimation.Play("flyUp");
 

@@ -10,19 +10,19 @@ public class MobLootGenerator : LootGenerator
 
     protected virtual void ThrowGold(int index = 0)
     {
-        CoinsController coins = LootGenerator.ThrowItem(lootPrefab[index], this.transform.position).GetComponent<CoinsController>() as CoinsController;
+        CoinsController coins = LootGenerator.ThrowItem(lootPrefab[index], this.transform.position).GetComponent<CoinsController>();
         coins.amount = (short)(baseGold * (1 + base.GetComponent<BaseUnit>().level * 0.033f));
     }
 
     protected virtual void ThrowCrystal(int index = 4)
     {
-        DiamondController coins = LootGenerator.ThrowItem(lootPrefab[index], this.transform.position).GetComponent<DiamondController>() as DiamondController;
+        DiamondController coins = LootGenerator.ThrowItem(lootPrefab[index], this.transform.position).GetComponent<DiamondController>();
         coins.crystalCount = (short)baseCrystal;
     }
 
     protected virtual void ThrowGoldXN(int index = 0)
     {
-        CoinsController coins = LootGenerator.ThrowItem(lootPrefab[index], this.transform.position).GetComponent<CoinsController>() as CoinsController;
+        CoinsController coins = LootGenerator.ThrowItem(lootPrefab[index], this.transform.position).GetComponent<CoinsController>();
         coins.amount = (short)baseGold;
     }
 
