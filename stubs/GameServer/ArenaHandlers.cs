@@ -47,25 +47,25 @@ namespace GameServerStandIn
                 var ranked = OtherPlayers.OrderByDescending(o => o.ArenaPoints).ToList();
                 var rows = ranked.Select(o => new Dictionary<byte, object>
                 {
-                    { 180, new[] { (byte)o.Hero } },
-                    { 225, o.UserId },
-                    { 182, HeroExpLevel(o.Exp) },
-                    { 195, o.PartyName },
+                    { (byte)CustomParameterCode.Heroes, new[] { (byte)o.Hero } },
+                    { (byte)CustomParameterCode.UserId, o.UserId },
+                    { (byte)CustomParameterCode.Level, HeroExpLevel(o.Exp) },
+                    { (byte)CustomParameterCode.PartyName, o.PartyName },
                     { 127, ranked.IndexOf(o) + 1 },
                     { 126, o.ArenaPoints }
                 }).ToList();
-                return new Dictionary<byte, object> { { 175, rows } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.ListOfItem, rows } };
             });
 
             Register((byte)CustomOperationCode.UserHeroes, p =>
             {
-                OtherPlayer player = FindPlayer(Convert.ToInt64(p[225]));
-                return new Dictionary<byte, object> { { 180, new List<Dictionary<byte, object>> { HeroDtoRow(player) } } };
+                OtherPlayer player = FindPlayer(Convert.ToInt64(p[(byte)CustomParameterCode.UserId]));
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.Heroes, new List<Dictionary<byte, object>> { HeroDtoRow(player) } } };
             });
 
             Register((byte)CustomOperationCode.StartSingleArena, p =>
             {
-                OtherPlayer player = FindPlayer(Convert.ToInt64(p[225]));
+                OtherPlayer player = FindPlayer(Convert.ToInt64(p[(byte)CustomParameterCode.UserId]));
                 Funds price = SingleArenaHelper.GetFightPrice();
                 Pay(price, (short)CustomErrorCode.StartSingleArenaFailed);
                 var fight = new ArenaFight
@@ -76,7 +76,7 @@ namespace GameServerStandIn
                 };
                 ArenaFights.Add(fight);
                 Dictionary<byte, object> answer = FundsChange(price, NoFunds);
-                answer[71] = fight.FinishLevelCode;
+                answer[(byte)CustomParameterCode.FinishLevelCode] = fight.FinishLevelCode;
                 answer[88] = fight.Number;
                 return answer;
             });
@@ -84,29 +84,29 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.FinishSingleArena, p =>
             {
                 short number = Convert.ToInt16(p[88]);
-                int code = Convert.ToInt32(p[71]);
+                int code = Convert.ToInt32(p[(byte)CustomParameterCode.FinishLevelCode]);
                 ArenaFight fight = ArenaFights.Find(f => f.Number == number);
                 if (fight == null || fight.Finished)
                     throw new OperationError((short)CustomErrorCode.FinishSingleArenaFailed, "no arena fight " + number);
                 if (code != fight.FinishLevelCode)
                     throw new OperationError((short)CustomErrorCode.UserWrongFinishCode, "wrong finish code");
                 fight.Finished = true;
-                bool won = Convert.ToBoolean(p[168]);
+                bool won = Convert.ToBoolean(p[(byte)CustomParameterCode.IsCompleted]);
                 short points = won ? ArenaWinPoints : ArenaLossPoints;
                 AccountArenaPoints = Math.Max(0, AccountArenaPoints + points);
                 OtherPlayer defender = OtherPlayers.Find(o => o.UserId == fight.DefenderUserId);
                 if (defender != null && won) defender.ArenaPoints = Math.Max(0, defender.ArenaPoints - ArenaWinPoints / 2);
-                return new Dictionary<byte, object> { { 71, (byte)arenaRandom.Next(1, 256) }, { 63, points } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.FinishLevelCode, (byte)arenaRandom.Next(1, 256) }, { (byte)CustomParameterCode.ArenaPoint, points } };
             });
 
             Register((byte)CustomOperationCode.SetHeroForDefenderArena, p =>
             {
-                long heroId = Convert.ToInt64(p[193]);
-                long newHeroId = Convert.ToInt64(p[134]);
+                long heroId = Convert.ToInt64(p[(byte)CustomParameterCode.HeroId]);
+                long newHeroId = Convert.ToInt64(p[(byte)CustomParameterCode.NewHeroId]);
                 int index = DefenderHeroes.IndexOf(heroId);
                 if (index >= 0) DefenderHeroes[index] = newHeroId;
                 else if (!DefenderHeroes.Contains(newHeroId)) DefenderHeroes.Add(newHeroId);
-                return new Dictionary<byte, object> { { 186, new List<long>(DefenderHeroes) } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.PartyIds, new List<long>(DefenderHeroes) } };
             });
             return true;
         }

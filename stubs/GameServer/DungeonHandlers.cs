@@ -39,7 +39,7 @@ namespace GameServerStandIn
 
         static DungeonProgress Dungeon(Dictionary<byte, object> p)
         {
-            int type = Convert.ToByte(p[76]);
+            int type = Convert.ToByte(p[(byte)CustomParameterCode.DungeonType]);
             if (type >= DungeonRows.Length)
                 throw new OperationError((short)CustomErrorCode.OperationInvalid, "no dungeon " + type);
             return DungeonRows[type];
@@ -72,46 +72,46 @@ namespace GameServerStandIn
                     if (AccountFunds.Crystal < price.Crystal)
                         throw new OperationError((short)CustomErrorCode.OperationInvalid, "not enough crystals");
                     AccountFunds = AccountFunds - price;
-                    answer[99] = -price.Crystal;
+                    answer[(byte)CustomParameterCode.ChangeCrystal] = -price.Crystal;
                 }
                 dungeon.NextStartTime = CustomDate.Now;
-                answer[80] = DungeonInfoBytes();
+                answer[(byte)CustomParameterCode.DungeonInfo] = DungeonInfoBytes();
                 return answer;
             });
             Register((byte)CustomOperationCode.FinishTheDungeon, p =>
             {
-                DungeonType type = (DungeonType)Convert.ToByte(p[76]);
+                DungeonType type = (DungeonType)Convert.ToByte(p[(byte)CustomParameterCode.DungeonType]);
                 DungeonProgress dungeon = Dungeon(p);
-                bool won = p.ContainsKey(168) && (bool)p[168];
+                bool won = p.ContainsKey((byte)CustomParameterCode.IsCompleted) && (bool)p[(byte)CustomParameterCode.IsCompleted];
                 var answer = new Dictionary<byte, object>
                 {
-                    { 175, new List<Dictionary<byte, object>>() },
-                    { 91, 0 }
+                    { (byte)CustomParameterCode.ListOfItem, new List<Dictionary<byte, object>>() },
+                    { (byte)CustomParameterCode.SocialShareBonus, 0 }
                 };
                 // the looted gold and the level's teeth (the client adds them itself), one item a bag
-                int bags = p.ContainsKey(176) ? Convert.ToInt32(p[176]) : 0;
-                int silverBags = p.ContainsKey(174) ? Convert.ToInt32(p[174]) : 0;
-                int gold = p.ContainsKey(192) ? Convert.ToInt32(p[192]) : 0;
+                int bags = p.ContainsKey((byte)CustomParameterCode.Bags) ? Convert.ToInt32(p[(byte)CustomParameterCode.Bags]) : 0;
+                int silverBags = p.ContainsKey((byte)CustomParameterCode.SilverBags) ? Convert.ToInt32(p[(byte)CustomParameterCode.SilverBags]) : 0;
+                int gold = p.ContainsKey((byte)CustomParameterCode.Gold) ? Convert.ToInt32(p[(byte)CustomParameterCode.Gold]) : 0;
                 int teeth = 0;
                 try { teeth = DungeonLevelHelper.GetTeethDrop(type, dungeon.LevelNumber).Teeth; } catch (Exception) { }
                 AccountFunds = AccountFunds + new Funds(gold, 0, teeth);
                 for (int i = 0; i < bags + silverBags; i++)
                 {
                     ServerItem item = BagItem();
-                    if (item != null) ((List<Dictionary<byte, object>>)answer[175]).Add(item.ToRow());
+                    if (item != null) ((List<Dictionary<byte, object>>)answer[(byte)CustomParameterCode.ListOfItem]).Add(item.ToRow());
                 }
                 if (won)
                 {
                     dungeon.NextStartTime = CustomDate.Now + DungeonDelay(dungeon.LevelNumber + 1, type);
                     dungeon.LevelNumber++;
                 }
-                answer[80] = DungeonInfoBytes();
+                answer[(byte)CustomParameterCode.DungeonInfo] = DungeonInfoBytes();
                 CountIntoEvents(GameEventType.Mob, Kills(p), false);
                 return ChargeRevives(answer);
             });
             Register((byte)CustomOperationCode.EnterTheTower, p =>
             {
-                bool isNew = p.ContainsKey(109) && (bool)p[109];
+                bool isNew = p.ContainsKey((byte)CustomParameterCode.IsNew) && (bool)p[(byte)CustomParameterCode.IsNew];
                 short maxFloor; int score;
                 FinishTowerLevelHelper.ParseTowerInfo(TowerInfo, out maxFloor, out score);
                 Funds price = FinishTowerLevelHelper.GetEnterFunds(maxFloor);
@@ -120,12 +120,12 @@ namespace GameServerStandIn
                 AccountFunds = AccountFunds - price;
                 TowerCurrentFloor = isNew ? 1 : maxFloor + 1;
                 ReviveCount = 0;
-                return new Dictionary<byte, object> { { 100, -price.Gold } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.ChangeGold, -price.Gold } };
             });
             Register((byte)CustomOperationCode.FinishTowerLevel, p =>
             {
-                short floor = Convert.ToInt16(p[182]);
-                bool cleared = p.ContainsKey(168) && (bool)p[168];
+                short floor = Convert.ToInt16(p[(byte)CustomParameterCode.Level]);
+                bool cleared = p.ContainsKey((byte)CustomParameterCode.IsCompleted) && (bool)p[(byte)CustomParameterCode.IsCompleted];
                 short maxFloor; int score;
                 FinishTowerLevelHelper.ParseTowerInfo(TowerInfo, out maxFloor, out score);
                 if (cleared && floor > maxFloor)
@@ -139,12 +139,12 @@ namespace GameServerStandIn
                     CountIntoEvents(GameEventType.Tower, runScore, true);
                 }
                 if (cleared) TowerCurrentFloor = floor + 1;
-                return ChargeRevives(new Dictionary<byte, object> { { 111, TowerInfo }, { 91, 0 } });
+                return ChargeRevives(new Dictionary<byte, object> { { (byte)CustomParameterCode.TowerInfo, TowerInfo }, { (byte)CustomParameterCode.SocialShareBonus, 0 } });
             });
             Register((byte)CustomOperationCode.Revive, p =>
             {
                 // the revive's price by its number in the run (the revive popup's price)
-                int price = ReviveHelper.GetFunds(Convert.ToByte(p[160])).Crystal;
+                int price = ReviveHelper.GetFunds(Convert.ToByte(p[(byte)CustomParameterCode.ReviveCount])).Crystal;
                 if (AccountFunds.Crystal < reviveCrystals + price)
                     throw new OperationError((short)CustomErrorCode.ReviveFailed, "not enough crystals");
                 ReviveCount++;
@@ -159,7 +159,7 @@ namespace GameServerStandIn
         {
             if (reviveCrystals == 0) return answer;
             AccountFunds = AccountFunds - new Funds(0, reviveCrystals, 0);
-            answer[99] = -reviveCrystals;
+            answer[(byte)CustomParameterCode.ChangeCrystal] = -reviveCrystals;
             reviveCrystals = 0;
             return answer;
         }

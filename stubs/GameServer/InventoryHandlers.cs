@@ -31,7 +31,7 @@ namespace GameServerStandIn
             {
                 return new Dictionary<byte, object>
                 {
-                    { 185, Id },
+                    { (byte)CustomParameterCode.ItemId, Id },
                     { (byte)ParameterCode.ItemId, TypeId },
                     { (byte)ParameterCode.ItemSlot, Slot },
                     { (byte)ParameterCode.ItemLevelOrCount, Level }
@@ -162,11 +162,11 @@ namespace GameServerStandIn
             Resetting += () => { Items.Clear(); lastItemId = 0; startItems = false; };
             Register((byte)CustomOperationCode.UpdateInventory, p =>
             {
-                HeroType hero = (HeroType)Convert.ToByte(p[188]);
-                foreach (object o in (IEnumerable)p[179])
+                HeroType hero = (HeroType)Convert.ToByte(p[(byte)CustomParameterCode.HeroType]);
+                foreach (object o in (IEnumerable)p[(byte)CustomParameterCode.Inventory])
                 {
                     IDictionary table = (IDictionary)o;
-                    ServerItem item = FindItem(Convert.ToInt64(table[(byte)185]));
+                    ServerItem item = FindItem(Convert.ToInt64(table[(byte)CustomParameterCode.ItemId]));
                     if (item.Hero != hero)
                         throw new OperationError((short)CustomErrorCode.UpdateInventoryFailed, "item " + item.Id + " is not the hero's");
                     item.Slot = Convert.ToByte(table[(byte)ParameterCode.ItemSlot]);
@@ -175,19 +175,19 @@ namespace GameServerStandIn
             });
             Register((byte)CustomOperationCode.SellItem, p =>
             {
-                ServerItem item = FindItem(Convert.ToInt64(p[185]));
+                ServerItem item = FindItem(Convert.ToInt64(p[(byte)CustomParameterCode.ItemId]));
                 BaseItemRow baseItem = BaseItem(item.TypeId);
                 Items.Remove(item);
                 Funds got = ItemHelper.SellFunds(baseItem.Price, item.Level, baseItem.Quality, baseItem.Craftable);
                 AccountFunds = AccountFunds + got;
                 Dictionary<byte, object> answer = FundsChange(NoFunds, got);
-                answer[185] = item.Id;
+                answer[(byte)CustomParameterCode.ItemId] = item.Id;
                 return answer;
             });
             Register((byte)CustomOperationCode.BuyItem, p =>
             {
                 EnsureStartItems();
-                BaseItemRow baseItem = BaseItem(Convert.ToInt32(p[184]));
+                BaseItemRow baseItem = BaseItem(Convert.ToInt32(p[(byte)CustomParameterCode.BaseItemId]));
                 Funds price = ItemHelper.BuyPrice(baseItem.Price, baseItem.DefaultItemOrCount, baseItem.Id, baseItem.Slot, baseItem.Quality);
                 Pay(price, (short)CustomErrorCode.BuyItemFailed);
                 ServerItem item = AddItem(AccountHeroType, ChestLoot(baseItem) ?? baseItem.Id);
@@ -197,13 +197,13 @@ namespace GameServerStandIn
                     if (item.TypeId == 22) AccountHealthPotions += item.Level; else AccountManaPotions += item.Level;
                 }
                 Dictionary<byte, object> answer = FundsChange(price, NoFunds);
-                answer[175] = new List<Dictionary<byte, object>> { item.ToRow() };
+                answer[(byte)CustomParameterCode.ListOfItem] = new List<Dictionary<byte, object>> { item.ToRow() };
                 return answer;
             });
             Register((byte)CustomOperationCode.ExtendItem, p =>
             {
-                ServerItem item = FindItem(Convert.ToInt64(p[185]));
-                ServerItem gem = FindItem(Convert.ToInt64(p[103]));
+                ServerItem item = FindItem(Convert.ToInt64(p[(byte)CustomParameterCode.ItemId]));
+                ServerItem gem = FindItem(Convert.ToInt64(p[(byte)CustomParameterCode.ExtendItemId]));
                 BaseItemRow baseItem = BaseItem(item.TypeId);
                 BaseItemType gemType = (BaseItemType)(short)gem.TypeId;
                 if (!baseItem.Craftable || CraftHelper.GetGemParams(gemType) == null || !CraftHelper.CanCraft(item.Level, gemType, item.Hero))

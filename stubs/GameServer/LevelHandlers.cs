@@ -26,18 +26,18 @@ namespace GameServerStandIn
         {
             Register((byte)CustomOperationCode.FinishLevel, p =>
             {
-                short levelId = Convert.ToInt16(p[177]);
-                int gold = Convert.ToInt32(p[192]);
-                int crystal = p.ContainsKey(191) ? Convert.ToInt32(p[191]) : 0;
-                int bags = Convert.ToInt32(p[176]);
-                int bronzeBags = p.ContainsKey(73) ? Convert.ToInt32(p[73]) : 0;
-                int reviveCount = Convert.ToInt32(p[160]);
-                bool completed = Convert.ToBoolean(p[168]);
+                short levelId = Convert.ToInt16(p[(byte)CustomParameterCode.LevelProgress]);
+                int gold = Convert.ToInt32(p[(byte)CustomParameterCode.Gold]);
+                int crystal = p.ContainsKey((byte)CustomParameterCode.Crystal) ? Convert.ToInt32(p[(byte)CustomParameterCode.Crystal]) : 0;
+                int bags = Convert.ToInt32(p[(byte)CustomParameterCode.Bags]);
+                int bronzeBags = p.ContainsKey((byte)CustomParameterCode.BronzeBags) ? Convert.ToInt32(p[(byte)CustomParameterCode.BronzeBags]) : 0;
+                int reviveCount = Convert.ToInt32(p[(byte)CustomParameterCode.ReviveCount]);
+                bool completed = Convert.ToBoolean(p[(byte)CustomParameterCode.IsCompleted]);
 
                 int reviveCrystals = ReviveHelper.GetSumFunds(reviveCount).Crystal;
                 AccountFunds = AccountFunds + new Funds(gold, crystal, 0) - new Funds(0, reviveCrystals, 0);
                 // the potions drunk in the mission (UsedItems: -10 health, -20 mana)
-                foreach (object used in (System.Collections.IEnumerable)p[175] ?? new long[0])
+                foreach (object used in (System.Collections.IEnumerable)p[(byte)CustomParameterCode.ListOfItem] ?? new long[0])
                 {
                     if (Convert.ToInt64(used) == -10L && AccountHealthPotions > 0) AccountHealthPotions--;
                     if (Convert.ToInt64(used) == -20L && AccountManaPotions > 0) AccountManaPotions--;
@@ -52,16 +52,16 @@ namespace GameServerStandIn
 
                 // the leader's experience for the killed mobs, by the game's rules (the client has shown it already)
                 ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
-                if (completed && leader != null && p[158] is System.Collections.IDictionary)
+                if (completed && leader != null && p[(byte)CustomParameterCode.MobsKill] is System.Collections.IDictionary)
                 {
                     Dictionary<MobTypeLevel, ushort> mobs = new Dictionary<MobTypeLevel, ushort>();
-                    foreach (System.Collections.DictionaryEntry m in (System.Collections.IDictionary)p[158])
+                    foreach (System.Collections.DictionaryEntry m in (System.Collections.IDictionary)p[(byte)CustomParameterCode.MobsKill])
                         mobs[new MobTypeLevel(Convert.ToInt16(m.Key))] = Convert.ToUInt16(m.Value);
                     int exp = FinishLevelHelper.GetFullExp(mobs, (byte)ExpHelper.Calc(leader.Exp).level, levelId > AccountLevelProgress,
-                        (LevelProgressType)levelId, false, p.ContainsKey(74) && Convert.ToBoolean(p[74]));
+                        (LevelProgressType)levelId, false, p.ContainsKey((byte)CustomParameterCode.IsSolo) && Convert.ToBoolean(p[(byte)CustomParameterCode.IsSolo]));
                     AddExp(leader, exp);
                     // the party's share, for each of the party's heroes that did not fall (KilledHeroIds)
-                    long[] killed = p.ContainsKey(180) && p[180] is long[] ? (long[])p[180] : new long[0];
+                    long[] killed = p.ContainsKey((byte)CustomParameterCode.Heroes) && p[(byte)CustomParameterCode.Heroes] is long[] ? (long[])p[(byte)CustomParameterCode.Heroes] : new long[0];
                     foreach (ServerHero buddy in AccountHeroes.Where(h => PartyOf(leader).Contains(h.Id) && !killed.Contains(h.Id)))
                         AddExp(buddy, FinishLevelHelper.GetPartyExp(exp));
                 }
@@ -71,13 +71,13 @@ namespace GameServerStandIn
 
                 Dictionary<byte, object> response = new Dictionary<byte, object>
                 {
-                    { 175, items },
-                    { 91, pendingShareBonus },
-                    { 71, (byte)levelRandom.Next(1, 256) },
+                    { (byte)CustomParameterCode.ListOfItem, items },
+                    { (byte)CustomParameterCode.SocialShareBonus, pendingShareBonus },
+                    { (byte)CustomParameterCode.FinishLevelCode, (byte)levelRandom.Next(1, 256) },
                 };
                 // the client adds the looted funds itself (ReadFinishLevelResponce -> OnMissionFinished): the change it is
                 // told is only the revives' price, which it kept apart until now (LevelProgress.GetLocalCrystal)
-                if (reviveCrystals != 0) response[99] = -reviveCrystals;
+                if (reviveCrystals != 0) response[(byte)CustomParameterCode.ChangeCrystal] = -reviveCrystals;
                 return NextLevelReached(response);
             });
 
@@ -87,7 +87,7 @@ namespace GameServerStandIn
                 if (pendingShareBonus > 0)
                 {
                     AccountFunds = AccountFunds + new Funds(0, pendingShareBonus, 0);
-                    response[99] = pendingShareBonus;
+                    response[(byte)CustomParameterCode.ChangeCrystal] = pendingShareBonus;
                     pendingShareBonus = 0;
                 }
                 return response;
@@ -95,7 +95,7 @@ namespace GameServerStandIn
 
             Register((byte)CustomOperationCode.UseItem, p =>
             {
-                long itemId = Convert.ToInt64(p[185]);
+                long itemId = Convert.ToInt64(p[(byte)CustomParameterCode.ItemId]);
                 if (itemId == -10L || itemId == -20L)
                 {
                     if ((itemId == -10L ? AccountHealthPotions : AccountManaPotions) < 1)
@@ -116,11 +116,11 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.Cheat, p =>
             {
                 // the pause menu's cheat sends -1 for the finished mission it leaves as it is
-                if (p.ContainsKey(177) && p[177] != null && Convert.ToInt32(p[177]) >= 0) AccountLevelProgress = Convert.ToInt32(p[177]);
-                if (p.ContainsKey(187) && p[187] != null)
+                if (p.ContainsKey((byte)CustomParameterCode.LevelProgress) && p[(byte)CustomParameterCode.LevelProgress] != null && Convert.ToInt32(p[(byte)CustomParameterCode.LevelProgress]) >= 0) AccountLevelProgress = Convert.ToInt32(p[(byte)CustomParameterCode.LevelProgress]);
+                if (p.ContainsKey((byte)CustomParameterCode.Experience) && p[(byte)CustomParameterCode.Experience] != null)
                 {
                     ServerHero leader = AccountHeroes.Find(h => h.Id == AccountLeaderId);
-                    if (leader != null) AddExp(leader, Convert.ToInt32(p[187]));
+                    if (leader != null) AddExp(leader, Convert.ToInt32(p[(byte)CustomParameterCode.Experience]));
                 }
                 return NextLevelReached(new Dictionary<byte, object>());
             });

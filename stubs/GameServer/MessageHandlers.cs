@@ -25,7 +25,7 @@ namespace GameServerStandIn
             Register((byte)CustomOperationCode.UploadClientLog, p =>
             {
                 byte[] logs = (byte[])p[108];
-                UploadedLogs.Add(new KeyValuePair<string, byte[]>(p.ContainsKey(157) ? (string)p[157] : null, logs));
+                UploadedLogs.Add(new KeyValuePair<string, byte[]>(p.ContainsKey((byte)CustomParameterCode.Message) ? (string)p[(byte)CustomParameterCode.Message] : null, logs));
                 AccountSyncClientLog = false;   // the logs came: the request is done
                 return new Dictionary<byte, object>();
             });

@@ -40,7 +40,7 @@ namespace GameServerStandIn
             Resetting += SeedQuests;
             Register((byte)CustomOperationCode.RelationList, p => new Dictionary<byte, object>
             {
-                { 154, new List<Dictionary<byte, object>>(RelationRows) }
+                { (byte)CustomParameterCode.Relations, new List<Dictionary<byte, object>>(RelationRows) }
             });
             Register((byte)CustomOperationCode.AcceptQuest, p =>
             {
@@ -74,8 +74,8 @@ namespace GameServerStandIn
             });
             Register((byte)CustomOperationCode.ChangeLocalQuest, p =>
             {
-                int id = Convert.ToByte(p[170]);
-                LocalQuestStatus status = (LocalQuestStatus)Convert.ToByte(p.ContainsKey(104) ? p[104] : (byte)0);
+                int id = Convert.ToByte(p[(byte)CustomParameterCode.QuestId]);
+                LocalQuestStatus status = (LocalQuestStatus)Convert.ToByte(p.ContainsKey((byte)CustomParameterCode.LocalQuestStatus) ? p[(byte)CustomParameterCode.LocalQuestStatus] : (byte)0);
                 switch (status)
                 {
                     case LocalQuestStatus.Accept:
@@ -99,8 +99,8 @@ namespace GameServerStandIn
                 }
                 return new Dictionary<byte, object>
                 {
-                    { 105, LocalQuestMask },
-                    { 175, new List<Dictionary<byte, object>>() }
+                    { (byte)CustomParameterCode.LocalQuests, LocalQuestMask },
+                    { (byte)CustomParameterCode.ListOfItem, new List<Dictionary<byte, object>>() }
                 };
             });
             return true;
@@ -173,7 +173,7 @@ namespace GameServerStandIn
                 if (quest != null && quest.IsAccepted && change(quest, row))
                     changed.Add(new Dictionary<byte, object>(row));
             }
-            if (changed.Count > 0) answer[119] = changed;
+            if (changed.Count > 0) answer[(byte)CustomParameterCode.UpdatedQuests] = changed;
             return answer;
         }
 
@@ -188,7 +188,7 @@ namespace GameServerStandIn
                 { (byte)CustomParameterCode.QuestRewardLevel, rewardLevel },
                 { (byte)CustomParameterCode.Data, data ?? new byte[0] },
                 { (byte)CustomParameterCode.QuestNpc, (byte)npc },
-                { 68, (byte)HeroType.Any }
+                { (byte)ParameterCode.ForHero, (byte)HeroType.Any }
             };
         }
 
@@ -214,7 +214,7 @@ namespace GameServerStandIn
         {
             return new Dictionary<byte, object>
             {
-                { 119, new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) } }
+                { (byte)CustomParameterCode.UpdatedQuests, new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) } }
             };
         }
 
@@ -247,7 +247,7 @@ namespace GameServerStandIn
                 else if (reward.type == QuestRewardType.ManaPotion) AccountManaPotions += reward.data;
             }
 
-            var answer = new Dictionary<byte, object> { { 175, items } };
+            var answer = new Dictionary<byte, object> { { (byte)CustomParameterCode.ListOfItem, items } };
             if (daily)
             {
                 byte[] data = (byte[])row[(byte)CustomParameterCode.Data];
@@ -258,19 +258,19 @@ namespace GameServerStandIn
                 row[(byte)CustomParameterCode.Data] = next;
                 int secondsToTomorrow = Obravel.Extentions.IntExt.SecondsInDay - (CustomDate.Now % Obravel.Extentions.IntExt.SecondsInDay);
                 row[(byte)CustomParameterCode.Available] = CustomDate.Now + secondsToTomorrow;
-                answer[119] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) };
+                answer[(byte)CustomParameterCode.UpdatedQuests] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(row) };
             }
             else
             {
                 QuestRows.Remove(row);
-                answer[118] = new long[] { quest.Id };
+                answer[(byte)CustomParameterCode.DeletedQuests] = new long[] { quest.Id };
                 NextLevelQuestModel done = quest as NextLevelQuestModel;
                 if (done != null)
                 {
                     Dictionary<byte, object> next = NewQuestRow(QuestType.NextLevel, NpcType.Mage, BaseQuest.AvailableTimeAccepted, 1, NextLevelData(done.HeroType, done.HeroLevel + 1));
                     QuestRows.Add(next);
                     NextLevelReached(new Dictionary<byte, object>());   // done at once if the hero is there already
-                    answer[120] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(next) };
+                    answer[(byte)CustomParameterCode.CreatedQuests] = new List<Dictionary<byte, object>> { new Dictionary<byte, object>(next) };
                 }
             }
             return answer;
@@ -294,7 +294,7 @@ namespace GameServerStandIn
             }
             return new Dictionary<byte, object>
             {
-                { 185, nextItemUid++ },
+                { (byte)CustomParameterCode.ItemId, nextItemUid++ },
                 { (byte)CustomParameterCode.BaseItemId, typeId },
                 { (byte)CustomParameterCode.Slot, (byte)0 },
                 { (byte)CustomParameterCode.Level, count }

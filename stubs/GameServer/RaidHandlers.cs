@@ -33,18 +33,18 @@ namespace GameServerStandIn
                         { (byte)CustomParameterCode.FriendCountOnCastleLevel, (byte)0 },
                     });
                 }
-                return new Dictionary<byte, object> { { 175, levels } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.ListOfItem, levels } };
             });
 
             Register((byte)CustomOperationCode.FinishRaid, p =>
             {
-                RaidType raidType = (RaidType)Convert.ToByte(p[135]);
-                byte raidBossLevel = Convert.ToByte(p[182]);
-                bool completed = Convert.ToBoolean(p[168]);
+                RaidType raidType = (RaidType)Convert.ToByte(p[(byte)CustomParameterCode.RaidType]);
+                byte raidBossLevel = Convert.ToByte(p[(byte)CustomParameterCode.Level]);
+                bool completed = Convert.ToBoolean(p[(byte)CustomParameterCode.IsCompleted]);
                 Dictionary<byte, object> response = new Dictionary<byte, object>
                 {
-                    { 175, new List<Dictionary<byte, object>>() },
-                    { 91, 0 },
+                    { (byte)CustomParameterCode.ListOfItem, new List<Dictionary<byte, object>>() },
+                    { (byte)CustomParameterCode.SocialShareBonus, 0 },
                 };
                 if (completed)
                 {
@@ -53,10 +53,10 @@ namespace GameServerStandIn
                     AccountFunds = AccountFunds + funds;
                     AccountReputation += reputation;
                     // the client adds the raid's funds itself (LevelProgress.SetLoot -> OnMissionFinished): only the reputation is told
-                    if (reputation != 0) response[98] = reputation;
+                    if (reputation != 0) response[(byte)CustomParameterCode.ChangeReputation] = reputation;
                 }
                 AccountFinishLevelCode = (byte)(AccountFinishLevelCode % 255 + 1);
-                response[71] = AccountFinishLevelCode;
+                response[(byte)CustomParameterCode.FinishLevelCode] = AccountFinishLevelCode;
                 return response;
             });
             return true;

@@ -29,9 +29,9 @@ namespace GameServerStandIn
         {
             return new Dictionary<byte, object>
             {
-                { 100, got.Gold - paid.Gold },
-                { 99, got.Crystal - paid.Crystal },
-                { 82, got.Teeth - paid.Teeth }
+                { (byte)CustomParameterCode.ChangeGold, got.Gold - paid.Gold },
+                { (byte)CustomParameterCode.ChangeCrystal, got.Crystal - paid.Crystal },
+                { (byte)CustomParameterCode.ChangeTeeth, got.Teeth - paid.Teeth }
             };
         }
 
@@ -40,14 +40,14 @@ namespace GameServerStandIn
             Resetting += () => { PendingPurchases.Clear(); HiredHeroes.Clear(); HiredInPlaceOf.Clear(); };
             Register((byte)CustomOperationCode.StartBuyResources, p =>
             {
-                PendingPurchases.Add((ResourcesShopItemType)Convert.ToByte(p[162]));
+                PendingPurchases.Add((ResourcesShopItemType)Convert.ToByte(p[(byte)CustomParameterCode.ResourcePackage]));
                 return new Dictionary<byte, object>();
             });
 
             Register((byte)CustomOperationCode.BuyResources, p =>
             {
-                var package = (ResourcesShopItemType)Convert.ToByte(p[162]);
-                string receipt = p.ContainsKey(121) ? p[121] as string : null;
+                var package = (ResourcesShopItemType)Convert.ToByte(p[(byte)CustomParameterCode.ResourcePackage]);
+                string receipt = p.ContainsKey((byte)CustomParameterCode.Receipt) ? p[(byte)CustomParameterCode.Receipt] as string : null;
                 if (!IAP.RedeemReceipt(receipt))
                     throw new OperationError((short)CustomErrorCode.BuyResourcesFailed, "the purchase of " + package + " is not paid");
                 PendingPurchases.Remove(package);
@@ -57,13 +57,13 @@ namespace GameServerStandIn
                 if (funds.Gold > 0) items.Add(FundsItem(-3000, funds.Gold));
                 if (funds.Crystal > 0) items.Add(FundsItem(-4000, funds.Crystal));
                 Dictionary<byte, object> answer = FundsChange(new Funds(0, 0, 0), funds);
-                answer[175] = items;
+                answer[(byte)CustomParameterCode.ListOfItem] = items;
                 return answer;
             });
 
             Register((byte)CustomOperationCode.HeroesForParty, p =>
             {
-                bool randomOnly = Convert.ToBoolean(p[136]);
+                bool randomOnly = Convert.ToBoolean(p[(byte)CustomParameterCode.RandomOnly]);
                 var friends = new List<Dictionary<byte, object>>();
                 var top = new List<Dictionary<byte, object>>();
                 foreach (OtherPlayer player in OtherPlayers.OrderByDescending(o => o.Exp))
@@ -74,14 +74,14 @@ namespace GameServerStandIn
                     if (friend && !randomOnly) friends.Add(HeroRow(player));
                     else top.Add(HeroRow(player));
                 }
-                return new Dictionary<byte, object> { { 142, friends }, { 141, top } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.FriendsHeroes, friends }, { (byte)CustomParameterCode.TopHeroes, top } };
             });
 
             Register((byte)CustomOperationCode.BuyHeroForParty, p =>
             {
-                long oldHeroId = Convert.ToInt64(p[193]);
-                long newHeroId = Convert.ToInt64(p[134]);
-                var price = new Funds(Convert.ToInt32(p[192]), Convert.ToInt32(p[191]), 0);
+                long oldHeroId = Convert.ToInt64(p[(byte)CustomParameterCode.HeroId]);
+                long newHeroId = Convert.ToInt64(p[(byte)CustomParameterCode.NewHeroId]);
+                var price = new Funds(Convert.ToInt32(p[(byte)CustomParameterCode.Gold]), Convert.ToInt32(p[(byte)CustomParameterCode.Crystal]), 0);
                 // the party's own heroes (other than the leader) come back for free
                 bool own = newHeroId != AccountLeaderId && AccountHeroes.Exists(h => h.Id == newHeroId);
                 if (!own && OtherPlayers.All(o => o.HeroId != newHeroId))
@@ -100,7 +100,7 @@ namespace GameServerStandIn
 
             Register((byte)CustomOperationCode.UpgradeSkill, p =>
             {
-                byte skill = Convert.ToByte(p[161]);
+                byte skill = Convert.ToByte(p[(byte)CustomParameterCode.SkillNumber]);
                 if (skill > 2)
                     throw new OperationError((short)CustomErrorCode.OperationInvalid, "no ability " + skill);
                 ServerHero hero = AccountHero(AccountHeroType);
@@ -134,7 +134,7 @@ namespace GameServerStandIn
         {
             return new Dictionary<byte, object>
             {
-                { 185, lastItemId++ },
+                { (byte)CustomParameterCode.ItemId, lastItemId++ },
                 { (byte)ParameterCode.ItemId, typeId },
                 { (byte)ParameterCode.ItemSlot, (byte)0 },
                 { (byte)ParameterCode.ItemLevelOrCount, count }

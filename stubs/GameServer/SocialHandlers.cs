@@ -127,9 +127,9 @@ namespace GameServerStandIn
         {
             int now = CustomDate.Now;
             NewsRows.Add(string.Join("__@/_\\@__", new[] { "1", "Welcome, heroes", "The castle gates are open for the season.", (now - 3600).ToString() }));
-            var mobEvent = new ServerGameEvent { Id = 501, Type = GameEventType.Mob, Created = now - 86400, Finished = now + 86400 };
-            var arenaEvent = new ServerGameEvent { Id = 502, Type = GameEventType.SingleArena, Created = now - 3 * 86400, Finished = now - 3600 };
-            var towerEvent = new ServerGameEvent { Id = 503, Type = GameEventType.Tower, Created = now - 86400, Finished = now + 86400 };
+            var mobEvent = new ServerGameEvent { Id = 501, Type = GameEventType.Mob, Created = now - Obravel.Extentions.IntExt.SecondsInDay, Finished = now + Obravel.Extentions.IntExt.SecondsInDay };
+            var arenaEvent = new ServerGameEvent { Id = 502, Type = GameEventType.SingleArena, Created = now - 3 * Obravel.Extentions.IntExt.SecondsInDay, Finished = now - 3600 };
+            var towerEvent = new ServerGameEvent { Id = 503, Type = GameEventType.Tower, Created = now - Obravel.Extentions.IntExt.SecondsInDay, Finished = now + Obravel.Extentions.IntExt.SecondsInDay };
             foreach (OtherPlayer p in OtherPlayers)
             {
                 mobEvent.Values[p.UserId] = p.MobsKill / 10;
@@ -187,7 +187,7 @@ namespace GameServerStandIn
         // The mobs a finished mission or dungeon killed (MobsKill: mob type and level -> count).
         static int Kills(Dictionary<byte, object> p)
         {
-            var mobs = p.ContainsKey(158) ? p[158] as System.Collections.IDictionary : null;
+            var mobs = p.ContainsKey((byte)CustomParameterCode.MobsKill) ? p[(byte)CustomParameterCode.MobsKill] as System.Collections.IDictionary : null;
             return mobs == null ? 0 : mobs.Values.Cast<object>().Sum(count => Convert.ToInt32(count));
         }
 
@@ -209,11 +209,11 @@ namespace GameServerStandIn
                     ServerHero hero = AccountHero(AccountHeroType);
                     return new Dictionary<byte, object>
                     {
-                        { 225, AccountUserId }, { 193, hero.Id }, { 187, hero.Exp }, { 188, (byte)hero.Type },
-                        { 195, AccountPartyName ?? string.Empty }, { 159, hero.Skills }, { 179, new List<Dictionary<byte, object>>() },
-                        { 153, (byte)RelationType.None }, { 143, true }, { 177, AccountLevelProgress }, { 182, AccountHeroes.Max(h => HeroExpLevel(h.Exp)) },
-                        { 133, AccountReputation }, { 139, 0 }, { 158, 0 }, { 137, OtherPlayers.Count(o => o.ArenaPoints > AccountArenaPoints) + 1 },
-                        { 138, RelationRows.Count }
+                        { (byte)CustomParameterCode.UserId, AccountUserId }, { (byte)CustomParameterCode.HeroId, hero.Id }, { (byte)CustomParameterCode.Experience, hero.Exp }, { (byte)CustomParameterCode.HeroType, (byte)hero.Type },
+                        { (byte)CustomParameterCode.PartyName, AccountPartyName ?? string.Empty }, { (byte)CustomParameterCode.Skills, hero.Skills }, { (byte)CustomParameterCode.Inventory, new List<Dictionary<byte, object>>() },
+                        { (byte)CustomParameterCode.RelationType, (byte)RelationType.None }, { (byte)CustomParameterCode.Online, true }, { (byte)CustomParameterCode.LevelProgress, AccountLevelProgress }, { (byte)CustomParameterCode.Level, AccountHeroes.Max(h => HeroExpLevel(h.Exp)) },
+                        { (byte)CustomParameterCode.Reputation, AccountReputation }, { (byte)CustomParameterCode.BossesKill, 0 }, { (byte)CustomParameterCode.MobsKill, 0 }, { (byte)CustomParameterCode.Rank, OtherPlayers.Count(o => o.ArenaPoints > AccountArenaPoints) + 1 },
+                        { (byte)CustomParameterCode.FriendsCount, RelationRows.Count }
                     };
                 }
                 OtherPlayer player = FindPlayer(userId);
@@ -221,20 +221,20 @@ namespace GameServerStandIn
                 Dictionary<byte, object> relation = RelationRows.Find(r => Convert.ToInt64(r[(byte)ParameterCode.AccountId]) == player.UserId);
                 return new Dictionary<byte, object>
                 {
-                    { 225, player.UserId }, { 193, player.HeroId }, { 187, player.Exp }, { 188, (byte)player.Hero },
-                    { 195, player.PartyName }, { 159, player.Skills }, { 179, new List<Dictionary<byte, object>>() },
-                    { 153, relation != null ? (byte)relation[(byte)ParameterCode.RelationType] : (byte)RelationType.None },
-                    { 143, player.Online }, { 177, 0 }, { 182, HeroExpLevel(player.Exp) }, { 133, player.Reputation },
-                    { 139, player.BossesKill }, { 158, player.MobsKill }, { 137, rank }, { 138, 0 }
+                    { (byte)CustomParameterCode.UserId, player.UserId }, { (byte)CustomParameterCode.HeroId, player.HeroId }, { (byte)CustomParameterCode.Experience, player.Exp }, { (byte)CustomParameterCode.HeroType, (byte)player.Hero },
+                    { (byte)CustomParameterCode.PartyName, player.PartyName }, { (byte)CustomParameterCode.Skills, player.Skills }, { (byte)CustomParameterCode.Inventory, new List<Dictionary<byte, object>>() },
+                    { (byte)CustomParameterCode.RelationType, relation != null ? (byte)relation[(byte)ParameterCode.RelationType] : (byte)RelationType.None },
+                    { (byte)CustomParameterCode.Online, player.Online }, { (byte)CustomParameterCode.LevelProgress, 0 }, { (byte)CustomParameterCode.Level, HeroExpLevel(player.Exp) }, { (byte)CustomParameterCode.Reputation, player.Reputation },
+                    { (byte)CustomParameterCode.BossesKill, player.BossesKill }, { (byte)CustomParameterCode.MobsKill, player.MobsKill }, { (byte)CustomParameterCode.Rank, rank }, { (byte)CustomParameterCode.FriendsCount, 0 }
                 };
             });
 
             Register((byte)CustomOperationCode.RatingList, p =>
             {
                 RatingType type = (RatingType)Convert.ToByte(p[(byte)CustomParameterCode.RatingType]);
-                bool today = Convert.ToByte(p[147]) == 0;   // the period: today (0) or all time (1)
-                int skip = Convert.ToByte(p[149]);
-                int take = Convert.ToByte(p[148]);
+                bool today = Convert.ToByte(p[(byte)CustomParameterCode.RatingPeriod]) == 0;   // the period: today (0) or all time (1)
+                int skip = Convert.ToByte(p[(byte)CustomParameterCode.RatingSkip]);
+                int take = Convert.ToByte(p[(byte)CustomParameterCode.RatingTake]);
                 var rows = OtherPlayers.Where(o => o.Online || !today).OrderByDescending(o => o.Rating(type)).Skip(skip).Take(take)
                     .Select(o => new Dictionary<byte, object>
                     {
@@ -243,18 +243,18 @@ namespace GameServerStandIn
                         { (byte)ParameterCode.RatingType, (byte)type },
                         { (byte)ParameterCode.Level, o.Rating(type) }
                     }).ToList();
-                return new Dictionary<byte, object> { { 151, rows } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.Ratings, rows } };
             });
 
             Register((byte)CustomOperationCode.GameEventList, p =>
             {
                 var answer = new Dictionary<byte, object>();
-                if (Convert.ToBoolean(p[93])) answer[124] = NewsRows.ToArray();
-                if (Convert.ToBoolean(p[92]))
+                if (Convert.ToBoolean(p[(byte)CustomParameterCode.IsNews])) answer[(byte)CustomParameterCode.News] = NewsRows.ToArray();
+                if (Convert.ToBoolean(p[(byte)CustomParameterCode.IsGameEvents]))
                 {
-                    answer[175] = GameEvents.Select(e => new Dictionary<byte, object>
+                    answer[(byte)CustomParameterCode.ListOfItem] = GameEvents.Select(e => new Dictionary<byte, object>
                     {
-                        { 132, e.Id },
+                        { (byte)CustomParameterCode.GameEventId, e.Id },
                         { (byte)ParameterCode.GameEventKind, (byte)e.Type },
                         { (byte)ParameterCode.Created, e.Created },
                         { (byte)ParameterCode.Finished, e.Finished },
@@ -282,7 +282,7 @@ namespace GameServerStandIn
                         { (byte)CustomParameterCode.GameEventInfoEventValue, standing.Value }
                     });
                 }
-                return new Dictionary<byte, object> { { 175, rows }, { 125, ev.Rewarded.Contains(AccountUserId) } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.ListOfItem, rows }, { (byte)CustomParameterCode.GameEventInfoRewarded, ev.Rewarded.Contains(AccountUserId) } };
             });
 
             // The reward of an ended event, by the account's place in it; once.
@@ -302,7 +302,7 @@ namespace GameServerStandIn
                 GameEventHelper.Reward(place, ev.Type, ev.Values[self], out funds, out reputation);
                 ev.Rewarded.Add(AccountUserId);
                 AccountFunds = AccountFunds + funds;
-                return new Dictionary<byte, object> { { 100, funds.Gold }, { 99, funds.Crystal }, { 82, funds.Teeth }, { 98, reputation } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.ChangeGold, funds.Gold }, { (byte)CustomParameterCode.ChangeCrystal, funds.Crystal }, { (byte)CustomParameterCode.ChangeTeeth, funds.Teeth }, { (byte)CustomParameterCode.ChangeReputation, reputation } };
             });
 
             Register((byte)CustomOperationCode.Achievements, p =>
@@ -315,7 +315,7 @@ namespace GameServerStandIn
                     foreach (AchievementType achievement in rating.ToAchievements() ?? new AchievementType[0])
                         achievements[(byte)achievement] = EarnedAchievements.Contains((byte)achievement);
                 }
-                return new Dictionary<byte, object> { { 67, achievements } };
+                return new Dictionary<byte, object> { { (byte)CustomParameterCode.Achievements, achievements } };
             });
 
             Register((byte)CustomOperationCode.ChangeRelation, p =>
