@@ -809,7 +809,6 @@ public class BaseUnitAnimationRunner : MonoBehaviour
 	
 	private List<BaseAnimationEffect> animationEffects = new List<BaseAnimationEffect>();
 	private Animation cachedAnimation;
-	private BaseAnimationEffect currentEffect;
 	private List<BaseAnimationEffect> currentEffects = new List<BaseAnimationEffect>();
 	
 	[HideInInspector]
@@ -923,7 +922,6 @@ public class BaseUnitAnimationRunner : MonoBehaviour
 			if(startedEffect != null) startedEffect.StopAnimation(currentAnimationName);
 		}
 		currentEffects.Clear();
-		currentEffect = null;
 		
 		foreach(BaseAnimationEffect effect in animationEffects)
 		{
@@ -932,9 +930,8 @@ public class BaseUnitAnimationRunner : MonoBehaviour
 			{
 				if(name.Equals(animationName))
 				{
-					currentEffect = effect;
 					currentEffects.Add(effect);
-					currentEffect.StartAnimation(currentAnimationName);
+					effect.StartAnimation(currentAnimationName);
 					break;
 				}
 			}

@@ -87,7 +87,7 @@ public class HealEffectManager : MonoBehaviour
             }
             else
             {
-                if (buddy == null || (!isResurrect && buddy.unit.IsDead))
+                if (!isResurrect && buddy.unit.IsDead)
                     continue;
                 
                 effect = (GameObject)Instantiate(healEffectPrefab, buddy.transform.position, Quaternion.identity);
