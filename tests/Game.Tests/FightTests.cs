@@ -85,6 +85,15 @@ public class FightTests : HostTest
         Assert.Equal("BossArena", Application.loadedLevelName);
     }
 
+    // two levels from the pause menu's cheat, the second while the first's level-up still shows: the hero's unit takes each one's experience once, as the account does
+    [Fact]
+    public void ExperienceThatComesDuringALevelUpIsTakenOnce()
+    {
+        StartMission();
+        Tap("pauseButton OnClick", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 0.5", "pauseButton OnClick", "MainUI(Clone) Cheat5", "confirmButton OnClick", "wait 8");
+        Assert.Equal(AccountState.CurrentHero.Exp, Hero.Unit.Exp);
+    }
+
     // Abilities by level: the victory that takes the hero to level 5 opens his second ability, on the server (FinishLevel) as the
     // game's helper says and on the HUD, whose level-up shows its menu
     [Fact]

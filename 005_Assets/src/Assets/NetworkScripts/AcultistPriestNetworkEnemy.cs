@@ -41,7 +41,7 @@ public class AcultistPriestNetworkEnemy : MovingNetworkBoss, IAcultistPriestEnem
 
     public override bool ApplyDamage(float damage, Vector3 knockDirection, float knockPower, BaseUnit aggressor)
     {
-        if (!(aggressor is ArchmageBoss))
+        if (!(aggressor is ArchmageNetworkBoss))
             damage = 1.0f;
         return base.ApplyDamage(damage, knockDirection, knockPower, aggressor);
     }

@@ -25,7 +25,7 @@ public static class BearBossHelper
 		{
 			return BearBossHelper.CanIdleToAttack(baseEnemy, boss);
 		}));
-		FiniteStateMachineList.Transition t2 = FiniteStateMachineList.Transition.ToState(stateByName3, FiniteStateMachineList.TransitionID.idleToAttack).WithCondition(baseEnemy.CheckDistance()).And(new FiniteStateMachineList.DelegateCondition(delegate
+		FiniteStateMachineList.Transition t2 = FiniteStateMachineList.Transition.ToState(stateByName3, FiniteStateMachineList.TransitionID.idleToRun).WithCondition(baseEnemy.CheckDistance()).And(new FiniteStateMachineList.DelegateCondition(delegate
 		{
 			return BearBossHelper.CanIdleToRun(baseEnemy, boss);
 		}));
@@ -33,7 +33,7 @@ public static class BearBossHelper
 		{
 			t
 		});
-		stateByName2.RemoveTransition(FiniteStateMachineList.TransitionID.idleToAttack).AddTransitionsAfter(new FiniteStateMachineList.Transition[]
+		stateByName2.RemoveTransition(FiniteStateMachineList.TransitionID.idleToRun).AddTransitionsAfter(new FiniteStateMachineList.Transition[]
 		{
 			t2
 		});

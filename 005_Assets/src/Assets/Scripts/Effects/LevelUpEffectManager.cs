@@ -80,6 +80,8 @@ public class LevelUpEffectManager : MonoBehaviour
         {
             totalExp += exp;
         }
+        var amounts = new List<int>(expAmounts); // what comes while this one shows is another routine's
+        expAmounts.Clear();
         
         unlockedSpecialIndex = -1;
 
@@ -90,9 +92,10 @@ public class LevelUpEffectManager : MonoBehaviour
                 if (Hero.Is(buddy.unit) || buddy.unit.IsDead) continue;
                 
                 var exp = Common.Helpers.HeroHelper.ExpForParty(totalExp);
+                var buddyStats = buddy.unit.GetCurrentStats;
                 if (buddy.unit.AddExp(exp))
                 {
-                    HeroLevelUp(buddy.unit, buddy.unit.GetCurrentStats);
+                    HeroLevelUp(buddy.unit, buddyStats);
                 }
                 else
                 {
@@ -111,10 +114,8 @@ public class LevelUpEffectManager : MonoBehaviour
         }
         else // exp only received
         {
-            foreach(var o in HeroAddExp(Hero.Unit, expAmounts)) yield return o;
+            foreach(var o in HeroAddExp(Hero.Unit, amounts)) yield return o;
         }
-
-        expAmounts.Clear();
 
         if (UIManager.TheMainUI.heroLevel != null) UIManager.TheMainUI.heroLevel.paused = false;
     }

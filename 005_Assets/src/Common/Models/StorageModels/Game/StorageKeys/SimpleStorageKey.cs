@@ -45,7 +45,7 @@ namespace Common.Models.StorageModels
     public class RaidMobStatsStorageKey : GridStorageKey<RaidMobType>
     {
         public RaidMobStatsStorageKey() : base((byte)StorageKeyType.RaidMobStats) { }
-        public RaidMobStatsStorageKey(RaidMobType raidMobType) : base((byte)StorageKeyType.RaidMobStats, (byte)(long)raidMobType) { }
+        public RaidMobStatsStorageKey(RaidMobType raidMobType) : base((byte)StorageKeyType.RaidMobStats, (byte)(long)raidMobType, (byte)((long)raidMobType >> 8), (byte)((long)raidMobType >> 16), (byte)((long)raidMobType >> 24), (byte)((long)raidMobType >> 32)) { }
     }
 
     public class HeroStatsStorageKey : GridStorageKey<HeroType>
